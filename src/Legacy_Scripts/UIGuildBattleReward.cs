@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using EUtil;
-using EItemEnvironment;
-using NaiveMessaging;
 
 public class UIGuildBattleReward : MonoBehaviour {
 

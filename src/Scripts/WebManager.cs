@@ -1,11 +1,7 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using SocketIO;
-using SocketFunc;
-using LitJson;
-using facebook;
 
 public partial class WebManager : MonoBehaviour
 {

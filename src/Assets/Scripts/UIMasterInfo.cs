@@ -1,6 +1,5 @@
 using UnityEngine;
 using EUtil;
-using AsLanguage;
 
 public class UIMasterInfo : MonoBehaviour 
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mp.Pvp;
-using EUtil = EnumUtil;
 
 
 public class UIStickerOptionPopup : MonoBehaviour

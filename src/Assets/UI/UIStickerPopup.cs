@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Mp.Pvp;
-using EUtil = EnumUtil;
 
 
 public class UIStickerPopup : MonoBehaviour

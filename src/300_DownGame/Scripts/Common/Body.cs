@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using EUtil;
-using EData;
 using UnityEngine;
 using StansAssets.Animation;
 

@@ -1,12 +1,8 @@
 using System;
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.UI;
 using SocketIO;
 using System.Collections.Generic;
-using LitJson;
-using Homa;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 //==================================================================
 //==[WebManager]----------------------------------------------------

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Boomlagoon.JSON;
 using Debug = UnityEngine.Debug;
 
 

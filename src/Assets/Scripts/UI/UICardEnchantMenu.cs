@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameUtil;
-using Defines;
 
 public class UICardEnchantMenu : MonoBehaviour {
 

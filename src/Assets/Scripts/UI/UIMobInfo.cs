@@ -1,8 +1,7 @@
 using EUtil;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
-using State;
+using static State;
 
 public class UIMobInfo : MonoBehaviour {
     [SerializeField]

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SocketIO;
 using System;
-using UnityEngine.UI;
 
 public partial class WebManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 //# 던전 연출 셋팅
 //  적 들어오는 위치, 적 캐릭 사이 간격 셋팅

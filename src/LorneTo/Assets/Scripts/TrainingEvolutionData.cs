@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using EUtil;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 public class TrainingEvolutionData
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using EUtil;
-using EGameCondition;
 
 
 public class UIResult : MonoBehaviour {

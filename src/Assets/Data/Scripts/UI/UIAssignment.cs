@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
-using Newtonsoft.Json;
 #if UNITY_ANDROID
 using GooglePlayGames;
 #endif

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Guru;
 using UnityEngine;
 
 //패키지 정보

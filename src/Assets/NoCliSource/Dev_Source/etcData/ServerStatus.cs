@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Text.RegularExpressions;
-using Guru;
 using UnityEngine;
 
 public static class ServerStatus

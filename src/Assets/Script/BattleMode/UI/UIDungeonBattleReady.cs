@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 #if UNITY_5_2
-using UnityEngine.VR;
 #endif
 using System.Linq;
 

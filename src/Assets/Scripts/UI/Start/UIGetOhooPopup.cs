@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MelviLor;
 
 public class UIGetOhooPopup : MonoBehaviour
 {

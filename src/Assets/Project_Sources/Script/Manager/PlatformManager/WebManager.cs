@@ -1,6 +1,5 @@
 using SocketIO;
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 
 public partial class WebManager : MonoBehaviour
