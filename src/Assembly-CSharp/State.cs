@@ -130,7 +130,7 @@ public class State : MonoBehaviour
           var BState = new BuffState();
           BState.Attacker  = _owner;
           BState.buffData  = buffData;
-          BState.buffData.TurnCheck = EUtil.BuffTurnCheckType.None;
+          BState.buffData.TurnCheck = EUtil.BuffTurnCheck.None;
 
           BuffStates.Add(BState);
       }

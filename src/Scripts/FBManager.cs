@@ -241,7 +241,7 @@ public class FBManager : MonoBehaviour
     {
         if (!CFunc.IsFacebookLogined)
         {
-            PopupManager.P.ShowPopup(PopType.Decide , PopupID.FaceBook, "페이스북", "페이스북 로그인이 아니네요?", (bool result) =>
+            PopupManager.P.ShowPopup(EUtil.PopType.Decide , EUtil.PopupID.FaceBook, "페이스북", "페이스북 로그인이 아니네요?", (bool result) =>
             {
                 return;
             }, string.Empty, string.Empty, string.Empty);

@@ -75,6 +75,13 @@ public class MobData
         public float GetMagicPointOnAttack;
         public float GetMagicPointOnDefence;
         public int LeaderSkillIndex;
+        public int M_IndividualUp;      // 드롭 카드 개체값
+        public int Power;
+        public int Intelligence;
+        public int Focus;
+        public int ComboEvasionRate;
+        public int Durabiliy;
+        public EUtil.DropGrade BookReyty; // 도감 등급
 
         public string Desc;                // 몬스터 설명        
     }
@@ -396,6 +403,13 @@ public class MobData
             add.Desc = info["Desc"].ToString();
 
             add.LeaderSkillIndex = int.Parse(info["LeaderSkillIndex"].ToString());
+            add.M_IndividualUp = int.Parse(info["IndividualUp"].ToString());
+            add.Power = int.Parse(info["Power"].ToString());
+            add.Intelligence = int.Parse(info["Intelligence"].ToString());
+            add.Focus = int.Parse(info["Focus"].ToString());
+            add.ComboEvasionRate = int.Parse(info["ComboEvasionRate"].ToString());
+            add.Durabiliy = int.Parse(info["Durability"].ToString());
+            add.BookReyty = (EUtil.DropGrade)int.Parse(info["BookRarity"].ToString());
 
             add.PassiveSkillIndexs = new int[4];
             add.PassiveSkillIndexs[0] = int.Parse(info["PassiveSkill0Index"].ToString());

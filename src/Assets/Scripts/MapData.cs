@@ -76,6 +76,7 @@ public partial class MapData
     #region INTERNAL VALUABLES
 
     public IDictionary<int, ZoneMobInfo> ZoneInfos = new SortedDictionary<int, ZoneMobInfo>();
+    private Dictionary<int, int> ZoneCounts = new Dictionary<int, int>();
 
     #endregion
 
@@ -95,9 +96,35 @@ public partial class MapData
         }
     }
 
+    public int GetMapZoneCount(int MapIndex)
+    {
+        int count;
+        ZoneCounts.TryGetValue(MapIndex, out count);
+        return count;
+    }
+
+    public ZoneMobInfo? GetZoneSetting(int MapIndex, int ZoneIndex)
+    {
+        foreach (ZoneMobInfo info in ZoneInfos.Values)
+        {
+            if (info.Index_D == MapIndex && info.Index_Z == ZoneIndex)
+                return info;
+        }
+        return null;
+    }
+
     #endregion
 
     #region INTERNAL METHOD
+
+    // 맵별 존 개수 기록 (Index_Z는 0부터)
+    private void LogZoneIndex(int MapIndex, int ZoneIndex)
+    {
+        int count;
+        ZoneCounts.TryGetValue(MapIndex, out count);
+        if (ZoneIndex + 1 > count)
+            ZoneCounts[MapIndex] = ZoneIndex + 1;
+    }
 
     /// <summary>
     /// csv 파일에서 table 값들을 가지고 있는 List에 대입합니다.

@@ -101,6 +101,7 @@ public class Body : MonoBehaviour
 	public bool MyOneOrder			{ get { return _MyOneOrder; } 		set { _MyOneOrder = value; } }
 	public bool IsManualSelectTarget{ get { return _isManualSelectTarget; } set { _isManualSelectTarget = value; } }		//targetingType이 RandomTypeM인 것만 true로 설정
 	public bool MyOrdering			{ get { return _MyOrdering; } 			}		
+	public EUtil.EOrderType MyOrder	{ get { return _animCtrl.eOrder; } }	// 현재 동작 명령
 
 	public int MyTeam { get { return _myTeam; } }
 	public int MyDeck { get { return _myDeck; } }
@@ -673,7 +674,7 @@ public class Body : MonoBehaviour
 		parTmp.buffData = imsiInfo.Value;
 		if(!isDummyTest)
 		{
-			if(parTmp.buffData.TurnCheck != EUtil.BuffTurnCheckType.Immediately)
+			if(parTmp.buffData.TurnCheck != EUtil.BuffTurnCheck.Immediately)
 			{
 				string attackerName = LangData.Get(attacker.Stat.MyData.Name);
 				string targetName = LangData.Get(Stat.MyData.Name);
@@ -736,7 +737,7 @@ public class Body : MonoBehaviour
 				parTmp.effect = null;
 		}
 			
-		if(parTmp.buffData.TurnCheck == EUtil.BuffTurnCheckType.Immediately)
+		if(parTmp.buffData.TurnCheck == EUtil.BuffTurnCheck.Immediately)
 		{
 			SingletonMono<Managers>.I.Mob.ActionBuffApply(this, parTmp, isDummyTest);
 			if(parTmp.TurnC < parTmp.buffData.TurnCnt)

@@ -5,6 +5,13 @@ using System;
 
 public partial class WebManager : MonoBehaviour 
 {
+    // tournamentclear의 isWin 값
+    public static class TournamentResult
+    {
+        public const int Lose = 0;
+        public const int Win = 1;
+    }
+
     // 파조2 클린(시작)
     public void RevPieceDungeonclear(SocketIOEvent e)
     {

@@ -74,6 +74,12 @@ public class GuildManager : MonoBehaviour
         Five,
         Six
     }
+    // getguildinfo 요청 타입 (RevGetguildinfo의 type)
+    public enum EnterState
+    {
+        Ranking = 2,
+        join = 3,
+    }
     // 일반 유저 정보
     public class GuildUserInfo
     {

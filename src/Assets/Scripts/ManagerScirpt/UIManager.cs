@@ -1526,9 +1526,9 @@ public class UIManager : MonoBehaviour
 	}
 
     public UIPvpRanking.PvpRankTabType CurrentPvpRankTab { get { return eCurrentPvpRankTab; } set { eCurrentPvpRankTab = value; } }
-    private UIPvpRanking.PvpRankTabType eCurrentPvpRankTab = UIPvpRanking.PvpRankTabType.Rank;
+    private UIPvpRanking.PvpRankTabType eCurrentPvpRankTab = UIPvpRanking.PvpRankTabType.All;
     public UIPvpBattle.SelectMode SelectPvpModeTab { get { return eSelectPvpModeTab; } set { eSelectPvpModeTab = value; } }
-    private UIPvpBattle.SelectMode eSelectPvpModeTab = UIPvpBattle.SelectMode.Friendly;
+    private UIPvpBattle.SelectMode eSelectPvpModeTab = UIPvpBattle.SelectMode.FriendShip;
 
     public EUtil.ShopTab SelectShopTab { get { return eSelectShopTab; } set { eSelectShopTab = value; } }
     private EUtil.ShopTab eSelectShopTab = EUtil.ShopTab.Package;

@@ -37,7 +37,7 @@ public partial class WebManager : MonoBehaviour
                 {
                     if (result)
                     {
-                        HUDContents _HUD = CFunc.GetHUDC();
+                        UI _HUD = CFunc.GetHUDC();
                         _HUD.ExitGame(true);
                     }
                 });
@@ -306,7 +306,7 @@ public partial class WebManager : MonoBehaviour
                     UIManager _UICM = CFunc.GetUICM();
                     _UICM.AllClose();
 
-                    HUDContents _HUD = CFunc.GetHUDC();
+                    UI _HUD = CFunc.GetHUDC();
                     _HUD.SetActiveNpcQuest(false);                    
 
                     Managers.I.UserInfo.UserID = newUserID;

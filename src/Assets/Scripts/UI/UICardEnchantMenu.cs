@@ -69,7 +69,7 @@ public class UICardEnchantMenu : MonoBehaviour {
 	{
 		InitString();
 		
-		if(!SingletonMono<Managers>.I.Tutorial.GetTutorialClear(TutorialList.Traning))
+		if(!SingletonMono<Managers>.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Traning))
 		{
 			UITutorialPopup.SetActive(true, EUtil.TutorialIndex.Traning, LangData.Get("Text_87"));
 		}

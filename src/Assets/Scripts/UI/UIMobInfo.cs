@@ -84,7 +84,7 @@ public class UIMobInfo : MonoBehaviour {
       if(_targetBody != null) {
         int Cnt = 0, DeCnt = 0;
         for(int i = 0; i < _targetBody.Stat.BuffStates.Count; i++) {
-          if(_targetBody.Stat.BuffStates[i].buffData.TurnCheck != BuffCheckTime.None && _targetBody.Stat.BuffStates[i].buffData.BuffType == BuffType.ActiveBuff) {
+          if(_targetBody.Stat.BuffStates[i].buffData.TurnCheck != BuffTurnCheck.None && _targetBody.Stat.BuffStates[i].buffData.BuffType == BuffType.ActiveBuff) {
             if(_targetBody.Stat.BuffStates[i].buffData.BuffEffectKind == BuffEffectKind.Buff)
               Cnt++;
             else if(_targetBody.Stat.BuffStates[i].buffData.BuffEffectKind == BuffEffectKind.Debuff)

@@ -72,6 +72,28 @@ public class TrainingProductionData
         return null;
     }
 
+    public TrainingProductionInfo? GetTrainingProductionInfo(int mobIndex)
+    {
+        foreach(TrainingProductionInfo Info in TrainingProductionInfos.Values)
+        {
+            if(Info.MobIndex == mobIndex)
+                return Info;
+        }
+
+        return null;
+    }
+
+    public TrainingProductionInfo? GetTrainingProductionPieceIndexInfo(int pieceIndex)
+    {
+        foreach(TrainingProductionInfo Info in TrainingProductionInfos.Values)
+        {
+            if(Info.PieceIndex == pieceIndex)
+                return Info;
+        }
+
+        return null;
+    }
+
     /// <summary>
     /// Production setting value
     /// </summary>

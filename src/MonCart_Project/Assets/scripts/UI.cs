@@ -2829,7 +2829,7 @@ public class UI : MonoBehaviour
 			return;
 		}
 
-		MobData.MobInfo? tDropHero = MobData.I.GetMobInfo(Managers.I.Mob.NowBattleDropHero[nSlotIndex]);
+		MobData.MobInfo? tDropHero = MobData.I.GetMobInfo(Managers.I.Mob.NowBattleDropHero[nSlotIndex].Stat.MyData.Index);
 
 		Transform property = BattleReset.FindChild("Detail").FindChild("HeroData");
 
@@ -2862,9 +2862,9 @@ public class UI : MonoBehaviour
             ui = tDropHero.Value.M_IndividualUp;
             up = tDropHero.Value.Power;
             uv = tDropHero.Value.Intelligence;
-            uaa = tDropHero.Value.Accuracy;
+            uaa = (int)tDropHero.Value.Accuracy;
             uab = tDropHero.Value.Focus;
-            uac = tDropHero.Value.Avoid;
+            uac = (int)tDropHero.Value.Avoid;
             uad = tDropHero.Value.ComboEvasionRate;
             uae = tDropHero.Value.Durabiliy;
 
@@ -3925,7 +3925,7 @@ public class UI : MonoBehaviour
 			for (int i = 0; i < body.Stat.BuffStates.Count; i++)
 			{
 				State.BuffState BState = body.Stat.BuffStates[i];
-				if (BState.buffData.TurnCheck != EUtil.EMobState.Default)
+				if (BState.buffData.TurnCheck != EUtil.BuffTurnCheck.None)
 				{
 					if (BState.buffData.BuffType == EUtil.BuffType.ActiveBuff)
 					{

@@ -214,6 +214,16 @@ public class SkillData
         }
     }
 
+    public SkillInfo? GetSkill(int Index)
+    {
+        foreach (SkillInfo val in SkillInfos.Values)
+        {
+            if (val.Index == Index)
+                return val;
+        }
+        return null;
+    }
+
     public void SkillDataTable(ArrayList pData)
     {
         for (int iCnt = 1; iCnt < pData.Count; iCnt++)

@@ -126,7 +126,7 @@ public class UIPvpBattle : MonoBehaviour
 
     void InitString()
     {
-        if (!SingletonMono<Managers>.I.Tutorial.GetTutorialClear(EUtil.TutorialIndex.PVP))
+        if (!SingletonMono<Managers>.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.PVP))
         {
             UITutorialPopup.SetActive(true, EUtil.TutorialIndex.PVP, LangData.Get("Text_1080"));
         }
@@ -228,10 +228,10 @@ public class UIPvpBattle : MonoBehaviour
     {
         Transform BottomBtn = transform.FindChild("BottomBtn");
 
-        Transform SelectMode = transform.FindChild("Top").FindChild("Menu");
-        UIButton AIRankigButton = SelectMode.FindChild("AIRanking").GetComponent<UIButton>();
-        UIButton RealRankigButton = SelectMode.FindChild("RealRanking").GetComponent<UIButton>();
-        UIButton NormalBattleButton = SelectMode.FindChild("NormalBattle").GetComponent<UIButton>();
+        Transform tSelectMode = transform.FindChild("Top").FindChild("Menu");
+        UIButton AIRankigButton = tSelectMode.FindChild("AIRanking").GetComponent<UIButton>();
+        UIButton RealRankigButton = tSelectMode.FindChild("RealRanking").GetComponent<UIButton>();
+        UIButton NormalBattleButton = tSelectMode.FindChild("NormalBattle").GetComponent<UIButton>();
 
         Transform MyInfo = transform.FindChild("Top").FindChild("MyInfo");
         Transform EndSeason = transform.FindChild("Top").FindChild("EndSeason");

@@ -50,6 +50,15 @@ public class EffectData
         }
     }
     #endregion
+    public EffectInfo? GetEffect(int Index)
+    {
+        foreach (EffectInfo val in EffectInfos.Values)
+        {
+            if (val.Index == Index)
+                return val;
+        }
+        return null;
+    }
     #region EffectDataTable
     public void EffectDataTable(ArrayList pData)
     {

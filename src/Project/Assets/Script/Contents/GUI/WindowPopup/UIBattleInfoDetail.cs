@@ -121,7 +121,7 @@ public class UIBattleInfoDetail : MonoBehaviour
 		{
 			State.BuffState state = m_SelectBody.Stat.BuffStates[i];
 			
-			if(state.buffData.TurnCheck == EUtil.BuffTurnType.Basic)
+			if(state.buffData.TurnCheck == EUtil.BuffTurnCheck.Basic)
 				continue;
 			
 			if(state.buffData.BuffEffectKind == EUtil.BuffEffectKind.Buff)

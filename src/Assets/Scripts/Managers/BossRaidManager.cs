@@ -1,0 +1,166 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+// 보스 레이드 : 입장 때 줄 데미지를 서버에 보내고(BeforeProcessBossRaid), 답을 받으면 보스 맵에서 전투를 보여준 뒤(StartBossRaid ~ EndPlayBossRaid) 결과를 띄운다.
+public class BossRaidManager : MonoBehaviour
+{
+	const int RaidAttackCount = 10;		// 한 레이드에서 영웅마다 공격하는 횟수
+	const float PlayTime = 30f;			// 전투 시간(초), 지나면 보스가 도망간다.
+	const float PatternTime = 8f;		// 보스 패턴 공격 간격(초)
+
+	UserManager.BossRaidInfo _bossRaidInfo;
+	int _currentBossRaidIndex = -1;
+	float _bossRaidResultDamage;
+	Vector3 _bossTargetPos;
+	bool _isPlay;
+	float _playTime;
+	float _patternTime;
+
+	public UserManager.BossRaidInfo BossRaidInfo { get { return _bossRaidInfo; } }
+	public int CurrentBossRaidIndex { get { return _currentBossRaidIndex; } set { _currentBossRaidIndex = value; } }
+	public float BossRaidResultDamage { get { return _bossRaidResultDamage; } set { _bossRaidResultDamage = value; } }
+	public Vector3 BossTargetPos { get { return _bossTargetPos; } set { _bossTargetPos = value; } }
+
+	public void Initialize()
+	{
+		ClearInit();
+	}
+
+	public void Delete()
+	{
+		_bossRaidInfo = null;
+	}
+
+	public void ClearInit()
+	{
+		_isPlay = false;
+		_playTime = 0f;
+		_patternTime = 0f;
+		CFunc.eGameMode = EUtil.GameMode.OutGame;
+	}
+
+	// 전투 덱 영웅들의 공격량을 보스에게 준다.
+	public void BeforeProcessBossRaid(UserManager.BossRaidInfo info)
+	{
+		int deck = CFunc.GetOption().BattleDeck;
+		float hitPoint = 0f;
+		for (int team = 0; team < 3; ++team)
+		{
+			for (int slot = 0; slot < 4; ++slot)
+			{
+				UserManager.HeroInfo hero = SingletonMono<Managers>.I.UserInfo.GetHero(deck, team, slot);
+				if (hero == null)
+					continue;
+				MobData.MobInfo? mobInfo = MobData.I.GetMobInfo(hero.MobIndex, hero.MobLevel);
+				if (mobInfo.HasValue)
+					hitPoint += mobInfo.Value.Attack * mobInfo.Value.AttackCnt * RaidAttackCount;
+			}
+		}
+		SingletonMono<Managers>.I.Web.SendHitBossRaid(info.AccountID, info.Index, Mathf.Min(hitPoint, info.BossRemainHP));
+	}
+
+	// 서버가 데미지를 받았으면 보스 맵으로
+	public void StartBossRaid(UserManager.BossRaidInfo info)
+	{
+		_bossRaidInfo = info;
+		SingletonMono<Managers>.I.Battle.MainBattleType = EUtil.BattleType.BossRaid;
+		SingletonMono<Managers>.I.Stage.Next(EUtil.MapType.BossRaid, "ground_boss", EUtil.BGType.Black);
+	}
+
+	// 보스 맵 로딩 후, 몹 배치 전
+	public void StartSetting()
+	{
+		ClearInit();
+	}
+
+	// 등장 카메라가 끝나면 전투 시작
+	public void PlayBossRaid()
+	{
+		_isPlay = true;
+		CFunc.eGameMode = EUtil.GameMode.Battle;
+	}
+
+	// 보스 패턴 : 살아 있는 영웅 모두를 공격
+	public void ActionCameraBossRaid()
+	{
+		Body boss = SingletonMono<Managers>.I.Mob.NowBattleEnemyList[0];
+		boss.MyOneOrder = false;
+		boss.MyTurn = false;
+		Attack(boss, AliveHeroes());
+	}
+
+	// 전투 끝 (보스 사망, 도망, 건너뛰기, 나가기) : 결과 창
+	public void EndPlayBossRaid()
+	{
+		if (!SingletonMono<Managers>.I.Battle.IsPlayingBattle)
+			return;
+		_isPlay = false;
+		SingletonMono<Managers>.I.Battle.IsPlayingBattle = false;
+		UIBossRaidResult.SetActive(true, _currentBossRaidIndex);
+	}
+
+	public void cUpdate()
+	{
+		if (!_isPlay || CFunc.isPause || SingletonMono<Managers>.I.Battle.IsPauseBattle)
+			return;
+
+		_playTime += Time.deltaTime;
+		List<Body> heroes = AliveHeroes();
+		if (_playTime >= PlayTime || heroes.Count == 0)
+		{
+			EndPlayBossRaid();
+			return;
+		}
+
+		Body boss = SingletonMono<Managers>.I.Mob.NowBattleEnemyList[0];
+		if (boss.IsDie || boss.IsBeforeDie)
+			return;
+
+		_patternTime += Time.deltaTime;
+		if (_patternTime >= PatternTime)
+		{
+			_patternTime = 0f;
+			ActionCameraBossRaid();
+			return;
+		}
+
+		// 영웅들이 차례로 보스를 공격하고, 모두 끝나면 다음 차례
+		bool isAllTurn = true;
+		for (int i = 0; i < heroes.Count; i++)
+		{
+			if (!heroes[i].MyOneOrder)
+			{
+				Attack(heroes[i], new List<Body> { boss });
+				return;
+			}
+			isAllTurn &= heroes[i].MyTurn;
+		}
+		if (isAllTurn)
+		{
+			for (int i = 0; i < heroes.Count; i++)
+			{
+				heroes[i].MyOneOrder = false;
+				heroes[i].MyTurn = false;
+			}
+		}
+	}
+
+	List<Body> AliveHeroes()
+	{
+		return SingletonMono<Managers>.I.Mob.HeroList.FindAll(b => b && !b.IsDie && !b.IsBeforeDie);
+	}
+
+	void Attack(Body attacker, List<Body> targets)
+	{
+		attacker.MyOneOrder = true;
+		attacker.SkillMode = EUtil.SkillModeType.None;
+		attacker.TargetList.Clear();
+		attacker.TargetList.AddRange(targets);
+		for (int i = 0; i < targets.Count; i++)
+		{
+			SingletonMono<Managers>.I.Battle.SetBeforeDamage(attacker, targets[i]);
+		}
+		EUtil.AttackType attackType = SingletonMono<Managers>.I.Battle.GetAttackType(attacker.SkillMode, attacker);
+		SingletonMono<Managers>.I.Order.AddOrder(attacker, EUtil.EMobState.Attack, CFunc.GetOffenseType(attackType, EUtil.EMobState.Attack), 0f);
+	}
+}

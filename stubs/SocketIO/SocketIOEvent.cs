@@ -1,0 +1,11 @@
+// Stand-in for the Socket.IO client for Unity (SocketIO.SocketIOEvent): an event's name and its JSON data.
+namespace SocketIO
+{
+	public class SocketIOEvent
+	{
+		public string name;
+		public SocketJSONObject data;
+
+		public SocketIOEvent(string name, SocketJSONObject data) { this.name = name; this.data = data; }
+	}
+}

@@ -1,0 +1,341 @@
+// Stand-in for the Unity engine (UnityEngine): the host's hook. Engine.Step() runs one frame, Engine.Reset() ends everything,
+// Engine.Roots() lists the scene's root objects, Engine.LoadLevel/SceneObject build a scene.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		public const float FrameTime = 1f / 30f;
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+		internal static readonly List<GameObject> objects = new List<GameObject>();
+		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static readonly List<Coroutine> routines = new List<Coroutine>();
+		internal static readonly List<Timer> invokes = new List<Timer>();
+		internal static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
+		internal static AsyncOperation pendingLevel;
+		internal class Timer { public MonoBehaviour owner; public string method; public float due, rate; }
+		const BindingFlags All = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public static GameObject[] Roots() { return objects.Where(g => !g.destroyed && g.transform.parent == null).ToArray(); }
+
+		public static void Step()
+		{
+			Time.Advance();
+			behaviours.RemoveAll(b => b.destroyed);
+			objects.RemoveAll(g => g.destroyed);
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed)
+				{
+					mb.started = true;
+					if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e);
+				}
+			Each("FixedUpdate");
+			Each("Update");
+			foreach (Coroutine c in routines.ToArray())
+			{
+				if (!c.done && (!c.owner || !c.owner.go.activeInHierarchy)) c.done = true;
+				if (!c.done && Ready(c)) Advance(c);
+			}
+			routines.RemoveAll(c => c.done);
+			foreach (Timer t in invokes.ToArray())
+				if (t.due <= Time.time && invokes.Contains(t))
+				{
+					if (!t.owner) invokes.Remove(t);
+					else t.due += Math.Max(t.rate, FrameTime);
+					if (t.owner) Call(t.owner, t.method);
+				}
+			Each("LateUpdate");
+			foreach (var d in destroyQueue.ToArray())
+				if (d.time <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
+			if (pendingLevel != null) { AsyncOperation op = pendingLevel; pendingLevel = null; LoadLevel(op.level); op.done = true; }
+		}
+		static void Each(string message)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, message);
+		}
+
+		// For a test that starts the game anew in the same process (the prefs file is read again, the prefabs made again).
+		public static void Reset()
+		{
+			foreach (GameObject g in Roots()) DestroyNow(g);
+			objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); Exceptions.Clear();
+			pendingLevel = null;
+			Application.loadedLevelName = "";
+			Resources.loaded.Clear();
+			PlayerPrefs.values = null;
+			Time.Reset();
+			Random.rng = new System.Random(0);
+		}
+
+		// Ends the scene: destroys the roots that are not DontDestroyOnLoad and creates the stand-in content of the new one.
+		public static void LoadLevel(string name)
+		{
+			foreach (GameObject g in Roots()) if (!g.keep) DestroyNow(g);
+			Application.loadedLevelName = name;
+			SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+		}
+
+		// A scene's object: a placeholder root holding the given components, as if placed in the scene (all are there before the first Awake).
+		public static GameObject SceneObject(string name, params Type[] components)
+		{
+			GameObject g = new GameObject(name) { placeholder = true, self = false };
+			foreach (Type t in components) g.AddComponent(t);
+			g.SetActive(true);
+			return g;
+		}
+
+		internal static string Path(Transform t) { return t.p == null ? t.name : Path(t.p) + "/" + t.name; }
+
+		internal static Transform Find(Transform t, string path, bool create)
+		{
+			foreach (string part in path.Split('/'))
+			{
+				Transform n = t.children.Find(c => c.name == part && !c.destroyed);
+				if (n == null)
+				{
+					if (!create) return null;
+					n = new GameObject(part, t.go.asset) { placeholder = true, layer = t.go.layer }.transform;
+					n.p = t;
+					t.children.Add(n);
+				}
+				t = n;
+			}
+			return t;
+		}
+
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+		internal static object Call(MonoBehaviour mb, string name, params object[] args)
+		{
+			Type type = mb.GetType();
+			if (!methods.TryGetValue((type, name, args.Length), out MethodInfo m))
+			{
+				for (Type k = type; k != null && m == null; k = k.BaseType)
+				{
+					MethodInfo[] ms = k.GetMethods(All).Where(x => x.Name == name && x.GetParameters().Length <= 1).ToArray();
+					m = ms.FirstOrDefault(x => x.GetParameters().Length == args.Length) ?? ms.FirstOrDefault();
+				}
+				methods[(type, name, args.Length)] = m;
+			}
+			if (m == null) return null;
+			try { return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { args.Length > 0 ? args[0] : null }); }
+			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+		}
+		static void Report(Exception e)
+		{
+			Exceptions.Add(e);
+			Debug.Write(e.ToString(), LogType.Exception);
+		}
+
+		internal static void Wake(MonoBehaviour mb)
+		{
+			mb.awoken = true;
+			Call(mb, "Awake");
+			if (mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "OnEnable");
+		}
+
+		// Runs Awake/OnEnable or OnDisable down the tree of an object whose activeInHierarchy changed; a deactivated behaviour's coroutines end.
+		internal static void Activate(GameObject g, bool on)
+		{
+			if (g.activeInHierarchy != on || g.destroyed) return;
+			foreach (Component c in g.comps.ToArray())
+				if (c is MonoBehaviour mb && !mb.destroyed)
+				{
+					if (on && !mb.awoken) Wake(mb);
+					else if (mb.awoken && mb.enabled) Call(mb, on ? "OnEnable" : "OnDisable");
+					if (!on) routines.ForEach(r => { if (r.owner == mb) r.done = true; });
+				}
+			foreach (Transform t in g.transform.children.ToArray()) if (t.go.self) Activate(t.go, on);
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (!obj) return;
+			if (obj is GameObject g)
+			{
+				if (g.activeInHierarchy) { g.self = false; Activate(g, false); }
+				Kill(g);
+				g.transform.p?.children.Remove(g.transform);
+			}
+			else if (obj is Component c)
+			{
+				if (c is MonoBehaviour mb && mb.awoken) { if (mb.isActiveAndEnabled) Call(mb, "OnDisable"); Kill(mb); }
+				c.go.comps.Remove(c);
+				c.destroyed = true;
+			}
+			else obj.destroyed = true;
+		}
+		static void Kill(GameObject g)
+		{
+			foreach (Transform t in g.transform.children.ToArray()) Kill(t.go);
+			foreach (Component c in g.comps.ToArray())
+			{
+				if (c is MonoBehaviour mb && mb.awoken) Kill(mb);
+				c.destroyed = true;
+			}
+			g.destroyed = true;
+		}
+		static void Kill(MonoBehaviour mb)
+		{
+			Call(mb, "OnDestroy");
+			mb.destroyed = true;
+			routines.ForEach(r => { if (r.owner == mb) r.done = true; });
+			invokes.RemoveAll(i => i.owner == mb);
+		}
+
+		internal static Coroutine Run(MonoBehaviour owner, IEnumerator routine)
+		{
+			Coroutine c = new Coroutine { owner = owner, done = routine == null };
+			if (c.done) return c;
+			if (!owner.go.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				c.done = true;
+				return c;
+			}
+			c.stack.Add(routine);
+			routines.Add(c);
+			Advance(c);
+			return c;
+		}
+		static bool Ready(Coroutine c)
+		{
+			switch (c.wait)
+			{
+				case WaitForSeconds _: return Time.time >= c.until;
+				case Coroutine k: return k.done;
+				case AsyncOperation a: return a.isDone;
+				case WWW w: return w.isDone;
+				default: return Time.frameCount > c.frame;
+			}
+		}
+		static void Advance(Coroutine c)
+		{
+			while (!c.done)
+			{
+				IEnumerator top = c.stack[c.stack.Count - 1];
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { Report(e); c.done = true; return; }
+				if (!more)
+				{
+					c.stack.RemoveAt(c.stack.Count - 1);
+					c.done = c.stack.Count == 0;
+					continue;
+				}
+				if (top.Current is IEnumerator nested) { c.stack.Add(nested); continue; }
+				c.wait = top.Current;
+				c.frame = Time.frameCount;
+				if (c.wait is WaitForSeconds w) c.until = Time.time + w.seconds;
+				return;
+			}
+		}
+
+		// Instantiate: a deep copy of the tree; components re-created with their serialized fields copied and references into the tree remapped.
+		internal static Object Clone(Object o)
+		{
+			GameObject src = o as GameObject ?? (o as Component)?.go;
+			if (src == null)
+			{
+				Object copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+				copy.destroyed = false;
+				copy.name = o.name + "(Clone)";
+				return copy;
+			}
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject root = Copy(src, null, map);
+			root.name = src.name + "(Clone)";
+			root.transform.localPosition = src.transform.position;
+			root.transform.localRotation = src.transform.rotation;
+			foreach (KeyValuePair<Object, Object> e in map.ToArray())
+				if (e.Key is Component c && !(c is Transform)) CopyFields(c, e.Value, map, 0);
+			Activate(root, true);
+			return map[o];
+		}
+		static GameObject Copy(GameObject s, Transform parent, Dictionary<Object, Object> map)
+		{
+			GameObject d = new GameObject(s.name, false) { tag = s.tag, layer = s.layer, self = s.self, placeholder = s.placeholder };
+			map[s] = d;
+			map[s.transform] = d.transform;
+			d.transform.localPosition = s.transform.localPosition;
+			d.transform.localRotation = s.transform.localRotation;
+			d.transform.localScale = s.transform.localScale;
+			if (parent != null) { d.transform.p = parent; parent.children.Add(d.transform); }
+			foreach (Component c in s.comps)
+				if (!(c is Transform))
+				{
+					Component n = (Component)Activator.CreateInstance(c.GetType(), true);
+					n.go = d;
+					d.comps.Add(n);
+					map[c] = n;
+					if (n is Behaviour b) b.enabled = ((Behaviour)c).enabled;
+					if (n is MonoBehaviour mb) behaviours.Add(mb);
+				}
+			foreach (Transform t in s.transform.children) Copy(t.go, d.transform, map);
+			return d;
+		}
+		// As Unity serializes: plain values, engine objects (remapped into the copy), arrays and lists of these, [Serializable] classes (copied).
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+		{
+			for (Type k = src.GetType(); k != typeof(MonoBehaviour) && k != typeof(Behaviour) && k != typeof(Component) && k != typeof(object); k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(All))
+					if (Serialized(f, k) && Serializable(f.FieldType)) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
+		}
+		static bool Serializable(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || !t.IsAbstract && !t.IsInterface
+				&& !typeof(Delegate).IsAssignableFrom(t) && (t.Assembly == typeof(Engine).Assembly || t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly);
+		}
+		static object Remap(object v, Dictionary<Object, Object> map, int depth)
+		{
+			if (v is Object o) return map.TryGetValue(o, out Object n) ? n : o;
+			if (v == null || v is string || v.GetType().IsValueType) return v;
+			if (v is Array a)
+			{
+				Array b = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+				for (int i = 0; i < b.Length; i++) b.SetValue(Remap(a.GetValue(i), map, depth), i);
+				return b;
+			}
+			if (v is IList l)
+			{
+				IList m = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object x in l) m.Add(Remap(x, map, depth));
+				return m;
+			}
+			if (depth >= 7) return null;
+			Type t = v.GetType();
+			object c = t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+			CopyFields(v, c, map, depth + 1);
+			return c;
+		}
+
+		// Null serialized fields of a GameObject or Component type, on a placeholder, get a child named after the field;
+		// a field of the type of a component being filled above gets that component (a prefab's back-reference).
+		static readonly List<Component> filling = new List<Component>();
+		internal static void Fill(Component c)
+		{
+			if (c.GetType().Assembly == typeof(Engine).Assembly) return;
+			filling.Add(c);
+			for (Type k = c.GetType(); k.Assembly != typeof(Engine).Assembly; k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(All))
+					if (Serialized(f, k) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && f.GetValue(c) == null)
+					{
+						Component up = filling.LastOrDefault(f.FieldType.IsInstanceOfType);
+						GameObject child = up == null ? Find(c.transform, f.Name, true).go : null;
+						f.SetValue(c, up ?? (f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType)));
+					}
+			filling.Remove(c);
+		}
+		static bool Serialized(FieldInfo f, Type k)
+		{
+			return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || k.Assembly == typeof(Engine).Assembly || f.IsDefined(typeof(SerializeField), true));
+		}
+	}
+}
