@@ -213,7 +213,7 @@ public class UIMailNoticePopup : MonoBehaviour
         return s_inst.gameObject.activeSelf;
     }
     
-    public static void SetActive(bool bActive, EUtil.MailPostType mPType, MailManager.NoticePost noticemail)
+    public static void SetActive(bool bActive, EUtil.MailPostType mPType, MailManager.NoticePost noticemail = null)
     {
         UIMailNoticePopup obj = null;
         if (bActive)

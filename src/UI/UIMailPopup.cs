@@ -249,7 +249,7 @@ public class UIMailPopup : MonoBehaviour
     }
     
     public static void SetActive(bool bActive, bool isAll, EUtil.MailPostType mPType, 
-                                 MailManager.MailGift gift, int allFriendShipCount = 0)
+                                 MailManager.MailGift gift = null, int allFriendShipCount = 0)
     {
         UIMailPopup obj = null;
         if (bActive)

@@ -88,7 +88,7 @@ public class UITutorialDescPopup : MonoBehaviour {
 		Destroy (gameObject);
 	}
 
-	public static void SetActive( bool bActive, int Num, GameObject target = null )
+	public static void SetActive( bool bActive, int Num = 0, GameObject target = null )
 	{
 		UITutorialDescPopup _inst = null;
 		if ( bActive )

@@ -52,7 +52,7 @@ namespace Facebook.MiniJSON
 					foreach (JsonElement i in e.EnumerateArray()) l.Add(Value(i));
 					return l;
 				case JsonValueKind.String: return e.GetString();
-				case JsonValueKind.Number: return e.TryGetInt64(out long n) ? n : e.GetDouble();
+				case JsonValueKind.Number: return e.TryGetInt64(out long n) ? (object)n : e.GetDouble();
 				case JsonValueKind.True: return true;
 				case JsonValueKind.False: return false;
 				default: return null;

@@ -37,9 +37,9 @@ namespace Soomla.Store
 
 	public class VirtualItem
 	{
-		public string Name, Description, ItemId;
+		public string ItemId;
 
-		public VirtualItem(string name, string description, string itemId) { Name = name; Description = description; ItemId = itemId; }
+		public VirtualItem(string name, string description, string itemId) { ItemId = itemId; }
 	}
 
 	public class VirtualCurrency : VirtualItem
@@ -54,16 +54,9 @@ namespace Soomla.Store
 
 	public class VirtualCurrencyPack : PurchasableVirtualItem
 	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
 		public PurchaseWithMarket PurchaseType;
 
-		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseWithMarket purchaseType) : base(name, description, itemId)
-		{
-			CurrencyAmount = currencyAmount;
-			CurrencyItemId = currencyItemId;
-			PurchaseType = purchaseType;
-		}
+		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseWithMarket purchaseType) : base(name, description, itemId) { PurchaseType = purchaseType; }
 	}
 
 	public class VirtualGood { }
@@ -77,7 +70,7 @@ namespace Soomla.Store
 		public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId, price); }
 	}
 
-	// The market's own price text is never fetched, so the currency texts stay empty (the shop screens then show the table's price).
+	// The market never sends its price texts, so they stay empty (the shop screens then show "BUY").
 	public class MarketItem
 	{
 		public string ProductId;

@@ -54,20 +54,16 @@ public class SocketJSONObject
 	public void AddField(string key, SocketJSONObject value) { if (type == Type.NULL) type = Type.OBJECT; keys.Add(key); list.Add(value ?? new SocketJSONObject(Type.NULL)); }
 	public void AddField(string key, string value) { AddField(key, new SocketJSONObject(Type.STRING, value)); }
 	public void AddField(string key, int value) { AddField(key, Num(value)); }
-	public void AddField(string key, long value) { AddField(key, Num(value)); }
 	public void AddField(string key, float value) { AddField(key, Num(value)); }
-	public void AddField(string key, double value) { AddField(key, Num(value)); }
 	public void AddField(string key, bool value) { AddField(key, Bool(value)); }
 
 	public void Add(SocketJSONObject value) { if (type == Type.NULL) type = Type.ARRAY; list.Add(value ?? new SocketJSONObject(Type.NULL)); }
 	public void Add(string value) { Add(new SocketJSONObject(Type.STRING, value)); }
 	public void Add(int value) { Add(Num(value)); }
-	public void Add(long value) { Add(Num(value)); }
 	public void Add(float value) { Add(Num(value)); }
-	public void Add(double value) { Add(Num(value)); }
 	public void Add(bool value) { Add(Bool(value)); }
 
-	static SocketJSONObject Num(IFormattable value) { return new SocketJSONObject(Type.NUMBER, value.ToString(value is float || value is double ? "R" : null, CultureInfo.InvariantCulture)); }
+	static SocketJSONObject Num(IFormattable value) { return new SocketJSONObject(Type.NUMBER, value.ToString(value is float ? "R" : null, CultureInfo.InvariantCulture)); }
 	static SocketJSONObject Bool(bool value) { return new SocketJSONObject(Type.BOOL, value ? "true" : "false"); }
 
 	public override string ToString()
@@ -81,7 +77,7 @@ public class SocketJSONObject
 		{
 			if (i > 0) sb.Append(',');
 			if (type == Type.OBJECT) sb.Append(JsonSerializer.Serialize(keys[i], quote)).Append(':');
-			sb.Append(list[i]);
+			sb.Append(list[i].ToString());
 		}
 		return sb.Append(type == Type.OBJECT ? "}" : "]").ToString();
 	}

@@ -55,6 +55,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Engine.routines.ForEach(c => { if (c.owner == this) c.done = true; }); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, due = Time.time + time, rate = repeatRate }); }
+		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 	}
 }

@@ -286,6 +286,23 @@ namespace UnityEngine
 				foreach (FieldInfo f in k.GetFields(All))
 					if (Serialized(f, k) && Serializable(f.FieldType)) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
 		}
+		// As Unity's serializer leaves them on a new component of the game: no null string, array, list or [Serializable] object.
+		internal static void Init(object o, int depth)
+		{
+			for (Type k = o.GetType(); k.Assembly != typeof(Engine).Assembly && k != typeof(object); k = k.BaseType)
+				foreach (FieldInfo f in k.GetFields(All))
+				{
+					Type t = f.FieldType;
+					if (!Serialized(f, k) || !Serializable(t) || f.GetValue(o) != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType || depth >= 7) continue;
+					object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t);
+					f.SetValue(o, v);
+					if (!(v is string || v is IList)) Init(v, depth + 1);
+				}
+		}
+		static object New(Type t)
+		{
+			return t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+		}
 		static bool Serializable(Type t)
 		{
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
@@ -310,8 +327,7 @@ namespace UnityEngine
 				return m;
 			}
 			if (depth >= 7) return null;
-			Type t = v.GetType();
-			object c = t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+			object c = New(v.GetType());
 			CopyFields(v, c, map, depth + 1);
 			return c;
 		}

@@ -48,6 +48,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			comps.Add(c);
+			Engine.Init(c, 0);
 			if (placeholder) Engine.Fill(c);
 			if (c is MonoBehaviour mb && !asset)
 			{

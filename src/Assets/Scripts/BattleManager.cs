@@ -13,6 +13,8 @@ public class BattleManager : MonoBehaviour
 	private bool isPlayingBattle;					// 배틀 진행중인지 체크
 	private bool isPauseBattle;						// 정말로 정지	
 	public bool IsQuest;							// 퀘스트 배틀 (ManagerNumeric.QuestIndex)
+	public bool IsMasterSkillPool, IsDungeonRotateBonus, IsFountainTime;	// 배틀 리셋 화면의 드롭 카드 표시 조건 (UI.GetCardInfo)
+	public EUtil.BattleResult CardDropCheck { get { return Managers.I.Mob.NowBattleDropHero.Count > 0 ? EUtil.BattleResult.Win : EUtil.BattleResult.Lose; } }	// 이번 배틀에 드롭(포획)된 영웅이 있는가
 
 	private EUtil.DungeonType _DungeonType = EUtil.DungeonType.None;	// 현재 배틀 던전 종류
 	private EUtil.BattleType _mainBattleType = EUtil.BattleType.None;	// 현재 배틀 종류
@@ -1532,7 +1534,7 @@ public class BattleManager : MonoBehaviour
 		// 적이 아니면 ( 가운데 ai에 찾는 인덱스 제한이 없어서 셋타겟 관리가 바로 보이지 않는 단점이 있다. 1~7끊어서 찾으려해도 우리는 슬롯 인덱스가 적이 선공자가 아니면 1~7 인덱스 )
 		else
 		{
-            SkillData.SkillInfo skillInfo = null;
+            SkillData.SkillInfo skillInfo = default;
             if (eSkillModeType != EUtil.SkillModeType.None)
             {
                 skillInfo = (eSkillModeType == EUtil.SkillModeType.Skill00) ? attacker.Stat.SkillData0 : attacker.Stat.SkillData1;

@@ -134,7 +134,7 @@ public class StageManager : MonoBehaviour
 		}
 	}
 	
-	public void Next(EUtil.MapType eType, string szName, EUtil.BGType bType)
+	public void Next(EUtil.MapType eType, string szName, EUtil.BGType bType = EUtil.BGType.Black)
 	{
 		if(!isSceneLoading)
 		{

@@ -34,7 +34,7 @@ public class UIChat : MonoBehaviour
 		}
 	}
 
-	public static void SetActive(bool bActive, bool IsCommonChat)
+	public static void SetActive(bool bActive, bool IsCommonChat = false)
 	{
 		if (bActive)
 		{

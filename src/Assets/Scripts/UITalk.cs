@@ -485,7 +485,7 @@ public class UITalk : MonoBehaviour {
 		return s_inst.gameObject.activeSelf;
 	}
 	
-	public static void SetActive(bool bActive, int questIndex, bool isReturn = false) {
+	public static void SetActive(bool bActive, int questIndex = 0, bool isReturn = false) {
 		UITalk agent = null;
 		if(bActive == true) {
 			agent = Inst;

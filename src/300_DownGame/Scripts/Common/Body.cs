@@ -769,7 +769,7 @@ public class Body : MonoBehaviour
 	//===========================================================================================================
 	// Die
 	//===========================================================================================================
-	public bool SetDie(Body attacker, bool isBuff, EUtil.DieState _dStat)
+	public bool SetDie(Body attacker, bool isBuff = false, EUtil.DieState _dStat = EUtil.DieState.CommonDie)
 	{
 		dState = _dStat;
 

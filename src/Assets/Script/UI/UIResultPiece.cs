@@ -328,7 +328,7 @@ public class UIResultPiece : MonoBehaviour
 		}
 	}
 
-	public void isEnableCheck(bool b, bool effect)
+	public void isEnableCheck(bool b, bool effect = true)
 	{
 		info.gameObject.SetActive(b);
 		_itemInfo.SetActive(effect);

@@ -65,7 +65,7 @@ public static class CFunc
 	}
 
 	// 화면을 UI 루트(UICamera) 밑에 붙인다
-	public static void UIChildAttach(GameObject go)
+	public static void UIChildAttach(this GameObject go)
 	{
 		go.transform.parent = GetChild(GetHUD(), "UICamera").transform;
 		SetChildLayer(go, LayerMask.NameToLayer("UI"));

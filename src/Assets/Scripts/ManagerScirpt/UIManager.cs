@@ -1465,7 +1465,7 @@ public class UIManager : MonoBehaviour
             else
             {
                 CFunc.GetHUDC().SetVillageVisible(true);
-                CFunc.GetHUDC().TopInfos.SetVisibleTopValue(SetGold: true, SetDia: true, SetStamina: true, SetEnergy: false, SetFriendship: false, SetGuildPoint: false);
+                CFunc.GetHUDC().TopInfos.SetVisibleTopValue(true, true, true, false, false, false);
 
                 CFunc.VillageUIMode(false);
                 CFunc.GetHUDC().TopInfos.gameObject.SetActive(true);

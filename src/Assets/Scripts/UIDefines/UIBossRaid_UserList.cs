@@ -162,7 +162,7 @@ public class UIPopupBossRaidUserList : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
-    public static void SetActive(bool bActive, int MobTotalHP)
+    public static void SetActive(bool bActive, int MobTotalHP = 0)
     {
         UIPopupBossRaidUserList tUI = null;
         if (bActive == true)

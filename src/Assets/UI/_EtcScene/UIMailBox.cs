@@ -58,7 +58,7 @@ public class UIMailBox  : MonoBehaviour {
     }
 
     #region 공용함수
-    public static void SetActive(bool bActive , int nSelectTab)
+    public static void SetActive(bool bActive , int nSelectTab = 0)
     {
         UIMailBox tNew = null;
         if (bActive)

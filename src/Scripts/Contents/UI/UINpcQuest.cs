@@ -133,7 +133,7 @@ public class UINpcQuest : UnityEngine.MonoBehaviour
 		return s_inst.gameObject.activeSelf;
 	}
 
-	public static void SetActive(bool bActive, bool isLevel, GameObject obj = null, string objName = "")
+	public static void SetActive(bool bActive, bool isLevel = false, GameObject obj = null, string objName = "")
 	{
 		UINpcQuest ui = null;
 

@@ -640,7 +640,7 @@ public class UICardLevelup : MonoBehaviour
         }
     }
 
-    public void LevelupResult( int iBeforeLevel, int IsFirst20LV, int GetOhoo )
+    public void LevelupResult( int iBeforeLevel, int IsFirst20LV = 0, int GetOhoo = 0 )
     {
         for (int i = 0; i < CardlevelupBtns.Length; ++i )
         {

@@ -126,7 +126,7 @@ public class UIInputPopup : MonoBehaviour
         string code = PritavanApi.getBonus(text);
         Debug.Log("code : " + code);
         //! result - success | fail
-        JSONObject data = new JSONObject(code);
+        SocketJSONObject data = new SocketJSONObject(code);
         string result = data.GetField("result").str;
         UILoading.SetActive(false);
         if (result.ToLower().Equals("success"))

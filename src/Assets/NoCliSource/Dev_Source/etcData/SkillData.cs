@@ -137,7 +137,7 @@ public class SkillData
             return Name;
         }
 
-        public string GetDesc(int Level)
+        public string GetDesc(int Level = -1)
         {
             //스킬 타입
             string attackSubType1 = CFunc.SkillAttackSubTypeText(this.attackSubType1);

@@ -55,7 +55,7 @@ public class UICardMoreInfoPopup : MonoBehaviour
 		return s_inst.gameObject.activeSelf;
 	}
 	
-	public static void SetActive(bool bActive, UserManager.HeroInfo hInfo)
+	public static void SetActive(bool bActive, UserManager.HeroInfo hInfo = null)
 	{
 		UICardMoreInfoPopup		popup = null;
 		if (bActive)
@@ -233,8 +233,8 @@ public class UICardMoreInfoPopup : MonoBehaviour
 			UserManager.HeroInfo					LeaderDefHInfo		= SingletonMono<Managers>.I.UserInfo.GetLeaderHero(iDeckIndex, iTeamNumber);
 			abilityIndexs.Add(LeaderDefHInfo.LeaderSkillIndex);		// 2. 리더스킬
 			
-			List<int>		passive	= PartyData.I.GetPassiveListInParty(iDeckIndex, iTeamNumber, true);
-			abilityIndexs.AddRange(passive);						// 3. 파티 어그로 버프 (앞,위치버프)
+			List<int>		partyPassive	= PartyData.I.GetPassiveListInParty(iDeckIndex, iTeamNumber, true);
+			abilityIndexs.AddRange(partyPassive);						// 3. 파티 어그로 버프 (앞,위치버프)
 			abilityIndexs.AddRange(masterInfo.Buffs);				// 4. 선장
 		}
 

@@ -177,7 +177,7 @@ public class UIPopupDataList : MonoBehaviour
         yield return new WaitForEndOfFrame();
     }
 
-    public static void SetActive(bool bActive, PopupType pType, EUtil.PopType eType, string szTitle, string szSubject, string szDecide = "OK", string szYes = "YES", string szNo = "NO")
+    public static void SetActive(bool bActive, PopupType pType, EUtil.PopType eType, string szTitle = null, string szSubject = null, string szDecide = "OK", string szYes = "YES", string szNo = "NO")
     {
         UIPopupDataList inst = null;
 

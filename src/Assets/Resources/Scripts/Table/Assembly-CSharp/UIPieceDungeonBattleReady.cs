@@ -135,9 +135,9 @@ public class UIPieceDungeonBattleReady : MonoBehaviour
 					var skicon1 = activeSkills[0].gameObject.transform.FindChild("icon");
 				
 					skicon1.gameObject.SetActive(true);
-					Texture icon1 = Resources.Load("Image/Skill/"+mInfo.Value.SkillIcon1, typeof(Texture)) as Texture;
-					if(icon1)
-						skicon1.GetComponent<UITexture>().mainTexture = icon1;
+					Texture sIcon1 = Resources.Load("Image/Skill/"+mInfo.Value.SkillIcon1, typeof(Texture)) as Texture;
+					if(sIcon1)
+						skicon1.GetComponent<UITexture>().mainTexture = sIcon1;
 					else
 						Debug.Log("Image/Skill/"+mInfo.Value.SkillIcon1+" not exist");
 				}
@@ -157,9 +157,9 @@ public class UIPieceDungeonBattleReady : MonoBehaviour
 					var skicon2 = activeSkills[1].gameObject.transform.FindChild("icon");
 					
 					skicon2.gameObject.SetActive(true);
-					Texture icon2 = Resources.Load("Image/Skill/"+mInfo.Value.SkillIcon2, typeof(Texture)) as Texture;
-					if(icon2)
-						skicon2.GetComponent<UITexture>().mainTexture = icon2;
+					Texture sIcon2 = Resources.Load("Image/Skill/"+mInfo.Value.SkillIcon2, typeof(Texture)) as Texture;
+					if(sIcon2)
+						skicon2.GetComponent<UITexture>().mainTexture = sIcon2;
 					else
 						Debug.Log("Image/Skill/"+mInfo.Value.SkillIcon2+" not exist");
 				}

@@ -43,7 +43,7 @@ public class UIBattleInfoDetail : MonoBehaviour
 		return s_inst.gameObject.activeSelf;
 	}
 	
-	public static void SetActive(bool bActive, Body pSelectBody)
+	public static void SetActive(bool bActive, Body pSelectBody = null)
 	{
 		UIBattleInfoDetail tInst = null;
 		
