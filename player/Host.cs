@@ -58,7 +58,11 @@ public static class Host
 	public static GameObject Find(string name)
 	{
 		Transform t = All().LastOrDefault(x => { string p = Path(x); return p == name || p.EndsWith("/" + name); });
-		if (t == null) Out.WriteLine("no active object " + name);
+		// A field's placeholder child is named after the field; its prefab named it as typed, in another case.
+		string last = name.Substring(name.LastIndexOf('/') + 1);
+		if (t == null) t = All().LastOrDefault(x => string.Equals(Path(x), name, StringComparison.OrdinalIgnoreCase) || Path(x).EndsWith("/" + name, StringComparison.OrdinalIgnoreCase));
+		if (t != null) t.name = last;
+		else Out.WriteLine("no active object " + name);
 		return t ? t.gameObject : null;
 	}
 

@@ -17,14 +17,12 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Korean; } }
+		// A folder of this machine; the host (a test) may point it elsewhere for a new device.
+		static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Assembly-CSharp");
 		public static string persistentDataPath
 		{
-			get
-			{
-				string p = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Assembly-CSharp");
-				Directory.CreateDirectory(p);
-				return p;
-			}
+			get { Directory.CreateDirectory(dataPath); return dataPath; }
+			set { dataPath = value; }
 		}
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.pendingLevel = new AsyncOperation { level = name }; }
