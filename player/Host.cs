@@ -36,7 +36,7 @@ public static class Host
 			case "frames": Frames(a.Length > 1 ? int.Parse(a[1]) : 1); break;
 			case "screen": Screen(); break;
 			case "click": Click(Find(a[1]), a.Length > 2 ? a[2] : "OnBtnClick"); Frames(1); break;
-			case "type": Enter(Find(a[1]), a.Length > 2 ? a[2] : ""); Frames(1); break;
+			case "type": Enter(Find(a[1].Split('@')[0]), a.Length > 2 ? a[2] : "", a[1].Contains('@') ? a[1].Split('@')[1] : null); Frames(1); break;
 			case "server": Managers.I.Socket.Receive(a[1], a.Length > 2 ? a[2] : null); Frames(1); break;
 			default: Out.WriteLine("commands: frames N | click <name or path> [handler] | type <name or path> <text> | server <event> <json> | screen | quit"); break;
 		}
@@ -61,7 +61,12 @@ public static class Host
 		// A field's placeholder child is named after the field; its prefab named it as typed, in another case.
 		string last = name.Substring(name.LastIndexOf('/') + 1);
 		if (t == null) t = All().LastOrDefault(x => string.Equals(Path(x), name, StringComparison.OrdinalIgnoreCase) || Path(x).EndsWith("/" + name, StringComparison.OrdinalIgnoreCase));
-		if (t != null) t.name = last;
+		// or after the field with its g prefix (gYes: the prefab's "yes").
+		string g = name.Substring(0, name.Length - last.Length) + "g" + last;
+		if (t == null) t = All().LastOrDefault(x => string.Equals(Path(x), g, StringComparison.OrdinalIgnoreCase) || Path(x).EndsWith("/" + g, StringComparison.OrdinalIgnoreCase));
+		// A prefab's button that the code never looks up (only its handler reads its name): the placeholder makes it under its parent.
+		if (t == null && name.LastIndexOf('/') > 0) { GameObject p = Find(name.Substring(0, name.LastIndexOf('/'))); if (p != null) t = p.transform.Find(last); }
+		if (t != null) { if (!Path(t).EndsWith(name)) t.name = last; }
 		else Out.WriteLine("no active object " + name);
 		return t ? t.gameObject : null;
 	}
@@ -77,14 +82,25 @@ public static class Host
 				MonoBehaviour target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(handler,
 					System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
 				if (target != null) { button.onClick.Add(new EventDelegate(target, handler)); break; }
+				// or to a handler of the clicked object (NGUI's UIButtonMessage sends it the button's object).
+				MonoBehaviour owner = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethod(handler, new[] { typeof(GameObject) }) != null);
+				if (owner != null) { button.onClick.Add(new EventDelegate(() => owner.GetType().GetMethod(handler, new[] { typeof(GameObject) }).Invoke(owner, new object[] { go }))); break; }
 			}
 		UICamera.Click(go);
 	}
 
-	public static void Enter(GameObject go, string text)
+	// `type <name>@<handler> <text>`: an input with no onSubmit of its own is wired to handler, as its prefab would be (OnChange(string) too: NGUI passes null).
+	public static void Enter(GameObject go, string text, string handler = null)
 	{
 		if (go == null) return;
 		UIInput input = go.GetComponents<UIInput>().FirstOrDefault() ?? go.AddComponent<UIInput>();
+		if (handler != null && input.onSubmit.Count == 0)
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				MonoBehaviour target = t.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetMethods(
+					System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Any(x => x.Name == handler));
+				if (target != null) { input.onSubmit.Add(new EventDelegate(target, handler)); break; }
+			}
 		input.value = text;
 		input.Submit();
 	}

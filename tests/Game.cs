@@ -1,5 +1,8 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -12,11 +15,31 @@ public static class Game
 	{
 		StringWriter output = new StringWriter();
 		Host.Out = output;
-		// A new device each time: no saved settings.
+		// A new process for the game: its static state as at load (taken before the first game ran), and a new device.
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		if (initial == null)
+			initial = typeof(Managers).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
+		foreach ((FieldInfo f, object v) in initial) f.SetValue(null, Copy(v));
 		Host.Start();
 		Host.Frames(frames);
 		return output;
+	}
+
+	static List<(FieldInfo, object)> initial;
+
+	// A collection anew with the same items; other values as they are.
+	static object Copy(object v)
+	{
+		if (v is IEnumerable items && !(v is string) && !v.GetType().IsArray && v.GetType().GetConstructor(System.Type.EmptyTypes) != null)
+		{
+			object c = System.Activator.CreateInstance(v.GetType());
+			if (c is IDictionary d) foreach (DictionaryEntry e in (IDictionary)v) d.Add(e.Key, e.Value);
+			else if (c is IList l) foreach (object x in items) l.Add(x);
+			return c;
+		}
+		return v is System.Array a ? a.Clone() : v;
 	}
 
 	public static void Run(params string[] commands)

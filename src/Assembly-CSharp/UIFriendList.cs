@@ -202,7 +202,7 @@ public class UIFriendList : MonoBehaviour {
 				if(f1.LastAcessTime > f2.LastAcessTime)
 					return -1;
 				
-				return 0;
+				return f1.LastAcessTime < f2.LastAcessTime ? 1 : 0;
 			}
 			                                        );
 		}
@@ -213,7 +213,7 @@ public class UIFriendList : MonoBehaviour {
 				if(f1.LastAcessTime < f2.LastAcessTime)
 					return -1;
 				
-				return 0;
+				return f1.LastAcessTime > f2.LastAcessTime ? 1 : 0;
 			}
 			                                               );
 		}

@@ -47,7 +47,7 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public string spriteName;
+	public string spriteName = "";
 	public float fillAmount = 1f;
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): animation. No clip holds art here: a clip has length 0, so a played animation has
-// ended at once (isPlaying is false) and no animation event fires; flows that poll for the end go on.
+// ended at once (isPlaying is false); flows that poll for the end go on. The events of an Animator's states are sent as its class says.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -42,10 +42,24 @@ namespace UnityEngine
 		public string stringParameter;
 	}
 
+	// A state's clip holds its animation events in its art; here a played state sends them, at the next frame, to the behaviours
+	// of its object as Unity does: an attack or skill state (Attack*, Skill*) its hit (fireattack, firerangeattack, firebuff: each
+	// receiver acts only for its own order), Defence firedefence, Action firedashaction, and the Die bool firedie.
 	public class Animator : Behaviour
 	{
-		public void Play(string stateName) { }
-		public void Play(string stateName, int layer, float normalizedTime) { }
-		public void SetBool(string name, bool value) { }
+		public void Play(string stateName) { Fire(stateName); }
+		public void Play(string stateName, int layer, float normalizedTime) { Fire(stateName); }
+		public void SetBool(string name, bool value) { if (name == "Die" && value) Fire(name); }
+		void Fire(string state)
+		{
+			string[] events = state.StartsWith("Attack") || state.StartsWith("Skill") ? new[] { "fireattack", "firerangeattack", "firebuff" }
+				: state == "Defence" ? new[] { "firedefence" } : state == "Action" ? new[] { "firedashaction" } : state == "Die" ? new[] { "firedie" } : new string[0];
+			if (events.Length > 0) foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>()) mb.StartCoroutine(Send(mb, events));
+		}
+		static IEnumerator Send(MonoBehaviour mb, string[] events)
+		{
+			yield return null;
+			foreach (string e in events) Engine.Call(mb, e);
+		}
 	}
 }

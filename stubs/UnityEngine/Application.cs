@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Korean; } }
 		// A folder of this machine; the host (a test) may point it elsewhere for a new device.
-		static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Assembly-CSharp");
+		static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) is string d && d != "" ? d : System.IO.Path.GetTempPath(), "Assembly-CSharp");
 		public static string persistentDataPath
 		{
 			get { Directory.CreateDirectory(dataPath); return dataPath; }

@@ -79,7 +79,13 @@ namespace UnityEngine
 			foreach (GameObject g in Roots()) if (!g.keep) DestroyNow(g);
 			Application.loadedLevelName = name;
 			SceneObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+			if (SceneRoots.TryGetValue(name, out string roots)) foreach (string r in roots.Split(' ')) { string[] p = r.Split('/', 2); GameObject g = GameObject.Find("/" + p[0]) ?? SceneObject(p[0]); if (p.Length > 1) Find(g.transform, p[1], true); }
 		}
+
+		// The placed roots of a scene that the game's code finds by name (GameObject.Find), as the scene holds them.
+		static readonly Dictionary<string, string> SceneRoots = new Dictionary<string, string> { { "Village", "Village3D Npcs InfoValue/Stats 3DUI/player_info/play_info2" },
+			// a battle map: the ZoneSetting drum that turns the map, its ground pieces _00.._03 (a/b: a placed child)
+			{ "BattleZone_01", "ZoneSetting/BattleZone_01/BattleZone_01_00 ZoneSetting/BattleZone_01/BattleZone_01_01 ZoneSetting/BattleZone_01/BattleZone_01_02 ZoneSetting/BattleZone_01/BattleZone_01_03" } };
 
 		// A scene's object: a placeholder root holding the given components, as if placed in the scene (all are there before the first Awake).
 		public static GameObject SceneObject(string name, params Type[] components)
@@ -335,18 +341,62 @@ namespace UnityEngine
 		// Null serialized fields of a GameObject or Component type, on a placeholder, get a child named after the field;
 		// a field of the type of a component being filled above gets that component (a prefab's back-reference).
 		static readonly List<Component> filling = new List<Component>();
+		// The array fields whose parts the game's code reads by name or position, as their prefabs hold them: "Class.field" -> the child paths.
+		static readonly Dictionary<string, string> PrefabArrays = new Dictionary<string, string>
+		{
+			{ "UIItem3.ChildTrans", "0 1 2" }, { "UIDungeonBattleReady.BuffItems", "tMid/item0 tMid/item1" },
+			{ "UIItemList.items", "Top/Equip0 Top/Equip1 Top/Equip2" },
+			{ "UIMailNoticePopup.items", "items/0 items/1 items/2 items/3 items/4" }, { "UIMailBox.Btns", "Top/0 Top/1 Top/2 Top/3" },
+			{ "UIHeroBookInfo.activeSkills", "skill0 skill1" },
+			{ "UITeamSetting.teamButtons", "0TopL 1TopL 2TopL" },
+			{ "UIUserInfo.HeroBtn", "Center/Btn0 Center/Btn1 Center/Btn2 Center/Btn3" }, { "UIUserInfo.Btns", "Bottom/OneBtn Bottom/TwoBtn Bottom/ThreeBtn" },
+			{ "UIDeckSetting.DeckBtns", "Deck1Btn Deck2Btn Deck3Btn" }, { "UIDeckSetting.TeamBtns", "Team1 Team2 Team3" },
+			{ "UICardInfos.items", "Top/Items/Equip0 Top/Items/Equip1 Top/Items/Equip2" }, { "UICardInfos.activeSkills", "Top/Skills/skill0 Top/Skills/skill1" },
+			{ "UIPopupInfo.items", "Items/Equip0 Items/Equip1 Items/Equip2" }, { "UIPopupInfo.activeSkills", "Skills/skill0 Skills/skill1" },
+			{ "UICardLevelup.CardlevelupBtns", "DetailTop/Cards/0 DetailTop/Cards/1 DetailTop/Cards/2 DetailTop/Cards/3 DetailTop/Cards/4 DetailTop/Cards/5" },
+		};
+		// The prefab's event wiring that the code never sets: "Class" -> "path>Method" for the end of a tween (stopped until the code
+		// starts it) or, "path>UIToggle>Method", for a toggle's change.
+		static readonly Dictionary<string, string> PrefabEvents = new Dictionary<string, string>
+		{
+			{ "UICardLevelup", "DetailTop/Cards/0>SetAniFinish DetailTop/Cards/1>SetAniFinish DetailTop/Cards/2>SetAniFinish DetailTop/Cards/3>SetAniFinish DetailTop/Cards/4>SetAniFinish DetailTop/Cards/5>SetAniFinish LevelupEffect>LevelupEffectEnd" },
+			{ "UICardTranscendence", "DetailTop/point>SetAniFinish" },
+			{ "UISellPopup", "t0/Toggle>UIToggle>Notify1 t1/Toggle>UIToggle>Notify2 t2/Toggle>UIToggle>Notify3 t3/Toggle>UIToggle>Notify4 checklevel>UIToggle>NotifyLevel" },
+		};
+		// Plain values that a prefab sets and the game's code divides or counts by: "Class.field" -> the value (a mob's animation events: one hit a clip).
+		static readonly Dictionary<string, object> PrefabValues = new Dictionary<string, object>
+		{
+			{ "Anim.AttackEventCnt", 1 }, { "Anim.Skill0EventCnt", 1 }, { "Anim.Skill1EventCnt", 1 },
+		};
 		internal static void Fill(Component c)
 		{
 			if (c.GetType().Assembly == typeof(Engine).Assembly) return;
 			filling.Add(c);
 			for (Type k = c.GetType(); k.Assembly != typeof(Engine).Assembly; k = k.BaseType)
 				foreach (FieldInfo f in k.GetFields(All))
-					if (Serialized(f, k) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && f.GetValue(c) == null)
+					if (PrefabValues.TryGetValue(k.Name + "." + f.Name, out object value)) f.SetValue(c, value);
+					else if (Serialized(f, k) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && f.GetValue(c) == null)
 					{
 						Component up = filling.LastOrDefault(f.FieldType.IsInstanceOfType);
 						GameObject child = up == null ? Find(c.transform, f.Name, true).go : null;
 						f.SetValue(c, up ?? (f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType)));
 					}
+					else if (f.FieldType.IsArray && f.GetValue(c) is Array && ((Array)f.GetValue(c)).Length == 0 && PrefabArrays.TryGetValue(k.Name + "." + f.Name, out string paths))
+					{
+						string[] ps = paths.Split(' ');
+						Array b = Array.CreateInstance(f.FieldType.GetElementType(), ps.Length);
+						for (int i = 0; i < ps.Length; i++) { GameObject g = Find(c.transform, ps[i], true).go; b.SetValue(f.FieldType.GetElementType() == typeof(GameObject) ? g : (object)g.GetComponent(f.FieldType.GetElementType()), i); }
+						f.SetValue(c, b);
+					}
+			if (PrefabEvents.TryGetValue(c.GetType().Name, out string events))
+				foreach (string e in events.Split(' '))
+				{
+					string[] pm = e.Split('>');
+					GameObject g = Find(c.transform, pm[0], true).go;
+					EventDelegate d = new EventDelegate((MonoBehaviour)c, pm[pm.Length - 1]);
+					if (pm.Length > 2) g.GetComponent<UIToggle>().onChange.Add(d);
+					else { UITweener t = g.GetComponents<UITweener>().FirstOrDefault() ?? g.AddComponent<TweenPosition>(); t.enabled = false; t.onFinished.Add(d); }
+				}
 			filling.Remove(c);
 		}
 		static bool Serialized(FieldInfo f, Type k)

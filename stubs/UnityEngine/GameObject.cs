@@ -96,7 +96,7 @@ namespace UnityEngine
 			foreach (GameObject g in Engine.objects)
 			{
 				string p = Engine.Path(g.transform);
-				if (g.activeInHierarchy && (name.StartsWith("/") ? "/" + p == name : p == name || p.EndsWith("/" + name))) return g;
+				if (!g.destroyed && g.activeInHierarchy && (name.StartsWith("/") ? "/" + p == name : p == name || p.EndsWith("/" + name))) return g;
 			}
 			return null;
 		}

@@ -67,9 +67,11 @@ namespace UnityEngine
 		}
 
 		// The game's folder: the one holding src/ and Assembly-CSharp.csproj, above the program or the current directory.
+		// This file's own folder, where it was built: the checkout, wherever the build's output went.
+		static string Here([System.Runtime.CompilerServices.CallerFilePath] string file = "") { return System.IO.Path.GetDirectoryName(file); }
 		internal static string Root()
 		{
-			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), Here() })
 				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 					if (Directory.Exists(System.IO.Path.Combine(d.FullName, "src")) && System.IO.File.Exists(System.IO.Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) return d.FullName;
 			return null;

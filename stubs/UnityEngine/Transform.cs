@@ -36,7 +36,12 @@ namespace UnityEngine
 		}
 		public Transform root { get { return p == null ? this : p.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		// On a placeholder a missing child of that index is created, as the prefab would have held it.
+		public Transform GetChild(int index)
+		{
+			while (go.placeholder && index >= children.Count) { Transform n = new GameObject("Child" + children.Count, go.asset) { placeholder = true, layer = go.layer }.transform; n.p = this; children.Add(n); }
+			return children[index];
+		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 position

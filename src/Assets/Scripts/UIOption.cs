@@ -39,6 +39,7 @@ public class UIOption : MonoBehaviour
 		foreach(Option.GameOptionType type in Toggles)
 			Refresh(type);
 		SetLoginBtn();
+		transform.FindChild("CouponBtn").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_1223");
 	}
 
 	float GetValue(Option.GameOptionType type)
@@ -81,6 +82,10 @@ public class UIOption : MonoBehaviour
 		{
 			CFunc.Loading(true);
 			Social.localUser.Authenticate(ProcessAuthentication);
+		}
+		else if(name.Equals("CouponBtn"))
+		{
+			UIInputPopup.SetActive(true, UIInputPopup.InputType.Coupon);
 		}
 		else if(System.Enum.IsDefined(typeof(Option.GameOptionType), name))
 		{

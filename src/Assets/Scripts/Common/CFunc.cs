@@ -483,7 +483,7 @@ public static class CFunc
 		if (Managers.I.Mob.NowBattleEnemyList.Count > 0)
 			return false;
 		return Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon
-			|| MapData.I.GetMapZoneCount(Managers.I.Map.CurrentMapID) == Managers.I.Map.NowFightZoneIndx - 1;
+			|| MapData.I.GetMapZoneCount(Managers.I.Map.CurrentMapID) == Managers.I.Map.NowFightZoneIndx;
 	}
 
 	// 전투 영웅이 보유 영웅과 다르면(변조) true

@@ -52,7 +52,7 @@ namespace EUtil
 
 	public enum MailTitleType { None, Unknown, AdminReward, AttendEvent, ContactEvent, RaidReward, Event, Notice, Monthly, ShopBuy }
 
-	public enum ReqUserInfoType { UserInfo, UserSearchInfo, AIPvpBattleInfo, RealPvpBattleInfo, FriendPvpBattleInfo, GuildBattleInfo }
+	public enum ReqUserInfoType { UserInfo, UserSearchInfo = UserInfo, AIPvpBattleInfo = 2, RealPvpBattleInfo, FriendPvpBattleInfo, GuildBattleInfo }
 
 	public enum FrinedType { GameFriend, Recommend, Request }
 

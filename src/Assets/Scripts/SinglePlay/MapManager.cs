@@ -111,6 +111,25 @@ public class MapManager : MonoBehaviour
 	{
 	}
 
+	// 던전 달리기(Run): 파티가 다음 전투 지역의 트리거(씬의 콜라이더)에 닿으면 그 지역의 전투가 시작되고,
+	// 지역을 클리어하면(BattleManager.ZoneClear: CurrnetRound++) 다음 지역으로 다시 달린다.
+	void Update()
+	{
+		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon || !Managers.I.Mob.MyPlayer) return;
+		if (CFunc.eGameMode == EUtil.GameMode.Battle && Managers.I.Battle.CurrnetRound == _NowFightZoneIndx && !CFunc.CheckZoneClear())
+			CFunc.eGameMode = EUtil.GameMode.Run;
+		if (CFunc.eGameMode != EUtil.GameMode.Run) return;
+		_NowFightZoneIndx = Managers.I.Battle.CurrnetRound + 1;
+		ReSettingHeroSp();
+		if (Managers.I.Mob.HeroList.Count == 0)
+			Managers.I.Mob.MyMonsterSetting(CFunc.GetOption().BattleDeck, CFunc.GetOption().BattleTeam);
+		Managers.I.Mob.AddEnemyRigidbody(CFunc.SetString("trigger_0", (_NowFightZoneIndx / MaxOneZoneIndex).ToString(), "_0", (_NowFightZoneIndx % MaxOneZoneIndex).ToString()));
+		Managers.I.Mob.AddEnemyGaugeBar();
+		Managers.I.Mob.ReSettingHeroBattle(true);
+		Managers.I.Battle.IsHeroTurnCheck = true;
+		CFunc.eGameMode = EUtil.GameMode.Battle;
+	}
+
 	public void MakeLoad()
 	{
 	}

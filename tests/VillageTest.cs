@@ -1,0 +1,147 @@
+using UnityEngine;
+using Xunit;
+
+// Issue 14: the village, the HUD, my info, options, exit, NPC quests and the tutorial (UI, UITopInfos, UIUserInfo, UIOption, UIExitPopup, UINpcQuest, TutorialManager).
+public class VillageTest
+{
+	const string TownState = "server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":-1,\"RemainSec\":0,\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}";
+	const string Hero = "\"AccountID\":77,\"MaxLevel\":30,\"MobExp\":0,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
+
+	// A known player signs in as a guest and the server answers userlogin, userinfo, herolist and townstate.
+	// The product tables are static and added to at each load: a new start in this process begins them empty, as a new app does.
+	static void ToVillage(int level, int tutorialsDone, int questNum = 1)
+	{
+		ProductData.ProductDataInfos.Clear();
+		ProductData.ProductPriceInfos.Clear();
+		Game.Start();
+		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
+			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
+			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hana\",\"FConnect\":\"2026-01-01\",\"LConnect\":\"2026-12-10\",\"UserLevel\":" + level +
+			",\"Gold\":12345,\"Exp\":340,\"Ohoo\":678,\"LastField\":\"Village\",\"AccountID\":77,\"QuestNum\":" + questNum + ",\"Difficult\":0,\"LeagueIndex\":0,\"LeagueRank\":2,\"Nation\":1,\"IsGuild\":0,\"GuildIndex\":-1," +
+			"\"ManufactureStone\":3,\"AllDungeonClearCount\":0,\"IsAllDungeonClear\":0,\"Tier\":1,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0," +
+			"\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":5,\"ReputationPoint\":40,\"ClearTicket\":2,\"RaidCoin\":0,\"DuelCoin\":0," +
+			"\"DuelScore\":1200,\"LikeCount\":4,\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50},\"masterinfo\":[{\"MasterIndex\":1}]," +
+			"\"PieceDungeonInfo\":[{\"DungeonIndex\":1,\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0}]," +
+			"\"ActionPoint\":[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],\"Tutorial\":[{" + Tutorials(tutorialsDone) + "}]}",
+			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":5,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":3,\"MobIndex\":5," + Hero + "}]," +
+			"\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}",
+			"frames 60", TownState, "frames 30");
+	}
+
+	static string Tutorials(int done)
+	{
+		string s = "";
+		for (int i = 1; i <= 13; i++) s += (i > 1 ? "," : "") + "\"Index_" + i + "\":" + (i <= done ? 1 : 0);
+		return s;
+	}
+
+	[Fact]
+	public void KnownPlayerSeesTheHudOpensMyInfoSetsOptionsAndExits()
+	{
+		ToVillage(12, 13);
+		Assert.Equal("Village", Application.loadedLevelName);
+		Assert.Equal("12,345", Game.Label("UI/TopInfos/GoldCount/Label"));
+		Assert.Equal("678", Game.Label("UI/TopInfos/OhooCount/Label"));
+		Assert.Equal("25/60", Game.Label("UI/TopInfos/DoCount/Label"));
+		Assert.Equal("Lv.12 Hana", Game.Label("UI/TopInfos/Left/Profile/Name"));
+		// 340 of the 1200 experience that level 12 needs (User_LevelUpEXPData).
+		Assert.Equal("28%", Game.Label("UI/TopInfos/Left/Profile/Exp/Label"));
+		Assert.True(Managers.I.Sound.Play_MusicIsPlaying(CM_SOUND.BGM_VILLAGE_THEME));
+		// My info asks the server for the likes, then shows the team of deck 0 with its leader.
+		Game.Run("click TopInfos/Left/MyInfo");
+		Assert.Equal("{\"pN\":\"likecount\",\"arg\":[77]}", Game.LastEmit());
+		Game.Run("server likecount {\"e\":0,\"likecount\":9}", "frames 5");
+		Assert.True(UIUserInfo.GetActive());
+		Assert.Equal("9", Game.Label("UIUserInfo/Top/Infos/Like"));
+		Assert.Equal("40", Game.Label("UIUserInfo/Top/Infos/Fame"));
+		Assert.Equal("1200", Game.Label("UIUserInfo/Top/Infos/BP"));
+		Assert.Equal("Lv.5 " + LangData.Get(MobData.I.GetMobInfo(1).Value.Name), Game.Label("UIUserInfo/Center/point/0/UIHeroInfo/Label"));
+		Assert.Equal("Lv.3 " + LangData.Get(MobData.I.GetMobInfo(5).Value.Name), Game.Label("UIUserInfo/Center/point/1/UIHeroInfo/Label"));
+		// Options: the music toggles off and is kept in PlayerPrefs when the window closes.
+		Game.Run("click TopInfos/Home", "frames 5", "click TopInfos/Option", "click UIOption/BgmSound");
+		Assert.Equal("OFF", Game.Label("UIOption/BgmSound/Label"));
+		Assert.Equal("guest77", Game.Label("UIOption/UserID"));
+		Game.Run("click UIOption/CloseBtn", "frames 5");
+		Assert.False(UIOption.GetActive());
+		Assert.Equal(0f, PlayerPrefs.GetFloat("BgmSound", 1));
+		Assert.False(Managers.I.Sound.IsMusic);
+		// The back key opens the exit popup; yes saves the user on the server.
+		Game.Run("click UI/escape", "frames 5");
+		Assert.Equal(LangData.Get("Text_17"), Game.Label("UIExitPopup/Label2"));
+		Game.Run("click UIExitPopup/yes");
+		Assert.Equal("{\"pN\":\"exituserinfo\",\"arg\":[0,\"guest77\"]}", Game.LastEmit());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The quest of the user's QuestNum marks its NPC; the mark opens the NPC's talk with the reward of the quest.
+	[Fact]
+	public void NpcQuestMarkOpensTheTalkOrTellsTheLevel()
+	{
+		ToVillage(12, 13);
+		Game.Run("click Village/Quests/1", "frames 30");
+		Assert.Equal(LangData.Get("Npc_01"), Game.Label("UITalk/Title"));
+		Assert.Equal(LangData.Get("1001"), Game.Label("UITalk/Subject"));
+		// Below the quest's LimitLevel (quest 3: level 3) the mark only tells the level.
+		ToVillage(2, 13, 3);
+		Game.Run("click Village/Quests/3", "frames 5");
+		Assert.False(UITalk.GetActive());
+		Assert.Equal(string.Format(LangData.Get("Text_903"), 3), Game.Label("UIPopup/Label2"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A new player meets the welcome talk; at level 2 the dungeon offers its tutorial, whose end the server is told.
+	[Fact]
+	public void NewPlayerGoesThroughTheTutorial()
+	{
+		ToVillage(1, 0);
+		Assert.Equal(LangData.Get("Welcome_0"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn");
+		Assert.Equal(LangData.Get("Welcome_1"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn", "click UITutorialTalk/NextBtn", "frames 5");
+		Assert.False(UITutorialTalk.GetActive());
+		ToVillage(2, 1);
+		Game.Run("click Village/Bottom/DungeonBtn VillageBtnClick", "frames 30");
+		Assert.Equal(LangData.Get("Text_188"), Game.Label("UITutorialPopup/Label2"));
+		Game.Run("click UITutorialPopup/yes", "frames 5");
+		Assert.Equal(LangData.Get("2020"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn");
+		Assert.Equal(LangData.Get("2021"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 5");
+		Assert.Equal("{\"pN\":\"cleartutorial\",\"arg\":[77,2]}", Game.LastEmit());
+		Assert.True(Managers.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Exploration));
+		Assert.Equal(LangData.Get("Text_1199"), Game.Label("UIMsgLabel/Label"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Another player's info (otherdeckinfo of type UserInfo, as the friend list and rankings ask it) opens on that player's team.
+	[Fact]
+	public void OtherPlayersInfoOpensOnTheirTeam()
+	{
+		ToVillage(12, 13);
+		Game.Run("server otherdeckinfo {\"e\":0,\"type\":" + (int)EUtil.ReqUserInfoType.UserInfo + ",\"userinfo\":[{\"AccountID\":88,\"NickName\":\"Rival\",\"Nation\":2,\"DuelScore\":1500,\"Tier\":2,\"SelectMasterIndex\":2," +
+			"\"UserLevel\":15,\"ReputationPoint\":30,\"LikeCount\":12}],\"guildinfo\":[{\"IsGuild\":0}],\"BeforePvPInfo\":[{\"IsJoin\":1,\"Rank\":7,\"Percent\":3.5}]," +
+			"\"herolist\":[{\"MobAccountID\":901,\"MobLevel\":9,\"MobIndex\":6," + Hero + "}],\"deckinfo\":[{\"TeamIdx\":0,\"Slot0\":901,\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":901}],\"itemlist\":[]}", "frames 5");
+		Assert.True(UIUserInfo.GetActive());
+		Assert.Equal("Lv.15 Rival", Game.Label("UIUserInfo/Top/TopName/name"));
+		Assert.Equal("12", Game.Label("UIUserInfo/Top/Infos/Like"));
+		Assert.Equal(string.Format(LangData.Get("Text_905"), 3.5f), Game.Label("UIUserInfo/Top/Infos/DualPercent"));
+		Assert.Equal("Lv.9 " + LangData.Get(MobData.I.GetMobInfo(6).Value.Name), Game.Label("UIUserInfo/Center/point/0/UIHeroInfo/Label"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A server answer with e not 0 shows the game's error popup with the error's text.
+	[Theory]
+	[InlineData("likecount")]
+	[InlineData("townstate")]
+	[InlineData("otherdeckinfo")]
+	[InlineData("tutorial_herolevelup")]
+	public void ServerErrorShowsTheErrorPopup(string ev)
+	{
+		ToVillage(12, 13);
+		Game.Run("server " + ev + " {\"e\":100003}", "frames 5");
+		Assert.True(UIPopup.GetActive());
+		Assert.Equal(LangData.GetError("100003"), Game.Label("UIPopup/Label2"));
+		Assert.False(UIUserInfo.GetActive());
+	}
+}
