@@ -29,11 +29,12 @@ public class FriendsMailChatTest
 		+ "\"JoinConditionType\":0,\"JoinCondition\":1,\"BeforeSeasonLeague\":1,\"BeforeSeasonRank\":4,\"BeforeSeasonScore\":100,\"NationWarScore\":50,\"Note\":\"Welcome\","
 		+ "\"CreateTime\":\"2026-11-01\",\"MasterAccountID\":7,\"League\":1,\"CurrentRank\":3,\"BeforeRank\":4,\"WarWinCount\":2,\"WarLoseCount\":1,\"WarWinScore\":30,\"GuildPower\":900}]}";
 
-	// A known player: guest login, the server's userlogin, userinfo and herolist bring the Village scene.
+	// A known player: agreement, guest login, the server's userlogin, userinfo and herolist bring the Village scene.
 	static void Village()
 	{
 		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
+		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
+			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
 			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
 			"server userinfo {" + Info + Tutorial + "}", "server herolist {\"d\":[],\"dd\":[]}", "frames 120");
 		Assert.Equal("Village", UnityEngine.Application.loadedLevelName);

@@ -15,7 +15,9 @@ public static class Game
 	{
 		StringWriter output = new StringWriter();
 		Host.Out = output;
-		// A new process for the game: its static state as at load (taken before the first game ran), and a new device.
+		// The game before ends (its screens close with the state they knew), then
+		// a new process for the game: its static state as at load (taken before the first game ran), and a new device.
+		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
 		if (initial == null)
 			initial = typeof(Managers).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)

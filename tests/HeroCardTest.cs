@@ -119,7 +119,7 @@ public class HeroCardTest
 	}
 
 	// A locked hero can't be sold nor used up: the sell button goes off, the sale of all by rating counts only unlocked heroes out of
-	// the teams; the server's answers take the sold heroes away and give more hero slots for Ohoo.
+	// the teams; the server's answers take the sold heroes away, give more hero slots for Ohoo and add new heroes.
 	[Fact]
 	public void LockSellAllAndMoreSlots()
 	{
@@ -147,6 +147,10 @@ public class HeroCardTest
 		Game.Run("server addheroinven {\"e\":0,\"CurrentOhoo\":200,\"HeroInvenCount\":40}", "frames 3");
 		Assert.Equal("5 / 40", Game.Label("UICardList/CardNum/Label"));
 		Assert.Equal("200", Game.Label("TopInfos/OhooCount/Label"));
+		// A new hero from the server takes its rating and cost from MobData and comes as new.
+		Game.Run("server addmob {\"e\":0,\"AddHero\":[{\"MobAccountID\":120,\"MobIndex\":6,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}]}");
+		Assert.Equal(new[] { 4, 6 }, new[] { Managers.I.UserInfo.GetHero(120).Rating, Managers.I.UserInfo.GetHero(120).Cost });
+		Assert.True(Managers.I.UserInfo.GetHero(120).IsNew);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 

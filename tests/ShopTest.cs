@@ -129,15 +129,15 @@ public class ShopTest
 
 	// A coupon code typed in the option's coupon popup goes to the server, whose result code picks the message.
 	[Theory]
-	[InlineData("OK", "Text_1232")]
-	[InlineData("ERR03", "Text_1229")]
-	public void CouponResultShowsItsMessage(string result, string text)
+	[InlineData("OK", "쿠폰 보상이 우편함으로 지급되었습니다.")]
+	[InlineData("ERR03", "없는 쿠폰입니다.")]
+	public void CouponResultShowsItsMessage(string result, string message)
 	{
 		LoginToVillage();
 		Game.Run("click TopInfos/Option", "frames 3", "click UIOption/CouponBtn", "frames 3", "type UIInputPopup/Input ABCD1234", "click UIInputPopup/decide", "frames 3");
 		Assert.Equal("{\"pN\":\"coupon\",\"arg\":[7,\"ABCD1234\",1]}", Game.LastEmit());
 		Game.Run("server coupon {\"e\":0,\"CoupomResult\":\"" + result + "\"}", "frames 3");
-		Assert.Equal(LangData.Get(text), Game.Label("UIPopup/Label2"));
+		Assert.Equal(message, Game.Label("UIPopup/Label2"));
 	}
 
 	// A server answer with e not 0 shows the game's error popup and changes nothing.

@@ -8,11 +8,8 @@ public class VillageTest
 	const string Hero = "\"AccountID\":77,\"MaxLevel\":30,\"MobExp\":0,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
 
 	// A known player signs in as a guest and the server answers userlogin, userinfo, herolist and townstate.
-	// The product tables are static and added to at each load: a new start in this process begins them empty, as a new app does.
 	static void ToVillage(int level, int tutorialsDone, int questNum = 1)
 	{
-		ProductData.ProductDataInfos.Clear();
-		ProductData.ProductPriceInfos.Clear();
 		Game.Start();
 		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
 			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
@@ -22,12 +19,15 @@ public class VillageTest
 			"\"ManufactureStone\":3,\"AllDungeonClearCount\":0,\"IsAllDungeonClear\":0,\"Tier\":1,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0," +
 			"\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":5,\"ReputationPoint\":40,\"ClearTicket\":2,\"RaidCoin\":0,\"DuelCoin\":0," +
 			"\"DuelScore\":1200,\"LikeCount\":4,\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50},\"masterinfo\":[{\"MasterIndex\":1}]," +
-			"\"PieceDungeonInfo\":[{\"DungeonIndex\":1,\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0}]," +
+			"\"PieceDungeonInfo\":[" + Piece(1) + "," + Piece(2) + "," + Piece(3) + "]," +
 			"\"ActionPoint\":[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],\"Tutorial\":[{" + Tutorials(tutorialsDone) + "}]}",
 			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":5,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":3,\"MobIndex\":5," + Hero + "}]," +
 			"\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}",
 			"frames 60", TownState, "frames 30");
 	}
+
+	// The server sends one count for each piece dungeon.
+	static string Piece(int index) { return "{\"DungeonIndex\":" + index + ",\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0}"; }
 
 	static string Tutorials(int done)
 	{
@@ -58,13 +58,17 @@ public class VillageTest
 		Assert.Equal("1200", Game.Label("UIUserInfo/Top/Infos/BP"));
 		Assert.Equal("Lv.5 " + LangData.Get(MobData.I.GetMobInfo(1).Value.Name), Game.Label("UIUserInfo/Center/point/0/UIHeroInfo/Label"));
 		Assert.Equal("Lv.3 " + LangData.Get(MobData.I.GetMobInfo(5).Value.Name), Game.Label("UIUserInfo/Center/point/1/UIHeroInfo/Label"));
-		// Options: the music toggles off and is kept in PlayerPrefs when the window closes.
+		// Options: the music toggles off and the language turns to English, kept in PlayerPrefs when the window closes.
 		Game.Run("click TopInfos/Home", "frames 5", "click TopInfos/Option", "click UIOption/BgmSound");
 		Assert.Equal("OFF", Game.Label("UIOption/BgmSound/Label"));
 		Assert.Equal("guest77", Game.Label("UIOption/UserID"));
+		Assert.Equal("Korean", Game.Label("UIOption/Language/Label"));
+		Game.Run("click UIOption/Language");
+		Assert.Equal("English", Game.Label("UIOption/Language/Label"));
 		Game.Run("click UIOption/CloseBtn", "frames 5");
 		Assert.False(UIOption.GetActive());
 		Assert.Equal(0f, PlayerPrefs.GetFloat("BgmSound", 1));
+		Assert.Equal((int)EUtil.Language.English, PlayerPrefs.GetInt("Language", 0));
 		Assert.False(Managers.I.Sound.IsMusic);
 		// The back key opens the exit popup; yes saves the user on the server.
 		Game.Run("click UI/escape", "frames 5");

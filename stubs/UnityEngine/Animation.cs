@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): animation. No clip holds art here: a clip has length 0, so a played animation has
-// ended at once (isPlaying is false); flows that poll for the end go on. The events of an Animator's states are sent as its class says.
+// ended at once (isPlaying is false); flows that poll for the end go on. The events that carry the flow on are sent as each class says.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,10 +19,32 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public bool Play() { return clip != null; }
-		public bool Play(string animation) { return states.ContainsKey(animation); }
+		public bool Play() { if (clip != null) Fire(clip.name); return clip != null; }
+		public bool Play(string animation) { Fire(animation); return states.ContainsKey(animation); }
 		public void Stop() { }
-		public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
+		public IEnumerator GetEnumerator() { foreach (string c in ClipEvents.Keys) _ = this[c]; return states.Values.GetEnumerator(); }
+
+		// The clips whose events carry the game's flow on, as their art holds them: clip -> "Class.method", sent at the next frame
+		// to that behaviour of the object (the camera's end of a battle, whose event shows the result; the boss raid camera's end, which starts the raid).
+		static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> { { "ani_camera_end_point", "CameraEvent.ResultEvent" },
+			{ "ground_boss_camera_ani", "CameraEvent.ground_boss_camera_ani" },
+			// a PvP map's start camera and the rival's talk cameras that follow it, each clip's event its method of that name
+			{ "pvp_00_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_01_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_02_start_ani", "CameraEvent.pvp_start_ani" },
+			{ "pvp_03_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_04_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_05_start_ani", "CameraEvent.pvp_start_ani" },
+			{ "daesa_camera_enemy_player", "CameraEvent.daesa_camera_enemy_player" }, { "daesa_camera_player_enemy", "CameraEvent.daesa_camera_player_enemy" },
+			{ "daesa_camera_enemy_start", "CameraEvent.daesa_camera_enemy_start" }, { "Call", "Player.CallEvent" } };
+		void Fire(string name)
+		{
+			if (!ClipEvents.TryGetValue(name, out string e)) return;
+			string[] cm = e.Split('.');
+			System.Type type = System.AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(cm[0])).FirstOrDefault(t => t != null);
+			if (type != null && gameObject.GetComponent(type) is MonoBehaviour mb) mb.StartCoroutine(Send(mb, cm[1]));
+		}
+		static IEnumerator Send(MonoBehaviour mb, string method)
+		{
+			yield return null;
+			Engine.Call(mb, method);
+		}
 	}
 
 	public class AnimationState

@@ -85,7 +85,13 @@ namespace UnityEngine
 		// The placed roots of a scene that the game's code finds by name (GameObject.Find), as the scene holds them.
 		static readonly Dictionary<string, string> SceneRoots = new Dictionary<string, string> { { "Village", "Village3D Npcs InfoValue/Stats 3DUI/player_info/play_info2" },
 			// a battle map: the ZoneSetting drum that turns the map, its ground pieces _00.._03 (a/b: a placed child)
-			{ "BattleZone_01", "ZoneSetting/BattleZone_01/BattleZone_01_00 ZoneSetting/BattleZone_01/BattleZone_01_01 ZoneSetting/BattleZone_01/BattleZone_01_02 ZoneSetting/BattleZone_01/BattleZone_01_03" } };
+			{ "BattleZone_01", "ZoneSetting/BattleZone_01/BattleZone_01_00 ZoneSetting/BattleZone_01/BattleZone_01_01 ZoneSetting/BattleZone_01/BattleZone_01_02 ZoneSetting/BattleZone_01/BattleZone_01_03" },
+			{ "ground_boss", "ground_boss_Character_point" },
+			// the PvP maps pvp_00..pvp_05: the ZoneSetting and their one ground
+			{ "pvp_00", "ZoneSetting/pvp_00/pvp_00_00" }, { "pvp_01", "ZoneSetting/pvp_01/pvp_01_00" }, { "pvp_02", "ZoneSetting/pvp_02/pvp_02_00" },
+			{ "pvp_03", "ZoneSetting/pvp_03/pvp_03_00" }, { "pvp_04", "ZoneSetting/pvp_04/pvp_04_00" }, { "pvp_05", "ZoneSetting/pvp_05/pvp_05_00" },
+			// the guild battle lobby: the HNode that holds the players' points Point0..Point29
+			{ "LobbyGuildBattle", "HNode" } };
 
 		// A scene's object: a placeholder root holding the given components, as if placed in the scene (all are there before the first Awake).
 		public static GameObject SceneObject(string name, params Type[] components)
@@ -353,20 +359,31 @@ namespace UnityEngine
 			{ "UIDeckSetting.DeckBtns", "Deck1Btn Deck2Btn Deck3Btn" }, { "UIDeckSetting.TeamBtns", "Team1 Team2 Team3" },
 			{ "UICardInfos.items", "Top/Items/Equip0 Top/Items/Equip1 Top/Items/Equip2" }, { "UICardInfos.activeSkills", "Top/Skills/skill0 Top/Skills/skill1" },
 			{ "UIPopupInfo.items", "Items/Equip0 Items/Equip1 Items/Equip2" }, { "UIPopupInfo.activeSkills", "Skills/skill0 Skills/skill1" },
+			{ "UIDailyDungeonBattleReady.Days", "Days/1 Days/2 Days/3 Days/4 Days/5 Days/6 Days/7" }, { "UIPieceDungeon.Points", "Points/0 Points/1" },
+			{ "UIPieceDungeonBattleReady.activeSkills", "tTop/Skills/skill0 tTop/Skills/skill1" },
 			{ "UICardLevelup.CardlevelupBtns", "DetailTop/Cards/0 DetailTop/Cards/1 DetailTop/Cards/2 DetailTop/Cards/3 DetailTop/Cards/4 DetailTop/Cards/5" },
+			{ "UIManufactureList.activeSkills", "tInfo/Skills/skill0 tInfo/Skills/skill1" }, { "UITimeBonus.progressbars", "Bonus/Bar0 Bonus/Bar1 Bonus/Bar2 Bonus/Bar3" },
+			{ "UIBossRaidInfo.Team", "Team0 Team1 Team2" },
 		};
 		// The prefab's event wiring that the code never sets: "Class" -> "path>Method" for the end of a tween (stopped until the code
 		// starts it) or, "path>UIToggle>Method", for a toggle's change.
 		static readonly Dictionary<string, string> PrefabEvents = new Dictionary<string, string>
 		{
 			{ "UICardLevelup", "DetailTop/Cards/0>SetAniFinish DetailTop/Cards/1>SetAniFinish DetailTop/Cards/2>SetAniFinish DetailTop/Cards/3>SetAniFinish DetailTop/Cards/4>SetAniFinish DetailTop/Cards/5>SetAniFinish LevelupEffect>LevelupEffectEnd" },
-			{ "UICardTranscendence", "DetailTop/point>SetAniFinish" },
+			{ "UICardTranscendence", "DetailTop/point>SetAniFinish" }, { "UIResultPiece", "Ani>AniFinish" },
 			{ "UISellPopup", "t0/Toggle>UIToggle>Notify1 t1/Toggle>UIToggle>Notify2 t2/Toggle>UIToggle>Notify3 t3/Toggle>UIToggle>Notify4 checklevel>UIToggle>NotifyLevel" },
 		};
-		// Plain values that a prefab sets and the game's code divides or counts by: "Class.field" -> the value (a mob's animation events: one hit a clip).
+		// The game's parts that a prefab places on its children: "Class" -> "path>Part.field>box" (the part's GameObject field holds the child box).
+		static readonly Dictionary<string, string> PrefabParts = new Dictionary<string, string>
+		{
+			{ "UI", "Village/top/Month>UIMonthListener.infobox>MonthData Village/top/TimeEvent>UITimeEventListener.infobox>TimeEventData" },
+		};
+		// Plain values that a prefab sets and the game's code divides, counts or waits by: "Class.field" -> the value
+		// (a mob's clips: one hit event each, half a second long, so that the hit comes before the clip's end).
 		static readonly Dictionary<string, object> PrefabValues = new Dictionary<string, object>
 		{
-			{ "Anim.AttackEventCnt", 1 }, { "Anim.Skill0EventCnt", 1 }, { "Anim.Skill1EventCnt", 1 },
+			{ "Anim.AttackEventCnt", 1 }, { "Anim.Skill0EventCnt", 1 }, { "Anim.Skill1EventCnt", 1 }, { "Anim.ActionTime", 0.5f }, { "Anim.AttackTime", 0.5f },
+			{ "Anim.DefenceTime", 0.5f }, { "Anim.HitTime", 0.5f }, { "Anim.HitDownTime", 0.5f }, { "Anim.Skill00Time", 0.5f }, { "Anim.Skill01Time", 0.5f }, { "Anim.WinTime", 0.5f },
 		};
 		internal static void Fill(Component c)
 		{
@@ -396,6 +413,14 @@ namespace UnityEngine
 					EventDelegate d = new EventDelegate((MonoBehaviour)c, pm[pm.Length - 1]);
 					if (pm.Length > 2) g.GetComponent<UIToggle>().onChange.Add(d);
 					else { UITweener t = g.GetComponents<UITweener>().FirstOrDefault() ?? g.AddComponent<TweenPosition>(); t.enabled = false; t.onFinished.Add(d); }
+				}
+			if (PrefabParts.TryGetValue(c.GetType().Name, out string parts))
+				foreach (string e in parts.Split(' '))
+				{
+					string[] pm = e.Split('>'), tf = pm[1].Split('.');
+					GameObject g = Find(c.transform, pm[0], true).go;
+					Component part = g.AddComponent(c.GetType().Assembly.GetType(tf[0]));
+					part.GetType().GetField(tf[1]).SetValue(part, Find(g.transform, pm[2], true).go);
 				}
 			filling.Remove(c);
 		}

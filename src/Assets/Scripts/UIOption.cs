@@ -40,6 +40,12 @@ public class UIOption : MonoBehaviour
 			Refresh(type);
 		SetLoginBtn();
 		transform.FindChild("CouponBtn").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_1223");
+		SetLanguageLabel();
+	}
+
+	void SetLanguageLabel()
+	{
+		transform.FindChild("Language").FindChild("Label").GetComponent<UILabel>().text = CFunc.GetLanguageSubText(CFunc.GetOption().gameOption.Language);
 	}
 
 	float GetValue(Option.GameOptionType type)
@@ -86,6 +92,13 @@ public class UIOption : MonoBehaviour
 		else if(name.Equals("CouponBtn"))
 		{
 			UIInputPopup.SetActive(true, UIInputPopup.InputType.Coupon);
+		}
+		else if(name.Equals("Language"))
+		{
+			// 한국어와 영어를 바꾼다 (텍스트는 다음 시작부터 그 언어로 읽는다)
+			bool bKorean = CFunc.GetOption().gameOption.Language == EUtil.Language.Korean;
+			CFunc.GetOption().SetGameOption(Option.GameOptionType.Language, (float)(bKorean ? EUtil.Language.English : EUtil.Language.Korean));
+			SetLanguageLabel();
 		}
 		else if(System.Enum.IsDefined(typeof(Option.GameOptionType), name))
 		{

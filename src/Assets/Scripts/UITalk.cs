@@ -63,7 +63,7 @@ public class UITalk : MonoBehaviour {
 			SetupTalk(EUtil.TalkType.Start);
 		else
 		{
-			if(SingletonMono<Managers>.I.QuestMgr.eEventState == EUtil.EventState.Succeed)
+			if(SingletonMono<Managers>.I.QuestMgr.eEventState == EUtil.EventState.Victory)
 			{
 				SingletonMono<Managers>.I.Web.SendEndQuest(SingletonMono<Managers>.I.UserInfo.QuestNum);
 			}

@@ -78,6 +78,7 @@ public class BossRaidManager : MonoBehaviour
 	{
 		_isPlay = true;
 		CFunc.eGameMode = EUtil.GameMode.Battle;
+		CFunc.GetHUDC().SettingBossRaidUI(true);
 	}
 
 	// 보스 패턴 : 살아 있는 영웅 모두를 공격
@@ -96,6 +97,7 @@ public class BossRaidManager : MonoBehaviour
 			return;
 		_isPlay = false;
 		SingletonMono<Managers>.I.Battle.IsPlayingBattle = false;
+		CFunc.GetHUDC().SettingBossRaidUI(false);
 		UIBossRaidResult.SetActive(true, _currentBossRaidIndex);
 	}
 

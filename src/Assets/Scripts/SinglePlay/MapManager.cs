@@ -115,6 +115,16 @@ public class MapManager : MonoBehaviour
 	// 지역을 클리어하면(BattleManager.ZoneClear: CurrnetRound++) 다음 지역으로 다시 달린다.
 	void Update()
 	{
+		// 대전: 상대 팀이 소환되면 이번 라운드의 내 팀을 소환하고 전투를 시작한다.
+		if (currentMapType == EUtil.MapType.BattleZone && Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp && CFunc.eGameMode == EUtil.GameMode.BattleReady
+			&& Managers.I.Mob.IsRivalSpawn && Managers.I.Mob.HeroList.Count == 0)
+		{
+			ReSettingToHeroSp();
+			Managers.I.Mob.MyMonsterSetting(CFunc.GetOption().BattleDeck, Managers.I.Battle.CurrnetRound);
+			Managers.I.Battle.IsHeroTurnCheck = Managers.I.Battle.IsNextRoundStartHero;
+			Managers.I.Mob.ReSettingHeroBattle(true);
+			CFunc.eGameMode = EUtil.GameMode.Battle;
+		}
 		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon || !Managers.I.Mob.MyPlayer) return;
 		if (CFunc.eGameMode == EUtil.GameMode.Battle && Managers.I.Battle.CurrnetRound == _NowFightZoneIndx && !CFunc.CheckZoneClear())
 			CFunc.eGameMode = EUtil.GameMode.Run;

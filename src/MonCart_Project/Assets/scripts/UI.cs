@@ -2829,12 +2829,11 @@ public class UI : MonoBehaviour
 			return;
 		}
 
-		MobData.MobInfo? tDropHero = MobData.I.GetMobInfo(Managers.I.Mob.NowBattleDropHero[nSlotIndex].Stat.MyData.Index);
-
 		Transform property = BattleReset.FindChild("Detail").FindChild("HeroData");
 
 		if (SingletonMono<Managers>.I.Battle.CardDropCheck == EUtil.BattleResult.Win)
 		{
+			MobData.MobInfo? tDropHero = MobData.I.GetMobInfo(Managers.I.Mob.NowBattleDropHero[nSlotIndex].Stat.MyData.Index);
 			property.gameObject.SetActive(true);
 			
 			if (body.MyOrder == 0 && Managers.I.Battle.IsMasterSkillPool == false)
@@ -3833,7 +3832,7 @@ public class UI : MonoBehaviour
 		}
 		else if (UIButton.current.name.Equals("GuildBtn"))
 		{
-			CFunc.GetUICM().SetUICommand(UIManager.UICommand.MasterSelect, 
+			CFunc.GetUICM().SetUICommand(UIManager.UICommand.GuildMain, 
 				EUtil.MainUIMode.TopMenu);
 		}
 		else if (UIButton.current.name.Equals("BossVisibleBtn"))

@@ -62,6 +62,13 @@ public class Player : MonoBehaviour
         SetAni(ani);
     }
 
+    // 소환(Call) 애니메이션 이벤트: 대전 상대의 이번 라운드 팀을 소환
+    public void CallEvent()
+    {
+        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle)
+            StartCoroutine(Managers.I.Map.PvpEnemyMonsterSetting(Managers.I.Battle.CurrnetRound));
+    }
+
     public void SetVisible(bool visible)
     {
         foreach (SkinnedMeshRenderer r in GetComponentsInChildren<SkinnedMeshRenderer>())

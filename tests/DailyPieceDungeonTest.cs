@@ -1,0 +1,162 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 21: daily and piece dungeons, from their screens through the battle to the result and its rewards.
+public class DailyPieceDungeonTest
+{
+	// A known player (level 12, 5000 gold, 100 Ohoo, 50/60 action points unless told, evolution stones 4 blue 3 green 2 orange 1 red 5 gray, daily 2/5 entries unless told,
+	// piece dungeon 1 at 1/3 (easy cleared) and 2 at 3/3, 7 pieces of mob 5, heroes 1..4 in deck 0 team 0) logs in as a guest and reaches the Village.
+	static void LoginToVillage(int dailyJoins = 2, int actionPoint = 50)
+	{
+		string ints = string.Join(",", ("UserLevel:12 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
+			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:1 EvolutionStoneBlue:4 "
+			+ "EvolutionStoneRed:1 EvolutionStoneOrange:2 EvolutionStoneGreen:3 EvolutionStoneGray:5 FriendShipPoint:0 ReputationPoint:0 ClearTicket:3 RaidCoin:0 DuelCoin:0 "
+			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
+		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
+		string heroes = string.Join(",", Enumerable.Range(0, 4).Select(k => "{\"MobAccountID\":" + (1000 + k) + ",\"AccountID\":77,\"MobLevel\":" + (5 + k) + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + (k + 1)
+			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}"));
+		Game.Start();
+		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
+			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hero77\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
+				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":" + actionPoint + ",\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{" + tutorial + "}],"
+				+ "\"DailyDungeonInfo\":{\"MaxJoinCount\":5,\"JoinCount\":" + dailyJoins + ",\"VideoCount\":1},\"HeroPiece\":[{\"MobIndex\":5,\"Count\":7}],"
+				+ "\"PieceDungeonInfo\":[{\"DungeonIndex\":1,\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0},"
+				+ "{\"DungeonIndex\":2,\"MaxJoinCount\":3,\"JoinCount\":3,\"IsEasyClear\":1,\"IsNormalClear\":1,\"IsHardClear\":0}]}", "frames 2",
+			"server herolist {\"d\":[" + heroes + "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":1000,\"Slot1\":1001,\"Slot2\":1002,\"Slot3\":1003,\"LeaderSlot\":1000}]}", "frames 120");
+	}
+
+	const string DailyClear = "server dailydungeonclear {\"e\":0,\"Info\":{\"DungeonIndex\":4,\"JoinLevel\":2,\"MaxJoinCount\":5,\"JoinCount\":3,\"CurrentGold\":5420,\"ClearGold\":400,"
+		+ "\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"GetMobGold\":20,\"IsEventGold\":0,\"IsEventExp\":1},\"EvolutionStoneInfo\":{\"EvolutionStoneBlue\":4,\"EvolutionStoneOrange\":2,"
+		+ "\"EvolutionStoneRed\":1,\"EvolutionStoneGreen\":6,\"EvolutionStoneGray\":5},\"RewardList\":[{\"EvolutionStoneType\":204,\"Count\":3}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":380,\"IsLevelUp\":0,\"AddExp\":80}]}";
+	const string PieceClear = "server piecedungeonclear {\"e\":0,\"Info\":{\"DungeonIndex\":1,\"JoinLevel\":1,\"MaxJoinCount\":3,\"JoinCount\":2,\"IsEasyClear\":1,\"IsNormalClear\":1,\"IsHardClear\":0,"
+		+ "\"ClearGold\":200,\"CurrentGold\":5230,\"IsEventGold\":1,\"IsEventExp\":0,\"CurrentMasterSkillPoint\":2,\"IsFirstClear\":1,\"IsChangeDay\":0,\"GetMobGold\":30},"
+		+ "\"FirstPieceList\":[{\"MobIndex\":5,\"Count\":2}],\"PieceList\":[{\"MobIndex\":5,\"Count\":1}],\"ChangePieceList\":[{\"MobIndex\":5,\"Count\":10}],"
+		+ "\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":360,\"IsLevelUp\":0,\"AddExp\":60}]}";
+
+	// The battle runs on auto (the auto button stays on from battle to battle) until the game asks the server for the clear.
+	static void AutoBattle(string clear)
+	{
+		Game.Run("frames 60");
+		if (!CFunc.isAuto) Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick");
+		for (int i = 0; i < 60 && !Game.LastEmit().Contains(clear); i++) Game.Run("frames 10");
+	}
+
+	// The mark of a cleared difficulty (0 easy, 1 normal, 2 hard) on a piece dungeon of the list.
+	static bool Cleared(string point, int diff) { return Host.Find(point).transform.Find(diff.ToString()).gameObject.activeSelf; }
+
+	[Fact]
+	public void DailyAndPieceDungeonsRunFromTheirScreensThroughTheBattleToTheirRewards()
+	{
+		LoginToVillage();
+		// Daily: the server names today's dungeon (4, Thursday); the screen shows the stones, the entries and the weekday rewards.
+		Game.Run("click DayBtn VillageBtnClick");
+		Assert.Equal("{\"pN\":\"getdailydungeonindex\",\"arg\":[77]}", Game.LastEmit());
+		Game.Run("server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":4}", "frames 5");
+		Assert.Equal(new[] { "4", "3", "2", "1", "5" }, Enumerable.Range(0, 5).Select(i => Game.Label("UIDailyDungeonBattleReady/tTop/Pieces/" + i + "/Label")));
+		Assert.Equal(LangData.Get("Text_464") + " : 2/5", Game.Label("UIDailyDungeonBattleReady/tMid/Level/cnt"));
+		Assert.Equal(LangData.Get("Text_463"), Game.Label("UIDailyDungeonBattleReady/tMid/Level/EasyLabel"));
+		Assert.Equal("daily03_1", Host.Find("UIDailyDungeonBattleReady/Days/4/bg").GetComponent<UISprite>().spriteName);
+		Assert.Equal("daily05", Host.Find("UIDailyDungeonBattleReady/Days/5/piece").GetComponent<UISprite>().spriteName);
+		Game.Run("click UIDailyDungeonBattleReady/tMid/Level/Hard", "click UIDailyDungeonBattleReady/tBottom/StartBtn");
+		Assert.Equal("{\"pN\":\"startcontent\",\"arg\":[77,2,0,0,2,0,0,0]}", Game.LastEmit());
+		Game.Run("server startcontent {\"e\":0,\"ActionPoint\":44,\"ContentType\":2,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":4,\"JoinCount\":3,\"MaxJoinCount\":5}");
+		AutoBattle("dailydungeonclear");
+		// Map 12 of the daily dungeons; 20 gold from its two foes.
+		Assert.Equal(12, Managers.I.Map.CurrentMapID);
+		Assert.Equal("{\"pN\":\"dailydungeonclear\",\"arg\":[77,0,20]}", Game.LastEmit());
+		// The result: the clear gold and the mobs' gold, the experience, the difficulty and the green stones won.
+		Game.Run(DailyClear, "frames 5");
+		Assert.Equal("420", Game.Label("UIResultDaily/Detail/gold"));
+		Assert.Equal("80", Game.Label("UIResultDaily/Detail/exp"));
+		Assert.Equal(LangData.Get("Text_462"), Game.Label("UIResultDaily/t/Label"));
+		Assert.Equal(LangData.Get("Text_896"), Game.Label("UIResultDaily/Ani/Label"));
+		Assert.Equal("3", Game.Label("UIResultDaily/Ani/PieceCnt"));
+		Assert.Equal((6, 5420, 3), (Managers.I.UserInfo.EvolutionStoneGreen, Managers.I.UserInfo.Gold, Managers.I.UserInfo.DailyJoinCount));
+		// Replay goes back to the Village and opens the daily screen again.
+		Game.Run("click UIResultDaily/Bottom/replayBtn", "frames 5");
+		Assert.Equal("{\"pN\":\"findbossraid\",\"arg\":[77]}", Game.LastEmit());
+		Game.Run("server findbossraid {\"e\":0,\"BossMobIndex\":-1,\"BossLevel\":0}", "frames 200");
+		Assert.Equal("Village", Application.loadedLevelName);
+		Assert.Equal(LangData.Get("Text_464") + " : 3/5", Game.Label("UIDailyDungeonBattleReady/tMid/Level/cnt"));
+		Assert.Equal("6", Game.Label("UIDailyDungeonBattleReady/tTop/Pieces/1/Label"));
+
+		// Piece: the list shows each dungeon's entries and clears; dungeon 1 shows its hero, its pieces and its entries.
+		Game.Run("click TopInfos/Home", "frames 5", "click PieceDungeonBtn VillageBtnClick", "frames 5");
+		Assert.Equal(("1/3", "3/3"), (Game.Label("UIPieceDungeon/Points/0/Label"), Game.Label("UIPieceDungeon/Points/1/Label")));
+		Assert.Equal(Color.red, Host.Find("UIPieceDungeon/Points/1/Label").GetComponent<UILabel>().color);
+		Assert.Equal((true, false), (Cleared("UIPieceDungeon/Points/1", 1), Cleared("UIPieceDungeon/Points/0", 1)));
+		Game.Run("click UIPieceDungeon/Points/0 OnDungeonBtnClick", "frames 5");
+		Assert.Equal(LangData.Get(MobData.I.GetMobInfo(5).Value.Name), Game.Label("UIPieceDungeonBattleReady/tTop/NameLabel"));
+		Assert.Equal("7/10", Game.Label("UIPieceDungeonBattleReady/tTop/cnt"));
+		Assert.Equal(LangData.Get("Text_464") + " : 1/3", Game.Label("UIPieceDungeonBattleReady/tMid/cnt"));
+		Game.Run("click UIPieceDungeonBattleReady/tMid/Normal", "click UIPieceDungeonBattleReady/tBottom/StartBtn");
+		Assert.Equal("{\"pN\":\"startcontent\",\"arg\":[77,3,0,1,1,0,0,0]}", Game.LastEmit());
+		Game.Run("server startcontent {\"e\":0,\"ActionPoint\":38,\"ContentType\":3,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":1,\"JoinCount\":2,\"MaxJoinCount\":3}");
+		AutoBattle("piecedungeonclear");
+		// Map 13 of the piece dungeons; 40 gold from its four foes.
+		Assert.Equal(13, Managers.I.Map.CurrentMapID);
+		Assert.Equal("{\"pN\":\"piecedungeonclear\",\"arg\":[77,1,0,40]}", Game.LastEmit());
+		// The first clear's pieces in a popup, then the result; the 10 pieces that the hero needs show its card to make.
+		Game.Run(PieceClear, "frames 5");
+		Assert.Equal(string.Format(LangData.Get("Text_520"), 2), Game.Label("UIPopupPiece/Label2"));
+		Assert.Equal("230", Game.Label("UIResultPiece/Detail/gold"));
+		Assert.Equal("60", Game.Label("UIResultPiece/Detail/exp"));
+		Assert.Equal(LangData.Get("Text_461"), Game.Label("UIResultPiece/t/Label"));
+		Assert.Equal("1", Game.Label("UIResultPiece/Ani/PieceCnt"));
+		Assert.Equal(10, Managers.I.UserInfo.GetBookHeroPiece(5).Count);
+		Game.Run("click UIPopupPiece/decide", "frames 60");
+		Assert.Equal(LangData.Get("Text_Level") + "1 " + LangData.Get(MobData.I.GetMobInfo(5).Value.Name), Game.Label("UIResultPieceCardEffect/info/name"));
+		Assert.Equal(LangData.Get("Text_482"), Game.Label("UIResultPieceCardEffect/MakeBtn/Label"));
+		// The list button goes back to the Village and opens the piece dungeons.
+		Game.Run("click UIResultPiece/info/Bottom/listBtn", "frames 5", "server findbossraid {\"e\":0,\"BossMobIndex\":-1,\"BossLevel\":0}", "frames 200");
+		Assert.Equal("2/3", Game.Label("UIPieceDungeon/Points/0/Label"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A full day of daily entries and too few action points stop the start without a request; a full piece dungeon offers more entries for Ohoo.
+	[Fact]
+	public void EntryLimitsAndActionPointsStopTheStartAndMorePieceEntriesAreBought()
+	{
+		LoginToVillage(5, 5);
+		Game.Run("click DayBtn VillageBtnClick", "server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":6}", "frames 5");
+		Assert.Equal(LangData.Get("Text_856"), Game.Label("UIDailyDungeonBattleReady/tMid/Level/EasyLabel"));
+		Game.Run("click UIDailyDungeonBattleReady/tBottom/StartBtn");
+		Assert.Equal(LangData.Get("Text_466"), Game.Label("UIPopup/Label2"));
+		Game.Run("click UIPopup/decide", "click TopInfos/Home", "frames 5", "click PieceDungeonBtn VillageBtnClick", "click UIPieceDungeon/Points/0 OnDungeonBtnClick", "frames 5",
+			"click UIPieceDungeonBattleReady/tBottom/StartBtn");
+		Assert.Equal(LangData.Get("Text_467"), Game.Label("UIPopup/Label2"));
+		Assert.Equal("{\"pN\":\"getdailydungeonindex\",\"arg\":[77]}", Game.LastEmit());
+		Game.Run("click UIPopup/no", "click TopInfos/Home", "frames 5", "click PieceDungeonBtn VillageBtnClick", "click UIPieceDungeon/Points/1 OnDungeonBtnClick", "frames 5",
+			"click UIPieceDungeonBattleReady/tBottom/StartBtn");
+		Assert.Equal(LangData.Get("Text_476"), Game.Label("UIPopup/Label2"));
+		Assert.Equal(EtcData.PieceDungeonBattleCountPrice.ToString(), Game.Label("UIPopup/gPurchase/Count"));
+		Game.Run("click UIPopup/yes");
+		Assert.Equal("{\"pN\":\"addpiecedungeoncount\",\"arg\":[77]}", Game.LastEmit());
+		Game.Run("server addpiecedungeoncount {\"e\":0,\"CurrentOhoo\":80,\"SpendOhoo\":20,\"PieceDungeonList\":[{\"DungeonIndex\":1,\"MaxJoinCount\":4,\"JoinCount\":1},"
+			+ "{\"DungeonIndex\":2,\"MaxJoinCount\":4,\"JoinCount\":3}]}", "frames 2");
+		Assert.Equal(LangData.Get("Text_830"), Game.Label("UIPopup/Label2"));
+		Assert.Equal(LangData.Get("Text_464") + " : 3/4", Game.Label("UIPieceDungeonBattleReady/tMid/cnt"));
+		Assert.Equal("80", Game.Label("UI/TopInfos/OhooCount/Label"));
+		Assert.Equal(4, Managers.I.UserInfo.GetPieceDungeon(1).MaxJoinCount);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A server answer with an error shows the game's error popup and changes nothing.
+	[Fact]
+	public void ServerErrorsShowTheErrorPopup()
+	{
+		LoginToVillage();
+		foreach (string ev in new[] { "getdailydungeonindex", "dailydungeonclear", "piecedungeonclear", "addpiecedungeoncount" })
+		{
+			Game.Run("server " + ev + " {\"e\":105001}", "frames 2");
+			Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
+			Assert.Equal(LangData.GetError("105001"), Game.Label("UIPopup/Label2"));
+			Game.Run("click UIPopup/decide", "frames 2");
+		}
+		Assert.False(UIDailyDungeonBattleReady.GetActive() || UIResultDaily.GetActive() || UIResultPiece.GetActive());
+		Assert.Equal((5000, 100, 2), (Managers.I.UserInfo.Gold, Managers.I.UserInfo.Ohoo, Managers.I.UserInfo.DailyJoinCount));
+		Assert.Empty(Engine.Exceptions);
+	}
+}

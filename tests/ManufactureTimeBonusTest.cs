@@ -1,0 +1,153 @@
+using System.Linq;
+using Xunit;
+
+public class ManufactureTimeBonusTest : System.IDisposable
+{
+	// UIManufacture's OnDisable asks SingletonMono<Managers>.I: closed while its game runs, not by the next game's reset (which would make a stray Managers).
+	public void Dispose() { UIManufacture.SetActive(false, 0, UIManager.UICommand.None); Host.Frames(1); }
+
+	// A known player (level 10, 300 Ohoo, 12 pieces of hero 1 and 4 of hero 2, 25 hours of monthly Ohoo left) logs in as a guest and reaches the Village.
+	static void LoginToVillage(int gold = 5000)
+	{
+		string ints = string.Join(",", ("UserLevel:10 Gold:" + gold + " Exp:0 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:-1 "
+			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:0 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
+			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:20 ReputationPoint:0 ClearTicket:0 RaidCoin:3 DuelCoin:400 "
+			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:0 MaxMasterSkillPoint:10 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
+		Game.Start();
+		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 10:00:00\"}]}", "frames 2",
+			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Tester\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
+				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],\"HeroPiece\":[{\"MobIndex\":1,\"Count\":12},{\"MobIndex\":2,\"Count\":4}],\"MonthlyOhoo\":{\"RemainTime\":90000}}", "frames 2",
+			"server herolist {\"e\":0,\"d\":[],\"dd\":[]}", "frames 60");
+	}
+
+	static bool Emitted(string pN) { return SocketIO.SocketIOComponent.Emitted.Any(e => e.data.ToString().Contains("\"pN\":\"" + pN + "\"")); }
+
+	const string TimeBonusInfo = "server timebonusinfo {\"e\":0,\"MobIndex\":3,\"State\":2,\"IsGetLastBonus\":0,\"RemainTimeSec\":0,\"InitRemainTimeSec\":3600,"
+		+ "\"GetRewardTimeBonus\":[{\"State\":0,\"Type\":0,\"SubIndex\":0,\"Value\":500},{\"State\":1,\"Type\":3,\"SubIndex\":1003,\"Value\":2}]}";
+
+	// The list counts the player's pieces against the table's; making hero 1 costs the table's gold, asks the server, and its answer adds the hero.
+	[Fact]
+	public void MakingAHeroFromItsPieces()
+	{
+		LoginToVillage();
+		Game.Run("click InvenBtn VillageBtnClick", "frames 10");
+		Assert.Equal(LangData.Get("Text_796"), Game.Label("UIManufactureList/tTop/name"));
+		Assert.Equal(new[] { "12/10", "4/10", "0/10", "0/10", "0/10" }, Enumerable.Range(0, 5).Select(i => Game.Label("Slot" + i + "/" + i + "/main/Info1/Label")));
+		Game.Run("click Slot0/0", "frames 2");
+		Assert.Equal(LangData.Get("Mob_Name_1"), Game.Label("UIManufactureList/tInfo/NameLabel"));
+		Assert.True(Host.Find("tBottom/StartBtn").GetComponent<UIButton>().isEnabled);
+		Game.Run("click tBottom/StartBtn OnClickBottom", "frames 5");
+		Assert.Equal(string.Format(LangData.Get("Text_795"), LangData.Get("Mob_Name_1")), Game.Label("UIManufacture/popup/Label00"));
+		Assert.Equal("1000", Game.Label("UIManufacture/tYes/Count"));
+		Game.Run("click UIManufacture/yes", "frames 60");
+		Assert.Equal("{\"pN\":\"manufacturehero\",\"arg\":[7,1]}", Game.LastEmit());
+		Game.Run("server manufacturehero {\"e\":0,\"Info\":{\"CurrentGold\":4000,\"ProductionHeroIndex\":1,\"CurrentPieceCount\":2},"
+			+ "\"AddHero\":{\"MobAccountID\":201,\"MobIndex\":1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1},\"NewInfo\":{\"IsNew\":0}}", "frames 10");
+		Assert.Equal(4000, Managers.I.UserInfo.Gold);
+		Assert.Equal(2, Managers.I.UserInfo.GetBookHeroPieceCnt(1));
+		Assert.Equal(1, Managers.I.UserInfo.GetHero(201).MobIndex);
+		Assert.Equal(LangData.Get("Text_Level") + "1 " + LangData.Get("Mob_Name_1"), Game.Label("UIManufacture/afterpopup/Label"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
+	// Too few pieces keep the make button off; too little gold asks to go to the shop and asks the server nothing.
+	[Fact]
+	public void MakingNeedsThePiecesAndTheGold()
+	{
+		LoginToVillage(500);
+		Game.Run("click InvenBtn VillageBtnClick", "frames 10", "click Slot1/1", "frames 2");
+		Assert.Equal("4/10", Game.Label("UIManufactureList/tInfo/cnt"));
+		Assert.False(Host.Find("tBottom/StartBtn").GetComponent<UIButton>().isEnabled);
+		Game.Run("click Slot0/0", "frames 2", "click tBottom/StartBtn OnClickBottom", "frames 5", "click UIManufacture/yes", "frames 60");
+		Assert.Equal(LangData.Get("Text_1173"), Game.Label("UIPopup/Label2"));
+		Assert.False(Emitted("manufacturehero"));
+	}
+
+	// The time bonus shows the boxes that the server says are taken with their rewards; taking the ready one and buying the last one
+	// ask the server, whose answers open the next box's wait and spend the Ohoo.
+	[Fact]
+	public void TimeBonusGivesItsBoxes()
+	{
+		LoginToVillage();
+		Game.Run("click BonusBtn VillageBtnClick", "frames 3");
+		Assert.Equal("{\"pN\":\"timebonusinfo\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run(TimeBonusInfo, "frames 5");
+		Assert.Equal(LangData.Get("Mob_Name_3"), Game.Label("UITimeBonus/MobInfo/NameLabel"));
+		Assert.Equal(LangData.Get("Text_Gold") + " x 500", Game.Label("Bonus/Bonus0/Reward/Count"));
+		Assert.Equal(LangData.Get("Piece_Name_3") + " x 2", Game.Label("Bonus/Bonus1/Reward/Count"));
+		Assert.Equal(LangData.Get("Text_773"), Game.Label("Bonus/Bonus2/Label"));
+		Assert.Equal("X" + EtcData.FreeBonus4thPieceAmount, Game.Label("Bonus/Bonus3/Count"));
+		Game.Run("click Bonus/Bonus2", "frames 3");
+		Assert.Equal("{\"pN\":\"rewardtimebonus\",\"arg\":[7,2]}", Game.LastEmit());
+		Game.Run("server rewardtimebonus {\"e\":0,\"NextState\":3,\"RemainTimeSec\":7200,\"InitRemainTimeSec\":3600,\"GetRewardTimeBonus\":[{\"State\":0,\"Type\":0,\"SubIndex\":0,\"Value\":500},"
+			+ "{\"State\":1,\"Type\":3,\"SubIndex\":1003,\"Value\":2},{\"State\":2,\"Type\":1,\"SubIndex\":0,\"Value\":30}],\"RewardList\":[{\"Type\":1,\"SubIndex\":0,\"Value\":30,\"ReceiveType\":0}],"
+			+ "\"ChangeList\":[{\"Type\":1,\"Ohoo\":330}]}", "frames 5");
+		Assert.Equal(LangData.Get("Text_Ohoo") + " x 30", Game.Label("Bonus/Bonus2/Reward/Count"));
+		Assert.Equal("02:00:00", Game.Label("UITimeBonus/Time"));
+		Assert.Equal("330", Game.Label("TopInfos/OhooCount/Label"));
+		Game.Run("click UIRewardPopup/ConfirmBtn", "frames 3", "click UITimeBonus/ImmediatelyBuyBtn", "frames 3");
+		Assert.Equal(EtcData.FreeBonus4thPieceCost.ToString(), Game.Label("UIPopup/gPurchase/Count"));
+		Game.Run("click UIPopup/purchase", "frames 3");
+		Assert.Equal("{\"pN\":\"rewardtimebonus_last\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server rewardtimebonus_last {\"e\":0,\"NextState\":4,\"RemainTimeSec\":0,\"InitRemainTimeSec\":3600,\"Ohoo\":240,\"GetRewardTimeBonus\":[],"
+			+ "\"RewardList\":[{\"Type\":3,\"SubIndex\":1003,\"Value\":20,\"ReceiveType\":0}],\"ChangeList\":[]}", "frames 5");
+		Assert.Equal(LangData.Get("Text_1324"), Game.Label("UITimeBonus/Time"));
+		Assert.Equal("240", Game.Label("TopInfos/OhooCount/Label"));
+	}
+
+	// The monthly Ohoo button shows while the server's time runs; held down, it tells the time left.
+	[Fact]
+	public void MonthlyOhooTellsItsTimeWhileHeld()
+	{
+		LoginToVillage();
+		UnityEngine.GameObject month = Host.Find("Village/top/Month");
+		month.SendMessage("OnPress", true);
+		Assert.Equal(LangData.Get("Text_959"), Game.Label("Month/MonthData/Label0"));
+		Assert.Equal(LangData.Get("Text_29") + ": 1d 1h", Game.Label("Month/MonthData/Label1"));
+		month.SendMessage("OnPress", false);
+		Assert.False(month.transform.Find("MonthData").gameObject.activeSelf);
+	}
+
+	// No ad is ever ready here, so the video buttons stay hidden; the server's video and cross promotion rewards still reach the player.
+	[Fact]
+	public void VideoAndCrossPromotionRewards()
+	{
+		LoginToVillage();
+		Game.Run("click CallHomeBtn VillageBtnClick", "frames 5");
+		Assert.True(UICrossShock.GetActive());
+		Game.Run("server rewardcrossshock {\"e\":0,\"CurrentOhoo\":320,\"GetOhoo\":20}", "frames 5");
+		Assert.Equal(LangData.Get("Text_Ohoo") + " x 20", Game.Label("UIRewardPopup/RewardList/0"));
+		Assert.Equal("320", Game.Label("TopInfos/OhooCount/Label"));
+		Game.Run("click UIRewardPopup/ConfirmBtn", "click UICrossShock/closeBtn", "frames 3");
+		Game.Run("click DayBtn VillageBtnClick", "frames 3", "server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":1}", "frames 10");
+		Assert.False(Host.Find("UIDailyDungeonBattleReady/BottomR").transform.Find("ShowVideoBtn").gameObject.activeSelf);
+		Game.Run("server rewardshowvideo {\"e\":0,\"ADsZoneType\":3,\"Info\":{\"DailyDungeonMaxJoinCount\":4,\"DailyDungeonJoinCount\":1,\"VideoCount\":1}}", "frames 5");
+		Assert.Equal(LangData.Get("Text_464") + " : 1/4", Game.Label("UIDailyDungeonBattleReady/tMid/Level/cnt"));
+	}
+
+	// A server answer with an error shows the game's error popup and changes nothing.
+	[Theory]
+	[InlineData("manufacturehero")]
+	[InlineData("timebonusinfo")]
+	[InlineData("rewardtimebonus")]
+	[InlineData("rewardtimebonus_last")]
+	[InlineData("rewardcrossshock")]
+	public void ServerErrorShowsThePopup(string ev)
+	{
+		LoginToVillage();
+		Game.Run("server " + ev + " {\"e\":105001}", "frames 3");
+		Assert.Equal(LangData.GetError("105001"), Game.Label("UIPopup/Label2"));
+		Assert.Equal(300, Managers.I.UserInfo.Ohoo);
+		Assert.False(UITimeBonus.GetActive());
+	}
+
+	// A failed video reward says so in its own words.
+	[Fact]
+	public void VideoRewardErrorSaysSo()
+	{
+		LoginToVillage();
+		Game.Run("server rewardshowvideo {\"e\":1}", "frames 3");
+		Assert.Equal(LangData.Get("Text_1330"), Game.Label("UIPopup/Label2"));
+	}
+}

@@ -1,0 +1,176 @@
+using System.Linq;
+using Xunit;
+
+public class PvpTest
+{
+	static string Hero(int id, int account, int index, int level)
+	{
+		return "{\"MobAccountID\":" + id + ",\"AccountID\":" + account + ",\"MobLevel\":" + level + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + index
+			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}";
+	}
+
+	static string Team(int team, int a, int b) { return "{\"DeckIdx\":0,\"TeamIdx\":" + team + ",\"Slot0\":" + a + ",\"Slot1\":" + b + ",\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + a + "}"; }
+
+	// A known player (level 15, 300 Ohoo, master 1) with six heroes in the three teams of deck 1 reaches the Village and opens PvP:
+	// season 3 runs for 90000 s more, 7 wins of 10 duels, 2 in a row, score 1250, rank 42, <count> duels left of 3 (5 at most).
+	static void OpenPvp(int count = 3, int remain = 90000)
+	{
+		string ints = string.Join(",", ("UserLevel:15 Gold:5000 Exp:10 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:1 IsGuild:0 GuildIndex:-1 "
+			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:1 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
+			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
+			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:3 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
+		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
+		Game.Start();
+		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
+			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Hero\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"\"," + ints
+				+ "},\"masterinfo\":[{\"MasterIndex\":1},{\"MasterIndex\":2}],\"HeroBook\":[],\"Tutorial\":[{" + tutorial + "}]}",
+			"server herolist {\"e\":0,\"d\":[" + string.Join(",", Enumerable.Range(0, 6).Select(k => Hero(101 + k, 7, k + 1, 3 + k))) + "],\"dd\":["
+				+ string.Join(",", Team(0, 101, 102), Team(1, 103, 104), Team(2, 105, 106)) + "]}", "frames 60",
+			"click PvpBtn VillageBtnClick", "frames 5",
+			"server getpvpinfo {\"e\":0,\"PvPInfo\":[{\"IsPvPJoin\":1,\"DuelScore\":1250,\"PvPCount\":" + count + ",\"MaxPvpCount\":3,\"Rank\":42,\"TotalDuel\":10,\"WinDuel\":7,"
+				+ "\"WinningStreak\":2,\"RemainTime\":" + remain + ",\"SeasonIndex\":3,\"IsBeforeSeason\":0,\"IsOpenRealPvp\":1}]}", "frames 5");
+	}
+
+	// The AI duel: the PvP screen shows the season from the server, the AI mode asks for opponents, the three that the server finds show
+	// with their difficulty bonus, the one picked is asked for its deck, and the duel opens on both masters.
+	[Fact]
+	public void AIDuelFromTheVillage()
+	{
+		OpenPvp();
+		Assert.Equal("{\"pN\":\"getpvpinfo\",\"arg\":[7]}", Game.LastEmit());
+		Assert.Equal(string.Format(LangData.Get("Text_587"), 7, 3, 2), Game.Label("UIPvpBattle/Top/MyInfo/Score"));
+		Assert.Equal("1250" + LangData.Get("Text_1090"), Game.Label("UIPvpBattle/Top/MyInfo/Point"));
+		Assert.Equal(LangData.Get("Text_382") + " : 42" + LangData.Get("Text_1089"), Game.Label("UIPvpBattle/Top/MyInfo/Ranking"));
+		Assert.Equal(string.Format("[FFFFFF]{0} : [2272BC]{1}", LangData.Get("Text_29"), CFunc.SecToFullTime3(90000)), Game.Label("UIPvpBattle/Top/MyInfo/Time"));
+		Assert.Equal(string.Format(LangData.Get("Text_583"), 20), Game.Label("UIPvpBattle/Top/Menu/AIRanking/Point"));
+		Game.Run("click AIRanking");
+		Assert.Equal(string.Format(LangData.Get("Text_591"), 3), Game.Label("UIPvpBattle/BottomBtn/StartBtn/Label"));
+		Game.Run("click StartBtn");
+		Assert.Equal("{\"pN\":\"startpvpmatch_ai\",\"arg\":[7]}", Game.LastEmit());
+
+		Game.Run("server startpvpmatch_ai {\"e\":0,\"SearchInfo\":[" + string.Join(",", new[] { "0,21,1,\"Ann\",14,1100,2", "1,22,2,\"Bob\",16,1300,1", "2,23,1,\"Cid\",18,1500,3" }
+			.Select(s => s.Split(',')).Select(v => "{\"SelectLevel\":" + v[0] + ",\"AccountID\":" + v[1] + ",\"SelectMasterIndex\":" + v[2] + ",\"NickName\":" + v[3]
+				+ ",\"UserLevel\":" + v[4] + ",\"DuelScore\":" + v[5] + ",\"Nation\":" + v[6] + ",\"IsGuild\":0}")) + "]}", "frames 5");
+		Assert.False(UIPvpBattle.GetActive());
+		Assert.Equal(new[] { "Lv.14 Ann", "Lv.16 Bob", "Lv.18 Cid" }, Enumerable.Range(1, 3).Select(i => Game.Label("UIPvpAISelect/Target" + i + "/Level")).ToArray());
+		Assert.Equal(new[] { "+0", "+50", "+100" }, Enumerable.Range(1, 3).Select(i => Game.Label("UIPvpAISelect/Target" + i + "/Point")).ToArray());
+		Assert.Equal(LangData.Get("Text_602"), Game.Label("UIPvpAISelect/Target2/Title"));
+		Game.Run("click Target2");
+		Assert.Equal("{\"pN\":\"startpvp_ai\",\"arg\":[7,22]}", Game.LastEmit());
+		Game.Run("server startpvp_ai {\"e\":0,\"StartInfo\":{\"SelectAccountID\":22,\"IsDoubleGame\":1}}", "frames 2");
+		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,22,2,0]}", Game.LastEmit());
+		Assert.True(Managers.I.Battle.PvpDoubleScoreMode);
+
+		Game.Run("server otherdeckinfo {\"e\":0,\"type\":2,\"userinfo\":[{\"AccountID\":22,\"NickName\":\"Bob\",\"Nation\":1,\"DuelScore\":1300,\"Tier\":2,\"SelectMasterIndex\":2,"
+			+ "\"UserLevel\":16,\"ReputationPoint\":30,\"LikeCount\":3}],\"guildinfo\":[{\"IsGuild\":0}],\"herolist\":[" + string.Join(",", Hero(901, 22, 2, 3), Hero(902, 22, 3, 3), Hero(903, 22, 4, 3))
+			+ "],\"deckinfo\":[" + string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}"))
+			+ "],\"itemlist\":[]}", "frames 3");
+		Assert.Equal(EUtil.PvpMode.AI, Managers.I.Battle.PvpMode);
+		Assert.Equal(LangData.Get("Text_582"), Game.Label("UIPvpStart/SelectMode/Name"));
+		Assert.Equal("Lv.15 Hero", Game.Label("UIPvpStart/Ani/MyInfo/Level"));
+		Assert.Equal("Lv.16 Bob", Game.Label("UIPvpStart/Ani/EnemyInfo/Level"));
+		Assert.Equal(LangData.Get("Text_1102") + " : 1300", Game.Label("UIPvpStart/Ani/EnemyInfo/Point"));
+
+		// After the count down the duel map opens, the rival calls its first team and team 1 of the deck stands against it;
+		// on each of the player's turns both heroes attack, until the rival's team falls: the game tells the server it won.
+		Game.Run("frames 300");
+		Assert.Equal(EUtil.GameMode.Battle, CFunc.eGameMode);
+		Assert.Equal(new[] { 101, 102 }, Managers.I.Mob.HeroList.Select(b => b.Stat.MyData.MobAccountID).ToArray());
+		Assert.Equal(2, Managers.I.Mob.NowBattleEnemyList.Single().Stat.MyData.Index);
+		for (int turn = 0; turn < 10 && CFunc.eGameMode == EUtil.GameMode.Battle; turn++)
+		{
+			Game.Run("click hero1btn OnBattleBtnClick", "click Attackbtn OnSkillClick", "click hero2btn OnBattleBtnClick", "click Attackbtn OnSkillClick");
+			for (int f = 0; f < 60 && CFunc.eGameMode == EUtil.GameMode.Battle && !(Managers.I.Battle.IsHeroTurnCheck && f > 5); f++) Game.Run("frames 10");
+		}
+		Assert.Equal("{\"pN\":\"endpvp_ai\",\"arg\":[7,22,1," + (int)EUtil.PvpMode.AI + "]}", Game.LastEmit());
+		Game.Run("server endpvp {\"e\":0,\"EndInfo\":{\"WinAccountID\":7,\"IsSeasonEnd\":0,\"DuelCoin\":40,\"WinningStreak\":3,\"DuelScore\":1305,\"Ranking\":40,"
+			+ "\"GetDuelScore\":40,\"BonusDuelScore\":10,\"WinningStreakBonus\":5,\"GetDuelCoin\":15,\"IsDoubleGame\":1,\"MyPvPCount\":2,\"OtherPvPCount\":3,\"CreateTime\":\"10001\"}}", "frames 120");
+		Assert.Equal(new[] { 1305, 40, 3, 40 }, new[] { Managers.I.UserInfo.DuelScore, Managers.I.UserInfo.DuelRanking, Managers.I.UserInfo.DuelWinningStreak, Managers.I.UserInfo.DuelCoin });
+		Assert.Equal("Lv.16 Bob", Game.Label("UIPvpResult/Result/EnemyLevel"));
+		Assert.Equal(new[] { "1250", "+10", "+5", "1305", "+15" }, new[] { "DuelScore1Value", "DuelScore3Value", "DuelScore4Value", "DuelScore5Value", "DuelCoin1Value" }
+			.Select(l => Game.Label("UIPvpResult/Reward/" + l)).ToArray());
+		Assert.Equal(string.Format(LangData.Get("Text_806"), LangData.Get("Text_613"), 3), Game.Label("UIPvpResult/Reward/DuelScore4"));
+		Assert.True(Managers.I.UserInfo.PvpRecordInfos[0].IsWin);
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
+	static string Ranker(int id, string name, int level, int score, int nation)
+	{
+		return "{\"AccountID\":" + id + ",\"NickName\":\"" + name + "\",\"UserLevel\":" + level + ",\"SelectMasterIndex\":1,\"ReputationPoint\":5,\"DuelScore\":" + score
+			+ ",\"Nation\":" + nation + ",\"IsGuild\":0";
+	}
+
+	// The ranking asks the server for the ranks and then for the player's records; the tabs show the whole list, the nation's and the records
+	// (a record's time comes as minutes, hours or days ago); the season rewards come from the weekly reward table and its rewards.
+	[Fact]
+	public void RankingsRecordsAndSeasonRewards()
+	{
+		OpenPvp();
+		Game.Run("click RankingInfoBtn");
+		Assert.Equal("{\"pN\":\"pvpranking\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server pvpranking {\"e\":0,\"RankList\":[" + string.Join(",", Ranker(31, "Ace", 30, 2100, 2) + "}", Ranker(7, "Hero", 15, 1250, 1) + "}", Ranker(33, "Cat", 12, 900, 1) + "}")
+			+ "],\"NationRankList\":[" + Ranker(7, "Hero", 15, 1250, 1) + "}]}");
+		Assert.Equal("{\"pN\":\"pvprecord\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server pvprecord {\"e\":0,\"RecordList\":[" + Ranker(22, "Bob", 16, 1300, 1) + ",\"DuelType\":1,\"Result\":1,\"Createtime\":\"20003\",\"TargetAccountID\":22}]}", "frames 5");
+		Assert.Equal(new[] { "Lv.30 Ace", "Lv.15 Hero", "Lv.12 Cat" }, Enumerable.Range(0, 3).Select(i => Game.Label("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:" + i + "/main/Name")).ToArray());
+		Assert.Equal("2" + LangData.Get("Text_1089"), Game.Label("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:1/main/Num"));
+		Assert.Equal("2100", Game.Label("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:0/main/Point/Label"));
+		Game.Run("click NationlBtn", "frames 2");
+		Assert.Equal("Lv.15 Hero", Game.Label("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:0/main/Name"));
+		Assert.Null(UnityEngine.GameObject.Find("UIScrollView2ItemIndex:1"));
+		Game.Run("click BattleBtn", "frames 2");
+		Assert.Equal("Lv.16 Bob", Game.Label("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:0/main/Name"));
+		Assert.Equal(string.Format("[0096FF]{1} [B2B2B2]({0})", "3" + LangData.Get("Text_225"), LangData.Get("Text_309")), Game.Label("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:0/main/Time"));
+		Assert.Equal("Record_list_win", Host.Find("UIPvpRanking/ScrollView/UIScrollView2ItemIndex:0/main/Bar").GetComponent<UISprite>().spriteName);
+
+		// Within the hour the ranking opens again without asking.
+		Game.Run("click BackBtn", "frames 5");
+		int emits = SocketIO.SocketIOComponent.Emitted.Count;
+		Game.Run("click RankingInfoBtn", "frames 2");
+		Assert.Equal(emits, SocketIO.SocketIOComponent.Emitted.Count);
+		Assert.True(UIPvpRanking.GetActive());
+		Game.Run("click BackBtn", "frames 5", "click RewardInfo", "frames 2");
+		Assert.Equal(new[] { "1" + LangData.Get("Text_1089") + " ~ 1" + LangData.Get("Text_1089"), "10", "1000" },
+			new[] { "Label", "Ohoo/Label", "Fame/Label" }.Select(l => Game.Label("UIPvpRewardPopup/ScrollViewPanel/Grid/0/" + l)).ToArray());
+		Assert.Equal(new[] { "50%", "500", "50" }, new[] { "Label", "Ohoo/Label", "Fame/Label" }.Select(l => Game.Label("UIPvpRewardPopup/ScrollViewPanel/Grid/3/" + l)).ToArray());
+		Assert.Equal(LangData.Get("Text_630"), Game.Label("UIPvpRewardPopup/EmptyBefore"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
+	// With no duels left the start offers more for Ohoo; the server's answer sets the Ohoo and the count.
+	[Fact]
+	public void NoDuelsLeftBuysMore()
+	{
+		OpenPvp(0);
+		Game.Run("click AIRanking", "click StartBtn", "frames 2");
+		Assert.Equal(LangData.Get("Text_737"), Game.Label("UIPopup/Label2"));
+		Game.Run("click UIPopup/purchase", "frames 2");
+		Assert.Equal("{\"pN\":\"addpvpcount\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server addpvpcount {\"e\":0,\"ChangeInfo\":{\"CurrentOhoo\":280,\"SpendOhoo\":20,\"CurrentPvPCount\":5}}", "frames 2");
+		Assert.Equal(280, Managers.I.UserInfo.Ohoo);
+		Assert.Equal(string.Format(LangData.Get("Text_591"), 5), Game.Label("UIPvpBattle/BottomBtn/StartBtn/Label"));
+	}
+
+	// A PvP answer with an error shows the game's error popup with the error's text.
+	[Theory]
+	[InlineData("getpvpinfo")]
+	[InlineData("startpvpmatch_ai")]
+	[InlineData("startpvp_ai")]
+	[InlineData("startpvpmatch")]
+	[InlineData("cancelpvpmatch")]
+	[InlineData("endpvp")]
+	[InlineData("addpvpcount")]
+	[InlineData("pvpranking")]
+	[InlineData("pvprecord")]
+	[InlineData("pvpgiveup")]
+	[InlineData("leavepvproom")]
+	[InlineData("tournamentclear")]
+	public void AnswerWithAnErrorShowsThePopup(string ev)
+	{
+		OpenPvp();
+		Game.Run("server " + ev + " {\"e\":103001}", "frames 2");
+		Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
+		Assert.Equal(CFunc.SetError("103001"), Game.Label("UIPopup/Label2"));
+	}
+}
