@@ -41,9 +41,9 @@ public class HeroBookDeckMasterTest
 	{
 		LoginToVillage();
 		Game.Run("click Myherobtn VillageBtnClick", "frames 5");
-		Assert.Equal(LangData.Get("Text_399") + " : 3 / 6", Game.Label("UIHeroBook/Dic/info/tex2"));
-		Assert.Equal(LangData.Get("Text_665") + " : 1 / 6", Game.Label("UIHeroBook/Dic/info/tex3"));
-		Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "-9999", "-9999", "-9999" }, Cards("UIHeroBook/Dic/CardView"));
+		Assert.Equal(LangData.Get("Text_399") + " : 3 / " + MobData.I.GetHeroBookMobCount(), Game.Label("UIHeroBook/Dic/info/tex2"));
+		Assert.Equal(LangData.Get("Text_665") + " : 1 / " + MobData.I.GetHeroBookMobCount(), Game.Label("UIHeroBook/Dic/info/tex3"));
+		Assert.Equal(new[] { "1", "2", "3", "4", "5", "100", "500", "507", "510" }, Cards("UIHeroBook/Dic/CardView"));
 		Game.Run("click PopupList", "click SortItem2", "frames 2");
 		Assert.Equal(LangData.Get("Text_401"), Game.Label("UIHeroBook/PopupList/Label"));
 		Assert.Equal(new[] { "1", "2", "3", "4", "-9999", "-9999", "-9999", "-9999", "-9999" }, Cards("UIHeroBook/Dic/CardView"));

@@ -11,11 +11,22 @@ public class PvpTest
 
 	static string Team(int team, int a, int b) { return "{\"DeckIdx\":0,\"TeamIdx\":" + team + ",\"Slot0\":" + a + ",\"Slot1\":" + b + ",\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + a + "}"; }
 
-	// A known player (level 15, 300 Ohoo, master 1) with six heroes in the three teams of deck 1 reaches the Village and opens PvP:
-	// season 3 runs for 90000 s more, 7 wins of 10 duels, 2 in a row, score 1250, rank 42, <count> duels left of 3 (5 at most).
-	static void OpenPvp(int count = 3, int remain = 90000)
+	// The player opens PvP: season 3 runs for <remain> s more, 7 wins of 10 duels, 2 in a row, score 1250, rank 42, <count> duels left of 3 (5 at most);
+	// <before>: the player's last season, when it took part.
+	static void OpenPvp(int count = 3, int remain = 90000, string before = null)
 	{
-		string ints = string.Join(",", ("UserLevel:15 Gold:5000 Exp:10 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:1 IsGuild:0 GuildIndex:-1 "
+		ToVillage();
+		Game.Run("click PvpBtn VillageBtnClick", "frames 5",
+			"server getpvpinfo {\"e\":0,\"PvPInfo\":[{\"IsPvPJoin\":1,\"DuelScore\":1250,\"PvPCount\":" + count + ",\"MaxPvpCount\":3,\"Rank\":42,\"TotalDuel\":10,\"WinDuel\":7,"
+				+ "\"WinningStreak\":2,\"RemainTime\":" + remain + ",\"SeasonIndex\":3,\"IsBeforeSeason\":" + (before == null ? 0 : 1) + ",\"IsOpenRealPvp\":1}]"
+				+ (before == null ? "" : ",\"BeforePvPInfo\":" + before + ",\"RewardList\":[],\"ChangeList\":[]") + "}", "frames 5");
+	}
+
+	// A known player (level 15, 300 Ohoo, master 1, 3rd (rank 2 from 0) in league 1 of the tournament) with six heroes in the three teams of deck 1
+	// reaches the Village.
+	static void ToVillage()
+	{
+		string ints = string.Join(",", ("UserLevel:15 Gold:5000 Exp:10 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:1 LeagueRank:2 Nation:1 IsGuild:0 GuildIndex:-1 "
 			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:1 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
 			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
 			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:3 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
@@ -26,10 +37,16 @@ public class PvpTest
 			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Hero\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"\"," + ints
 				+ "},\"masterinfo\":[{\"MasterIndex\":1},{\"MasterIndex\":2}],\"HeroBook\":[],\"Tutorial\":[{" + tutorial + "}]}",
 			"server herolist {\"e\":0,\"d\":[" + string.Join(",", Enumerable.Range(0, 6).Select(k => Hero(101 + k, 7, k + 1, 3 + k))) + "],\"dd\":["
-				+ string.Join(",", Team(0, 101, 102), Team(1, 103, 104), Team(2, 105, 106)) + "]}", "frames 60",
-			"click PvpBtn VillageBtnClick", "frames 5",
-			"server getpvpinfo {\"e\":0,\"PvPInfo\":[{\"IsPvPJoin\":1,\"DuelScore\":1250,\"PvPCount\":" + count + ",\"MaxPvpCount\":3,\"Rank\":42,\"TotalDuel\":10,\"WinDuel\":7,"
-				+ "\"WinningStreak\":2,\"RemainTime\":" + remain + ",\"SeasonIndex\":3,\"IsBeforeSeason\":0,\"IsOpenRealPvp\":1}]}", "frames 5");
+				+ string.Join(",", Team(0, 101, 102), Team(1, 103, 104), Team(2, 105, 106)) + "]}", "frames 60");
+	}
+
+	// The rival Bob (level 16, score 1300, master 2) with one hero in each of its three teams, as asked for a duel of <type>.
+	static string RivalDeck(int type)
+	{
+		return "{\"e\":0,\"type\":" + type + ",\"userinfo\":[{\"AccountID\":22,\"NickName\":\"Bob\",\"Nation\":1,\"DuelScore\":1300,\"Tier\":2,\"SelectMasterIndex\":2,"
+			+ "\"UserLevel\":16,\"ReputationPoint\":30,\"LikeCount\":3}],\"guildinfo\":[{\"IsGuild\":0}],\"herolist\":[" + string.Join(",", Hero(901, 22, 2, 3), Hero(902, 22, 3, 3), Hero(903, 22, 4, 3))
+			+ "],\"deckinfo\":[" + string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}"))
+			+ "],\"itemlist\":[]}";
 	}
 
 	// The AI duel: the PvP screen shows the season from the server, the AI mode asks for opponents, the three that the server finds show
@@ -62,27 +79,33 @@ public class PvpTest
 		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,22,2,0]}", Game.LastEmit());
 		Assert.True(Managers.I.Battle.PvpDoubleScoreMode);
 
-		Game.Run("server otherdeckinfo {\"e\":0,\"type\":2,\"userinfo\":[{\"AccountID\":22,\"NickName\":\"Bob\",\"Nation\":1,\"DuelScore\":1300,\"Tier\":2,\"SelectMasterIndex\":2,"
-			+ "\"UserLevel\":16,\"ReputationPoint\":30,\"LikeCount\":3}],\"guildinfo\":[{\"IsGuild\":0}],\"herolist\":[" + string.Join(",", Hero(901, 22, 2, 3), Hero(902, 22, 3, 3), Hero(903, 22, 4, 3))
-			+ "],\"deckinfo\":[" + string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}"))
-			+ "],\"itemlist\":[]}", "frames 3");
+		Game.Run("server otherdeckinfo " + RivalDeck(2), "frames 3");
 		Assert.Equal(EUtil.PvpMode.AI, Managers.I.Battle.PvpMode);
 		Assert.Equal(LangData.Get("Text_582"), Game.Label("UIPvpStart/SelectMode/Name"));
 		Assert.Equal("Lv.15 Hero", Game.Label("UIPvpStart/Ani/MyInfo/Level"));
 		Assert.Equal("Lv.16 Bob", Game.Label("UIPvpStart/Ani/EnemyInfo/Level"));
 		Assert.Equal(LangData.Get("Text_1102") + " : 1300", Game.Label("UIPvpStart/Ani/EnemyInfo/Point"));
 
-		// After the count down the duel map opens, the rival calls its first team and team 1 of the deck stands against it;
-		// on each of the player's turns both heroes attack, until the rival's team falls: the game tells the server it won.
+		// After the count down the duel map opens, the rival calls its first team and team 1 of the deck stands against it. Two won rounds of three
+		// win the duel: on each of the player's turns both heroes attack; the second round is team 2 against the rival's second team, the rival first.
 		Game.Run("frames 300");
 		Assert.Equal(EUtil.GameMode.Battle, CFunc.eGameMode);
 		Assert.Equal(new[] { 101, 102 }, Managers.I.Mob.HeroList.Select(b => b.Stat.MyData.MobAccountID).ToArray());
 		Assert.Equal(2, Managers.I.Mob.NowBattleEnemyList.Single().Stat.MyData.Index);
-		for (int turn = 0; turn < 10 && CFunc.eGameMode == EUtil.GameMode.Battle; turn++)
+		System.Collections.Generic.HashSet<int> heroes = new System.Collections.Generic.HashSet<int>(), rivals = new System.Collections.Generic.HashSet<int>();
+		bool ordered = false;
+		for (int f = 0; f < 300 && !Game.LastEmit().Contains("endpvp"); f++)
 		{
-			Game.Run("click hero1btn OnBattleBtnClick", "click Attackbtn OnSkillClick", "click hero2btn OnBattleBtnClick", "click Attackbtn OnSkillClick");
-			for (int f = 0; f < 60 && CFunc.eGameMode == EUtil.GameMode.Battle && !(Managers.I.Battle.IsHeroTurnCheck && f > 5); f++) Game.Run("frames 10");
+			heroes.UnionWith(Managers.I.Mob.HeroList.Where(b => b).Select(b => b.Stat.MyData.MobAccountID));
+			rivals.UnionWith(Managers.I.Mob.NowBattleEnemyList.Where(b => b).Select(b => b.Stat.MyData.Index));
+			if (CFunc.eGameMode == EUtil.GameMode.Battle && Managers.I.Battle.IsHeroTurnCheck && !ordered)
+				Game.Run("click hero1btn OnBattleBtnClick", "click Attackbtn OnSkillClick", "click hero2btn OnBattleBtnClick", "click Attackbtn OnSkillClick");
+			ordered = Managers.I.Battle.IsHeroTurnCheck;
+			Game.Run("frames 10");
 		}
+		Assert.Equal(new[] { 101, 102, 103, 104 }, heroes.OrderBy(i => i));
+		Assert.Equal(new[] { 2, 3 }, rivals.OrderBy(i => i));
+		Assert.Equal((1, 1, 0), (Managers.I.Battle.CurrnetRound, Managers.I.Battle.TournamentWinHero, Managers.I.Battle.TournamentWinEnemy));
 		Assert.Equal("{\"pN\":\"endpvp_ai\",\"arg\":[7,22,1," + (int)EUtil.PvpMode.AI + "]}", Game.LastEmit());
 		Game.Run("server endpvp {\"e\":0,\"EndInfo\":{\"WinAccountID\":7,\"IsSeasonEnd\":0,\"DuelCoin\":40,\"WinningStreak\":3,\"DuelScore\":1305,\"Ranking\":40,"
 			+ "\"GetDuelScore\":40,\"BonusDuelScore\":10,\"WinningStreakBonus\":5,\"GetDuelCoin\":15,\"IsDoubleGame\":1,\"MyPvPCount\":2,\"OtherPvPCount\":3,\"CreateTime\":\"10001\"}}", "frames 120");
@@ -172,5 +195,96 @@ public class PvpTest
 		Game.Run("server " + ev + " {\"e\":103001}", "frames 2");
 		Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
 		Assert.Equal(CFunc.SetError("103001"), Game.Label("UIPopup/Label2"));
+	}
+
+	// The live duel waits for the server's match and can be cancelled; the match the server makes asks for the rival's chosen deck.
+	// The friendly duel lists the friends the server gives, last seen first, and asks for the one picked.
+	[Fact]
+	public void LiveAndFriendlyDuelsAskTheServer()
+	{
+		OpenPvp();
+		Game.Run("click RealRanking");
+		Assert.Equal(string.Format(LangData.Get("Text_592"), 3), Game.Label("UIPvpBattle/BottomBtn/StartBtn/Label"));
+		Game.Run("click StartBtn");
+		Assert.Equal("{\"pN\":\"startpvpmatch\",\"arg\":[7,0]}", Game.LastEmit());
+		Game.Run("server startpvpmatch {\"e\":0}", "frames 70");
+		Assert.Equal(string.Format(LangData.Get("Text_583"), 25), Game.Label("UIPvpReady/RealRanking/Point"));
+		Assert.Equal(LangData.Get("Text_597") + " : 00:02", Game.Label("UIPvpReady/Time"));
+		Game.Run("click UIPvpReady/CancelWaitBtn");
+		Assert.Equal("{\"pN\":\"cancelpvpmatch\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server cancelpvpmatch {\"e\":0}");
+		Assert.Equal("{\"pN\":\"getpvpinfo\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server startpvp {\"PvPInfo\":{\"First\":22,\"MapNumber\":2,\"AccountIDA\":7,\"AccountIDB\":22,\"IsDoubleGameA\":0,\"IsDoubleGameB\":1,\"SelectDeckA\":0,\"SelectDeckB\":1}}");
+		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,22,3,1]}", Game.LastEmit());
+		Assert.Equal((false, 2, false), (Managers.I.Battle.IsHeroTurnCheck, Managers.I.Battle.PvpMap, Managers.I.Battle.PvpDoubleScoreMode));
+		// The live duel's start: the rival's score shows with the live loss added; quick talks go to the server and come from it.
+		Game.Run("server otherdeckinfo " + RivalDeck(3), "frames 3");
+		Assert.Equal(LangData.Get("Text_584"), Game.Label("UIPvpStart/SelectMode/Name"));
+		Assert.Equal(LangData.Get("Text_1102") + " : " + (1300 + System.Math.Abs(EtcData.LoseDS_RealTime)), Game.Label("UIPvpStart/Ani/EnemyInfo/Point"));
+		Game.Run("click UIPvpStart/BottomBtn/Quick1Btn");
+		Assert.Equal("{\"pN\":\"pvpchatting_type\",\"arg\":[7,\"Hero\",0]}", Game.LastEmit());
+		Assert.Equal(LangData.Get("QuickChat01"), Game.Label("UIPvpStart/LeftTalk/Label"));
+		Game.Run("server pvpchatting_type {\"Type\":2}");
+		Assert.Equal(LangData.Get("QuickChat03"), Game.Label("UIPvpStart/RightTalk/Label"));
+		// The server ends it as lost: the result shows the score lost; leaving tells the server.
+		Game.Run("frames 300", "server endpvp {\"e\":0,\"EndInfo\":{\"WinAccountID\":22,\"IsSeasonEnd\":0,\"DuelCoin\":40,\"WinningStreak\":0,\"DuelScore\":1230,\"Ranking\":44,"
+			+ "\"GetDuelScore\":-20,\"BonusDuelScore\":0,\"WinningStreakBonus\":0,\"GetDuelCoin\":3,\"IsDoubleGame\":0,\"MyPvPCount\":2,\"OtherPvPCount\":3,\"CreateTime\":\"10001\"}}", "frames 120");
+		Assert.Equal(new[] { "1250", "-20", "1230" }, new[] { "DuelScore1Value", "DuelScore2Value", "DuelScore5Value" }.Select(l => Game.Label("UIPvpResult/Reward/" + l)));
+		Assert.Equal(LangData.Get("Text_382") + " : 44" + LangData.Get("Text_1089"), Game.Label("UIPvpResult/Result/Rank/Label"));
+		Assert.False(Managers.I.UserInfo.PvpRecordInfos[0].IsWin);
+		Game.Run("click UIPvpResult/Bottom/ExitBtn");
+		Assert.Equal("{\"pN\":\"leavepvproom\",\"arg\":[7]}", Game.LastEmit());
+
+		OpenPvp();
+		Game.Run("click NormalBattle", "click StartBtn");
+		Assert.Equal("{\"pN\":\"friendshippvplist\",\"arg\":[7]}", Game.LastEmit());
+		Game.Run("server friendshippvplist {\"e\":0,\"FriendList\":[{\"SelectMasterIndex\":2,\"AccountID\":41,\"UserLevel\":20,\"NickName\":\"Dan\",\"LastConnectTime\":30,"
+			+ "\"Nation\":2,\"DuelScore\":1400,\"ReputationPoint\":7,\"IsGuild\":0},{\"SelectMasterIndex\":1,\"AccountID\":42,\"UserLevel\":11,\"NickName\":\"Eve\",\"LastConnectTime\":5,"
+			+ "\"Nation\":1,\"DuelScore\":800,\"ReputationPoint\":1,\"IsGuild\":0}]}", "frames 5");
+		Assert.Equal(new[] { "Lv.11 Eve", "Lv.20 Dan" }, Enumerable.Range(0, 2).Select(i => Game.Label("UIPvpFriendList/Top/ScrollView/Grid/" + i + "/Name")).ToArray());
+		Assert.Equal("1400" + LangData.Get("Text_1090"), Game.Label("UIPvpFriendList/Top/ScrollView/Grid/1/Point"));
+		Game.Run("click UIPvpFriendList/Top/ScrollView/Grid/1/BattleBtn OnFriendItemBtnClick");
+		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,41,4,0]}", Game.LastEmit());
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
+	// The tournament (reached back from a hero's dungeon page) lists the leagues of the table: the player's league shows its place, the next is locked;
+	// the league's ranking puts the player among the masters of the table; the server's tournament answer sets the league and place.
+	[Fact]
+	public void TournamentLeaguesAndRanking()
+	{
+		ToVillage();
+		Game.Run("click Myherobtn VillageBtnClick", "frames 5", "click Slot0/1", "frames 5", "click GetBtn", "frames 5", "click UIHeroBookDungeon/BackBtn", "frames 5");
+		Assert.Equal(new[] { "Tournament_League1", "Tournament_League2" }.Select(LangData.Get), Enumerable.Range(1, 2).Select(i => Game.Label("UITournament/pPanel/" + i + "/main/title")));
+		Assert.Equal("3", Host.Find("UITournament/pPanel/1/main/num2").GetComponent<UISprite>().spriteName);
+		Assert.Equal("rank_bronze", Host.Find("UITournament/pPanel/1/main/rank").GetComponent<UISprite>().spriteName);
+		Assert.Equal(LangData.Get("Tournament_League2_2"), Game.Label("UITournament/pPanel/2/main/locklabel"));
+		Game.Run("click UITournament/pPanel/1", "frames 5");
+		string[] npcs = Enumerable.Range(0, 3).Select(k => LangData.Get(MasterData.I.GetMasterInfo(TournamentData.I.GetTournament("Tournament_League1", k).Value.NpcIndex).Value.Name)).ToArray();
+		Assert.Equal(new[] { npcs[0], npcs[1], "Hero", npcs[2] }, Enumerable.Range(0, 4).Select(i => Game.Label("UIRankingList/pPanel/" + i + "/name")));
+		Assert.Equal(LangData.Get("Text_1115"), Game.Label("UIRankingList/pPanel/3/startbtn/Label"));
+		Game.Run("server tournamentclear {\"e\":0,\"d\":{\"Difficult\":1,\"LeagueIndex\":2,\"LeagueRanking\":0}}");
+		Assert.Equal((1, 2, 0), (Managers.I.UserInfo.Difficult, Managers.I.UserInfo.LeagueNum, Managers.I.UserInfo.LeagueRanking));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
+	// When the season is over only the friendly duel is open; a last season's result not yet shown pops up with its rank and its reward of the table.
+	[Fact]
+	public void SeasonOverLeavesTheFriendlyDuelAndShowsTheLastSeason()
+	{
+		OpenPvp(3, 0, "{\"IsShow\":0,\"Rank\":5,\"DuelScore\":1500,\"RewardType\":1,\"Percent\":1.5}");
+		Game.Run("frames 10");
+		Assert.Equal(LangData.Get("Text_984"), Game.Label("UIPvpBattle/Top/EndSeason/Back/Title"));
+		Assert.Equal(LangData.Get("Text_984"), Game.Label("UIPvpBattle/Top/Menu/AIRanking/End"));
+		Assert.False(Host.Find("UIPvpBattle/Top/Menu/RealRanking").GetComponent<UIButton>().isEnabled);
+		Assert.Equal(UIPvpBattle.SelectMode.FriendShip, CFunc.GetUICM().SelectPvpModeTab);
+		Assert.Equal(LangData.Get("Text_594"), Game.Label("UIPvpBattle/BottomBtn/StartBtn/Label"));
+		Assert.Equal("5" + LangData.Get("Text_1089") + "(1.5%)", Game.Label("UIPvpEndPopup/main/Rank/Value"));
+		Assert.Equal("1500" + LangData.Get("Text_1090"), Game.Label("UIPvpEndPopup/main/DuelScore/Value"));
+		Assert.Equal(new[] { "10", "1000" }, new[] { "Ohoo", "Fame" }.Select(l => Game.Label("UIPvpEndPopup/main/Reward/" + l + "/Label")));
+		Game.Run("click UIPvpEndPopup/main/CloseBtn", "frames 2");
+		Assert.False(UIPvpEndPopup.GetActive());
+		Assert.False(Managers.I.UserInfo.IsBeforeRewardShow);
+		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 }

@@ -7,15 +7,19 @@ public class QuestAchievementEventTest
 	const string Hero = "\"AccountID\":77,\"MaxLevel\":30,\"MobExp\":0,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
 
 	// A known player of level 14 on quest 4 (make a friend), with two heroes in team 0, logs in on the third day of attendance (rollbook).
-	static void ToVillage(string rollBook = ",\"RollBookInfo\":{\"ConnectionCount\":2,\"IsGetGift\":0}", int quest = 4)
+	static void ToVillage(string rollBook = ",\"RollBookInfo\":{\"ConnectionCount\":2,\"IsGetGift\":0}", bool banner = false)
 	{
-		string ints = string.Join(",", ("UserLevel:14 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:" + quest + " Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
+		string ints = string.Join(",", ("UserLevel:14 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:4 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
 			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
 			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
 			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
 		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
 		string piece = string.Join(",", Enumerable.Range(1, 3).Select(i => "{\"DungeonIndex\":" + i + ",\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0}"));
 		Game.Start();
+		// The banner table comes with its images from the patch server (the shipped one has its row off): a row on, selling product 1.
+		if (banner)
+			EventBannerData.BannerInfos.Add(new EventBannerData.BannerInfo { index = 1, linkType = EventBannerData.LinkType.InApp,
+				linkInAppType = EventBannerData.LinkyInAppType.PackageShop, fileName = "banner01", url = "", isEnable = true, productIndex = 1 });
 		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
 			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
 			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
@@ -114,13 +118,22 @@ public class QuestAchievementEventTest
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
+	// A banner comes before the attendance: it asks the limited products, "hide for today" keeps its index for the day, closing it opens the attendance.
 	[Fact]
-	public void DungeonQuestWonInBattleIsReported()
+	public void BannerComesBeforeTheAttendance()
 	{
-		ToVillage("", 1);
-		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 200", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 3000");
-		System.Console.Error.WriteLine("SCR " + Game.LastEmit() + " " + string.Join(" | ", UnityEngine.Engine.Exceptions) + " lvl=" + UnityEngine.Application.loadedLevelName
-			+ " heroes=" + string.Join(",", Managers.I.Mob.HeroList.Select(b => b.Stat.HP)) + " enemies=" + string.Join(",", Managers.I.Mob.AllEnemyList.Select(b => b.IsDie + ":" + b.Stat.HP)) + " mode=" + CFunc.eGameMode + " auto=" + Host.Find("BattleBottomHUD/autobtn").GetComponent<UISprite>().spriteName);
+		ToVillage(banner: true);
+		Assert.True(UIBanner.GetActive());
+		Assert.False(UIEventPopup.GetActive());
+		Assert.Equal("{\"pN\":\"limitproductlist\",\"arg\":[77]}", Game.LastEmit());
+		Game.Run("server limitproductlist {\"e\":0,\"Product_LimitList\":[]}", "frames 10");
+		Assert.Equal(LangData.Get("Text_826"), Game.Label("UIBanner/main/CheckBox/Label"));
+		Assert.Equal("BUY", Game.Label("UIBanner/main/BuyNow/Currency"));
+		Game.Run("click UIBanner/main/CheckBox", "click UIBanner/CloseBtn", "frames 5");
+		Assert.False(UIBanner.GetActive());
+		Assert.True(UIEventPopup.GetActive());
+		Assert.Contains("\"1\":{\"year\":", UnityEngine.PlayerPrefs.GetString("BannerTimes"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
 	// The enchant menu's help button opens the question popup (prefab UIQustionPopup) that explains the four menus.

@@ -77,11 +77,12 @@ public class UICamera : MonoBehaviour
 	public static GameObject selectedObject;
 
 	// The host's tap on an object, as NGUI's touch delivers it: selection moves to it, then OnPress(true), OnPress(false), OnClick.
-	// Only an active object is reached, and not one whose button's isEnabled is off (that turns its collider off).
+	// Only an active object is reached, and not one whose button's isEnabled is off (that turns its collider off). A world object (off the UI layer) is the device's touch too.
 	public static void Click(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy) return;
 		foreach (UIButton b in go.GetComponents<UIButton>()) if (!b.colliderOn) return;
+		if (go.layer != LayerMask.NameToLayer("UI")) Input.Tap(go);
 		if (selectedObject != go)
 		{
 			if (selectedObject != null && selectedObject.activeInHierarchy) selectedObject.SendMessage("OnSelect", false);

@@ -32,7 +32,11 @@ namespace UnityEngine
 			{ "pvp_00_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_01_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_02_start_ani", "CameraEvent.pvp_start_ani" },
 			{ "pvp_03_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_04_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_05_start_ani", "CameraEvent.pvp_start_ani" },
 			{ "daesa_camera_enemy_player", "CameraEvent.daesa_camera_enemy_player" }, { "daesa_camera_player_enemy", "CameraEvent.daesa_camera_player_enemy" },
-			{ "daesa_camera_enemy_start", "CameraEvent.daesa_camera_enemy_start" }, { "Call", "Player.CallEvent" } };
+			{ "daesa_camera_enemy_start", "CameraEvent.daesa_camera_enemy_start" }, { "Call", "Player.CallEvent" },
+			// the capture cameras, one for each enemy's spawn point spawn_04..spawn_11: their event throws the capture
+			{ "capture_spawn_04", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_05", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_06", "CameraEvent.CaptureStartEvent" },
+			{ "capture_spawn_07", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_08", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_09", "CameraEvent.CaptureStartEvent" },
+			{ "capture_spawn_10", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_11", "CameraEvent.CaptureStartEvent" } };
 		void Fire(string name)
 		{
 			if (!ClipEvents.TryGetValue(name, out string e)) return;

@@ -372,7 +372,10 @@ namespace UnityEngine
 			{ "UICardLevelup", "DetailTop/Cards/0>SetAniFinish DetailTop/Cards/1>SetAniFinish DetailTop/Cards/2>SetAniFinish DetailTop/Cards/3>SetAniFinish DetailTop/Cards/4>SetAniFinish DetailTop/Cards/5>SetAniFinish LevelupEffect>LevelupEffectEnd" },
 			{ "UICardTranscendence", "DetailTop/point>SetAniFinish" }, { "UIResultPiece", "Ani>AniFinish" },
 			{ "UISellPopup", "t0/Toggle>UIToggle>Notify1 t1/Toggle>UIToggle>Notify2 t2/Toggle>UIToggle>Notify3 t3/Toggle>UIToggle>Notify4 checklevel>UIToggle>NotifyLevel" },
+			{ "UIItemEffect", "Ani>EndAni" },
 		};
+		// The prefabs whose animation plays by itself as they come (Play Automatically): their end event above comes at its end.
+		static readonly HashSet<string> PrefabAutoPlay = new HashSet<string> { "UIItemEffect" };
 		// The game's parts that a prefab places on its children: "Class" -> "path>Part.field>box" (the part's GameObject field holds the child box).
 		static readonly Dictionary<string, string> PrefabParts = new Dictionary<string, string>
 		{
@@ -412,7 +415,7 @@ namespace UnityEngine
 					GameObject g = Find(c.transform, pm[0], true).go;
 					EventDelegate d = new EventDelegate((MonoBehaviour)c, pm[pm.Length - 1]);
 					if (pm.Length > 2) g.GetComponent<UIToggle>().onChange.Add(d);
-					else { UITweener t = g.GetComponents<UITweener>().FirstOrDefault() ?? g.AddComponent<TweenPosition>(); t.enabled = false; t.onFinished.Add(d); }
+					else { UITweener t = g.GetComponents<UITweener>().FirstOrDefault() ?? g.AddComponent<TweenPosition>(); t.enabled = PrefabAutoPlay.Contains(c.GetType().Name); t.onFinished.Add(d); }
 				}
 			if (PrefabParts.TryGetValue(c.GetType().Name, out string parts))
 				foreach (string e in parts.Split(' '))

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): colliders, rigidbodies, layers and input. No physics runs (the game has no collision
-// handlers), a ray hits nothing, and there is no input device: no touches, no keys; the player drives the game through NGUI clicks instead.
+// handlers) and there is no input device (no keys); the player drives the game through NGUI clicks. A click on a world object (one off the
+// UI layer: a mob) is also the screen's one touch, begun in the next frame and ended in the one after, and a ray then hits that object when the mask holds its layer.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,14 +35,21 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Collider collider { get { return null; } }
-		public Transform transform { get { return null; } }
+		internal Transform hit;
+		public Collider collider { get { return hit ? hit.GetComponent<Collider>() : null; } }
+		public Transform transform { get { return hit; } }
 	}
 
 	public static class Physics
 	{
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			if (Input.touchCount == 0 || (layerMask & (1 << Input.tapped.layer)) == 0) return false;
+			hitInfo.hit = Input.tapped.transform;
+			return true;
+		}
 	}
 
 	// Unity's built-in layers, then each new name gets the next free layer.
@@ -62,15 +70,19 @@ namespace UnityEngine
 		public int fingerId { get; }
 		public Vector2 position { get; }
 		public TouchPhase phase { get; }
+		internal Touch(TouchPhase phase) { this.phase = phase; }
 	}
 
 	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
-		public static int touchCount { get { return 0; } }
+		internal static GameObject tapped;
+		static int tapFrame;
+		internal static void Tap(GameObject go) { tapped = go; tapFrame = Time.frameCount + 1; }
+		public static int touchCount { get { return tapped && (Time.frameCount == tapFrame || Time.frameCount == tapFrame + 1) ? 1 : 0; } }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static Touch GetTouch(int index) { return new Touch(); }
+		public static Touch GetTouch(int index) { return new Touch(Time.frameCount == tapFrame ? TouchPhase.Began : TouchPhase.Ended); }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 	}
 

@@ -217,6 +217,7 @@ public class StageManager : MonoBehaviour
 					}
 				}
 				obj.animation.Play();
+				CFunc.isCameraAni = true;
 			}
 		}
 		else if(eType == EUtil.MapType.BossRaid)
@@ -232,9 +233,8 @@ public class StageManager : MonoBehaviour
 				}
 			}
 			obj.animation.Play();
+			CFunc.isCameraAni = true;
 		}
-		
-		CFunc.isCameraAni = true;
 
 		DataLoading();
 		UISetting();

@@ -115,14 +115,21 @@ public class MapManager : MonoBehaviour
 	// 지역을 클리어하면(BattleManager.ZoneClear: CurrnetRound++) 다음 지역으로 다시 달린다.
 	void Update()
 	{
-		// 대전: 상대 팀이 소환되면 이번 라운드의 내 팀을 소환하고 전투를 시작한다.
+		// 대전: 상대 팀이 소환되면 이번 라운드의 내 팀을 소환(다음 라운드는 준비된 팀을 보이기)하고 전투를 시작한다.
 		if (currentMapType == EUtil.MapType.BattleZone && Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp && CFunc.eGameMode == EUtil.GameMode.BattleReady
-			&& Managers.I.Mob.IsRivalSpawn && Managers.I.Mob.HeroList.Count == 0)
+			&& Managers.I.Mob.IsRivalSpawn)
 		{
 			ReSettingToHeroSp();
-			Managers.I.Mob.MyMonsterSetting(CFunc.GetOption().BattleDeck, Managers.I.Battle.CurrnetRound);
+			if (Managers.I.Mob.HeroList.Count == 0)
+				Managers.I.Mob.MyMonsterSetting(CFunc.GetOption().BattleDeck, Managers.I.Battle.CurrnetRound);
+			else
+				Managers.I.Mob.HeroVisible();
+			CFunc.GetHUDC().SetBattleVisible(true);
 			Managers.I.Battle.IsHeroTurnCheck = Managers.I.Battle.IsNextRoundStartHero;
-			Managers.I.Mob.ReSettingHeroBattle(true);
+			if (Managers.I.Battle.IsHeroTurnCheck)
+				Managers.I.Mob.ReSettingHeroBattle(true);
+			else
+				Managers.I.Mob.ReSettingEnemyBattle();
 			CFunc.eGameMode = EUtil.GameMode.Battle;
 		}
 		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon || !Managers.I.Mob.MyPlayer) return;

@@ -40,6 +40,12 @@ public class UIRoundFight : MonoBehaviour
         transform.FindChild("Fight").gameObject.SetActive(eType == EUtil.RoundType.All);
         yield return new WaitForSeconds(1.5f);
         SetActive(false, eType, 0);
+        // 대전: 다음 라운드의 내 팀을 준비하고 상대가 다음 팀을 소환한다
+        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp)
+        {
+            Managers.I.Mob.TournamentGameReSetting();
+            Managers.I.Mob.Rival.SetRivalAni("Call");
+        }
     }
 
     public static void SetActive(bool bActive, EUtil.RoundType type, int playedRound)

@@ -1,0 +1,107 @@
+using UnityEngine;
+using Xunit;
+
+// Issue 14, the rest: the training tutorial (UITutorialTarget, tutorial_herolevelup, cleartutorial), the tip popup (UITutorialDescPopup) and the music of each scene (SoundManager).
+public class VillageMoreTest
+{
+	const string Hero = "\"AccountID\":77,\"MaxLevel\":10,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
+
+	// A known player of level 5 signs in as a guest; the tutorials listed in undone are not cleared yet.
+	static void ToVillage(params int[] undone)
+	{
+		string tutorials = "";
+		for (int i = 1; i <= 13; i++) tutorials += (i > 1 ? "," : "") + "\"Index_" + i + "\":" + (System.Array.IndexOf(undone, i) < 0 ? 1 : 0);
+		Game.Start();
+		Assert.Equal("title", Managers.I.Sound.audio_music_main.clip.name);
+		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
+			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hana\",\"FConnect\":\"2026-01-01\",\"LConnect\":\"2026-12-10\",\"UserLevel\":5," +
+			"\"Gold\":12345,\"Exp\":340,\"Ohoo\":678,\"LastField\":\"Village\",\"AccountID\":77,\"QuestNum\":1,\"Difficult\":0,\"LeagueIndex\":0,\"LeagueRank\":2,\"Nation\":1,\"IsGuild\":0,\"GuildIndex\":-1," +
+			"\"ManufactureStone\":3,\"AllDungeonClearCount\":0,\"IsAllDungeonClear\":0,\"Tier\":1,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0," +
+			"\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":5,\"ReputationPoint\":40,\"ClearTicket\":2,\"RaidCoin\":0,\"DuelCoin\":0," +
+			"\"DuelScore\":1200,\"LikeCount\":4,\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50},\"masterinfo\":[{\"MasterIndex\":1}]," +
+			"\"ActionPoint\":[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],\"Tutorial\":[{" + tutorials + "}]}",
+			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":5,\"MobExp\":450,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":3,\"MobExp\":200,\"MobIndex\":5," + Hero + "}]," +
+			"\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}",
+			"frames 60", "server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":-1,\"RemainSec\":0,\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}",
+			"frames 30");
+	}
+
+	// Training -> the team's first hero -> enchant: the training tutorial talks, points at the level-up, fills the level-up with its own material hero
+	// and asks the server; the server's answer raises the hero, and the end of the tutorial is told to the server.
+	[Fact]
+	public void TrainingTutorialLevelsUpTheFirstHero()
+	{
+		ToVillage((int)EUtil.TutorialIndex.Traning);
+		Assert.Equal("village", Managers.I.Sound.audio_music_main.clip.name);
+		Game.Run("click TraningBtn VillageBtnClick", "frames 10", "click DeckChangeBtn OnButtonClick", "click DeckChangeBtn OnButtonClick", "click Team1Btn OnButtonClick", "frames 10",
+			"click 501", "frames 5", "click UICardInfos/EnchantBtn", "frames 5");
+		Assert.Equal(LangData.Get("Text_87"), Game.Label("UITutorialPopup/Label2"));
+		Game.Run("click UITutorialPopup/yes", "frames 5");
+		Assert.Equal(LangData.Get("2035"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn");
+		Assert.Equal(LangData.Get("2036"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 5");
+		Assert.False(UITutorialTalk.GetActive());
+		Assert.Equal(37, Managers.I.Tutorial.CurrentTIndex);
+		// The target leads to the level-up, then to the tutorial's material hero (MobData 100, Lv.0): 450 + 100 EXP make Lv.6 for 100 gold.
+		Game.Run("click UITutorialTarget", "frames 10");
+		Assert.True(UICardLevelup.GetActive());
+		Game.Run("click UITutorialTarget", "frames 10");
+		Assert.Equal("-5", Host.Find("UICardLevelup/DetailTop/Cards/0").transform.GetChild(0).name);
+		Assert.Equal("Lv.6", Game.Label("UICardLevelup/DetailTop/bg2/Level2"));
+		Assert.Equal("100", Game.Label("UICardLevelup/DetailTop/bg4/Label2"));
+		Game.Run("click UITutorialTarget", "frames 90");
+		Assert.Equal("{\"pN\":\"tutorial_herolevelup\",\"arg\":[77,501]}", Game.LastEmit());
+		Game.Run("server tutorial_herolevelup {\"e\":0,\"Info\":[{\"MainHero\":501,\"Level\":6,\"Exp\":560}]}", "frames 30");
+		Assert.Equal(6, Managers.I.UserInfo.GetHero(501).MobLevel);
+		Assert.Equal(560, Managers.I.UserInfo.GetHero(501).MobExp);
+		Assert.False(UITutorialTarget.GetActive());
+		Assert.Equal(LangData.Get("2041"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 10");
+		Assert.Equal("{\"pN\":\"cleartutorial\",\"arg\":[77,4]}", Game.LastEmit());
+		Assert.True(Managers.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Traning));
+		Assert.True(UICardEnchantMenu.GetActive());
+		Assert.Equal(LangData.Get("Text_1199"), Game.Label("UIMsgLabel/Label"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Declining the tutorial clears it on the server at once and leaves the enchant menu as it is.
+	[Fact]
+	public void DecliningTheTrainingTutorialClearsIt()
+	{
+		ToVillage((int)EUtil.TutorialIndex.Traning);
+		Game.Run("click TraningBtn VillageBtnClick", "frames 10", "click DeckChangeBtn OnButtonClick", "click DeckChangeBtn OnButtonClick", "click Team1Btn OnButtonClick", "frames 10",
+			"click 501", "frames 5", "click UICardInfos/EnchantBtn", "frames 5", "click UITutorialPopup/no", "frames 5");
+		Assert.Equal("{\"pN\":\"cleartutorial\",\"arg\":[77,4]}", Game.LastEmit());
+		Assert.True(Managers.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Traning));
+		Assert.False(UITutorialTalk.GetActive());
+		Assert.True(UICardEnchantMenu.GetActive());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The tip button of the dungeon's chapter opens its tip; a tap closes it.
+	[Fact]
+	public void TipButtonOpensTheTip()
+	{
+		ToVillage();
+		Game.Run("click DungeonBtn VillageBtnClick", "frames 30", "click UIDungeon/pPanel/0", "frames 30", "click UIDungeonDetail/tipBtn", "frames 5");
+		Assert.Equal(LangData.Get("Text_955"), Game.Label("UITutorialDescPopup/pLabel"));
+		Game.Run("click UITutorialDescPopup", "frames 3");
+		Assert.False(UITutorialDescPopup.GetActive());
+		Assert.Empty(Engine.Exceptions);
+	}
+	[Fact]
+	public void ProbeQuest()
+	{
+		ToVillage();
+		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick");
+		var sb = new System.Text.StringBuilder();
+		for (int f = 0; f < 30; f++)
+		{
+			Game.Run("frames 100");
+			sb.AppendLine(f + " " + Application.loadedLevelName + " mode " + CFunc.eGameMode + " enemies " + string.Join(" ", Managers.I.Mob.NowBattleEnemyList.ConvertAll(b => b.name + ":" + b.Stat.HP)) + " heroes " + string.Join(" ", Managers.I.Mob.HeroList.ConvertAll(b => b.name + ":" + b.Stat.HP)) + " emit " + Game.LastEmit() + " bgm " + Managers.I.Sound.audio_music_main.clip.name + " zc " + CFunc.CheckZoneClear() + " camani " + CFunc.isCameraAni + " round " + Managers.I.Battle.CurrnetRound + " map " + Managers.I.Map.CurrentMapID + " zones " + MapData.I.GetMapZoneCount(Managers.I.Map.CurrentMapID) + " now " + Managers.I.Map.NowFightZoneIndx);
+		}
+		System.IO.File.WriteAllText("/tmp/j14b/probe.txt", sb.ToString() + string.Join("\n", Engine.Exceptions));
+	}
+}
