@@ -15,16 +15,20 @@ public class CardsItemsMoreTest
 			+ ",\"PassiveAbilitySetIndex2\":-1,\"PassiveAbilitySetIndex3\":-1}";
 	}
 
-	// Five heroes drawn from a box: their MobIndexes 1, 2, 3, 5, 6.
-	static string Drawn(int firstId)
+	static readonly int[] Five = { 1, 2, 3, 5, 6 }, Five2 = { 2, 3, 1, 5, 6 };
+
+	// Heroes drawn from a box, of these MobIndexes.
+	static string Drawn(int firstId, int[] mobs)
 	{
-		return string.Join(",", new[] { 1, 2, 3, 5, 6 }.Select((m, i) => Box.Replace("{0}", m.ToString()).Replace("{1}", (firstId + i).ToString())));
+		return string.Join(",", mobs.Select((m, i) => Box.Replace("{0}", m.ToString()).Replace("{1}", (firstId + i).ToString())));
 	}
 
-	// A known player (300 Ohoo) with two stickers, 104 (attack +10) on the hero 501 of team 1, logs in as a guest and reaches the Village.
+	static string[] Names(int[] mobs) { return mobs.Select(m => LangData.Get(MobData.I.GetMobInfo(m).Value.Name)).ToArray(); }
+
+	// A known player (1000 Ohoo) with two stickers, 104 (attack +10) on the hero 501 of team 1, logs in as a guest and reaches the Village.
 	static void LoginToVillage()
 	{
-		string ints = string.Join(",", ("UserLevel:10 Gold:5000 Exp:0 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:-1 "
+		string ints = string.Join(",", ("UserLevel:10 Gold:5000 Exp:0 Ohoo:1000 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:-1 "
 			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
 			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
 			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:0 MaxMasterSkillPoint:10 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
@@ -65,7 +69,7 @@ public class CardsItemsMoreTest
 		Game.Run("click Grid/13/Right/BuyBtn", "frames 5", "click UIPopup/purchase", "frames 5");
 		Assert.Equal("{\"pN\":\"buyproduct\",\"arg\":[7,13,0]}", Game.LastEmit());
 
-		Game.Run("server buyproduct {\"e\":0,\"IsRandomBox\":0,\"ProductIndex\":13,\"BuyInfo\":{\"MoneyType\":1,\"SellPrice\":30,\"MoneyValue\":270},"
+		Game.Run("server buyproduct {\"e\":0,\"IsRandomBox\":0,\"ProductIndex\":13,\"BuyInfo\":{\"MoneyType\":1,\"SellPrice\":30,\"MoneyValue\":970},"
 			+ "\"RewardList\":[{\"Type\":4,\"SubIndex\":2,\"Value\":1,\"ReceiveType\":0}],\"ChangeList\":[" + Sticker(105, 2, 3, 4, 0, 4, 5, 7).Replace("{", "{\"Type\":4,") + "]}",
 			"frames 50");
 		Assert.False(UISpecialShop.GetActive());
@@ -78,7 +82,7 @@ public class CardsItemsMoreTest
 		Assert.False(UIItemEffect.GetActive());
 		Assert.Null(UnityEngine.GameObject.Find("StickerEffect"));
 		Assert.False(Host.Find("UISpecialShop/Tab3").GetComponent<UIButton>().isEnabled);
-		Assert.Equal("270", Game.Label("TopInfos/OhooCount/Label"));
+		Assert.Equal("970", Game.Label("TopInfos/OhooCount/Label"));
 		Assert.Equal(EUtil.ItemRating.Legend, Managers.I.UserInfo.GetItem(105).Rating);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
@@ -89,22 +93,31 @@ public class CardsItemsMoreTest
 			.Select(t => t.Find("Label").GetComponent<UILabel>().text).ToArray();
 	}
 
-	// A random box shows its five cards unturned and no confirm; opening turns them, each naming its hero from MobData; only then the
-	// confirm shows, and it goes back where the box came from: the shop's random box tab, or the mail box's random box tab, its post gone.
+	// A random box shows its cards unturned and no confirm; opening turns five, each naming its hero from MobData; only then the confirm
+	// shows. The table's ten-draw opens in two rounds, its very last card a sure 4 stars; the last confirm goes back where the box came
+	// from: the shop's random box tab, or the mail box's random box tab, its post gone.
 	[Fact]
 	public void RandomBoxesOpenTheirHeroesAndGoBack()
 	{
-		string[] names = new[] { 1, 2, 3, 5, 6 }.Select(m => LangData.Get(MobData.I.GetMobInfo(m).Value.Name)).ToArray();
 		LoginToVillage();
-		Game.Run("click StoreBtn VillageBtnClick", "frames 5", "server limitproductlist {\"e\":0,\"Product_LimitList\":[]}", "frames 30", "click UIShop/Tab3", "frames 30",
-			"click Grid/4/Right/BuyBtn", "frames 5", "click UIPopup/purchase", "frames 5",
-			"server buyproduct {\"e\":0,\"IsRandomBox\":1,\"ProductIndex\":4,\"RandomBoxCount\":5,\"BuyInfo\":{\"MoneyType\":1,\"SellPrice\":100,\"MoneyValue\":200},"
-				+ "\"RewardList\":[],\"ChangeList\":[" + Drawn(601) + "]}", "frames 100");
+		Game.Run("click StoreBtn VillageBtnClick", "frames 5", "server limitproductlist {\"e\":0,\"Product_LimitList\":[]}", "frames 30", "click UIShop/Tab3", "frames 30");
+		Assert.Equal("900", Game.Label("Grid/14/Right/BuyBtn/Price"));
+		Game.Run("click Grid/14/Right/BuyBtn", "frames 5", "click UIPopup/purchase", "frames 5");
+		Assert.Equal("{\"pN\":\"buyproduct\",\"arg\":[7,14,1]}", Game.LastEmit());
+		Game.Run("server buyproduct {\"e\":0,\"IsRandomBox\":1,\"ProductIndex\":14,\"RandomBoxCount\":10,\"BuyInfo\":{\"MoneyType\":1,\"SellPrice\":900,\"MoneyValue\":100},"
+			+ "\"RewardList\":[],\"ChangeList\":[" + Drawn(601, Five) + "," + Drawn(606, Five2) + "]}", "frames 100");
 		Assert.Empty(RandomInfos());
 		Assert.False(Host.Find("UIItemEffect").GetComponent<UIItemEffect>().conBtn.gameObject.activeSelf);
 		Game.Run("click UIItemEffect/openBtn", "frames 3");
-		Assert.Equal(names, RandomInfos());
+		Assert.Equal(Names(Five), RandomInfos());
 		Assert.True(Host.Find("UIItemEffect/conBtn").activeSelf);
+		Game.Run("click UIItemEffect/conformBtn", "frames 100");
+		Assert.False(UIShop.GetActive());
+		Assert.Empty(RandomInfos());
+		Game.Run("click UIItemEffect/openBtn", "frames 3");
+		string[] last = Names(Five2);
+		last[4] = "[FF0000]" + LangData.Get("Text_1240") + "[FFFFFF]\n" + last[4];
+		Assert.Equal(last, RandomInfos());
 		Game.Run("click UIItemEffect/conformBtn", "frames 5");
 		Assert.False(UIItemEffect.GetActive());
 		Assert.True(UIShop.GetActive());
@@ -118,10 +131,10 @@ public class CardsItemsMoreTest
 		Assert.Equal("1~3성 영웅 상자 1", Game.Label("UIMailBox/pPanel/21/desc"));
 		Game.Run("click UIMailBox/pPanel/21/cbtn", "frames 3");
 		Assert.Equal("{\"pN\":\"getpostgift\",\"arg\":[7,21,1,1]}", Game.LastEmit());
-		Game.Run("server getpostgift {\"e\":0,\"DelPostIndex\":21,\"IsRandomBox\":1,\"PostType\":1,\"RewardList\":[],\"ChangeList\":[" + Drawn(701) + "]}", "frames 100");
+		Game.Run("server getpostgift {\"e\":0,\"DelPostIndex\":21,\"IsRandomBox\":1,\"PostType\":1,\"RewardList\":[],\"ChangeList\":[" + Drawn(701, Five) + "]}", "frames 100");
 		Assert.False(UIMailBox.GetActive());
 		Game.Run("click UIItemEffect/openBtn", "frames 3");
-		Assert.Equal(names, RandomInfos());
+		Assert.Equal(Names(Five), RandomInfos());
 		Game.Run("click UIItemEffect/conformBtn", "frames 5");
 		Assert.True(UIMailBox.GetActive());
 		Assert.Equal(1, CFunc.GetUICM().SelectPostBoxTab);
@@ -141,6 +154,6 @@ public class CardsItemsMoreTest
 		Assert.Equal(CFunc.SetError("100301"), Game.Label("UIPopup/Label2"));
 		Assert.False(UIItemEffect.GetActive());
 		Assert.Null(UnityEngine.GameObject.Find("StickerEffect"));
-		Assert.Equal(300, Managers.I.UserInfo.Ohoo);
+		Assert.Equal(1000, Managers.I.UserInfo.Ohoo);
 	}
 }

@@ -138,10 +138,10 @@ public class MoreJobsTest
 			+ "\"UserLevel\":14,\"ReputationPoint\":30,\"LikeCount\":3}],\"guildinfo\":[{\"IsGuild\":0}],\"herolist\":[" + string.Join(",", h(901, 2), h(902, 3), h(903, 4))
 			+ "],\"deckinfo\":[" + string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}"))
 			+ "],\"itemlist\":[]}", "frames 300", "screen");
-		o.WriteLine("LEVEL " + Application.loadedLevelName + " mode " + CFunc.eGameMode + " auto " + CFunc.isAuto);
+		o.WriteLine("LEVEL " + Application.loadedLevelName + " mode " + CFunc.eGameMode + " auto " + CFunc.isAuto + " cam " + CFunc.isCameraAni + " rival " + (Managers.I.Mob.Rival != null) + " clip " + Camera.main.animation.clip?.name + " talk " + CFunc.eTalkTarget + " npc " + Managers.I.Map.CurrentMapNPC);
 		if (!CFunc.isAuto) Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick");
 		for (int i = 0; i < 200 && !Game.LastEmit().Contains("endattackguild"); i++) Game.Run("frames 10");
-		Game.Run("screen");
+		Game.Run("server endattackguild {\"e\":0,\"result\":[{\"WinGuildIndex\":5,\"RewardType\":0}]}", "frames 60", "screen");
 		o.WriteLine(string.Join("\n", Engine.Exceptions));
 		System.IO.File.WriteAllText("/tmp/jr/e24.txt", o.ToString());
 	}

@@ -66,6 +66,30 @@ public class VillageMoreTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Training opens the deck first: its tutorial leads through the team screens with the tutorial's own heroes, fills the team and tells the server its end.
+	[Fact]
+	public void DeckTutorialFillsATeamWithItsHeroes()
+	{
+		ToVillage((int)EUtil.TutorialIndex.Deck);
+		Game.Run("click TraningBtn VillageBtnClick", "frames 10");
+		Assert.Equal(LangData.Get("Text_187"), Game.Label("UITutorialPopup/Label2"));
+		Game.Run("click UITutorialPopup/yes", "frames 5");
+		Assert.Equal(LangData.Get("2025"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 5");
+		for (int i = 0; i < 4; i++) Game.Run("click UITutorialTarget", "frames 10");
+		Assert.Equal(LangData.Get("2030"), Game.Label("UITutorialTalk/Subject"));
+		Assert.Equal("LV.1", Game.Label("UITeamSetting/slots/2Slot/-1/main/Level/Label"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 5", "click UITutorialTarget", "frames 10");
+		Assert.Equal(LangData.Get("2032"), Game.Label("UITutorialTalk/Subject"));
+		Assert.NotNull(Host.Find("UITeamSetting/slots/0Slot/-1"));
+		Assert.NotNull(Host.Find("UITeamSetting/slots/3Slot/-4"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 10");
+		Assert.Equal("{\"pN\":\"cleartutorial\",\"arg\":[77,3]}", Game.LastEmit());
+		Assert.True(Managers.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Deck));
+		Assert.Equal(LangData.Get("Text_1199"), Game.Label("UIMsgLabel/Label"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// Declining the tutorial clears it on the server at once and leaves the enchant menu as it is.
 	[Fact]
 	public void DecliningTheTrainingTutorialClearsIt()
@@ -91,17 +115,37 @@ public class VillageMoreTest
 		Assert.False(UITutorialDescPopup.GetActive());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Accepting the village chief's quest (QuestData 1: a dungeon on map 11) starts its battle with the battle music.
 	[Fact]
-	public void ProbeQuest()
+	public void AcceptedNpcQuestStartsItsBattleWithItsMusic()
 	{
 		ToVillage();
-		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick");
-		var sb = new System.Text.StringBuilder();
-		for (int f = 0; f < 30; f++)
-		{
-			Game.Run("frames 100");
-			sb.AppendLine(f + " " + Application.loadedLevelName + " mode " + CFunc.eGameMode + " enemies " + string.Join(" ", Managers.I.Mob.NowBattleEnemyList.ConvertAll(b => b.name + ":" + b.Stat.HP)) + " heroes " + string.Join(" ", Managers.I.Mob.HeroList.ConvertAll(b => b.name + ":" + b.Stat.HP)) + " emit " + Game.LastEmit() + " bgm " + Managers.I.Sound.audio_music_main.clip.name + " zc " + CFunc.CheckZoneClear() + " camani " + CFunc.isCameraAni + " round " + Managers.I.Battle.CurrnetRound + " map " + Managers.I.Map.CurrentMapID + " zones " + MapData.I.GetMapZoneCount(Managers.I.Map.CurrentMapID) + " now " + Managers.I.Map.NowFightZoneIndx);
-		}
-		System.IO.File.WriteAllText("/tmp/j14b/probe.txt", sb.ToString() + string.Join("\n", Engine.Exceptions));
+		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120");
+		Assert.Equal("BattleZone_01", Application.loadedLevelName);
+		Assert.True(Managers.I.Battle.IsQuest);
+		Assert.Equal(11, Managers.I.Map.CurrentMapID);
+		Assert.Equal(EUtil.BattleType.Dungeon, Managers.I.Battle.MainBattleType);
+		Assert.Equal("BGM_02_Run_Theme", Managers.I.Sound.audio_music_main.clip.name);
+		Assert.Equal(2, Managers.I.Mob.HeroList.Count);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The lobby (where a battle's result sends the game by StageManager.Next(LobbyMain), as UIResult's main button does) opens my info:
+	// my likes, fame and duel score, my master and the heroes of my battle team, each team without heroes marked empty.
+	[Fact]
+	public void LobbyOpensMyInfoWithMyTeam()
+	{
+		ToVillage();
+		Managers.I.Stage.Next(EUtil.MapType.LobbyMain, "LobbyMain", EUtil.BGType.Black);
+		Game.Run("frames 60");
+		Assert.True(UIMyInfo.GetActive());
+		Assert.Equal("4", Game.Label("UIMyInfo/TopHUD/Infos/Like"));
+		Assert.Equal("40", Game.Label("UIMyInfo/TopHUD/Infos/Fame"));
+		Assert.Equal("1200", Game.Label("UIMyInfo/TopHUD/Infos/BP"));
+		Assert.Equal("title", Managers.I.Sound.audio_music_main.clip.name);
+		string[] labels = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Host.Find("UIMyInfo/Heros").GetComponentsInChildren<UILabel>(), l => l.text));
+		Assert.Equal(new[] { "Lv.5 Hana", "Lv.5 " + LangData.Get("Mob_Name_1"), "Lv.3 " + LangData.Get("Mob_Name_5"), LangData.Get("Text_1010"), LangData.Get("Text_1010") }, labels);
+		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -91,7 +91,9 @@ namespace UnityEngine
 			{ "pvp_00", "ZoneSetting/pvp_00/pvp_00_00" }, { "pvp_01", "ZoneSetting/pvp_01/pvp_01_00" }, { "pvp_02", "ZoneSetting/pvp_02/pvp_02_00" },
 			{ "pvp_03", "ZoneSetting/pvp_03/pvp_03_00" }, { "pvp_04", "ZoneSetting/pvp_04/pvp_04_00" }, { "pvp_05", "ZoneSetting/pvp_05/pvp_05_00" },
 			// the guild battle lobby: the HNode that holds the players' points Point0..Point29
-			{ "LobbyGuildBattle", "HNode" } };
+			{ "LobbyGuildBattle", "HNode" },
+			// my info's lobby: the point that holds the master and the teams' heroes
+			{ "LobbyMain", "lobby_main_character_point" } };
 
 		// A scene's object: a placeholder root holding the given components, as if placed in the scene (all are there before the first Awake).
 		public static GameObject SceneObject(string name, params Type[] components)

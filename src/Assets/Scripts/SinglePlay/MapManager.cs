@@ -116,7 +116,7 @@ public class MapManager : MonoBehaviour
 	void Update()
 	{
 		// 대전: 상대 팀이 소환되면 이번 라운드의 내 팀을 소환(다음 라운드는 준비된 팀을 보이기)하고 전투를 시작한다.
-		if (currentMapType == EUtil.MapType.BattleZone && Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp && CFunc.eGameMode == EUtil.GameMode.BattleReady
+		if (currentMapType == EUtil.MapType.BattleZone && (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle) && CFunc.eGameMode == EUtil.GameMode.BattleReady
 			&& Managers.I.Mob.IsRivalSpawn)
 		{
 			ReSettingToHeroSp();
@@ -130,6 +130,7 @@ public class MapManager : MonoBehaviour
 				Managers.I.Mob.ReSettingHeroBattle(true);
 			else
 				Managers.I.Mob.ReSettingEnemyBattle();
+			Managers.I.Battle.RestartPvpTimer();
 			CFunc.eGameMode = EUtil.GameMode.Battle;
 		}
 		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon || !Managers.I.Mob.MyPlayer) return;

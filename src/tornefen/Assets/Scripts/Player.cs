@@ -65,7 +65,7 @@ public class Player : MonoBehaviour
     // 소환(Call) 애니메이션 이벤트: 대전 상대의 이번 라운드 팀을 소환
     public void CallEvent()
     {
-        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp)
+        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle)
             StartCoroutine(Managers.I.Map.PvpEnemyMonsterSetting(Managers.I.Battle.CurrnetRound));
     }
 

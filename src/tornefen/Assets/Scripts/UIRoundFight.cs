@@ -41,9 +41,10 @@ public class UIRoundFight : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         SetActive(false, eType, 0);
         // 대전: 다음 라운드의 내 팀을 준비하고 상대가 다음 팀을 소환한다
-        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp)
+        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle)
         {
             Managers.I.Mob.TournamentGameReSetting();
+            Managers.I.Battle.AllDieCheck = false;
             Managers.I.Mob.Rival.SetRivalAni("Call");
         }
     }
