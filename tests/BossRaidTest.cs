@@ -107,7 +107,7 @@ public class BossRaidTest
 		Game.Run("click UIBossRaid/UIBossRaidListItem/battleBtn");
 		Assert.Equal("{\"pN\":\"rewardbossraid\",\"arg\":[77,11]}", Game.LastEmit());
 		Game.Run("server rewardbossraid {\"e\":0,\"Info\":{\"BossIndex\":6,\"BossLevel\":10,\"IsKill\":1},\"RewardItem\":[{\"ItemType\":1,\"ItemIndex\":0,\"ItemCount\":500}]}", "frames 30");
-		Assert.Equal("Lv.10 KILL", Game.Label("UIRewardPopup/Title"));
+		Assert.Equal("Lv.10 " + LangData.Get(MobData.I.GetMobInfo(6).Value.Name) + " KILL", Game.Label("UIRewardPopup/Title"));
 		Assert.Equal(EUtil.BossRaidState.None, CFunc.eBossRaidState);
 		Assert.Empty(Engine.Exceptions);
 	}

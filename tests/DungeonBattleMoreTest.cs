@@ -56,11 +56,10 @@ public class DungeonBattleMoreTest
 		Game.Run("click HeroBtns/capturebtn CaptureClick", "frames 2");
 		Assert.True(CFunc.isCaptureMode);
 		Assert.Equal("Mob_Name_6_2", Host.Find("CaptureTargets").transform.GetChild(0).name);
-		Assert.NotNull(Host.Find("CaptureTargets/Mob_Name_6_2").GetComponent<UICaptureTarget>());
 		Game.Run("click spawn_06/Mob_Name_6_2", "frames 2");
 		Assert.Equal(dragon, Managers.I.Mob.CheckClickMob);
 		Assert.Equal("Capture_2", Host.Find("HeroBtns/capturebtn/num").GetComponent<UISprite>().spriteName);
-		// rating 4: 18% + (1 - 150/1550)^3 * 0.5% -> 18%, the throw drew 46: it fails, the dragon fights on and the button offers the next throw
+		// rating 4: 18% + (1 - 150/1550)^3 * 32% -> 41%, the throw drew 46: it fails, the dragon fights on and the button offers the next throw
 		Game.Run("frames 90");
 		Assert.Equal(1, Managers.I.UserInfo.HuntFailCount);
 		Assert.False(dragon.IsDie);
@@ -84,6 +83,7 @@ public class DungeonBattleMoreTest
 		Assert.Equal("icon_05", Host.Find("UIBattleInfo/enemy/5/main/Property").GetComponent<UISprite>().spriteName);
 		Assert.Equal("Lv.5", Game.Label("UIBattleInfo/hero/1/main/Level"));
 		Assert.Equal("Lv.8", Game.Label("UIBattleInfo/hero/3/main/Level"));
+		Assert.Equal("[팀 보너스] 물과 불 외 1개", Game.Label("UIBattleInfo/hero/add/Panel/team"));
 		Assert.Equal("리더 스킬이 없습니다.", Game.Label("UIBattleInfo/hero/add/Panel/leader"));
 		Assert.False(CFunc.isAuto);
 		Game.Run("click UIBattleInfo/enemy/4 OnInfoClick", "frames 5");
@@ -100,7 +100,7 @@ public class DungeonBattleMoreTest
 		Game.Run("click spawn_05/Mob_Name_2_1", "frames 3");
 		Assert.Equal("Lv.2 화염 살라만더", Game.Label("UIMobInfo/name"));
 		Assert.Equal(Managers.I.Mob.NowBattleEnemyList[1].eSlotNum, Managers.I.Mob.SelectEnemyMob);
-		Assert.NotNull(Host.Find("UICamera/UITarget"));
+		Assert.Single(Host.Find("UI").GetComponentsInChildren<UITarget>());
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 

@@ -11,7 +11,7 @@ public class PvpMoreTest
 
 	static string Team(int team, int a, int b) { return "{\"DeckIdx\":0,\"TeamIdx\":" + team + ",\"Slot0\":" + a + ",\"Slot1\":" + b + ",\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + a + "}"; }
 
-	static void OpenPvp()
+	static void ToVillage()
 	{
 		string ints = string.Join(",", ("UserLevel:15 Gold:5000 Exp:10 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:1 LeagueRank:2 Nation:1 IsGuild:0 GuildIndex:-1 "
 			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:1 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
@@ -22,9 +22,15 @@ public class PvpMoreTest
 		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
 			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
 			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Hero\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"\"," + ints
-				+ "},\"masterinfo\":[{\"MasterIndex\":1},{\"MasterIndex\":2}],\"HeroBook\":[],\"Tutorial\":[{" + tutorial + "}]}",
+				+ "},\"masterinfo\":[{\"MasterIndex\":1},{\"MasterIndex\":2}],\"HeroBook\":[],\"PieceDungeonInfo\":[" + string.Join(",", Enumerable.Range(1, 3).Select(d => "{\"DungeonIndex\":" + d
+				+ ",\"MaxJoinCount\":3,\"JoinCount\":0,\"IsEasyClear\":0,\"IsNormalClear\":0,\"IsHardClear\":0}")) + "],\"Tutorial\":[{" + tutorial + "}]}",
 			"server herolist {\"e\":0,\"d\":[" + string.Join(",", Enumerable.Range(0, 6).Select(k => Hero(101 + k, 7, k + 1, 3 + k))) + "],\"dd\":["
 				+ string.Join(",", Team(0, 101, 102), Team(1, 103, 104), Team(2, 105, 106)) + "]}", "frames 60");
+	}
+
+	static void OpenPvp()
+	{
+		ToVillage();
 		Game.Run("click PvpBtn VillageBtnClick", "frames 5",
 			"server getpvpinfo {\"e\":0,\"PvPInfo\":[{\"IsPvPJoin\":1,\"DuelScore\":1250,\"PvPCount\":3,\"MaxPvpCount\":3,\"Rank\":42,\"TotalDuel\":10,\"WinDuel\":7,"
 				+ "\"WinningStreak\":2,\"RemainTime\":90000,\"SeasonIndex\":3,\"IsBeforeSeason\":0,\"IsOpenRealPvp\":1}]}", "frames 5");
@@ -136,32 +142,44 @@ public class PvpMoreTest
 		Assert.Equal(CFunc.SetError("103001"), Game.Label("UIPopup/Label2"));
 	}
 
-	static System.IO.StringWriter w = new System.IO.StringWriter();
-	static int seen = 0;
-	static void Dump(string tag)
-	{
-		w.WriteLine("== " + tag + " " + CFunc.eGameMode + " turn " + Managers.I.Battle.IsHeroTurnCheck + " map " + Managers.I.Map.CurrentMapType + " round " + Managers.I.Battle.CurrnetRound + " " + Managers.I.Battle.MainBattleType);
-		foreach (var b in Managers.I.Mob.HeroList) if (b) w.WriteLine("hero " + b.Stat.MyData.MobAccountID + " " + b.eSlotNum + " hp " + b.Stat.HP);
-		foreach (var b in Managers.I.Mob.NowBattleEnemyList) if (b) w.WriteLine("enemy " + b.Stat.MyData.Index + " " + b.eSlotNum + " hp " + b.Stat.HP);
-		foreach (var e in SocketIO.SocketIOComponent.Emitted.Skip(seen)) w.WriteLine(e.data.ToString());
-		seen = SocketIO.SocketIOComponent.Emitted.Count;
-		foreach (var x in UnityEngine.Engine.Exceptions) w.WriteLine(x);
-		System.IO.File.WriteAllText("/tmp/j23b/out.txt", w.ToString());
-	}
-
+	// The tournament battle: the league's ranking offers the place above mine; the battle's start shows me and that master; on the tournament map
+	// the master's monsters of each round's zone of the table's map stand against my deck's team of the round; the three rounds lost (my heroes attacking each turn), the
+	// result shows the loss and my place that falls, and the server is told; its answer sets the league and place.
 	[Fact]
-	public void Explore()
+	public void TournamentBattleFoughtToItsEnd()
 	{
-		OpenPvp();
-		Game.Run("click UIPvpBattle/BackBtn", "frames 5");
-		Game.Run("click Myherobtn VillageBtnClick", "frames 5", "click Slot0/1", "frames 5", "click GetBtn", "frames 5", "click UIHeroBookDungeon/BackBtn", "frames 5");
-		Dump("t " + UITournament.GetActive());
-		Game.Run("click UITournament/pPanel/1", "frames 5");
-		Dump("r " + UIRankingList.GetActive());
-		Game.Run("click UIRankingList/pPanel/1/startbtn", "frames 5");
-		Dump("b " + UIBattleReady.GetActive());
-		var o = new System.IO.StringWriter(); Host.Out = o; Game.Run("screen"); w.WriteLine(o);
+		ToVillage();
+		Game.Run("click Myherobtn VillageBtnClick", "frames 5", "click Slot0/1", "frames 5", "click GetBtn", "frames 5", "click UIHeroBookDungeon/BackBtn", "frames 5",
+			"click UITournament/pPanel/1", "frames 5", "click UIRankingList/pPanel/1/startbtn", "frames 5");
+		TournamentData.TournamentInfo above = TournamentData.I.GetTournament("Tournament_League1", 1).Value;
+		Assert.Equal(new[] { "Hero", LangData.Get(MasterData.I.GetMasterInfo(above.NpcIndex).Value.Name) }, new[] { "name1", "name2" }.Select(l => Game.Label("UIBattleReady/tMid/" + l)));
+		Assert.Equal(new[] { "3", "2" }, new[] { "num11", "num21" }.Select(l => Host.Find("UIBattleReady/tMid/" + l).GetComponent<UISprite>().spriteName));
 		Game.Run("click UIBattleReady/StartBtn", "frames 5");
-		for (int k = 0; k < 40; k++) { Game.Run("frames 20"); Dump("k" + k); }
+		System.Collections.Generic.List<int[]> heroes = new System.Collections.Generic.List<int[]>(), rivals = new System.Collections.Generic.List<int[]>();
+		bool fighting = false;
+		for (int k = 0; k < 6000 && !Game.LastEmit().Contains("tournamentclear"); k++)
+		{
+			if (CFunc.eGameMode == EUtil.GameMode.Battle && !fighting)
+			{
+				heroes.Add(Managers.I.Mob.HeroList.Select(b => b.Stat.MyData.MobAccountID).ToArray());
+				rivals.Add(Managers.I.Mob.NowBattleEnemyList.Select(b => b.Stat.MyData.Index).ToArray());
+			}
+			if (k % 10 == 0 && CFunc.eGameMode == EUtil.GameMode.Battle && Managers.I.Battle.IsHeroTurnCheck && !Managers.I.Order.IsOrder())
+				foreach (Body b in Managers.I.Mob.HeroList.Where(b => b && !b.IsDie && !b.MyOneOrder).ToList())
+					Game.Run("click hero" + (int)b.eSlotNum + "btn OnBattleBtnClick", "click Attackbtn OnSkillClick");
+			fighting = CFunc.eGameMode == EUtil.GameMode.Battle;
+			Game.Run("frames 1");
+		}
+		Assert.Equal((EUtil.BattleType.Tournament, above.MapImage), (Managers.I.Battle.MainBattleType, UnityEngine.Application.loadedLevelName));
+		Assert.Equal(new[] { new[] { 101, 102 }, new[] { 103, 104 }, new[] { 105, 106 } }, heroes);
+		Assert.Equal(Enumerable.Range(0, 3).Select(z => MapData.I.GetZoneSetting(above.MapIndex, z).Value.Monster.Select(m => m.Spawn_MonsterIndex).Where(m => m != -1).ToArray()), rivals);
+		Assert.Equal((0, 3), (Managers.I.Battle.TournamentWinHero, Managers.I.Battle.TournamentWinEnemy));
+		Assert.Equal("{\"pN\":\"tournamentclear\",\"arg\":[7," + WebManager.TournamentResult.Lose + ",0,1,2]}", Game.LastEmit());
+		Game.Run("frames 200");
+		Assert.Equal("gameover_text_Lose", Host.Find("UIResult/rImg").GetComponent<UISprite>().spriteName);
+		Assert.Equal(new[] { "4", "change_rank_down" }, new[] { "num2", "updown" }.Select(l => Host.Find("UIResult/tRanking/1/" + l).GetComponent<UISprite>().spriteName));
+		Game.Run("server tournamentclear {\"e\":0,\"d\":{\"Difficult\":0,\"LeagueIndex\":1,\"LeagueRanking\":3}}");
+		Assert.Equal(3, Managers.I.UserInfo.LeagueRanking);
+		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 }

@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 14, the rest: the training tutorial (UITutorialTarget, tutorial_herolevelup, cleartutorial), the tip popup (UITutorialDescPopup) and the music of each scene (SoundManager).
+// Issue 14, the rest: the training and deck tutorials (UITutorialTarget, tutorial_herolevelup, cleartutorial), the tip popup (UITutorialDescPopup),
+// the NPC quest's battle, my info in the lobby (UIMyInfo) and the music of each scene (SoundManager).
 public class VillageMoreTest
 {
 	const string Hero = "\"AccountID\":77,\"MaxLevel\":10,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
@@ -44,7 +45,7 @@ public class VillageMoreTest
 		Game.Run("click UITutorialTalk/NextBtn", "frames 5");
 		Assert.False(UITutorialTalk.GetActive());
 		Assert.Equal(37, Managers.I.Tutorial.CurrentTIndex);
-		// The target leads to the level-up, then to the tutorial's material hero (MobData 100, Lv.0): 450 + 100 EXP make Lv.6 for 100 gold.
+		// The target leads to the level-up, then puts in the tutorial's material hero (MobData 100): the Training tables foresee Lv.6 for 100 gold.
 		Game.Run("click UITutorialTarget", "frames 10");
 		Assert.True(UICardLevelup.GetActive());
 		Game.Run("click UITutorialTarget", "frames 10");
@@ -81,8 +82,8 @@ public class VillageMoreTest
 		Assert.Equal("LV.1", Game.Label("UITeamSetting/slots/2Slot/-1/main/Level/Label"));
 		Game.Run("click UITutorialTalk/NextBtn", "frames 5", "click UITutorialTarget", "frames 10");
 		Assert.Equal(LangData.Get("2032"), Game.Label("UITutorialTalk/Subject"));
-		Assert.NotNull(Host.Find("UITeamSetting/slots/0Slot/-1"));
-		Assert.NotNull(Host.Find("UITeamSetting/slots/3Slot/-4"));
+		Assert.Equal("LV.1", Game.Label("UITeamSetting/slots/0Slot/-1/main/Level/Label"));
+		Assert.Equal("LV.1", Game.Label("UITeamSetting/slots/3Slot/-4/main/Level/Label"));
 		Game.Run("click UITutorialTalk/NextBtn", "frames 10");
 		Assert.Equal("{\"pN\":\"cleartutorial\",\"arg\":[77,3]}", Game.LastEmit());
 		Assert.True(Managers.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Deck));

@@ -94,7 +94,7 @@ public class VillageTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A new player meets the welcome talk; at level 2 the dungeon offers its tutorial, whose end the server is told.
+	// A new player meets the welcome talk; at level 2 the dungeon offers its tutorial, which leads through the chapter's dungeons to the battle: the server is told its end and the start.
 	[Fact]
 	public void NewPlayerGoesThroughTheTutorial()
 	{
@@ -111,10 +111,14 @@ public class VillageTest
 		Assert.Equal(LangData.Get("2020"), Game.Label("UITutorialTalk/Subject"));
 		Game.Run("click UITutorialTalk/NextBtn");
 		Assert.Equal(LangData.Get("2021"), Game.Label("UITutorialTalk/Subject"));
-		Game.Run("click UITutorialTalk/NextBtn", "frames 5");
-		Assert.Equal("{\"pN\":\"cleartutorial\",\"arg\":[77,2]}", Game.LastEmit());
+		Game.Run("click UITutorialTalk/NextBtn", "frames 10");
+		Assert.True(UIDungeonDetail.GetActive());
+		Game.Run("click UITutorialTarget", "frames 10");
+		Assert.Equal(LangData.Get("2023"), Game.Label("UITutorialTalk/Subject"));
+		Game.Run("click UITutorialTalk/NextBtn", "frames 10", "click UITutorialTarget", "frames 5");
+		Assert.Contains(SocketIO.SocketIOComponent.Emitted, m => m.data.ToString() == "{\"pN\":\"cleartutorial\",\"arg\":[77,2]}");
+		Assert.Equal("{\"pN\":\"startcontent\",\"arg\":[77,1,1,0,0,0,0,0]}", Game.LastEmit());
 		Assert.True(Managers.I.Tutorial.GetTutorialClear((int)EUtil.TutorialIndex.Exploration));
-		Assert.Equal(LangData.Get("Text_1199"), Game.Label("UIMsgLabel/Label"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -31,8 +31,12 @@ namespace UnityEngine
 			// a PvP map's start camera and the rival's talk cameras that follow it, each clip's event its method of that name
 			{ "pvp_00_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_01_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_02_start_ani", "CameraEvent.pvp_start_ani" },
 			{ "pvp_03_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_04_start_ani", "CameraEvent.pvp_start_ani" }, { "pvp_05_start_ani", "CameraEvent.pvp_start_ani" },
+			// the tournament map's start camera (its scene BattleZone_01, the tournament table's map image): the NPC rival's talk, as on a PvP map
+			{ "BattleZone_01_start_ani", "CameraEvent.pvp_start_ani" },
 			{ "daesa_camera_enemy_player", "CameraEvent.daesa_camera_enemy_player" }, { "daesa_camera_player_enemy", "CameraEvent.daesa_camera_player_enemy" },
 			{ "daesa_camera_enemy_start", "CameraEvent.daesa_camera_enemy_start" }, { "Call", "Player.CallEvent" },
+			// the quest event camera (quests 52/55, the Valkyrie hit): its event starts the foe's escape or capture
+			{ "quest_boss_escape_11", "CameraEvent.QuestEventStartCamera" },
 			// the capture cameras, one for each enemy's spawn point spawn_04..spawn_11: their event throws the capture
 			{ "capture_spawn_04", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_05", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_06", "CameraEvent.CaptureStartEvent" },
 			{ "capture_spawn_07", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_08", "CameraEvent.CaptureStartEvent" }, { "capture_spawn_09", "CameraEvent.CaptureStartEvent" },

@@ -349,6 +349,8 @@ namespace UnityEngine
 		// Null serialized fields of a GameObject or Component type, on a placeholder, get a child named after the field;
 		// a field of the type of a component being filled above gets that component (a prefab's back-reference).
 		static readonly List<Component> filling = new List<Component>();
+		// Prefabs whose script has another name than the prefab: prefab -> the script's class.
+		internal static readonly Dictionary<string, string> PrefabScripts = new Dictionary<string, string> { { "UIQustionPopup", "UIQuestionPopup" } };
 		// The array fields whose parts the game's code reads by name or position, as their prefabs hold them: "Class.field" -> the child paths.
 		static readonly Dictionary<string, string> PrefabArrays = new Dictionary<string, string>
 		{

@@ -21,7 +21,7 @@ namespace UnityEngine
 						foreach (string line in File.ReadAllLines(file))
 						{
 							int i = line.IndexOf('\t');
-							if (i > 0) values[line.Substring(0, i)] = line.Substring(i + 1).Replace("\\n", "\n").Replace("\\\\", "\\");
+							if (i > 0) values[line.Substring(0, i)] = System.Text.RegularExpressions.Regex.Replace(line.Substring(i + 1), @"\\[n\\]", m => m.Value == "\\n" ? "\n" : "\\");
 						}
 				}
 				return values;

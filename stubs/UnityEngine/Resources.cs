@@ -60,11 +60,9 @@ namespace UnityEngine
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 
-		// Prefabs whose script has another name than the prefab: prefab -> the script's class.
-		static readonly Dictionary<string, string> PrefabScripts = new Dictionary<string, string> { { "UIQustionPopup", "UIQuestionPopup" } };
 		static Type Behaviour(string name)
 		{
-			if (PrefabScripts.TryGetValue(name, out string script)) name = script;
+			if (Engine.PrefabScripts.TryGetValue(name, out string script)) name = script;
 			return AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name != "Assembly-CSharp")
 				.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType);
 		}

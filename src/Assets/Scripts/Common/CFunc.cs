@@ -532,7 +532,9 @@ public static class CFunc
 	// 현재 공격/스킬의 히트 이펙트
 	public static EffectData.EffectInfo? GetEffectData(Body body, EUtil.EOrderType order)
 	{
-		SkillData.SkillInfo info = body.SkillMode == EUtil.SkillModeType.Skill00 ? body.Stat.SkillData0
+		// 일반 공격 오더는 AttackData, 스킬 오더는 스킬 모드의 스킬
+		bool attack = order == EUtil.EOrderType.Attack || order == EUtil.EOrderType.RangeAttack || order == EUtil.EOrderType.BuffAttack || order == EUtil.EOrderType.DashAttack;
+		SkillData.SkillInfo info = attack ? body.Stat.AttackData : body.SkillMode == EUtil.SkillModeType.Skill00 ? body.Stat.SkillData0
 			: body.SkillMode == EUtil.SkillModeType.Skill01 ? body.Stat.SkillData1 : body.Stat.AttackData;
 		return EffectData.I.GetEffect(info.ImageName);
 	}

@@ -116,7 +116,8 @@ public class MapManager : MonoBehaviour
 	void Update()
 	{
 		// 대전: 상대 팀이 소환되면 이번 라운드의 내 팀을 소환(다음 라운드는 준비된 팀을 보이기)하고 전투를 시작한다.
-		if (currentMapType == EUtil.MapType.BattleZone && (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle) && CFunc.eGameMode == EUtil.GameMode.BattleReady
+		if (currentMapType == EUtil.MapType.BattleZone && (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle
+			|| Managers.I.Battle.MainBattleType == EUtil.BattleType.Tournament) && CFunc.eGameMode == EUtil.GameMode.BattleReady
 			&& Managers.I.Mob.IsRivalSpawn)
 		{
 			ReSettingToHeroSp();
@@ -138,6 +139,8 @@ public class MapManager : MonoBehaviour
 			CFunc.eGameMode = EUtil.GameMode.Run;
 		if (CFunc.eGameMode != EUtil.GameMode.Run) return;
 		_NowFightZoneIndx = Managers.I.Battle.CurrnetRound + 1;
+		if (_NowFightZoneIndx >= MaxOneZoneIndex * _mapFightZoneSettingIndex) // 다음 그라운드의 지역들: 그 몬스터를 소환
+			EnemyMonsterSetting(++_mapFightZoneSettingIndex);
 		ReSettingHeroSp();
 		if (Managers.I.Mob.HeroList.Count == 0)
 			Managers.I.Mob.MyMonsterSetting(CFunc.GetOption().BattleDeck, CFunc.GetOption().BattleTeam);

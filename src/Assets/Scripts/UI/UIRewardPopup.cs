@@ -33,6 +33,8 @@ public class UIRewardPopup : MonoBehaviour
 
 	RewardRecvType eType = RewardRecvType.None;
 	List<UserManager.RewardItem> rewardItems;
+	int iIndex = -1;
+	int iBossIndex = -1;
 	int iBossLevel = -1;
 	int iIsKill = 0;
 
@@ -51,7 +53,7 @@ public class UIRewardPopup : MonoBehaviour
 		SingletonMono<Managers>.I.Sound.EffectSoundPlay(CM_SOUND.SFX_Reward_Effect);
 
 		transform.FindChild("ConfirmBtn").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_48");
-		transform.FindChild("Title").GetComponent<UILabel>().text = eType == RewardRecvType.BossRaid ? string.Format("Lv.{0} {1}", iBossLevel, iIsKill == 1 ? "KILL" : string.Empty) : string.Empty;
+		transform.FindChild("Title").GetComponent<UILabel>().text = GetTitle();
 
 		Transform list = transform.FindChild("RewardList");
 		int count = rewardItems == null ? 0 : rewardItems.Count;
@@ -60,6 +62,25 @@ public class UIRewardPopup : MonoBehaviour
 			UserManager.RewardItem item = rewardItems[i];
 			list.FindChild(i.ToString()).GetComponent<UILabel>().text = string.Format("{0} x {1}", CFunc.GetRewardText(item.rType), item.Value);
 		}
+	}
+
+	// 챕터/업적 보상은 그 이름, 보스 레이드 보상은 보스의 레벨과 이름
+	string GetTitle()
+	{
+		switch(eType)
+		{
+		case RewardRecvType.ChapterReward:
+		case RewardRecvType.DungeonRotateReward:
+			DungeonData.ChapterInfo? chapter = DungeonData.I.GetChapter(iIndex);
+			return chapter.HasValue ? LangData.Get(chapter.Value.ChapterName) : string.Empty;
+		case RewardRecvType.Achievement:
+			AchievementData.AchievementInfo? achievement = AchievementData.I.GetAchievementInfo(iIndex);
+			return achievement.HasValue ? LangData.Get(achievement.Value.Name) : string.Empty;
+		case RewardRecvType.BossRaid:
+			MobData.MobInfo? boss = MobData.I.GetMobInfo(iBossIndex);
+			return string.Format("Lv.{0} {1}{2}", iBossLevel, boss.HasValue ? LangData.Get(boss.Value.Name) : string.Empty, iIsKill == 1 ? " KILL" : string.Empty);
+		}
+		return string.Empty;
 	}
 
 	public void OnBtnClick()
@@ -85,6 +106,8 @@ public class UIRewardPopup : MonoBehaviour
 			inst = Inst;
 			inst.eType = type;
 			inst.rewardItems = items;
+			inst.iIndex = index;
+			inst.iBossIndex = bossIndex;
 			inst.iBossLevel = bossLevel;
 			inst.iIsKill = isKill;
 		}

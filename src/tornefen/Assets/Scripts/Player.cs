@@ -67,6 +67,8 @@ public class Player : MonoBehaviour
     {
         if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle)
             StartCoroutine(Managers.I.Map.PvpEnemyMonsterSetting(Managers.I.Battle.CurrnetRound));
+        else if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Tournament)
+            StartCoroutine(Managers.I.Map.EnemyEventMonsterSetting(Managers.I.Battle.CurrnetRound));
     }
 
     public void SetVisible(bool visible)

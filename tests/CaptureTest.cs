@@ -1,0 +1,58 @@
+using System.Linq;
+using Xunit;
+
+public class CaptureTest
+{
+	// A known player (level 12, heroes 1..4 of levels 5..8 in deck 0 team 0, dungeon 1-0 cleared and 1-1 open) logs in as a guest,
+	// buys captures on the ready screen of dungeon 1-1 and enters its battle.
+	static void EnterBattleWithCaptures()
+	{
+		string ints = string.Join(",", ("UserLevel:12 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
+			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:1 EvolutionStoneBlue:0 "
+			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:3 RaidCoin:0 DuelCoin:0 "
+			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
+		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
+		string dungeons = string.Join(",", new[] { 3, 0 }.Select((s, d) => "{\"ChapterIndex\":0,\"DungeonIndex\":" + d + ",\"ClearLevel\":" + s
+			+ ",\"IsChapterClear\":0,\"IsChapterGetReward\":0,\"DungeonRotateClearCount\":0,\"DungeonRotateClearIndex\":0}"));
+		string heroes = string.Join(",", Enumerable.Range(0, 4).Select(k => "{\"MobAccountID\":" + (1000 + k) + ",\"AccountID\":77,\"MobLevel\":" + (5 + k) + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + (k + 1)
+			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}"));
+		Game.Start();
+		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
+			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hero77\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
+				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{" + tutorial + "}],"
+				+ "\"dungeoninfo\":[" + dungeons + "]}", "frames 2",
+			"server herolist {\"d\":[" + heroes + "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":1000,\"Slot1\":1001,\"Slot2\":1002,\"Slot3\":1003,\"LeaderSlot\":1000}]}", "frames 120",
+			"click DungeonBtn VillageBtnClick", "frames 30", "click UIDungeon/pPanel/0", "frames 30", "click UIDungeonDetail/pPanel/1", "frames 30", "click item0", "frames 5",
+			"click StartBtn", "frames 5",
+			"server startcontent {\"e\":0,\"ActionPoint\":45,\"ContentType\":1,\"CurrentMasterSkillPoint\":2,\"HelpItem\":0,\"CurrentGold\":4990,\"CurrentOhoo\":100}", "frames 60");
+	}
+
+	const string Throw = "click HeroBtns/capturebtn CaptureClick";
+
+	// The weakened dragon (rating 4, 150 of 1550 HP: 18% + (1 - 150/1550)^3 * 32% -> 41%) escapes the draws 46 and 48 and is caught by the
+	// third throw (21): it becomes the battle's drop hero, the cleared dungeon reports it to the server, and the result shows its card.
+	[Fact]
+	public void TheThirdThrowCatchesTheDragon()
+	{
+		EnterBattleWithCaptures();
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 500", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
+		Body dragon = Managers.I.Mob.NowBattleEnemyList.Single();
+		Game.Run(Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90", Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90");
+		Assert.Equal(2, Managers.I.UserInfo.HuntFailCount);
+		Game.Run(Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 65");
+		Assert.Equal(0, Managers.I.UserInfo.HuntFailCount);
+		Assert.Equal(dragon, Managers.I.Mob.NowBattleDropHero.Single());
+		Assert.True(dragon.IsDie);
+		Game.Run("frames 200");
+		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1,2,0,0,6,-1,-1,-1,-1,40]}", Game.LastEmit());
+		Game.Run("server dungeonclear {\"e\":0,\"ClearInfo\":[{\"ChapterIndex\":0,\"DungeonIndex\":1,\"CurrentGold\":5250,\"ClearGold\":200,\"ClearLevel\":3,\"ClearChapterIndex\":0,"
+			+ "\"ClearDungeonIndex\":1,\"DungeonRotateClearIndex\":0,\"DungeonRotateClearCount\":0,\"CurrentMasterSkillPoint\":3,\"IsAllDungeonClear\":0,\"IsOpenBoss\":0,\"IsOpenNextChapter\":0,"
+			+ "\"GetMobGold\":40,\"IsEventGold\":0,\"IsEventExp\":0}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":360,\"IsLevelUp\":0,\"AddExp\":60}],"
+			+ "\"RewardList\":[{\"Type\":0,\"SubIndex\":0,\"Value\":200,\"ReceiveType\":0}],\"ChangeList\":[{\"Type\":0,\"Gold\":5250}]}", "frames 120");
+		Assert.True(UIResult.GetActive());
+		Assert.Equal("icon_05", Host.Find("UIResult/Detail/cards/0/그림자 드래곤/p").GetComponent<UISprite>().spriteName);
+		Assert.Equal("240", Game.Label("UIResult/Detail/Labelgold/gold"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+}
