@@ -4,8 +4,8 @@ using Xunit;
 public class CaptureTest
 {
 	// A known player (level 12, heroes 1..4 of levels 5..8 in deck 0 team 0, dungeon 1-0 cleared and 1-1 open) logs in as a guest,
-	// buys captures on the ready screen of dungeon 1-1 and enters its battle.
-	static void EnterBattleWithCaptures()
+	// enters the battle of dungeon 1-1 (with captures bought on its ready screen, or none).
+	static void EnterBattle(bool captures)
 	{
 		string ints = string.Join(",", ("UserLevel:12 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
 			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:1 EvolutionStoneBlue:0 "
@@ -23,8 +23,9 @@ public class CaptureTest
 				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{" + tutorial + "}],"
 				+ "\"dungeoninfo\":[" + dungeons + "]}", "frames 2",
 			"server herolist {\"d\":[" + heroes + "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":1000,\"Slot1\":1001,\"Slot2\":1002,\"Slot3\":1003,\"LeaderSlot\":1000}]}", "frames 120",
-			"click DungeonBtn VillageBtnClick", "frames 30", "click UIDungeon/pPanel/0", "frames 30", "click UIDungeonDetail/pPanel/1", "frames 30", "click item0", "frames 5",
-			"click StartBtn", "frames 5",
+			"click DungeonBtn VillageBtnClick", "frames 30", "click UIDungeon/pPanel/0", "frames 30", "click UIDungeonDetail/pPanel/1", "frames 30");
+		if (captures) Game.Run("click item0", "frames 5");
+		Game.Run("click StartBtn", "frames 5",
 			"server startcontent {\"e\":0,\"ActionPoint\":45,\"ContentType\":1,\"CurrentMasterSkillPoint\":2,\"HelpItem\":0,\"CurrentGold\":4990,\"CurrentOhoo\":100}", "frames 60");
 	}
 
@@ -35,7 +36,7 @@ public class CaptureTest
 	[Fact]
 	public void TheThirdThrowCatchesTheDragon()
 	{
-		EnterBattleWithCaptures();
+		EnterBattle(true);
 		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 500", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
 		Body dragon = Managers.I.Mob.NowBattleEnemyList.Single();
 		Game.Run(Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90", Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90");
@@ -53,6 +54,27 @@ public class CaptureTest
 		Assert.True(UIResult.GetActive());
 		Assert.Equal("icon_05", Host.Find("UIResult/Detail/cards/0/그림자 드래곤/p").GetComponent<UISprite>().spriteName);
 		Assert.Equal("240", Game.Label("UIResult/Detail/Labelgold/gold"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
+	// A tapped enemy is the heroes' target: the first strike (hero 4's, which untapped falls on the salamander) kills the tapped slime. The
+	// heroes then clear both zones within one turn: the clear reports no finished turn in the last zone, and the turn is handed over after it.
+	[Fact]
+	public void TheTappedEnemyTakesTheFirstStrike()
+	{
+		EnterBattle(false);
+		Game.Run("click Mob_Name_1_0", "frames 3");
+		Body slime = Managers.I.Mob.NowBattleEnemyList[0], salamander = Managers.I.Mob.NowBattleEnemyList[1];
+		Assert.Equal(slime.eSlotNum, Managers.I.Mob.SelectEnemyMob);
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 20");
+		Assert.True(slime.IsDie);
+		Assert.Equal(550f, salamander.Stat.HP);
+		Assert.Equal(EUtil.MobSlot.None, Managers.I.Mob.SelectEnemyMob);
+		Game.Run("frames 225");
+		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1,0,0,0,-1,-1,-1,-1,-1,50]}", Game.LastEmit());
+		Game.Run("frames 30");
+		Assert.Equal(1, Managers.I.Battle.CountMyTurn);
+		Assert.False(Managers.I.Battle.IsHeroTurnCheck);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 }

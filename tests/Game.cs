@@ -52,4 +52,74 @@ public static class Game
 	public static string Label(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
 
 	public static string LastEmit() { return SocketIO.SocketIOComponent.Emitted.Last().data.ToString(); }
+
+	// A known player (guest<account>, Hero<account>) reaches the Village: the title's guest login, the server's userlogin, userinfo and herolist, then <after>.
+	public static void ToVillage(int account, int level, int gold, int ohoo, string fields = "", string herolist = "{\"d\":[],\"dd\":[]}", params string[] after)
+	{
+		Start();
+		Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn", "click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
+			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":" + account + ",\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
+			"server userinfo " + UserInfo(account, level, gold, ohoo, fields), "frames 2", "server herolist " + herolist, "frames 120");
+		Run(after);
+	}
+
+	// The userinfo of a known player: its defaults with <fields> over them ("Key:value,...", keys quoted or not; a value left empty drops its key),
+	// a scalar in the userinfo, an array or object beside it.
+	public static string UserInfo(int account, int level, int gold, int ohoo, string fields = "")
+	{
+		List<(string k, string v)> m = Members("UserID:\"guest" + account + "\",NickName:\"Hero" + account + "\",FConnect:\"\",LConnect:\"\",LastField:\"Village\",UserLevel:" + level + ",Gold:" + gold
+			+ ",Exp:0,Ohoo:" + ohoo + ",AccountID:" + account + ",QuestNum:1,Difficult:0,LeagueIndex:0,LeagueRank:1,Nation:1,IsGuild:0,GuildIndex:-1,ManufactureStone:0,AllDungeonClearCount:0,"
+			+ "IsAllDungeonClear:0,Tier:0,TeamCost:30,SelectMasterIndex:1,ClearChapterIndex:0,ClearDungeonIndex:0,EvolutionStoneBlue:0,EvolutionStoneRed:0,EvolutionStoneOrange:0,EvolutionStoneGreen:0,"
+			+ "EvolutionStoneGray:0,FriendShipPoint:0,ReputationPoint:0,ClearTicket:0,RaidCoin:0,DuelCoin:0,DuelScore:0,LikeCount:0,CurrentMasterSkillPoint:0,MaxMasterSkillPoint:5,FirstMasterIndex:1,"
+			+ "HeroInvenCount:50,ActionPoint:[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":100}],masterinfo:[{\"MasterIndex\":1}],Tutorial:[{"
+			+ string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1")) + "}]," + fields);
+		string Join(bool nested) => string.Join(",", m.Where(p => p.v != "" && "[{".Contains(p.v[0]) == nested).Select(p => "\"" + p.k + "\":" + p.v));
+		return "{\"e\":0,\"userinfo\":{" + Join(false) + "}," + Join(true) + "}";
+	}
+
+	// An object's members in order, a later one of the same key in the place of the first.
+	static List<(string k, string v)> Members(string body)
+	{
+		List<(string k, string v)> m = new List<(string, string)>();
+		int depth = 0, from = 0;
+		bool quoted = false;
+		for (int i = 0; i <= body.Length; i++)
+		{
+			char c = i < body.Length ? body[i] : ',';
+			if (c == '"' && (i == 0 || body[i - 1] != '\\')) quoted = !quoted;
+			else if (!quoted && (c == '[' || c == '{')) depth++;
+			else if (!quoted && (c == ']' || c == '}')) depth--;
+			else if (!quoted && depth == 0 && c == ',')
+			{
+				string p = body.Substring(from, i - from);
+				from = i + 1;
+				if (p.Trim() == "") continue;
+				int colon = p[0] == '"' ? p.IndexOf("\":") + 1 : p.IndexOf(':');
+				string k = p.Substring(0, colon).Trim().Trim('"'), v = p.Substring(colon + 1).Trim();
+				int at = m.FindIndex(x => x.k == k);
+				if (at < 0) m.Add((k, v)); else m[at] = (k, v);
+			}
+		}
+		return m;
+	}
+
+	// A hero of the herolist, and a team of deck 0 (its slots after the first empty).
+	public static string Hero(int id, int index, int level, int account = 77, int maxLevel = 30, int exp = 0, int item = -1)
+	{
+		return "{\"MobAccountID\":" + id + ",\"AccountID\":" + account + ",\"MobLevel\":" + level + ",\"MaxLevel\":" + maxLevel + ",\"MobExp\":" + exp + ",\"MobIndex\":" + index
+			+ ",\"IsLock\":0,\"EquipItem0\":" + item + ",\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}";
+	}
+
+	public static string Team(int team, int leader, params int[] slots)
+	{
+		return "{\"DeckIdx\":0,\"TeamIdx\":" + team + string.Concat(Enumerable.Range(0, 4).Select(i => ",\"Slot" + i + "\":" + (i < slots.Length ? slots[i] : -1))) + ",\"LeaderSlot\":" + leader + "}";
+	}
+
+	public static string HeroList(IEnumerable<string> heroes, params string[] teams) { return "{\"e\":0,\"d\":[" + string.Join(",", heroes) + "],\"dd\":[" + string.Join(",", teams) + "]}"; }
+
+	// Heroes 1000.. (mobs 1.., levels 5.. unless one level for all) of the account, all in team 0 of deck 0.
+	public static string Heroes(int account = 77, int count = 4, int level = 0)
+	{
+		return HeroList(Enumerable.Range(0, count).Select(k => Hero(1000 + k, k + 1, level > 0 ? level : 5 + k, account)), Team(0, 1000, Enumerable.Range(1000, count).ToArray()));
+	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 26, the rest: the NPC quest's battle fought through its three zones to questclear, its result and endquest.
+// Issue 26, the rest: the NPC quest's battle fought through its three zones to questclear, its result and endquest; the Valkyrie's quest event (UIQuestEvent).
 public class QuestBattleTest
 {
 	const string Hero = "\"AccountID\":77,\"MaxLevel\":30,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
@@ -24,8 +24,7 @@ public class QuestBattleTest
 			"\"ActionPoint\":[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],\"Tutorial\":[{" + tutorials + "}]}",
 			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":" + level + ",\"MobExp\":0,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":" + level + ",\"MobExp\":0,\"MobIndex\":5," + Hero + "}]," +
 			"\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}",
-			"frames 60", Townstate,
-			"frames 30");
+			"frames 60", Townstate, "frames 30");
 	}
 
 	// The village chief's quest (QuestData 1: map 11, three zones, the boss in the last) is fought by itself through all three zones, which the
