@@ -8,13 +8,7 @@ public class BossRaidTest
 	// A known player (level 12, 100 ohoo, heroes 1..4 at levels 5..8 in deck 0 team 0) logs in as a guest; townstate tells the boss found and its seconds left.
 	static void LoginToVillage(int bossIndex, int remainSec)
 	{
-		Game.ToVillage(77, 12, 5000, 100, "Exp:300,LeagueRank:10,Nation:0,ClearDungeonIndex:1,ClearTicket:3,CurrentMasterSkillPoint:2,PieceDungeonInfo:[" + string.Join(",", Enumerable.Range(1, 2)
-			.Select(i => "{\"DungeonIndex\":" + i + ",\"MaxJoinCount\":3,\"JoinCount\":0,\"IsEasyClear\":0,\"IsNormalClear\":0,\"IsHardClear\":0}")) + "]", Game.Heroes(), TownState(bossIndex, remainSec), "frames 30");
-	}
-
-	static string TownState(int bossIndex, int remainSec)
-	{
-		return "server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":" + bossIndex + ",\"RemainSec\":" + remainSec + ",\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}";
+		Game.ToVillage(77, 12, 5000, 100, Game.Fighter + Game.Pieces(2), Game.Heroes(), Game.TownState(bossIndex, remainSec), "frames 30");
 	}
 
 	static string Boss(int index, int account, string nick, int total, int remainHp, int members, int level, int remainTime)
@@ -111,7 +105,7 @@ public class BossRaidTest
 		Assert.Equal(EUtil.BossRaidState.FriendBattle, CFunc.eBossRaidState);
 		Game.Run("frames 60");
 		Assert.Equal("{\"pN\":\"townstate\",\"arg\":[77]}", Game.LastEmit());
-		Game.Run(TownState(6, 9000), "frames 30");
+		Game.Run(Game.TownState(6, 9000), "frames 30");
 		Assert.Equal(EUtil.BossRaidState.FriendBattle, CFunc.eBossRaidState);
 		Assert.Equal("29:59", Game.Label("Village/btns/BossBtn/Label"));
 		Game.Run("click BossListBtn VillageBtnClick", List(0, 0, 9000, 20000, Boss(12, 88, "Mina", 30000, 3000, 4, 12, 9000)), "frames 30");

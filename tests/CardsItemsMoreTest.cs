@@ -8,13 +8,6 @@ public class CardsItemsMoreTest
 	const string Box = "{\"Type\":2,\"MobIndex\":{0},\"MobAccountID\":{1},\"AccountID\":7,\"MobLevel\":1,\"MaxLevel\":20,\"MobExp\":0,\"IsLock\":0,\"EquipItem0\":-1,"
 		+ "\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}";
 
-	static string Sticker(int serial, int index, int category, int rating, int equip, int a1, int a2, int p1)
-	{
-		return "{\"SerialNumber\":" + serial + ",\"ItemIndex\":" + index + ",\"Category\":" + category + ",\"Rating\":" + rating + ",\"Name\":\"Item_Name_" + index
-			+ "\",\"IsEquip\":" + equip + ",\"StatAbilitySetIndex1\":" + a1 + ",\"StatAbilitySetIndex2\":" + a2 + ",\"PassiveAbilitySetIndex1\":" + p1
-			+ ",\"PassiveAbilitySetIndex2\":-1,\"PassiveAbilitySetIndex3\":-1}";
-	}
-
 	static readonly int[] Five = { 1, 2, 3, 5, 6 }, Five2 = { 2, 3, 1, 5, 6 };
 
 	// Heroes drawn from a box, of these MobIndexes.
@@ -28,20 +21,8 @@ public class CardsItemsMoreTest
 	// A known player (1000 Ohoo) with two stickers, 104 (attack +10) on the hero 501 of team 1, logs in as a guest and reaches the Village.
 	static void LoginToVillage()
 	{
-		string ints = string.Join(",", ("UserLevel:10 Gold:5000 Exp:0 Ohoo:1000 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:0 MaxMasterSkillPoint:10 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorials = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 10:00:00\"}]}", "frames 2",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest7\",\"NickName\":\"Hero7\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
-				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],\"ItemList\":[" + Sticker(101, 1, 0, 4, 0, 1, 4, 5) + ","
-				+ Sticker(104, 1, 0, 1, 1, 1, -1, -1) + "],\"Tutorial\":[{" + tutorials + "}]}", "frames 2",
-			"server herolist {\"e\":0,\"d\":[{\"MobAccountID\":501,\"AccountID\":7,\"MobLevel\":5,\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":1,\"IsLock\":0,\"EquipItem0\":104,"
-				+ "\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}],"
-				+ "\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}", "frames 60");
+		Game.ToVillage(7, 10, 5000, 1000, "TeamCost:20,MaxMasterSkillPoint:10,ActionPoint:[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],ItemList:["
+			+ Game.Sticker(101, 1, 0, 4, 0, 1, 4, 5) + "," + Game.Sticker(104, 1, 0, 1, 1, 1, -1, -1) + "]", Game.HeroList(new[] { Game.Hero(501, 1, 5, 7, item: 104) }, Game.Team(0, 501, 501)));
 	}
 
 	// The hero's more info adds up its stats from MobData at its level and its sticker's from the ability table; the item list's shop button
@@ -70,7 +51,7 @@ public class CardsItemsMoreTest
 		Assert.Equal("{\"pN\":\"buyproduct\",\"arg\":[7,13,0]}", Game.LastEmit());
 
 		Game.Run("server buyproduct {\"e\":0,\"IsRandomBox\":0,\"ProductIndex\":13,\"BuyInfo\":{\"MoneyType\":1,\"SellPrice\":30,\"MoneyValue\":970},"
-			+ "\"RewardList\":[{\"Type\":4,\"SubIndex\":2,\"Value\":1,\"ReceiveType\":0}],\"ChangeList\":[" + Sticker(105, 2, 3, 4, 0, 4, 5, 7).Replace("{", "{\"Type\":4,") + "]}",
+			+ "\"RewardList\":[{\"Type\":4,\"SubIndex\":2,\"Value\":1,\"ReceiveType\":0}],\"ChangeList\":[" + Game.Sticker(105, 2, 3, 4, 0, 4, 5, 7).Replace("{", "{\"Type\":4,") + "]}",
 			"frames 50");
 		Assert.False(UISpecialShop.GetActive());
 		Assert.Equal("강철 스티커", Game.Label("UIItemEffect/info/Name"));

@@ -9,22 +9,7 @@ public class DailyPieceDungeonTest
 	// piece dungeon 1 at 1/3 (easy cleared) and 2 at 3/3, 7 pieces of mob 5, heroes 1..4 in deck 0 team 0) logs in as a guest and reaches the Village.
 	static void LoginToVillage(int dailyJoins = 2, int actionPoint = 50)
 	{
-		string ints = string.Join(",", ("UserLevel:12 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:1 EvolutionStoneBlue:4 "
-			+ "EvolutionStoneRed:1 EvolutionStoneOrange:2 EvolutionStoneGreen:3 EvolutionStoneGray:5 FriendShipPoint:0 ReputationPoint:0 ClearTicket:3 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		string heroes = string.Join(",", Enumerable.Range(0, 4).Select(k => "{\"MobAccountID\":" + (1000 + k) + ",\"AccountID\":77,\"MobLevel\":" + (5 + k) + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + (k + 1)
-			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hero77\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
-				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":" + actionPoint + ",\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{" + tutorial + "}],"
-				+ "\"DailyDungeonInfo\":{\"MaxJoinCount\":5,\"JoinCount\":" + dailyJoins + ",\"VideoCount\":1},\"HeroPiece\":[{\"MobIndex\":5,\"Count\":7}],"
-				+ "\"PieceDungeonInfo\":[{\"DungeonIndex\":1,\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0},"
-				+ "{\"DungeonIndex\":2,\"MaxJoinCount\":3,\"JoinCount\":3,\"IsEasyClear\":1,\"IsNormalClear\":1,\"IsHardClear\":0}]}", "frames 2",
-			"server herolist {\"d\":[" + heroes + "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":1000,\"Slot1\":1001,\"Slot2\":1002,\"Slot3\":1003,\"LeaderSlot\":1000}]}", "frames 120");
+		Game.ToVillage(77, 12, 5000, 100, Game.Fighter + Game.Stones + Game.Dungeons(dailyJoins) + "ActionPoint:[{\"CurrentActionPoint\":" + actionPoint + ",\"MaxActionPoint\":60,\"RemainTime\":100}]", Game.Heroes());
 	}
 
 	const string DailyClear = "server dailydungeonclear {\"e\":0,\"Info\":{\"DungeonIndex\":4,\"JoinLevel\":2,\"MaxJoinCount\":5,\"JoinCount\":3,\"CurrentGold\":5420,\"ClearGold\":400,"

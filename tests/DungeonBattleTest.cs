@@ -14,21 +14,7 @@ public class DungeonBattleTest
 	// dungeon 1-0 cleared with 3 stars and 1-1 open) logs in as a guest and reaches the Village.
 	static void LoginToVillage(string dungeons = null, int allClear = 0, int heroCount = 4, int level = 0)
 	{
-		dungeons = dungeons ?? Dungeon(0, 3, 0) + "," + Dungeon(1, 0, 0);
-		string ints = string.Join(",", ("UserLevel:12 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:" + allClear + " Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:1 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:3 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		string heroes = string.Join(",", Enumerable.Range(0, heroCount).Select(k => "{\"MobAccountID\":" + (1000 + k) + ",\"AccountID\":77,\"MobLevel\":" + (level > 0 ? level : 5 + k) + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + (k + 1)
-			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hero77\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
-				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{" + tutorial + "}],"
-				+ "\"dungeoninfo\":[" + dungeons + "]}", "frames 2",
-			"server herolist {\"d\":[" + heroes + "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":1000,\"Slot1\":" + (heroCount > 1 ? 1001 : -1) + ",\"Slot2\":" + (heroCount > 2 ? 1002 : -1) + ",\"Slot3\":" + (heroCount > 3 ? 1003 : -1) + ",\"LeaderSlot\":1000}]}", "frames 120");
+		Game.ToVillage(77, 12, 5000, 100, Game.Fighter + "IsAllDungeonClear:" + allClear + ",dungeoninfo:[" + (dungeons ?? Dungeon(0, 3, 0) + "," + Dungeon(1, 0, 0)) + "]", Game.Heroes(77, heroCount, level));
 	}
 
 	// From the Village to the battle ready screen of dungeon 1-<dungeon>.

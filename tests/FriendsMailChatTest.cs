@@ -3,9 +3,6 @@ using Xunit;
 
 public class FriendsMailChatTest
 {
-	const string Info = "\"e\":0,\"userinfo\":{\"UserID\":\"guest7\",\"NickName\":\"Hero7\",\"FConnect\":\"2026-12-01\",\"LConnect\":\"2026-12-10\",\"LastField\":\"Village\",\"UserLevel\":5,\"Gold\":1000,\"Exp\":0,\"Ohoo\":0,\"AccountID\":7,\"QuestNum\":0,\"Difficult\":0,\"LeagueIndex\":0,\"LeagueRank\":1,\"Nation\":0,\"IsGuild\":0,\"GuildIndex\":-1,\"ManufactureStone\":0,\"AllDungeonClearCount\":0,\"IsAllDungeonClear\":0,\"Tier\":0,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0,\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":120,\"ReputationPoint\":0,\"ClearTicket\":0,\"RaidCoin\":0,\"DuelCoin\":0,\"DuelScore\":0,\"LikeCount\":0,\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50}";
-	const string Tutorial = ",\"Tutorial\":[{\"Index_1\":1,\"Index_2\":1,\"Index_3\":1,\"Index_4\":1,\"Index_5\":1,\"Index_6\":1,\"Index_7\":1,\"Index_8\":1,\"Index_9\":1,\"Index_10\":1,\"Index_11\":1,\"Index_12\":1,\"Index_13\":1}],\"ChannelInfo\":{\"Language\":1,\"ChannelNumber\":3}";
-
 	static string User(int id, int level, string nick, int last, int remain = 0, int master = 1)
 	{
 		return "{\"SelectMasterIndex\":" + master + ",\"AccountID\":" + id + ",\"UserLevel\":" + level + ",\"NickName\":\"" + nick + "\",\"LastConnectTime\":" + last
@@ -32,11 +29,7 @@ public class FriendsMailChatTest
 	// A known player: agreement, guest login, the server's userlogin, userinfo and herolist bring the Village scene.
 	static void Village()
 	{
-		Game.Start();
-		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
-			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo {" + Info + Tutorial + "}", "server herolist {\"d\":[],\"dd\":[]}", "frames 120");
+		Game.ToVillage(7, 5, 1000, 0, "FConnect:\"2026-12-01\",LConnect:\"2026-12-10\",QuestNum:0,Nation:0,FriendShipPoint:120,MaxMasterSkillPoint:0,ChannelInfo:{\"Language\":1,\"ChannelNumber\":3}");
 		Assert.Equal("Village", UnityEngine.Application.loadedLevelName);
 	}
 

@@ -57,6 +57,12 @@ public static class Game
 	public static void ToVillage(int account, int level, int gold, int ohoo, string fields = "", string herolist = "{\"d\":[],\"dd\":[]}", params string[] after)
 	{
 		Start();
+		Login(account, level, gold, ohoo, fields, herolist, after);
+	}
+
+	// The same in a game started.
+	public static void Login(int account, int level, int gold, int ohoo, string fields = "", string herolist = "{\"d\":[],\"dd\":[]}", params string[] after)
+	{
 		Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn", "click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
 			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":" + account + ",\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
 			"server userinfo " + UserInfo(account, level, gold, ohoo, fields), "frames 2", "server herolist " + herolist, "frames 120");
@@ -75,6 +81,49 @@ public static class Game
 			+ string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1")) + "}]," + fields);
 		string Join(bool nested) => string.Join(",", m.Where(p => p.v != "" && "[{".Contains(p.v[0]) == nested).Select(p => "\"" + p.k + "\":" + p.v));
 		return "{\"e\":0,\"userinfo\":{" + Join(false) + "}," + Join(true) + "}";
+	}
+
+	// A player who has fought (the userinfo's fields of the dungeon tests).
+	public const string Fighter = "Exp:300,LeagueRank:10,Nation:0,ClearDungeonIndex:1,ClearTicket:3,CurrentMasterSkillPoint:2,";
+
+	public const string Stones = "EvolutionStoneBlue:4,EvolutionStoneRed:1,EvolutionStoneOrange:2,EvolutionStoneGreen:3,EvolutionStoneGray:5,";
+
+	// Daily 2/5 entries unless told, piece dungeon 1 at 1/3 (easy cleared) and 2 at 3/3, 7 pieces of mob 5.
+	public static string Dungeons(int dailyJoins = 2)
+	{
+		return "DailyDungeonInfo:{\"MaxJoinCount\":5,\"JoinCount\":" + dailyJoins + ",\"VideoCount\":1},HeroPiece:[{\"MobIndex\":5,\"Count\":7}],"
+			+ "PieceDungeonInfo:[{\"DungeonIndex\":1,\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0},"
+			+ "{\"DungeonIndex\":2,\"MaxJoinCount\":3,\"JoinCount\":3,\"IsEasyClear\":1,\"IsNormalClear\":1,\"IsHardClear\":0}],";
+	}
+
+	// A sticker of the item list.
+	public static string Sticker(int serial, int index, int category, int rating, int equip, int a1, int a2, int p1)
+	{
+		return "{\"SerialNumber\":" + serial + ",\"ItemIndex\":" + index + ",\"Category\":" + category + ",\"Rating\":" + rating + ",\"Name\":\"Item_Name_" + index
+			+ "\",\"IsEquip\":" + equip + ",\"StatAbilitySetIndex1\":" + a1 + ",\"StatAbilitySetIndex2\":" + a2 + ",\"PassiveAbilitySetIndex1\":" + p1
+			+ ",\"PassiveAbilitySetIndex2\":-1,\"PassiveAbilitySetIndex3\":-1}";
+	}
+
+	// The rival Bob (level 16, score 1300, master 2) with one hero in each of its three teams, as asked for a duel of <type>.
+	public static string RivalDeck(int type)
+	{
+		return "{\"e\":0,\"type\":" + type + ",\"userinfo\":[{\"AccountID\":22,\"NickName\":\"Bob\",\"Nation\":1,\"DuelScore\":1300,\"Tier\":2,\"SelectMasterIndex\":2,"
+			+ "\"UserLevel\":16,\"ReputationPoint\":30,\"LikeCount\":3}],\"guildinfo\":[{\"IsGuild\":0}],\"herolist\":[" + string.Join(",", Hero(901, 2, 3, 22), Hero(902, 3, 3, 22), Hero(903, 4, 3, 22))
+			+ "],\"deckinfo\":[" + string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}"))
+			+ "],\"itemlist\":[]}";
+	}
+
+	// Piece dungeons 1..<count>, each of <cleared> entries of 3 and its easy level cleared so often.
+	public static string Pieces(int count, int cleared = 0)
+	{
+		return "PieceDungeonInfo:[" + string.Join(",", Enumerable.Range(1, count).Select(i => "{\"DungeonIndex\":" + i + ",\"MaxJoinCount\":3,\"JoinCount\":" + cleared + ",\"IsEasyClear\":" + cleared
+			+ ",\"IsNormalClear\":0,\"IsHardClear\":0}")) + "],";
+	}
+
+	// The Village's townstate: the boss found (-1 none) and its seconds left, nothing new.
+	public static string TownState(int bossIndex = -1, int remainSec = 0)
+	{
+		return "server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":" + bossIndex + ",\"RemainSec\":" + remainSec + ",\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}";
 	}
 
 	// An object's members in order, a later one of the same key in the place of the first.

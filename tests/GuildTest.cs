@@ -3,13 +3,6 @@ using Xunit;
 
 public class GuildTest
 {
-	static string Info(int gold) => "{\"e\":0,\"userinfo\":{\"UserID\":\"guest7\",\"NickName\":\"Hero7\",\"FConnect\":\"2026-12-01\",\"LConnect\":\"2026-12-10\",\"LastField\":\"Village\",\"UserLevel\":15,\"Gold\":" + gold
-		+ ",\"Exp\":0,\"Ohoo\":0,\"AccountID\":7,\"QuestNum\":0,\"Difficult\":0,\"LeagueIndex\":0,\"LeagueRank\":1,\"Nation\":0,\"IsGuild\":0,\"GuildIndex\":-1,\"ManufactureStone\":0,\"AllDungeonClearCount\":0,"
-		+ "\"IsAllDungeonClear\":0,\"Tier\":0,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0,\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,"
-		+ "\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":0,\"ReputationPoint\":0,\"ClearTicket\":0,\"RaidCoin\":0,\"DuelCoin\":0,\"DuelScore\":0,\"LikeCount\":0,"
-		+ "\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50},\"Tutorial\":[{"
-		+ string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1")) + "}]}";
-
 	static string Guild(int index, string name, int users, int join, int master, int league, int rank, int power) =>
 		"{\"Index\":" + index + ",\"Name\":\"" + name + "\",\"MarkA\":1,\"MarkB\":2,\"Nation\":1,\"Level\":3,\"CurrentUser\":" + users + ",\"MaxUser\":20,\"JoinConditionType\":" + join
 		+ ",\"JoinCondition\":100,\"BeforeSeasonLeague\":1,\"BeforeSeasonRank\":4,\"BeforeSeasonScore\":100,\"NationWarScore\":50,\"Note\":\"Welcome\",\"CreateTime\":\"2026-11-01\",\"MasterAccountID\":" + master
@@ -30,11 +23,8 @@ public class GuildTest
 	// A known player (level 15) reaches the Village, the server tells the guild battle's days and the player taps the Village's guild button.
 	static void GuildButton(int gold = 1000, int state = 2)
 	{
-		Game.Start();
-		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
-			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo " + Info(gold), "server herolist {\"d\":[],\"dd\":[]}", "frames 120", "server eventinfo " + Events(state), "click GuildBtn VillageBtnClick", "frames 3");
+		Game.ToVillage(7, 15, gold, 0, "FConnect:\"2026-12-01\",LConnect:\"2026-12-10\",QuestNum:0,Nation:0,MaxMasterSkillPoint:0", "{\"d\":[],\"dd\":[]}",
+			"server eventinfo " + Events(state), "click GuildBtn VillageBtnClick", "frames 3");
 		Assert.Equal("{\"pN\":\"guildstate\",\"arg\":[7]}", Game.LastEmit());
 	}
 

@@ -3,28 +3,13 @@ using Xunit;
 
 public class HeroBookDeckMasterTest
 {
-	static string Hero(int id, int index, int level)
-	{
-		return "{\"MobAccountID\":" + id + ",\"AccountID\":7,\"MobLevel\":" + level + ",\"MaxLevel\":20,\"MobExp\":0,\"MobIndex\":" + index
-			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}";
-	}
-
 	// A known player (level 10, 300 Ohoo, masters 1 and 2, three heroes in the book) with four heroes, two of them in team 1 of deck 1, reaches the Village.
 	static void LoginToVillage()
 	{
-		string ints = string.Join(",", ("UserLevel:10 Gold:5000 Exp:10 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:1 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:1 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:3 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Hero\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"\"," + ints
-				+ "},\"masterinfo\":[{\"MasterIndex\":1},{\"MasterIndex\":2}],\"HeroBook\":[{\"MobIndex\":1,\"IsReword\":0,\"Is20Lv\":0},{\"MobIndex\":2,\"IsReword\":1,\"Is20Lv\":0},"
-				+ "{\"MobIndex\":5,\"IsReword\":0,\"Is20Lv\":1}],\"Tutorial\":[{" + tutorial + "}]}",
-			"server herolist {\"e\":0,\"d\":[" + string.Join(",", Hero(101, 1, 5), Hero(102, 2, 3), Hero(103, 5, 7), Hero(104, 3, 1))
-				+ "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":101,\"Slot1\":102,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":0}]}", "frames 60");
+		Game.ToVillage(7, 10, 5000, 300, "UserID:\"guest1\",NickName:\"Hero\",LastField:\"\",Exp:10,LeagueRank:10,Tier:1,TeamCost:20,CurrentMasterSkillPoint:3,"
+			+ "masterinfo:[{\"MasterIndex\":1},{\"MasterIndex\":2}],HeroBook:[{\"MobIndex\":1,\"IsReword\":0,\"Is20Lv\":0},{\"MobIndex\":2,\"IsReword\":1,\"Is20Lv\":0},"
+			+ "{\"MobIndex\":5,\"IsReword\":0,\"Is20Lv\":1}]", Game.HeroList(new[] { Game.Hero(101, 1, 5, 7, 20), Game.Hero(102, 2, 3, 7, 20), Game.Hero(103, 5, 7, 7, 20), Game.Hero(104, 3, 1, 7, 20) },
+			Game.Team(0, 0, 101, 102)));
 	}
 
 	static string[] Cards(string panel)

@@ -3,31 +3,16 @@ using Xunit;
 
 public class HeroCardTest
 {
-	static string Hero(int id, int index, int level, int exp, int maxLevel = 10)
-	{
-		return "{\"MobAccountID\":" + id + ",\"AccountID\":7,\"MobLevel\":" + level + ",\"MaxLevel\":" + maxLevel + ",\"MobExp\":" + exp + ",\"MobIndex\":" + index
-			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}";
-	}
+	static string Hero(int id, int index, int level, int exp, int maxLevel = 10) { return Game.Hero(id, index, level, 7, maxLevel, exp); }
 
 	// A known player (50,000 gold, 300 Ohoo, 10 blue stones, 30 hero slots) with nine heroes, 101..103 in team 1 (101 its leader),
 	// reaches the Village and opens the hero list: training, then team 1 of the deck.
 	static void ToCardList()
 	{
-		string ints = string.Join(",", ("UserLevel:5 Gold:50000 Exp:10 Ohoo:300 AccountID:7 QuestNum:0 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:0 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:10 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:0 MaxMasterSkillPoint:0 FirstMasterIndex:1 HeroInvenCount:30").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 10:00:00\"}]}",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest7\",\"NickName\":\"Hero7\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"\"," + ints
-				+ "},\"Tutorial\":[{" + tutorial + "}]}",
-			"server herolist {\"e\":0,\"d\":[" + string.Join(",", Hero(101, 1, 5, 450), Hero(102, 2, 3, 200), Hero(103, 3, 1, 0), Hero(104, 4, 10, 900),
-				Hero(105, 5, 2, 250), Hero(106, 1, 1, 0), Hero(107, 2, 20, 1900, 20), Hero(108, 3, 20, 1900, 20), Hero(109, 1, 10, 900))
-				+ "],\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":101,\"Slot1\":102,\"Slot2\":103,\"Slot3\":-1,\"LeaderSlot\":101}]}", "frames 60",
-			"click TraningBtn VillageBtnClick", "frames 10", "click DeckChangeBtn OnButtonClick", "click DeckChangeBtn OnButtonClick",
-			"click Team1Btn OnButtonClick", "frames 10");
+		Game.ToVillage(7, 5, 50000, 300, "LastField:\"\",Exp:10,QuestNum:0,GuildIndex:0,TeamCost:20,EvolutionStoneBlue:10,MaxMasterSkillPoint:0,HeroInvenCount:30",
+			Game.HeroList(new[] { Hero(101, 1, 5, 450), Hero(102, 2, 3, 200), Hero(103, 3, 1, 0), Hero(104, 4, 10, 900), Hero(105, 5, 2, 250), Hero(106, 1, 1, 0), Hero(107, 2, 20, 1900, 20),
+			Hero(108, 3, 20, 1900, 20), Hero(109, 1, 10, 900) }, Game.Team(0, 101, 101, 102, 103)),
+			"click TraningBtn VillageBtnClick", "frames 10", "click DeckChangeBtn OnButtonClick", "click DeckChangeBtn OnButtonClick", "click Team1Btn OnButtonClick", "frames 10");
 	}
 
 	static string[] Cards()

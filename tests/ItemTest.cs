@@ -5,32 +5,15 @@ public class ItemTest
 {
 	const string Row = "UIStickerList/Top/CardView/UIScrollView2ItemIndex:0/";
 
-	static string Sticker(int serial, int index, int category, int rating, int equip, int a1, int a2, int p1)
-	{
-		return "{\"SerialNumber\":" + serial + ",\"ItemIndex\":" + index + ",\"Category\":" + category + ",\"Rating\":" + rating + ",\"Name\":\"Item_Name_" + index
-			+ "\",\"IsEquip\":" + equip + ",\"StatAbilitySetIndex1\":" + a1 + ",\"StatAbilitySetIndex2\":" + a2 + ",\"PassiveAbilitySetIndex1\":" + p1
-			+ ",\"PassiveAbilitySetIndex2\":-1,\"PassiveAbilitySetIndex3\":-1}";
-	}
-
 	// The names of the first row's three places: a sticker's serial number, -1 for an empty place.
 	static string[] Row3(string row = Row) { return Host.Find(row.TrimEnd('/')).GetComponent<UIItem3>().ChildTrans.Select(t => t.name).ToArray(); }
 
 	// A known player (level 12, 100 Ohoo) with four stickers, one of them on the hero 501, logs in as a guest and reaches the Village.
 	static void LoginToVillage(int gold = 5000)
 	{
-		string ints = string.Join(",", ("UserLevel:12 Gold:" + gold + " Exp:0 Ohoo:100 AccountID:77 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:0 MaxMasterSkillPoint:10 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string items = string.Join(",", Sticker(101, 1, 0, 4, 0, 1, 4, 5), Sticker(102, 2, 1, 1, 0, 2, -1, -1), Sticker(103, 3, 2, 1, 0, 3, -1, 8), Sticker(104, 1, 0, 1, 1, 1, -1, -1));
-		string tutorials = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 10:00:00\"}]}", "frames 2",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hero77\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
-				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],\"ItemList\":[" + items + "],\"Tutorial\":[{" + tutorials + "}]}", "frames 2",
-			"server herolist {\"e\":0,\"d\":[{\"MobAccountID\":501,\"AccountID\":77,\"MobLevel\":5,\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":1,\"IsLock\":0,\"EquipItem0\":104,"
-				+ "\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}],\"dd\":[]}", "frames 60");
+		Game.ToVillage(77, 12, gold, 100, "MaxMasterSkillPoint:10,ActionPoint:[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],ItemList:["
+			+ string.Join(",", Game.Sticker(101, 1, 0, 4, 0, 1, 4, 5), Game.Sticker(102, 2, 1, 1, 0, 2, -1, -1), Game.Sticker(103, 3, 2, 1, 0, 3, -1, 8), Game.Sticker(104, 1, 0, 1, 1, 1, -1, -1)) + "]",
+			Game.HeroList(new[] { Game.Hero(501, 1, 5, 77, item: 104) }));
 	}
 
 	// From the hero's card the empty sticker slot opens the item list with the hero's stats; equipping a sticker in a slot and
@@ -158,7 +141,7 @@ public class ItemTest
 	{
 		LoginToVillage();
 		Game.Run("server buyproduct {\"e\":0,\"IsRandomBox\":0,\"ProductIndex\":7,\"BuyInfo\":{\"MoneyType\":1,\"SellPrice\":30,\"MoneyValue\":70},"
-			+ "\"RewardList\":[{\"Type\":4,\"SubIndex\":2,\"Value\":1,\"ReceiveType\":0}],\"ChangeList\":[" + Sticker(105, 2, 3, 4, 0, 4, 5, 7).Replace("{", "{\"Type\":4,") + "]}", "frames 3");
+			+ "\"RewardList\":[{\"Type\":4,\"SubIndex\":2,\"Value\":1,\"ReceiveType\":0}],\"ChangeList\":[" + Game.Sticker(105, 2, 3, 4, 0, 4, 5, 7).Replace("{", "{\"Type\":4,") + "]}", "frames 3");
 		Assert.Equal(70, Managers.I.UserInfo.Ohoo);
 		Assert.Equal(EUtil.ItemRating.Legend, Managers.I.UserInfo.GetItem(105).Rating);
 		Assert.False(UIItemEffect.GetActive());

@@ -8,27 +8,14 @@ public class MoreJobsTest
 	// Four heroes 1000..1003 (mobs 1..4) of the account; deck 0 holds them in its teams (the first team only, or all three teams).
 	static string Heroes(int account, bool threeTeams)
 	{
-		string heroes = string.Join(",", Enumerable.Range(0, 4).Select(k => "{\"MobAccountID\":" + (1000 + k) + ",\"AccountID\":" + account + ",\"MobLevel\":" + (5 + k) + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + (k + 1)
-			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}"));
-		string teams = threeTeams ? string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"DeckIdx\":0,\"TeamIdx\":" + t + ",\"Slot0\":" + (1000 + t) + ",\"Slot1\":" + (t == 0 ? 1003 : -1) + ",\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (1000 + t) + "}"))
-			: "{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":1000,\"Slot1\":1001,\"Slot2\":1002,\"Slot3\":1003,\"LeaderSlot\":1000}";
-		return "{\"d\":[" + heroes + "],\"dd\":[" + teams + "]}";
+		return threeTeams ? Game.HeroList(Enumerable.Range(0, 4).Select(k => Game.Hero(1000 + k, k + 1, 5 + k, account)), Game.Team(0, 1000, 1000, 1003), Game.Team(1, 1001, 1001), Game.Team(2, 1002, 1002))
+			: Game.Heroes(account);
 	}
 
-	static string UserInfo(int account, int level, int gold, int ohoo, string extra) => "{\"e\":0,\"userinfo\":{\"UserID\":\"guest" + account + "\",\"NickName\":\"Hero" + account + "\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\","
-		+ string.Join(",", ("UserLevel:" + level + " Gold:" + gold + " Exp:300 Ohoo:" + ohoo + " AccountID:" + account + " QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 ManufactureStone:0 "
-			+ "AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:1 EvolutionStoneBlue:4 EvolutionStoneRed:1 EvolutionStoneOrange:2 EvolutionStoneGreen:3 "
-			+ "EvolutionStoneGray:5 FriendShipPoint:0 ReputationPoint:0 ClearTicket:3 RaidCoin:0 DuelCoin:0 DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50")
-			.Split(' ').Select(p => "\"" + p.Replace(":", "\":"))) + "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{"
-		+ string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1")) + "}]" + extra + "}";
-
-	// A known player logs in as a guest and reaches the Village.
-	static void LoginToVillage(int account, string userinfo, string herolist)
+	// A known player who has fought, with evolution stones 4 blue 1 red 2 orange 3 green 5 gray, logs in as a guest and reaches the Village.
+	static void LoginToVillage(int account, int level, int gold, int ohoo, string fields, string herolist)
 	{
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":" + account + ",\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
-			"server userinfo " + userinfo, "frames 2", "server herolist " + herolist, "frames 120");
+		Game.ToVillage(account, level, gold, ohoo, Game.Fighter + Game.Stones + fields, herolist);
 		Assert.Equal("Village", Application.loadedLevelName);
 	}
 
@@ -47,9 +34,7 @@ public class MoreJobsTest
 	[Fact]
 	public void ResultButtonsLeadOnAndANewDayGivesTheEntriesAnew()
 	{
-		LoginToVillage(77, UserInfo(77, 12, 5000, 100, ",\"DailyDungeonInfo\":{\"MaxJoinCount\":5,\"JoinCount\":2,\"VideoCount\":1},\"HeroPiece\":[{\"MobIndex\":5,\"Count\":7}],"
-			+ "\"PieceDungeonInfo\":[{\"DungeonIndex\":1,\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0},"
-			+ "{\"DungeonIndex\":2,\"MaxJoinCount\":3,\"JoinCount\":3,\"IsEasyClear\":1,\"IsNormalClear\":1,\"IsHardClear\":0}]"), Heroes(77, false));
+		LoginToVillage(77, 12, 5000, 100, Game.Dungeons(), Heroes(77, false));
 		Game.Run("click DayBtn VillageBtnClick", "server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":4}", "frames 5", "click UIDailyDungeonBattleReady/tBottom/StartBtn",
 			"server startcontent {\"e\":0,\"ActionPoint\":44,\"ContentType\":2,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":4,\"JoinCount\":3,\"MaxJoinCount\":5}");
 		AutoBattle("dailydungeonclear");
@@ -109,7 +94,7 @@ public class MoreJobsTest
 	// Hero7 of Dragons (5) reaches the guild battle lobby in its play time, against Tigers (8): Ivan (31) stands second, Judy (32) first.
 	static void GuildBattleLobby(bool threeTeams = true, int attacking = 0)
 	{
-		LoginToVillage(7, UserInfo(7, 15, 1000, 0, ""), threeTeams ? Heroes(7, true) : "{\"d\":[],\"dd\":[]}");
+		LoginToVillage(7, 15, 1000, 0, "", threeTeams ? Heroes(7, true) : "{\"d\":[],\"dd\":[]}");
 		Game.Run("server eventinfo {\"e\":0,\"dateinfo\":[{\"Index\":1,\"EventType\":1,\"Weekly\":1,\"StartDate\":\"2026-12-01 00:00:00\",\"EndDate\":\"2026-12-31 23:59:59\"}],"
 			+ "\"timeinfo\":[{\"EventType\":1,\"Type\":2,\"StartTime\":\"00:00:00\",\"EndTime\":\"23:59:59\"}]}", "click GuildBtn VillageBtnClick", "frames 3",
 			"server guildstate {\"e\":0,\"d\":[{\"IsGuild\":1,\"GuildIndex\":5,\"SeasonIndex\":3,\"TotalRound\":10,\"CurrentRound\":4}]}",
@@ -208,7 +193,7 @@ public class MoreJobsTest
 	[Fact]
 	public void MailRandomBoxOpensItsFiveCards()
 	{
-		LoginToVillage(7, UserInfo(7, 5, 1000, 0, ""), "{\"d\":[],\"dd\":[]}");
+		LoginToVillage(7, 5, 1000, 0, "", "{\"d\":[],\"dd\":[]}");
 		Game.Run("click MailBtn VillageBtnClick", "server postlist {\"e\":0,\"FriendShipMailLastIndex\":0,\"RandomMailLastIndex\":22,\"GiftMailLastIndex\":0,\"NoticeMailLastIndex\":0,"
 			+ "\"GetFriendshipPointOfTotay\":0,\"FriendShipPostList\":[],\"RandomBoxPostList\":[" + RandomPost(21, 6, 1) + "," + RandomPost(22, 0, 300) + "],\"GiftPostList\":[],\"NoticePostList\":[]}",
 			"frames 3", "click UIMailBox/Top/1", "frames 3");

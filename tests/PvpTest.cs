@@ -3,19 +3,11 @@ using Xunit;
 
 public class PvpTest
 {
-	static string Hero(int id, int account, int index, int level)
-	{
-		return "{\"MobAccountID\":" + id + ",\"AccountID\":" + account + ",\"MobLevel\":" + level + ",\"MaxLevel\":30,\"MobExp\":0,\"MobIndex\":" + index
-			+ ",\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1}";
-	}
-
-	static string Team(int team, int a, int b) { return "{\"DeckIdx\":0,\"TeamIdx\":" + team + ",\"Slot0\":" + a + ",\"Slot1\":" + b + ",\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + a + "}"; }
-
 	// The player opens PvP: season 3 runs for <remain> s more, 7 wins of 10 duels, 2 in a row, score 1250, rank 42, <count> duels left of 3 (5 at most);
 	// <before>: the player's last season, when it took part.
-	static void OpenPvp(int count = 3, int remain = 90000, string before = null)
+	internal static void OpenPvp(int count = 3, int remain = 90000, string before = null, string more = "")
 	{
-		ToVillage();
+		ToVillage(more);
 		Game.Run("click PvpBtn VillageBtnClick", "frames 5",
 			"server getpvpinfo {\"e\":0,\"PvPInfo\":[{\"IsPvPJoin\":1,\"DuelScore\":1250,\"PvPCount\":" + count + ",\"MaxPvpCount\":3,\"Rank\":42,\"TotalDuel\":10,\"WinDuel\":7,"
 				+ "\"WinningStreak\":2,\"RemainTime\":" + remain + ",\"SeasonIndex\":3,\"IsBeforeSeason\":" + (before == null ? 0 : 1) + ",\"IsOpenRealPvp\":1}]"
@@ -24,29 +16,11 @@ public class PvpTest
 
 	// A known player (level 15, 300 Ohoo, master 1, 3rd (rank 2 from 0) in league 1 of the tournament) with six heroes in the three teams of deck 1
 	// reaches the Village.
-	static void ToVillage()
+	internal static void ToVillage(string more = "")
 	{
-		string ints = string.Join(",", ("UserLevel:15 Gold:5000 Exp:10 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:1 LeagueRank:2 Nation:1 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:1 TeamCost:20 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:3 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Hero\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"\"," + ints
-				+ "},\"masterinfo\":[{\"MasterIndex\":1},{\"MasterIndex\":2}],\"HeroBook\":[],\"Tutorial\":[{" + tutorial + "}]}",
-			"server herolist {\"e\":0,\"d\":[" + string.Join(",", Enumerable.Range(0, 6).Select(k => Hero(101 + k, 7, k + 1, 3 + k))) + "],\"dd\":["
-				+ string.Join(",", Team(0, 101, 102), Team(1, 103, 104), Team(2, 105, 106)) + "]}", "frames 60");
-	}
-
-	// The rival Bob (level 16, score 1300, master 2) with one hero in each of its three teams, as asked for a duel of <type>.
-	static string RivalDeck(int type)
-	{
-		return "{\"e\":0,\"type\":" + type + ",\"userinfo\":[{\"AccountID\":22,\"NickName\":\"Bob\",\"Nation\":1,\"DuelScore\":1300,\"Tier\":2,\"SelectMasterIndex\":2,"
-			+ "\"UserLevel\":16,\"ReputationPoint\":30,\"LikeCount\":3}],\"guildinfo\":[{\"IsGuild\":0}],\"herolist\":[" + string.Join(",", Hero(901, 22, 2, 3), Hero(902, 22, 3, 3), Hero(903, 22, 4, 3))
-			+ "],\"deckinfo\":[" + string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}"))
-			+ "],\"itemlist\":[]}";
+		Game.ToVillage(7, 15, 5000, 300, "UserID:\"guest1\",NickName:\"Hero\",LastField:\"\",Exp:10,LeagueIndex:1,LeagueRank:2,Tier:1,TeamCost:20,CurrentMasterSkillPoint:3,"
+			+ "masterinfo:[{\"MasterIndex\":1},{\"MasterIndex\":2}],HeroBook:[]," + more, Game.HeroList(Enumerable.Range(0, 6).Select(k => Game.Hero(101 + k, k + 1, 3 + k, 7)),
+			Game.Team(0, 101, 101, 102), Game.Team(1, 103, 103, 104), Game.Team(2, 105, 105, 106)));
 	}
 
 	// The AI duel: the PvP screen shows the season from the server, the AI mode asks for opponents, the three that the server finds show
@@ -79,7 +53,7 @@ public class PvpTest
 		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,22,2,0]}", Game.LastEmit());
 		Assert.True(Managers.I.Battle.PvpDoubleScoreMode);
 
-		Game.Run("server otherdeckinfo " + RivalDeck(2), "frames 3");
+		Game.Run("server otherdeckinfo " + Game.RivalDeck(2), "frames 3");
 		Assert.Equal(EUtil.PvpMode.AI, Managers.I.Battle.PvpMode);
 		Assert.Equal(LangData.Get("Text_582"), Game.Label("UIPvpStart/SelectMode/Name"));
 		Assert.Equal("Lv.15 Hero", Game.Label("UIPvpStart/Ani/MyInfo/Level"));
@@ -218,7 +192,7 @@ public class PvpTest
 		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,22,3,1]}", Game.LastEmit());
 		Assert.Equal((false, 2, false), (Managers.I.Battle.IsHeroTurnCheck, Managers.I.Battle.PvpMap, Managers.I.Battle.PvpDoubleScoreMode));
 		// The live duel's start: the rival's score shows with the live loss added; quick talks go to the server and come from it.
-		Game.Run("server otherdeckinfo " + RivalDeck(3), "frames 3");
+		Game.Run("server otherdeckinfo " + Game.RivalDeck(3), "frames 3");
 		Assert.Equal(LangData.Get("Text_584"), Game.Label("UIPvpStart/SelectMode/Name"));
 		Assert.Equal(LangData.Get("Text_1102") + " : " + (1300 + System.Math.Abs(EtcData.LoseDS_RealTime)), Game.Label("UIPvpStart/Ani/EnemyInfo/Point"));
 		Game.Run("click UIPvpStart/BottomBtn/Quick1Btn");

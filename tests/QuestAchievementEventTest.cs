@@ -4,32 +4,16 @@ using Xunit;
 // Issue 26: quests, achievements, events and attendance, notices and being kicked.
 public class QuestAchievementEventTest
 {
-	const string Hero = "\"AccountID\":77,\"MaxLevel\":30,\"MobExp\":0,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
-
 	// A known player of level 14 on quest 4 (make a friend), with two heroes in team 0, logs in on the third day of attendance (rollbook).
-	static void ToVillage(string rollBook = ",\"RollBookInfo\":{\"ConnectionCount\":2,\"IsGetGift\":0}", bool banner = false)
+	static void ToVillage(string rollBook = "RollBookInfo:{\"ConnectionCount\":2,\"IsGetGift\":0}", bool banner = false)
 	{
-		string ints = string.Join(",", ("UserLevel:14 Gold:5000 Exp:300 Ohoo:100 AccountID:77 QuestNum:4 Difficult:0 LeagueIndex:0 LeagueRank:10 Nation:0 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:30 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:0 ReputationPoint:0 ClearTicket:0 RaidCoin:0 DuelCoin:0 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:2 MaxMasterSkillPoint:5 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		string tutorial = string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":1"));
-		string piece = string.Join(",", Enumerable.Range(1, 3).Select(i => "{\"DungeonIndex\":" + i + ",\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0}"));
 		Game.Start();
 		// The banner table comes with its images from the patch server (the shipped one has its row off): a row on, selling product 1.
 		if (banner)
 			EventBannerData.BannerInfos.Add(new EventBannerData.BannerInfo { index = 1, linkType = EventBannerData.LinkType.InApp,
 				linkInAppType = EventBannerData.LinkyInAppType.PackageShop, fileName = "banner01", url = "", isEnable = true, productIndex = 1 });
-		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
-			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hero77\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
-				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":100}],\"masterinfo\":[{\"MasterIndex\":1}],\"Tutorial\":[{" + tutorial + "}],"
-				+ "\"PieceDungeonInfo\":[" + piece + "]" + rollBook + "}",
-			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":5,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":3,\"MobIndex\":5," + Hero + "}],"
-				+ "\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}", "frames 60",
-			"server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":-1,\"RemainSec\":0,\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}",
-			"frames 30");
+		Game.Login(77, 14, 5000, 100, "Exp:300,QuestNum:4,LeagueRank:10,Nation:0,CurrentMasterSkillPoint:2," + Game.Pieces(3, 1) + rollBook,
+			Game.HeroList(new[] { Game.Hero(501, 1, 5), Game.Hero(502, 5, 3) }, Game.Team(0, 501, 501, 502)), Game.TownState(), "frames 30");
 		Assert.Equal("Village", UnityEngine.Application.loadedLevelName);
 	}
 

@@ -6,16 +6,8 @@ public class ShopTest
 	// A known player (level 10, 5000 gold, 300 Ohoo, 400 duel coins, 3 raid coins) logs in as a guest and reaches the Village.
 	static void LoginToVillage()
 	{
-		string ints = string.Join(",", ("UserLevel:10 Gold:5000 Exp:0 Ohoo:300 AccountID:7 QuestNum:1 Difficult:0 LeagueIndex:0 LeagueRank:1 Nation:1 IsGuild:0 GuildIndex:-1 "
-			+ "ManufactureStone:0 AllDungeonClearCount:0 IsAllDungeonClear:0 Tier:0 TeamCost:0 SelectMasterIndex:1 ClearChapterIndex:0 ClearDungeonIndex:0 EvolutionStoneBlue:0 "
-			+ "EvolutionStoneRed:0 EvolutionStoneOrange:0 EvolutionStoneGreen:0 EvolutionStoneGray:0 FriendShipPoint:20 ReputationPoint:0 ClearTicket:0 RaidCoin:3 DuelCoin:400 "
-			+ "DuelScore:0 LikeCount:0 CurrentMasterSkillPoint:0 MaxMasterSkillPoint:10 FirstMasterIndex:1 HeroInvenCount:50").Split(' ').Select(p => "\"" + p.Replace(":", "\":")));
-		Game.Start();
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":7,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 10:00:00\"}]}", "frames 2",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest1\",\"NickName\":\"Tester\",\"FConnect\":\"\",\"LConnect\":\"\",\"LastField\":\"Village\"," + ints
-				+ "},\"ActionPoint\":[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}]}", "frames 2",
-			"server herolist {\"e\":0,\"d\":[],\"dd\":[]}", "frames 60");
+		Game.ToVillage(7, 10, 5000, 300, "UserID:\"guest1\",NickName:\"Tester\",TeamCost:0,FriendShipPoint:20,RaidCoin:3,DuelCoin:400,MaxMasterSkillPoint:10,"
+			+ "ActionPoint:[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}]");
 	}
 
 	static void OpenShop(string tab)

@@ -1,39 +1,17 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Issue 14: the village, the HUD, my info, options, exit, NPC quests and the tutorial (UI, UITopInfos, UIUserInfo, UIOption, UIExitPopup, UINpcQuest, TutorialManager).
 public class VillageTest
 {
-	const string TownState = "server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":-1,\"RemainSec\":0,\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}";
-	const string Hero = "\"AccountID\":77,\"MaxLevel\":30,\"MobExp\":0,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
-
 	// A known player signs in as a guest and the server answers userlogin, userinfo, herolist and townstate.
 	static void ToVillage(int level, int tutorialsDone, int questNum = 1)
 	{
-		Game.Start();
-		Game.Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn",
-			"click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hana\",\"FConnect\":\"2026-01-01\",\"LConnect\":\"2026-12-10\",\"UserLevel\":" + level +
-			",\"Gold\":12345,\"Exp\":340,\"Ohoo\":678,\"LastField\":\"Village\",\"AccountID\":77,\"QuestNum\":" + questNum + ",\"Difficult\":0,\"LeagueIndex\":0,\"LeagueRank\":2,\"Nation\":1,\"IsGuild\":0,\"GuildIndex\":-1," +
-			"\"ManufactureStone\":3,\"AllDungeonClearCount\":0,\"IsAllDungeonClear\":0,\"Tier\":1,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0," +
-			"\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":5,\"ReputationPoint\":40,\"ClearTicket\":2,\"RaidCoin\":0,\"DuelCoin\":0," +
-			"\"DuelScore\":1200,\"LikeCount\":4,\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50},\"masterinfo\":[{\"MasterIndex\":1}]," +
-			"\"PieceDungeonInfo\":[" + Piece(1) + "," + Piece(2) + "," + Piece(3) + "]," +
-			"\"ActionPoint\":[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],\"Tutorial\":[{" + Tutorials(tutorialsDone) + "}]}",
-			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":5,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":3,\"MobIndex\":5," + Hero + "}]," +
-			"\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}",
-			"frames 60", TownState, "frames 30");
-	}
-
-	// The server sends one count for each piece dungeon.
-	static string Piece(int index) { return "{\"DungeonIndex\":" + index + ",\"MaxJoinCount\":3,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0}"; }
-
-	static string Tutorials(int done)
-	{
-		string s = "";
-		for (int i = 1; i <= 13; i++) s += (i > 1 ? "," : "") + "\"Index_" + i + "\":" + (i <= done ? 1 : 0);
-		return s;
+		Game.ToVillage(77, level, 12345, 678, "NickName:\"Hana\",FConnect:\"2026-01-01\",LConnect:\"2026-12-10\",Exp:340,QuestNum:" + questNum + ",LeagueRank:2,ManufactureStone:3,Tier:1,"
+			+ "FriendShipPoint:5,ReputationPoint:40,ClearTicket:2,DuelScore:1200,LikeCount:4,MaxMasterSkillPoint:0," + Game.Pieces(3, 1)
+			+ "ActionPoint:[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],Tutorial:[{" + string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":" + (i <= tutorialsDone ? 1 : 0))) + "}]",
+			Game.HeroList(new[] { Game.Hero(501, 1, 5), Game.Hero(502, 5, 3) }, Game.Team(0, 501, 501, 502)), Game.TownState(), "frames 30");
 	}
 
 	[Fact]
@@ -129,7 +107,7 @@ public class VillageTest
 		ToVillage(12, 13);
 		Game.Run("server otherdeckinfo {\"e\":0,\"type\":" + (int)EUtil.ReqUserInfoType.UserInfo + ",\"userinfo\":[{\"AccountID\":88,\"NickName\":\"Rival\",\"Nation\":2,\"DuelScore\":1500,\"Tier\":2,\"SelectMasterIndex\":2," +
 			"\"UserLevel\":15,\"ReputationPoint\":30,\"LikeCount\":12}],\"guildinfo\":[{\"IsGuild\":0}],\"BeforePvPInfo\":[{\"IsJoin\":1,\"Rank\":7,\"Percent\":3.5}]," +
-			"\"herolist\":[{\"MobAccountID\":901,\"MobLevel\":9,\"MobIndex\":6," + Hero + "}],\"deckinfo\":[{\"TeamIdx\":0,\"Slot0\":901,\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":901}],\"itemlist\":[]}", "frames 5");
+			"\"herolist\":[" + Game.Hero(901, 6, 9) + "],\"deckinfo\":[{\"TeamIdx\":0,\"Slot0\":901,\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":901}],\"itemlist\":[]}", "frames 5");
 		Assert.True(UIUserInfo.GetActive());
 		Assert.Equal("Lv.15 Rival", Game.Label("UIUserInfo/Top/TopName/name"));
 		Assert.Equal("12", Game.Label("UIUserInfo/Top/Infos/Like"));
