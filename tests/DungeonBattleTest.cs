@@ -3,18 +3,11 @@ using Xunit;
 
 public class DungeonBattleTest
 {
-	// A dungeon of chapter 0 as the server's userinfo lists it: its stars and the chapter's rotation clears.
-	static string Dungeon(int dungeon, int stars, int rotations)
-	{
-		return "{\"ChapterIndex\":0,\"DungeonIndex\":" + dungeon + ",\"ClearLevel\":" + stars + ",\"IsChapterClear\":0,\"IsChapterGetReward\":0,\"DungeonRotateClearCount\":" + rotations
-			+ ",\"DungeonRotateClearIndex\":0}";
-	}
-
 	// A known player (level 12, 5000 gold, 100 Ohoo, 50/60 action points, 3 clear tickets, by default heroes 1..4 of levels 5..8 in deck 0 team 0,
 	// dungeon 1-0 cleared with 3 stars and 1-1 open) logs in as a guest and reaches the Village.
 	static void LoginToVillage(string dungeons = null, int allClear = 0, int heroCount = 4, int level = 0)
 	{
-		Game.ToVillage(77, 12, 5000, 100, Game.Fighter + "IsAllDungeonClear:" + allClear + ",dungeoninfo:[" + (dungeons ?? Dungeon(0, 3, 0) + "," + Dungeon(1, 0, 0)) + "]", Game.Heroes(77, heroCount, level));
+		Game.ToVillage(77, 12, 5000, 100, Game.Fighter + "IsAllDungeonClear:" + allClear + ",dungeoninfo:[" + (dungeons ?? Game.Dungeon(0, 3) + "," + Game.Dungeon(1, 0)) + "]", Game.Heroes(77, heroCount, level));
 	}
 
 	// From the Village to the battle ready screen of dungeon 1-<dungeon>.
@@ -99,7 +92,7 @@ public class DungeonBattleTest
 	[Fact]
 	public void ChapterRewardsAndTheNextRound()
 	{
-		LoginToVillage(Dungeon(0, 3, 10) + "," + Dungeon(1, 3, 10) + "," + Dungeon(2, 3, 10), 1);
+		LoginToVillage(Game.Dungeon(0, 3, 10) + "," + Game.Dungeon(1, 3, 10) + "," + Game.Dungeon(2, 3, 10), 1);
 		Game.Run("click DungeonBtn VillageBtnClick", "frames 30");
 		Assert.Equal("9 / 9", Game.Label("UIDungeon/pPanel/0/Reward/starBar/Label"));
 		Game.Run("click UIDungeon/pPanel/0/Reward/rewardBtn", "frames 5");

@@ -24,6 +24,7 @@ public static class Game
 				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
 		foreach ((FieldInfo f, object v) in initial) f.SetValue(null, Copy(v));
+		Banner = false;
 		Host.Start();
 		Host.Frames(frames);
 		return output;
@@ -66,7 +67,18 @@ public static class Game
 		Run("click UIAgree/InfoAgree/CheckBoxInfo", "click UIAgree/PersonAgree/CheckBoxPerson", "click UIAgree/OkBtn", "click UITitleLogin/touch OnSubmit", "frames 5", "click GuestBtn", "frames 5",
 			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":" + account + ",\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}", "frames 2",
 			"server userinfo " + UserInfo(account, level, gold, ohoo, fields), "frames 2", "server herolist " + herolist, "frames 120");
+		if (!Banner) CloseBanner();
 		Run(after);
+	}
+
+	// A test that wants the Village's first banner (Event_Banner) open sets this before the login; each game starts without it.
+	public static bool Banner;
+
+	// The banner open (the Village shows it first to a player above level 1): the server's limited products answered, it is closed as a player does.
+	public static void CloseBanner()
+	{
+		if (!UIBanner.GetActive()) return;
+		Run("server limitproductlist {\"e\":0,\"Product_LimitList\":[]}", "frames 10", "click UIBanner/CloseBtn", "frames 120");
 	}
 
 	// The userinfo of a known player: its defaults with <fields> over them ("Key:value,...", keys quoted or not; a value left empty drops its key),
@@ -85,6 +97,17 @@ public static class Game
 
 	// A player who has fought (the userinfo's fields of the dungeon tests).
 	public const string Fighter = "Exp:300,LeagueRank:10,Nation:0,ClearDungeonIndex:1,ClearTicket:3,CurrentMasterSkillPoint:2,";
+
+	// Hana of the village tests: her likes, fame and duel score, 25/60 action points, no master skill points.
+	public const string Villager = "NickName:\"Hana\",FConnect:\"2026-01-01\",LConnect:\"2026-12-10\",Exp:340,LeagueRank:2,ManufactureStone:3,Tier:1,FriendShipPoint:5,ReputationPoint:40,"
+		+ "ClearTicket:2,DuelScore:1200,LikeCount:4,MaxMasterSkillPoint:0,ActionPoint:[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],";
+
+	// A dungeon of chapter 0 as the server's userinfo lists it: its stars and the chapter's rotation clears.
+	public static string Dungeon(int dungeon, int stars, int rotations = 0)
+	{
+		return "{\"ChapterIndex\":0,\"DungeonIndex\":" + dungeon + ",\"ClearLevel\":" + stars + ",\"IsChapterClear\":0,\"IsChapterGetReward\":0,\"DungeonRotateClearCount\":" + rotations
+			+ ",\"DungeonRotateClearIndex\":0}";
+	}
 
 	public const string Stones = "EvolutionStoneBlue:4,EvolutionStoneRed:1,EvolutionStoneOrange:2,EvolutionStoneGreen:3,EvolutionStoneGray:5,";
 

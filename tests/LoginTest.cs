@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -46,7 +47,10 @@ public class LoginTest
 		Assert.Equal("{\"pN\":\"herolist\",\"arg\":[1001]}", Game.LastEmit());
 		Game.Run("server herolist " + HeroList, "frames 60");
 		Assert.Equal("Village", Application.loadedLevelName);
-		Assert.Equal("{\"pN\":\"townstate\",\"arg\":[1001]}", Game.LastEmit());
+		// The Village asks its state, then its first banner (Event_Banner's row) asks the limited products.
+		Assert.Equal(new[] { "{\"pN\":\"townstate\",\"arg\":[1001]}", "{\"pN\":\"limitproductlist\",\"arg\":[1001]}" },
+			SocketIO.SocketIOComponent.Emitted.TakeLast(2).Select(x => x.data.ToString()));
+		Assert.True(UIBanner.GetActive());
 		Assert.Equal(12500, Managers.I.UserInfo.Gold);
 		Assert.Equal(2, Managers.I.UserInfo.SelectMasterIndex);
 		Assert.Equal("Lv.5 영웅용사", Game.Label("UI/TopInfos/Left/Profile/Name"));

@@ -8,10 +8,8 @@ public class QuestAchievementEventTest
 	static void ToVillage(string rollBook = "RollBookInfo:{\"ConnectionCount\":2,\"IsGetGift\":0}", bool banner = false)
 	{
 		Game.Start();
-		// The banner table comes with its images from the patch server (the shipped one has its row off): a row on, selling product 1.
-		if (banner)
-			EventBannerData.BannerInfos.Add(new EventBannerData.BannerInfo { index = 1, linkType = EventBannerData.LinkType.InApp,
-				linkInAppType = EventBannerData.LinkyInAppType.PackageShop, fileName = "banner01", url = "", isEnable = true, productIndex = 1 });
+		// The banner of the shipped Event_Banner row (the package shop, selling product 1) stays open when asked for.
+		Game.Banner = banner;
 		Game.Login(77, 14, 5000, 100, "Exp:300,QuestNum:4,LeagueRank:10,Nation:0,CurrentMasterSkillPoint:2," + Game.Pieces(3, 1) + rollBook,
 			Game.HeroList(new[] { Game.Hero(501, 1, 5), Game.Hero(502, 5, 3) }, Game.Team(0, 501, 501, 502)), Game.TownState(), "frames 30");
 		Assert.Equal("Village", UnityEngine.Application.loadedLevelName);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -5,27 +6,13 @@ using Xunit;
 // the NPC quest's battle, my info in the lobby (UIMyInfo) and the music of each scene (SoundManager).
 public class VillageMoreTest
 {
-	const string Hero = "\"AccountID\":77,\"MaxLevel\":10,\"IsLock\":0,\"EquipItem0\":-1,\"EquipItem1\":-1,\"EquipItem2\":-1,\"PassiveSkillA\":-1,\"PassiveSkillB\":-1,\"PassiveSkillC\":-1,\"PassiveSkillD\":-1";
-
 	// A known player of level 5 signs in as a guest; the tutorials listed in undone are not cleared yet.
 	static void ToVillage(params int[] undone)
 	{
-		string tutorials = "";
-		for (int i = 1; i <= 13; i++) tutorials += (i > 1 ? "," : "") + "\"Index_" + i + "\":" + (System.Array.IndexOf(undone, i) < 0 ? 1 : 0);
 		Game.Start();
 		Assert.Equal("title", Managers.I.Sound.audio_music_main.clip.name);
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5",
-			"server userlogin {\"e\":0,\"Info\":[{\"AccountID\":77,\"IsNickName\":1,\"BlockState\":0,\"IsOpenServer\":1,\"ServerDate\":\"2026-12-10 12:00:00\"}]}",
-			"server userinfo {\"e\":0,\"userinfo\":{\"UserID\":\"guest77\",\"NickName\":\"Hana\",\"FConnect\":\"2026-01-01\",\"LConnect\":\"2026-12-10\",\"UserLevel\":5," +
-			"\"Gold\":12345,\"Exp\":340,\"Ohoo\":678,\"LastField\":\"Village\",\"AccountID\":77,\"QuestNum\":1,\"Difficult\":0,\"LeagueIndex\":0,\"LeagueRank\":2,\"Nation\":1,\"IsGuild\":0,\"GuildIndex\":-1," +
-			"\"ManufactureStone\":3,\"AllDungeonClearCount\":0,\"IsAllDungeonClear\":0,\"Tier\":1,\"TeamCost\":30,\"SelectMasterIndex\":1,\"ClearChapterIndex\":0,\"ClearDungeonIndex\":0,\"EvolutionStoneBlue\":0," +
-			"\"EvolutionStoneRed\":0,\"EvolutionStoneOrange\":0,\"EvolutionStoneGreen\":0,\"EvolutionStoneGray\":0,\"FriendShipPoint\":5,\"ReputationPoint\":40,\"ClearTicket\":2,\"RaidCoin\":0,\"DuelCoin\":0," +
-			"\"DuelScore\":1200,\"LikeCount\":4,\"CurrentMasterSkillPoint\":0,\"MaxMasterSkillPoint\":0,\"FirstMasterIndex\":1,\"HeroInvenCount\":50},\"masterinfo\":[{\"MasterIndex\":1}]," +
-			"\"ActionPoint\":[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],\"Tutorial\":[{" + tutorials + "}]}",
-			"server herolist {\"d\":[{\"MobAccountID\":501,\"MobLevel\":5,\"MobExp\":450,\"MobIndex\":1," + Hero + "},{\"MobAccountID\":502,\"MobLevel\":3,\"MobExp\":200,\"MobIndex\":5," + Hero + "}]," +
-			"\"dd\":[{\"DeckIdx\":0,\"TeamIdx\":0,\"Slot0\":501,\"Slot1\":502,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":501}]}",
-			"frames 60", "server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":-1,\"RemainSec\":0,\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,\"IsFreeProduct\":0,\"IsEvent\":0}}",
-			"frames 30");
+		Game.Login(77, 5, 12345, 678, Game.Villager + "Tutorial:[{" + string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":" + (System.Array.IndexOf(undone, i) < 0 ? 1 : 0))) + "}]",
+			Game.HeroList(new[] { Game.Hero(501, 1, 5, 77, 10, 450), Game.Hero(502, 5, 3, 77, 10, 200) }, Game.Team(0, 501, 501, 502)), Game.TownState(), "frames 30");
 	}
 
 	// Training -> the team's first hero -> enchant: the training tutorial talks, points at the level-up, fills the level-up with its own material hero

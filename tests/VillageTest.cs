@@ -8,9 +8,7 @@ public class VillageTest
 	// A known player signs in as a guest and the server answers userlogin, userinfo, herolist and townstate.
 	static void ToVillage(int level, int tutorialsDone, int questNum = 1)
 	{
-		Game.ToVillage(77, level, 12345, 678, "NickName:\"Hana\",FConnect:\"2026-01-01\",LConnect:\"2026-12-10\",Exp:340,QuestNum:" + questNum + ",LeagueRank:2,ManufactureStone:3,Tier:1,"
-			+ "FriendShipPoint:5,ReputationPoint:40,ClearTicket:2,DuelScore:1200,LikeCount:4,MaxMasterSkillPoint:0," + Game.Pieces(3, 1)
-			+ "ActionPoint:[{\"CurrentActionPoint\":25,\"MaxActionPoint\":60,\"RemainTime\":300}],Tutorial:[{" + string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":" + (i <= tutorialsDone ? 1 : 0))) + "}]",
+		Game.ToVillage(77, level, 12345, 678, Game.Villager + "QuestNum:" + questNum + "," + Game.Pieces(3, 1) + "Tutorial:[{" + string.Join(",", Enumerable.Range(1, 13).Select(i => "\"Index_" + i + "\":" + (i <= tutorialsDone ? 1 : 0))) + "}]",
 			Game.HeroList(new[] { Game.Hero(501, 1, 5), Game.Hero(502, 5, 3) }, Game.Team(0, 501, 501, 502)), Game.TownState(), "frames 30");
 	}
 
