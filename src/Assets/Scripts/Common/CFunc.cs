@@ -482,7 +482,8 @@ public static class CFunc
 	{
 		if (Managers.I.Mob.NowBattleEnemyList.Count > 0)
 			return false;
-		if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle)
+		if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle
+			|| Managers.I.Battle.MainBattleType == EUtil.BattleType.Tournament)
 			return Managers.I.Battle.TournamentWinHero >= 1; // 3판 2승제: 이번이 두 번째 승리
 		return Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon
 			|| MapData.I.GetMapZoneCount(Managers.I.Map.CurrentMapID) == Managers.I.Map.NowFightZoneIndx;
