@@ -7,10 +7,11 @@ public class ManufactureTimeBonusTest : System.IDisposable
 	public void Dispose() { UIManufacture.SetActive(false, 0, UIManager.UICommand.None); Host.Frames(1); }
 
 	// A known player (level 10, 300 Ohoo, 12 pieces of hero 1 and 4 of hero 2, 25 hours of monthly Ohoo left) logs in as a guest and reaches the Village.
-	static void LoginToVillage(int gold = 5000)
+	static void LoginToVillage(int gold = 5000, string fields = "")
 	{
 		Game.ToVillage(7, 10, gold, 300, "UserID:\"guest1\",NickName:\"Tester\",TeamCost:0,FriendShipPoint:20,RaidCoin:3,DuelCoin:400,MaxMasterSkillPoint:10,"
-			+ "ActionPoint:[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],HeroPiece:[{\"MobIndex\":1,\"Count\":12},{\"MobIndex\":2,\"Count\":4}],MonthlyOhoo:{\"RemainTime\":90000}");
+			+ "ActionPoint:[{\"CurrentActionPoint\":50,\"MaxActionPoint\":60,\"RemainTime\":0}],HeroPiece:[{\"MobIndex\":1,\"Count\":12},{\"MobIndex\":2,\"Count\":4}],MonthlyOhoo:{\"RemainTime\":90000},"
+			+ fields);
 	}
 
 	static bool Emitted(string pN) { return SocketIO.SocketIOComponent.Emitted.Any(e => e.data.ToString().Contains("\"pN\":\"" + pN + "\"")); }
@@ -99,6 +100,26 @@ public class ManufactureTimeBonusTest : System.IDisposable
 		Assert.Equal(LangData.Get("Text_29") + ": 1d 1h", Game.Label("Month/MonthData/Label1"));
 		month.SendMessage("OnPress", false);
 		Assert.False(month.transform.Find("MonthData").gameObject.activeSelf);
+	}
+
+	// The townstate's running event (daily dungeon action points -2) shows the Village's TimeEvent button; held, it tells the event and its time left,
+	// and the daily dungeon costs that much less.
+	[Fact]
+	public void TimeEventShowsWhileHeldAndLowersTheDailyCost()
+	{
+		LoginToVillage(5000, Game.Pieces(2));
+		Game.Run("server townstate {\"e\":0,\"BossRaid\":{\"BossIndex\":-1,\"RemainSec\":0,\"IsFriendNew\":0},\"GameState\":{\"IsNewPost\":0,\"IsRequestFriend\":0,\"IsPvPCount\":0,"
+			+ "\"IsFreeProduct\":0,\"IsEvent\":1},\"EventTime\":{\"RemainNoticeTimeSec\":0,\"RemainEndTimeSec\":100000},\"EventInfo\":[{\"EventType\":1,\"ContentsIndex\":2,\"Values\":2}]}", "frames 3");
+		UnityEngine.GameObject button = Host.Find("Village/top/TimeEvent");
+		Assert.True(button.activeSelf);
+		button.SendMessage("OnPress", true);
+		Assert.Equal("DailyDungeon ActionPoint -2", Game.Label("TimeEvent/TimeEventData/Label0"));
+		Assert.Equal(LangData.Get("Text_29") + ": 1d 3h", Game.Label("TimeEvent/TimeEventData/Label1"));
+		button.SendMessage("OnPress", false);
+		Assert.False(button.transform.Find("TimeEventData").gameObject.activeSelf);
+		Game.Run("click DayBtn VillageBtnClick", "frames 3", "server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":1}", "frames 10");
+		Assert.Equal((EtcData.ConsumeAPDailyDungeon - 2).ToString(), Game.Label("UIDailyDungeonBattleReady/tBottom/StartBtn/DoCount/Count"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
 	// No ad is ever ready here, so the video buttons stay hidden; the server's video and cross promotion rewards still reach the player.
