@@ -57,13 +57,12 @@ public static class Host
 	// The last active object whose path is the given one or ends with it (the newest screen stands last).
 	public static GameObject Find(string name)
 	{
-		Transform t = All().LastOrDefault(x => { string p = Path(x); return p == name || p.EndsWith("/" + name); });
-		// A field's placeholder child is named after the field; its prefab named it as typed, in another case.
+		Func<string, StringComparison, Transform> match = (n, cmp) => All().LastOrDefault(x => { string p = Path(x); return string.Equals(p, n, cmp) || p.EndsWith("/" + n, cmp); });
+		// A field's placeholder child is named after the field; its prefab named it as typed, in another case,
+		// or without the field's g prefix (gYes: the prefab's "yes").
 		string last = name.Substring(name.LastIndexOf('/') + 1);
-		if (t == null) t = All().LastOrDefault(x => string.Equals(Path(x), name, StringComparison.OrdinalIgnoreCase) || Path(x).EndsWith("/" + name, StringComparison.OrdinalIgnoreCase));
-		// or after the field with its g prefix (gYes: the prefab's "yes").
-		string g = name.Substring(0, name.Length - last.Length) + "g" + last;
-		if (t == null) t = All().LastOrDefault(x => string.Equals(Path(x), g, StringComparison.OrdinalIgnoreCase) || Path(x).EndsWith("/" + g, StringComparison.OrdinalIgnoreCase));
+		Transform t = match(name, StringComparison.Ordinal) ?? match(name, StringComparison.OrdinalIgnoreCase)
+			?? match(name.Substring(0, name.Length - last.Length) + "g" + last, StringComparison.OrdinalIgnoreCase);
 		// A prefab's button that the code never looks up (only its handler reads its name): the placeholder makes it under its parent.
 		if (t == null && name.LastIndexOf('/') > 0) { GameObject p = Find(name.Substring(0, name.LastIndexOf('/'))); if (p != null) t = p.transform.Find(last); }
 		if (t != null) { if (!Path(t).EndsWith(name)) t.name = last; }

@@ -401,15 +401,13 @@ namespace UnityEngine
 					if (PrefabValues.TryGetValue(k.Name + "." + f.Name, out object value)) f.SetValue(c, value);
 					else if (Serialized(f, k) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)) && f.GetValue(c) == null)
 					{
-						Component up = filling.LastOrDefault(f.FieldType.IsInstanceOfType);
-						GameObject child = up == null ? Find(c.transform, f.Name, true).go : null;
-						f.SetValue(c, up ?? (f.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(f.FieldType)));
+						f.SetValue(c, filling.LastOrDefault(f.FieldType.IsInstanceOfType) ?? Part(c.transform, f.Name, f.FieldType));
 					}
 					else if (f.FieldType.IsArray && f.GetValue(c) is Array && ((Array)f.GetValue(c)).Length == 0 && PrefabArrays.TryGetValue(k.Name + "." + f.Name, out string paths))
 					{
 						string[] ps = paths.Split(' ');
 						Array b = Array.CreateInstance(f.FieldType.GetElementType(), ps.Length);
-						for (int i = 0; i < ps.Length; i++) { GameObject g = Find(c.transform, ps[i], true).go; b.SetValue(f.FieldType.GetElementType() == typeof(GameObject) ? g : (object)g.GetComponent(f.FieldType.GetElementType()), i); }
+						for (int i = 0; i < ps.Length; i++) b.SetValue(Part(c.transform, ps[i], f.FieldType.GetElementType()), i);
 						f.SetValue(c, b);
 					}
 			if (PrefabEvents.TryGetValue(c.GetType().Name, out string events))
@@ -427,9 +425,15 @@ namespace UnityEngine
 					string[] pm = e.Split('>'), tf = pm[1].Split('.');
 					GameObject g = Find(c.transform, pm[0], true).go;
 					Component part = g.AddComponent(c.GetType().Assembly.GetType(tf[0]));
-					part.GetType().GetField(tf[1]).SetValue(part, Find(g.transform, pm[2], true).go);
+					part.GetType().GetField(tf[1]).SetValue(part, Part(g.transform, pm[2], typeof(GameObject)));
 				}
 			filling.Remove(c);
+		}
+		// The placeholder's part at a path: its GameObject, or its component of that type.
+		static object Part(Transform root, string path, Type type)
+		{
+			GameObject g = Find(root, path, true).go;
+			return type == typeof(GameObject) ? g : (object)g.GetComponent(type);
 		}
 		static bool Serialized(FieldInfo f, Type k)
 		{
