@@ -60,11 +60,18 @@ namespace UnityEngine
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 
+		// The game's behaviours by class name, found once (the game's assembly first).
+		static Dictionary<string, Type> scripts;
 		static Type Behaviour(string name)
 		{
 			if (Engine.PrefabScripts.TryGetValue(name, out string script)) name = script;
-			return AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name != "Assembly-CSharp")
-				.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name && t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType);
+			if (scripts == null)
+			{
+				scripts = new Dictionary<string, Type>();
+				foreach (Type t in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name != "Assembly-CSharp").SelectMany(a => a.GetTypes()))
+					if (t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType) scripts.TryAdd(t.Name, t);
+			}
+			return scripts.TryGetValue(name, out Type type) ? type : null;
 		}
 
 		// The game's folder: the one holding src/ and Assembly-CSharp.csproj, above the program or the current directory.
