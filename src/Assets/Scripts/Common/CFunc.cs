@@ -477,13 +477,19 @@ public static class CFunc
 		return true;
 	}
 
+	// 라운드를 겨루는 대전(PvP, 길드전, 토너먼트: BattleManager가 함께 다루는 3판 2승제)인가
+	public static bool IsVersusBattle()
+	{
+		EUtil.BattleType type = Managers.I.Battle.MainBattleType;
+		return type == EUtil.BattleType.Pvp || type == EUtil.BattleType.GuildBattle || type == EUtil.BattleType.Tournament;
+	}
+
 	// 적이 모두 죽었고 마지막 존이면 클리어 (던전 외에는 한 존)
 	public static bool CheckZoneClear()
 	{
 		if (Managers.I.Mob.NowBattleEnemyList.Count > 0)
 			return false;
-		if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle
-			|| Managers.I.Battle.MainBattleType == EUtil.BattleType.Tournament)
+		if (IsVersusBattle())
 			return Managers.I.Battle.TournamentWinHero >= 1; // 3판 2승제: 이번이 두 번째 승리
 		return Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon
 			|| MapData.I.GetMapZoneCount(Managers.I.Map.CurrentMapID) == Managers.I.Map.NowFightZoneIndx;

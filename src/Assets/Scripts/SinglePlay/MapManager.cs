@@ -116,9 +116,7 @@ public class MapManager : MonoBehaviour
 	void Update()
 	{
 		// 대전: 상대 팀이 소환되면 이번 라운드의 내 팀을 소환(다음 라운드는 준비된 팀을 보이기)하고 전투를 시작한다.
-		if (currentMapType == EUtil.MapType.BattleZone && (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle
-			|| Managers.I.Battle.MainBattleType == EUtil.BattleType.Tournament) && CFunc.eGameMode == EUtil.GameMode.BattleReady
-			&& Managers.I.Mob.IsRivalSpawn)
+		if (currentMapType == EUtil.MapType.BattleZone && CFunc.IsVersusBattle() && CFunc.eGameMode == EUtil.GameMode.BattleReady && Managers.I.Mob.IsRivalSpawn)
 		{
 			ReSettingToHeroSp();
 			if (Managers.I.Mob.HeroList.Count == 0)

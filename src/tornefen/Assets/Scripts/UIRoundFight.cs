@@ -41,8 +41,7 @@ public class UIRoundFight : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         SetActive(false, eType, 0);
         // 대전: 다음 라운드의 내 팀을 준비하고 상대가 다음 팀을 소환한다
-        if (Managers.I.Battle.MainBattleType == EUtil.BattleType.Pvp || Managers.I.Battle.MainBattleType == EUtil.BattleType.GuildBattle
-            || Managers.I.Battle.MainBattleType == EUtil.BattleType.Tournament)
+        if (CFunc.IsVersusBattle())
         {
             Managers.I.Mob.TournamentGameReSetting();
             Managers.I.Battle.AllDieCheck = false;
