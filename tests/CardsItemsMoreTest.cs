@@ -130,9 +130,7 @@ public class CardsItemsMoreTest
 	public void BoxErrorsShowTheErrorPopup(string ev)
 	{
 		LoginToVillage();
-		Game.Run("server " + ev + " {\"e\":100301}", "frames 100");
-		Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-		Assert.Equal(CFunc.SetError("100301"), Game.Label("UIPopup/Label2"));
+		Game.ServerError(ev, "100301", 100);
 		Assert.False(UIItemEffect.GetActive());
 		Assert.Null(UnityEngine.GameObject.Find("StickerEffect"));
 		Assert.Equal(1000, Managers.I.UserInfo.Ohoo);

@@ -20,14 +20,6 @@ public class DailyPieceDungeonTest
 		+ "\"FirstPieceList\":[{\"MobIndex\":5,\"Count\":2}],\"PieceList\":[{\"MobIndex\":5,\"Count\":1}],\"ChangePieceList\":[{\"MobIndex\":5,\"Count\":10}],"
 		+ "\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":360,\"IsLevelUp\":0,\"AddExp\":60}]}";
 
-	// The battle runs on auto (the auto button stays on from battle to battle) until the game asks the server for the clear.
-	static void AutoBattle(string clear)
-	{
-		Game.Run("frames 60");
-		if (!CFunc.isAuto) Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick");
-		for (int i = 0; i < 60 && !Game.LastEmit().Contains(clear); i++) Game.Run("frames 10");
-	}
-
 	// The mark of a cleared difficulty (0 easy, 1 normal, 2 hard) on a piece dungeon of the list.
 	static bool Cleared(string point, int diff) { return Host.Find(point).transform.Find(diff.ToString()).gameObject.activeSelf; }
 
@@ -47,7 +39,7 @@ public class DailyPieceDungeonTest
 		Game.Run("click UIDailyDungeonBattleReady/tMid/Level/Hard", "click UIDailyDungeonBattleReady/tBottom/StartBtn");
 		Assert.Equal("{\"pN\":\"startcontent\",\"arg\":[77,2,0,0,2,0,0,0]}", Game.LastEmit());
 		Game.Run("server startcontent {\"e\":0,\"ActionPoint\":44,\"ContentType\":2,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":4,\"JoinCount\":3,\"MaxJoinCount\":5}");
-		AutoBattle("dailydungeonclear");
+		Game.AutoBattle("dailydungeonclear");
 		// Map 12 of the daily dungeons; 20 gold from its two foes.
 		Assert.Equal(12, Managers.I.Map.CurrentMapID);
 		Assert.Equal("{\"pN\":\"dailydungeonclear\",\"arg\":[77,0,20]}", Game.LastEmit());
@@ -79,7 +71,7 @@ public class DailyPieceDungeonTest
 		Game.Run("click UIPieceDungeonBattleReady/tMid/Normal", "click UIPieceDungeonBattleReady/tBottom/StartBtn");
 		Assert.Equal("{\"pN\":\"startcontent\",\"arg\":[77,3,0,1,1,0,0,0]}", Game.LastEmit());
 		Game.Run("server startcontent {\"e\":0,\"ActionPoint\":38,\"ContentType\":3,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":1,\"JoinCount\":2,\"MaxJoinCount\":3}");
-		AutoBattle("piecedungeonclear");
+		Game.AutoBattle("piecedungeonclear");
 		// Map 13 of the piece dungeons; 40 gold from its four foes.
 		Assert.Equal(13, Managers.I.Map.CurrentMapID);
 		Assert.Equal("{\"pN\":\"piecedungeonclear\",\"arg\":[77,1,0,40]}", Game.LastEmit());
@@ -94,6 +86,12 @@ public class DailyPieceDungeonTest
 		Game.Run("click UIPopupPiece/decide", "frames 60");
 		Assert.Equal(LangData.Get("Text_Level") + "1 " + LangData.Get(MobData.I.GetMobInfo(5).Value.Name), Game.Label("UIResultPieceCardEffect/info/name"));
 		Assert.Equal(LangData.Get("Text_482"), Game.Label("UIResultPieceCardEffect/MakeBtn/Label"));
+		// The card's button opens the Manufacture on the hero; "no" comes back to the result.
+		Game.Run("click UIResultPieceCardEffect/MakeBtn", "frames 5");
+		Assert.Equal("10/10", Game.Label("UIManufacture/popup/card/main/Info1/Label"));
+		Assert.False(Host.Find("UIResultPiece/info").activeSelf);
+		Game.Run("click UIManufacture/no", "frames 5");
+		Assert.True(Host.Find("UIResultPiece/info").activeSelf);
 		// The list button goes back to the Village and opens the piece dungeons.
 		Game.Run("click UIResultPiece/info/Bottom/listBtn", "frames 5", "server findbossraid {\"e\":0,\"BossMobIndex\":-1,\"BossLevel\":0}", "frames 200");
 		Assert.Equal("2/3", Game.Label("UIPieceDungeon/Points/0/Label"));
@@ -135,9 +133,7 @@ public class DailyPieceDungeonTest
 		LoginToVillage();
 		foreach (string ev in new[] { "getdailydungeonindex", "dailydungeonclear", "piecedungeonclear", "addpiecedungeoncount" })
 		{
-			Game.Run("server " + ev + " {\"e\":105001}", "frames 2");
-			Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-			Assert.Equal(LangData.GetError("105001"), Game.Label("UIPopup/Label2"));
+			Game.ServerError(ev, "105001");
 			Game.Run("click UIPopup/decide", "frames 2");
 		}
 		Assert.False(UIDailyDungeonBattleReady.GetActive() || UIResultDaily.GetActive() || UIResultPiece.GetActive());

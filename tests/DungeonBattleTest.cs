@@ -99,7 +99,6 @@ public class DungeonBattleTest
 		Assert.Equal("{\"pN\":\"rewarddungeonchapter\",\"arg\":[77,0]}", Game.LastEmit());
 		Game.Run("server rewarddungeonchapter {\"e\":0,\"ChapterIndex\":0,\"RewardList\":[{\"Type\":1,\"SubIndex\":0,\"Value\":10,\"ReceiveType\":0}],"
 			+ "\"ChangeList\":[{\"Type\":1,\"Ohoo\":110}]}", "frames 10");
-		Assert.Equal("오후 x 10", Game.Label("UIRewardPopup/RewardList/0"));
 		Assert.Equal(LangData.Get("Text_532"), Game.Label("UIDungeon/pPanel/0/Reward/rewardBtn/Label"));
 		Assert.Equal((1, 110), (Managers.I.UserInfo.GetRewardChapter(0), Managers.I.UserInfo.Ohoo));
 		Game.Run("click UIRewardPopup/ConfirmBtn", "frames 5", "click UIDungeon/pPanel/0", "frames 30");

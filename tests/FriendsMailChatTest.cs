@@ -33,8 +33,6 @@ public class FriendsMailChatTest
 		Assert.Equal("Village", UnityEngine.Application.loadedLevelName);
 	}
 
-	static string Popup() { return Game.Label("UIPopup/Label2"); }
-
 	[Fact]
 	public void FriendsMailAndChatShowTheServerListsAndSendRequests()
 	{
@@ -120,14 +118,9 @@ public class FriendsMailChatTest
 		foreach (string ev in new[] { "friendlist", "refreshfriendlist", "friendshippvplist", "findfriend", "acceptfriend", "giftfriend", "giftfriendall",
 			"friendlist_facebook", "giftfriend_facebook", "postlist", "getpostgift", "getpostgiftall" })
 		{
-			string code = ev.Contains("post") ? "109001" : "108001";
-			Game.Run("server " + ev + " {\"e\":" + code + "}");
-			Assert.True(UIPopup.GetActive(), ev);
-			Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-			Assert.Equal(LangData.GetError(code), Popup());
+			Game.ServerError(ev, ev.Contains("post") ? "109001" : "108001");
 			Game.Run("click UIPopup/decide", "frames 1");
 		}
-		Assert.NotEqual("Error code does not exist.", LangData.GetError("108001"));
 		Assert.Equal(errors, UnityEngine.Engine.Exceptions.Count);
 	}
 
@@ -138,15 +131,15 @@ public class FriendsMailChatTest
 	{
 		Village();
 		Game.Run("click MailBtn VillageBtnClick", "server postlist " + Posts(195), "frames 3", "click UIMailBox/pPanel/11/cbtn");
-		Assert.Equal(LangData.Get("Text_1234"), Popup());
+		Assert.Equal(LangData.Get("Text_1234"), Game.Popup());
 		Game.Run("click UIPopup/decide", "click UIMailBox/Bottom/decide");
-		Assert.Equal(LangData.Get("Text_1234"), Popup());
+		Assert.Equal(LangData.Get("Text_1234"), Game.Popup());
 		Assert.Equal("{\"pN\":\"postlist\",\"arg\":[7,0,0,0,0]}", Game.LastEmit());
 
 		Game.Run("click UIPopup/decide", "click BackBtn", "frames 3", "click Friendbtn VillageBtnClick",
 			"server friendlist " + Friends.Replace("\"IsDelFriend\":1", "\"IsDelFriend\":0").Replace("\"RemainTime\":0", "\"RemainTime\":60"), "frames 2", "click GameTab");
 		Game.Run("click gameFriend/ScrollView/Grid/0/gameBtns/DelBtn");
-		Assert.Equal(LangData.Get("Text_992"), Popup());
+		Assert.Equal(LangData.Get("Text_992"), Game.Popup());
 		Game.Run("click UIPopup/decide", "click gameFriend/Bottom/AllGiftBtn");
 		Assert.Equal("{\"pN\":\"friendlist\",\"arg\":[7]}", Game.LastEmit());
 

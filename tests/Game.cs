@@ -18,7 +18,9 @@ public static class Game
 		// The game before ends (its screens close with the state they knew), then
 		// a new process for the game: its static state as at load (taken before the first game ran), and a new device.
 		Engine.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+		if (device == null) System.AppDomain.CurrentDomain.ProcessExit += (s, e) => Delete();
+		Delete();
+		Application.persistentDataPath = device = device ?? Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
 		if (initial == null)
 			initial = typeof(Managers).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
 				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -31,6 +33,11 @@ public static class Game
 	}
 
 	static List<(FieldInfo, object)> initial;
+
+	// The device's folder, one for every game (NetUtil keeps the first game's path): the game before's files go when the next game starts, the folder when the tests end.
+	static string device;
+
+	static void Delete() { if (device != null && Directory.Exists(device)) Directory.Delete(device, true); }
 
 	// A collection anew with the same items; other values as they are.
 	static object Copy(object v)
@@ -53,6 +60,27 @@ public static class Game
 	public static string Label(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
 
 	public static string LastEmit() { return SocketIO.SocketIOComponent.Emitted.Last().data.ToString(); }
+
+	public static bool Emitted(string pN) { return SocketIO.SocketIOComponent.Emitted.Any(e => e.data.ToString().Contains("\"pN\":\"" + pN + "\"")); }
+
+	public static string Popup() { return Label("UIPopup/Label2"); }
+
+	// A server answer of <ev> with the error <code> shows the game's error popup with that code's text.
+	public static void ServerError(string ev, string code, int frames = 2)
+	{
+		Run("server " + ev + " {\"e\":" + code + "}", "frames " + frames);
+		Assert.True(UIPopup.GetActive(), ev);
+		Assert.Equal(LangData.Get("Text_38"), Label("UIPopup/Label1"));
+		Assert.Equal(LangData.GetError(code), Popup());
+	}
+
+	// The battle runs on auto (the auto button stays on from battle to battle) until the game asks the server for <end>.
+	public static void AutoBattle(string end)
+	{
+		Run("frames 60");
+		if (!CFunc.isAuto) Run("click BattleBottomHUD/autobtn OnBattleBtnClick");
+		for (int i = 0; i < 200 && !LastEmit().Contains(end); i++) Run("frames 10");
+	}
 
 	// A known player (guest<account>, Hero<account>) reaches the Village: the title's guest login, the server's userlogin, userinfo and herolist, then <after>.
 	public static void ToVillage(int account, int level, int gold, int ohoo, string fields = "", string herolist = "{\"d\":[],\"dd\":[]}", params string[] after)

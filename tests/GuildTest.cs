@@ -44,8 +44,6 @@ public class GuildTest
 			+ User(11, 5, 2, 12, "Alice", 200) + "," + User(12, 5, 0, 8, "Bob", 50) + "]}", "frames 3");
 	}
 
-	static string Popup() { return Game.Label("UIPopup/Label2"); }
-
 	// A player without a guild opens the guild, the recommended list, searches a guild, looks at it and asks to join it.
 	[Fact]
 	public void PlayerFindsAGuildAndAsksToJoin()
@@ -73,7 +71,7 @@ public class GuildTest
 		Assert.Equal("4" + LangData.Get("Text_302") + "2" + LangData.Get("Text_263") + "1" + LangData.Get("Text_304") + "1" + LangData.Get("Text_306"), Game.Label("UIGuildInfo/Top/Info/cPoint1"));
 		Assert.Equal(LangData.Get("Text_321"), Game.Label("UIGuildInfo/Top/gBtn/Label"));
 		Game.Run("click gBtn");
-		Assert.Equal(LangData.Get("Text_333"), Popup());
+		Assert.Equal(LangData.Get("Text_333"), Game.Popup());
 		Game.Run("click UIPopup/yes");
 		Assert.Equal("{\"pN\":\"joinguild\",\"arg\":[7,6]}", Game.LastEmit());
 		Game.Run("server joinguild {\"e\":0,\"d\":[{\"result\":1,\"guildindex\":6,\"joinconditiontype\":2}]}");
@@ -101,7 +99,7 @@ public class GuildTest
 		Game.Run("server appointguildgrade {\"e\":0,\"type\":1,\"d\":[{\"guildindex\":5,\"accountid\":7,\"grade\":3,\"tagetaccountid\":12,\"targetgrade\":1}]}", "frames 3");
 		Assert.Equal(Managers.I.Guild.GetGuildMyPositionString(GuildManager.GuildMyPosition.Elite), Game.Label("UIGuildInfo/pPanel/12/position"));
 		Game.Run("click pPanel/12", "click pPanel/12/KickBtn");
-		Assert.Equal("Bob " + LangData.Get("Text_336") + "\n" + LangData.Get("Text_339"), Popup());
+		Assert.Equal("Bob " + LangData.Get("Text_336") + "\n" + LangData.Get("Text_339"), Game.Popup());
 		Game.Run("click UIPopup/yes");
 		Assert.Equal("{\"pN\":\"leaveguild\",\"arg\":[12,5,1]}", Game.LastEmit());
 		Game.Run("server leaveguild {\"e\":0,\"type\":1}", "frames 3");
@@ -114,7 +112,7 @@ public class GuildTest
 			+ "{\"GuildIndex\":5,\"AccountID\":22,\"NickName\":\"Erin\",\"Level\":9,\"PrivateScore\":70,\"RequestTime\":\"2026-12-10\"}]}", "frames 3");
 		Assert.Equal("Lv.9 Erin", Game.Label("UIPopupDataList/pPanel/22/name"));
 		Game.Run("click UIPopupDataList/yes");
-		Assert.Equal(LangData.Get("Text_1041"), Popup());
+		Assert.Equal(LangData.Get("Text_1041"), Game.Popup());
 		Game.Run("click UIPopup/decide", "click UIPopupDataList/pPanel/21", "click UIPopupDataList/yes", "click UIPopup/decide");
 		Assert.Equal("{\"pN\":\"confirmguilduser\",\"arg\":[7,21,1,5]}", Game.LastEmit());
 		Game.Run("server confirmguilduser {\"e\":0,\"d\":[{\"isjoin\":1}],\"dd\":[" + User(21, 5, 0, 6, "Dave", 40) + "]}", "frames 3");
@@ -123,7 +121,7 @@ public class GuildTest
 		Game.Run("click UIPopup/decide", "click UIPopupDataList/closeBtn", "frames 2", "click SaveBtn");
 		Assert.Equal("{\"pN\":\"changeguildinfo\",\"arg\":[7,5,1,2,0,0,\"\"]}", Game.LastEmit());
 		Game.Run("server changeguildinfo {\"e\":0}");
-		Assert.Equal(LangData.Get("Text_377"), Popup());
+		Assert.Equal(LangData.Get("Text_377"), Game.Popup());
 		// The leader hands the guild over to Alice.
 		Game.Run("click UIPopup/decide", "click entrustBtn", "frames 2", "click UIPopupDataList/pPanel/11", "click UIPopupDataList/decide");
 		Assert.Equal("{\"pN\":\"appointguildgrade\",\"arg\":[7,11,5,3,0]}", Game.LastEmit());
@@ -212,17 +210,17 @@ public class GuildTest
 		GuildButton(1000);
 		Game.Run("server guildstate {\"e\":0,\"d\":[{\"IsGuild\":0,\"GuildIndex\":0,\"SeasonIndex\":3,\"TotalRound\":10,\"CurrentRound\":4}]}", "click UIGuild/Bottom/Btn",
 			"server getguildlist {\"e\":0,\"type\":0,\"d\":[]}", "frames 3", "click Top/CreateBtn", "click CreateTop/CheckBtn OnBtnCreateCheck");
-		Assert.Equal(LangData.Get("Text_369"), Popup());
+		Assert.Equal(LangData.Get("Text_369"), Game.Popup());
 		Game.Run("click UIPopup/decide", "type CreateTop/NameInput@OnCreateInputChange Phoenix", "click CreateBottom/CreateBtn OnBtnCreate");
-		Assert.Equal(LangData.Get("Text_370"), Popup());
+		Assert.Equal(LangData.Get("Text_370"), Game.Popup());
 		Game.Run("click UIPopup/decide", "click CreateTop/CheckBtn OnBtnCreateCheck");
 		Assert.Equal("{\"pN\":\"checkoverlapguild\",\"arg\":[7,\"Phoenix\"]}", Game.LastEmit());
 		Game.Run("server checkoverlapguild {\"e\":0,\"d\":[{\"result\":1}]}");
-		Assert.Equal(LangData.Get("Text_367"), Popup());
+		Assert.Equal(LangData.Get("Text_367"), Game.Popup());
 		Game.Run("click UIPopup/decide", "click CreateTop/CheckBtn OnBtnCreateCheck", "server checkoverlapguild {\"e\":0,\"d\":[{\"result\":0}]}");
-		Assert.Equal(LangData.Get("Text_366"), Popup());
+		Assert.Equal(LangData.Get("Text_366"), Game.Popup());
 		Game.Run("click UIPopup/decide", "click CreateBottom/CreateBtn OnBtnCreate");
-		Assert.Equal(LangData.Get("Text_1173"), Popup());
+		Assert.Equal(LangData.Get("Text_1173"), Game.Popup());
 		Assert.Equal("{\"pN\":\"checkoverlapguild\",\"arg\":[7,\"Phoenix\"]}", Game.LastEmit());
 
 		Game.Run("click UIPopup/no");
@@ -233,7 +231,7 @@ public class GuildTest
 		Assert.True(Managers.I.UserInfo.IsGuild);
 		Assert.Equal(9, Managers.I.UserInfo.GuildIndex);
 		Assert.Equal("Phoenix", Managers.I.Guild.MyGuild.Name);
-		Assert.Equal(LangData.Get("Text_368"), Popup());
+		Assert.Equal(LangData.Get("Text_368"), Game.Popup());
 		Game.Run("click UIPopup/decide");
 		Assert.Equal("{\"pN\":\"guildstate\",\"arg\":[7]}", Game.LastEmit());
 	}
@@ -248,14 +246,9 @@ public class GuildTest
 			"checkoverlapguild", "createguild", "leaguerank", "guildwarinfo", "guildwaruserinfo", "changeguildinfo", "guildstate", "recordseasonguildwar", "startattackguild",
 			"endattackguild", "stateguildwar", "reconnectguildwar", "reportguildround", "rewardguildwar" })
 		{
-			string code = ev.Contains("create") || ev.Contains("overlap") ? "110002" : "110001";
-			Game.Run("server " + ev + " {\"e\":" + code + "}");
-			Assert.True(UIPopup.GetActive(), ev);
-			Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-			Assert.Equal(LangData.GetError(code), Popup());
+			Game.ServerError(ev, ev.Contains("create") || ev.Contains("overlap") ? "110002" : "110001");
 			Game.Run("click UIPopup/decide", "frames 1");
 		}
-		Assert.NotEqual("Error code does not exist.", LangData.GetError("110001"));
 		Assert.Equal(errors, UnityEngine.Engine.Exceptions.Count);
 	}
 }

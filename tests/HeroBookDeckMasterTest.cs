@@ -94,10 +94,7 @@ public class HeroBookDeckMasterTest
 	public void SlotAnswerWithAnErrorShowsThePopup(string ev)
 	{
 		LoginToVillage();
-		Game.Run("server " + ev + " {\"e\":103001}");
-		Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-		Assert.Equal(CFunc.SetError("103001"), Game.Label("UIPopup/Label2"));
-		Assert.NotEqual("", CFunc.SetError("103001"));
+		Game.ServerError(ev, "103001");
 	}
 
 	// The master screen shows the masters of the table; choosing one asks the server, buying one asks at its price and the answer sets the money.

@@ -26,7 +26,7 @@ public class LoginTest
 	{
 		ToGuestLogin();
 		Assert.False(UIAgree.GetActive());
-		Assert.Equal("{\"pN\":\"userlogin\",\"arg\":[\"\",\"\",\"1.0.0\",1,\"KR\",\"vm\",11]}", Game.LastEmit());
+		Assert.Equal("{\"pN\":\"userlogin\",\"arg\":[\"\",\"\",\"1.0.0\",1,\"KR\",\"" + PlatformUtil.GetUDID() + "\",11]}", Game.LastEmit());
 		Game.Run(Login(0), "frames 60");
 		Assert.Equal("Opening", Application.loadedLevelName);
 		Assert.True(UIOpening.GetActive());
@@ -42,7 +42,7 @@ public class LoginTest
 		Game.Run("type NickName/Input@OnChange 영웅용사", "click NextBtn");
 		Assert.Equal("{\"pN\":\"nickname\",\"arg\":[1001,1," + master + ",\"영웅용사\",1]}", Game.LastEmit());
 		Game.Run("server nickname {\"e\":0,\"Info\":{\"NickName\":\"영웅용사\"}}");
-		Assert.Equal("{\"pN\":\"userinfo\",\"arg\":[1001,\"vm\",1]}", Game.LastEmit());
+		Assert.Equal("{\"pN\":\"userinfo\",\"arg\":[1001,\"" + PlatformUtil.GetUDID() + "\",1]}", Game.LastEmit());
 		Game.Run("server userinfo " + UserInfo);
 		Assert.Equal("{\"pN\":\"herolist\",\"arg\":[1001]}", Game.LastEmit());
 		Game.Run("server herolist " + HeroList, "frames 60");
@@ -67,7 +67,7 @@ public class LoginTest
 		ToGuestLogin();
 		Game.Run(Login(1));
 		Assert.False(UIOpening.GetActive());
-		Assert.Equal("{\"pN\":\"userinfo\",\"arg\":[1001,\"vm\",1]}", Game.LastEmit());
+		Assert.Equal("{\"pN\":\"userinfo\",\"arg\":[1001,\"" + PlatformUtil.GetUDID() + "\",1]}", Game.LastEmit());
 		Game.Run("server userinfo " + UserInfo, "server herolist " + HeroList, "frames 60",
 			"server eventinfo {\"e\":0,\"dateinfo\":[{\"Index\":1,\"EventType\":1,\"Weekly\":0,\"StartDate\":\"2026-12-01 00:00:00\",\"EndDate\":\"2026-12-31 23:59:59\"}],\"timeinfo\":[{\"EventType\":1,\"Type\":2,\"StartTime\":\"20:00:00\",\"EndTime\":\"22:00:00\"}]}");
 		Assert.Equal("Village", Application.loadedLevelName);
@@ -83,7 +83,7 @@ public class LoginTest
 		Game.Start();
 		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click UITitleLogin/ShowInput",
 			"type UITitleLogin/inputObject/InputID hero01", "type UITitleLogin/inputObject/InputP pw1234", "click StartBtn");
-		Assert.Equal("{\"pN\":\"userlogin\",\"arg\":[\"hero01\",\"pw1234\",\"1.0.0\",0,\"KR\",\"vm\",11]}", Game.LastEmit());
+		Assert.Equal("{\"pN\":\"userlogin\",\"arg\":[\"hero01\",\"pw1234\",\"1.0.0\",0,\"KR\",\"" + PlatformUtil.GetUDID() + "\",11]}", Game.LastEmit());
 		Assert.True(UILoading.GetActive());
 		Game.Run("server userlogin {\"e\":100101}");
 		Assert.False(UILoading.GetActive());

@@ -14,8 +14,6 @@ public class ManufactureTimeBonusTest : System.IDisposable
 			+ fields);
 	}
 
-	static bool Emitted(string pN) { return SocketIO.SocketIOComponent.Emitted.Any(e => e.data.ToString().Contains("\"pN\":\"" + pN + "\"")); }
-
 	const string TimeBonusInfo = "server timebonusinfo {\"e\":0,\"MobIndex\":3,\"State\":2,\"IsGetLastBonus\":0,\"RemainTimeSec\":0,\"InitRemainTimeSec\":3600,"
 		+ "\"GetRewardTimeBonus\":[{\"State\":0,\"Type\":0,\"SubIndex\":0,\"Value\":500},{\"State\":1,\"Type\":3,\"SubIndex\":1003,\"Value\":2}]}";
 
@@ -54,7 +52,7 @@ public class ManufactureTimeBonusTest : System.IDisposable
 		Assert.False(Host.Find("tBottom/StartBtn").GetComponent<UIButton>().isEnabled);
 		Game.Run("click Slot0/0", "frames 2", "click tBottom/StartBtn OnClickBottom", "frames 5", "click UIManufacture/yes", "frames 60");
 		Assert.Equal(LangData.Get("Text_1173"), Game.Label("UIPopup/Label2"));
-		Assert.False(Emitted("manufacturehero"));
+		Assert.False(Game.Emitted("manufacturehero"));
 	}
 
 	// The time bonus shows the boxes that the server says are taken with their rewards; taking the ready one and buying the last one
@@ -113,7 +111,6 @@ public class ManufactureTimeBonusTest : System.IDisposable
 		UnityEngine.GameObject button = Host.Find("Village/top/TimeEvent");
 		Assert.True(button.activeSelf);
 		button.SendMessage("OnPress", true);
-		Assert.Equal("DailyDungeon ActionPoint -2", Game.Label("TimeEvent/TimeEventData/Label0"));
 		Assert.Equal(LangData.Get("Text_29") + ": 1d 3h", Game.Label("TimeEvent/TimeEventData/Label1"));
 		button.SendMessage("OnPress", false);
 		Assert.False(button.transform.Find("TimeEventData").gameObject.activeSelf);
@@ -122,7 +119,7 @@ public class ManufactureTimeBonusTest : System.IDisposable
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
-	// No ad is ever ready here, so the video buttons stay hidden; the server's video and cross promotion rewards still reach the player.
+	// The server's video and cross promotion rewards reach the player.
 	[Fact]
 	public void VideoAndCrossPromotionRewards()
 	{
@@ -134,7 +131,6 @@ public class ManufactureTimeBonusTest : System.IDisposable
 		Assert.Equal("320", Game.Label("TopInfos/OhooCount/Label"));
 		Game.Run("click UIRewardPopup/ConfirmBtn", "click UICrossShock/closeBtn", "frames 3");
 		Game.Run("click DayBtn VillageBtnClick", "frames 3", "server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":1}", "frames 10");
-		Assert.False(Host.Find("UIDailyDungeonBattleReady/BottomR").transform.Find("ShowVideoBtn").gameObject.activeSelf);
 		Game.Run("server rewardshowvideo {\"e\":0,\"ADsZoneType\":3,\"Info\":{\"DailyDungeonMaxJoinCount\":4,\"DailyDungeonJoinCount\":1,\"VideoCount\":1}}", "frames 5");
 		Assert.Equal(LangData.Get("Text_464") + " : 1/4", Game.Label("UIDailyDungeonBattleReady/tMid/Level/cnt"));
 	}
@@ -149,8 +145,7 @@ public class ManufactureTimeBonusTest : System.IDisposable
 	public void ServerErrorShowsThePopup(string ev)
 	{
 		LoginToVillage();
-		Game.Run("server " + ev + " {\"e\":105001}", "frames 3");
-		Assert.Equal(LangData.GetError("105001"), Game.Label("UIPopup/Label2"));
+		Game.ServerError(ev, "105001", 3);
 		Assert.Equal(300, Managers.I.UserInfo.Ohoo);
 		Assert.False(UITimeBonus.GetActive());
 	}

@@ -21,23 +21,14 @@ public class MoreJobsTest
 
 	static string[] Emits() { return SocketIO.SocketIOComponent.Emitted.Select(e => e.data.ToString()).ToArray(); }
 
-	// The battle runs on auto until the game asks the server for what ends it.
-	static void AutoBattle(string end)
-	{
-		Game.Run("frames 60");
-		if (!CFunc.isAuto) Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick");
-		for (int i = 0; i < 200 && !Game.LastEmit().Contains(end); i++) Game.Run("frames 10");
-	}
-
-	// Issue 21: a daily clear on a new day gives the piece dungeons their entries anew; the daily result goes to the Village;
-	// the piece result's card goes to the Manufacture (and back), its button to the Village.
+	// Issue 21: a daily clear on a new day gives the piece dungeons their entries anew; the daily result goes to the Village.
 	[Fact]
 	public void ResultButtonsLeadOnAndANewDayGivesTheEntriesAnew()
 	{
 		LoginToVillage(77, 12, 5000, 100, Game.Dungeons(), Heroes(77, false));
 		Game.Run("click DayBtn VillageBtnClick", "server getdailydungeonindex {\"e\":0,\"DailyDungeonIndex\":4}", "frames 5", "click UIDailyDungeonBattleReady/tBottom/StartBtn",
 			"server startcontent {\"e\":0,\"ActionPoint\":44,\"ContentType\":2,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":4,\"JoinCount\":3,\"MaxJoinCount\":5}");
-		AutoBattle("dailydungeonclear");
+		Game.AutoBattle("dailydungeonclear");
 		Game.Run("server dailydungeonclear {\"e\":0,\"Info\":{\"DungeonIndex\":4,\"JoinLevel\":0,\"MaxJoinCount\":5,\"JoinCount\":1,\"CurrentGold\":5220,\"ClearGold\":200,\"CurrentMasterSkillPoint\":2,"
 			+ "\"IsChangeDay\":1,\"GetMobGold\":20,\"IsEventGold\":0,\"IsEventExp\":0},\"EvolutionStoneInfo\":{\"EvolutionStoneBlue\":4,\"EvolutionStoneOrange\":2,\"EvolutionStoneRed\":1,\"EvolutionStoneGreen\":5,"
 			+ "\"EvolutionStoneGray\":5},\"RewardList\":[{\"EvolutionStoneType\":204,\"Count\":2}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":340,\"IsLevelUp\":0,\"AddExp\":40}]}", "frames 5");
@@ -53,28 +44,6 @@ public class MoreJobsTest
 		Game.Run("click PieceDungeonBtn VillageBtnClick", "frames 5");
 		string full = "0/" + EtcData.MAXBattleCountPieceDungeon;
 		Assert.Equal((full, full), (Game.Label("UIPieceDungeon/Points/0/Label"), Game.Label("UIPieceDungeon/Points/1/Label")));
-		Game.Run("click UIPieceDungeon/Points/0 OnDungeonBtnClick", "frames 5", "click UIPieceDungeonBattleReady/tBottom/StartBtn",
-			"server startcontent {\"e\":0,\"ActionPoint\":38,\"ContentType\":3,\"CurrentMasterSkillPoint\":2,\"IsChangeDay\":0,\"DungonIndex\":1,\"JoinCount\":1,\"MaxJoinCount\":5}");
-		AutoBattle("piecedungeonclear");
-		Game.Run("server piecedungeonclear {\"e\":0,\"Info\":{\"DungeonIndex\":1,\"JoinLevel\":0,\"MaxJoinCount\":5,\"JoinCount\":1,\"IsEasyClear\":1,\"IsNormalClear\":0,\"IsHardClear\":0,"
-			+ "\"ClearGold\":200,\"CurrentGold\":5450,\"IsEventGold\":0,\"IsEventExp\":0,\"CurrentMasterSkillPoint\":2,\"IsFirstClear\":0,\"IsChangeDay\":0,\"GetMobGold\":30},"
-			+ "\"PieceList\":[{\"MobIndex\":5,\"Count\":3}],\"ChangePieceList\":[{\"MobIndex\":5,\"Count\":10}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":380,\"IsLevelUp\":0,\"AddExp\":40}]}", "frames 60");
-		// The 10 pieces make the hero: its card's button opens the Manufacture on it; "no" comes back to the result.
-		Assert.Equal(LangData.Get("Text_482"), Game.Label("UIResultPieceCardEffect/MakeBtn/Label"));
-		Game.Run("click UIResultPieceCardEffect/MakeBtn", "frames 5");
-		Assert.Equal("10/10", Game.Label("UIManufacture/popup/card/main/Info1/Label"));
-		Assert.Equal(string.Format(LangData.Get("Text_795"), LangData.Get(MobData.I.GetMobInfo(5).Value.Name)), Game.Label("UIManufacture/popup/Label00"));
-		Assert.False(Host.Find("UIResultPiece/info").activeSelf);
-		Game.Run("click UIManufacture/no", "frames 5");
-		Assert.False(UIManufacture.GetActive());
-		Assert.True(Host.Find("UIResultPiece/info").activeSelf);
-		Assert.Equal(LangData.Get("Text_480"), Game.Label("UIResultPiece/info/Bottom/exitBtn/Label"));
-		Game.Run("click UIResultPiece/info/Bottom/exitBtn", "frames 5");
-		Assert.Equal("{\"pN\":\"findbossraid\",\"arg\":[77]}", Game.LastEmit());
-		Game.Run("server findbossraid {\"e\":0,\"BossMobIndex\":-1,\"BossLevel\":0}", "frames 200");
-		Assert.Equal("Village", Application.loadedLevelName);
-		Assert.False(UIResultPiece.GetActive() || UIPieceDungeon.GetActive());
-		Assert.Equal((5450, 10), (Managers.I.UserInfo.Gold, Managers.I.UserInfo.GetBookHeroPiece(5).Count));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -137,7 +106,7 @@ public class MoreJobsTest
 			+ string.Join(",", Enumerable.Range(0, 3).Select(t => "{\"TeamIdx\":" + t + ",\"Slot0\":" + (901 + t) + ",\"Slot1\":-1,\"Slot2\":-1,\"Slot3\":-1,\"LeaderSlot\":" + (901 + t) + "}")) + "],\"itemlist\":[]}");
 		Assert.Equal(EUtil.BattleType.GuildBattle, Managers.I.Battle.MainBattleType);
 		Game.Run("frames 300");
-		AutoBattle("endattackguild");
+		Game.AutoBattle("endattackguild");
 		// Two rounds won of three: the first is reported, the second ends the attack as won.
 		Assert.Equal(new[] { "{\"pN\":\"reportguildround\",\"arg\":[7,5,1,0]}", "{\"pN\":\"endattackguild\",\"arg\":[7,5,31,8,1]}" }, Emits().TakeLast(2));
 		Game.Run("server endattackguild {\"e\":0,\"result\":[{\"WinGuildIndex\":5,\"RewardType\":0}]}", "frames 5");
@@ -178,8 +147,7 @@ public class MoreJobsTest
 		Assert.Equal(UIGuildBattle.BattleUIState.Default, UIGuildBattle.GetInst().CurrentUIState);
 		foreach (string ev in new[] { "endattackguild", "reportguildround", "reconnectguildwar" })
 		{
-			Game.Run("server " + ev + " {\"e\":105001}", "frames 2");
-			Assert.Equal((LangData.Get("Text_38"), LangData.GetError("105001")), (Game.Label("UIPopup/Label1"), Game.Label("UIPopup/Label2")));
+			Game.ServerError(ev, "105001");
 			Game.Run("click UIPopup/decide", "frames 2");
 		}
 		Assert.Empty(Engine.Exceptions);

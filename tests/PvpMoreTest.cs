@@ -96,9 +96,7 @@ public class PvpMoreTest
 	public void LiveAnswerWithAnErrorShowsThePopup(string ev)
 	{
 		LiveDuel();
-		Game.Run("server " + ev + " {\"e\":103001}", "frames 2");
-		Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-		Assert.Equal(CFunc.SetError("103001"), Game.Label("UIPopup/Label2"));
+		Game.ServerError(ev, "103001");
 	}
 
 	// The tournament battle: the league's ranking offers the place above mine; the battle's start shows me and that master; on the tournament map

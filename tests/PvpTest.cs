@@ -166,9 +166,7 @@ public class PvpTest
 	public void AnswerWithAnErrorShowsThePopup(string ev)
 	{
 		OpenPvp();
-		Game.Run("server " + ev + " {\"e\":103001}", "frames 2");
-		Assert.Equal(LangData.Get("Text_38"), Game.Label("UIPopup/Label1"));
-		Assert.Equal(CFunc.SetError("103001"), Game.Label("UIPopup/Label2"));
+		Game.ServerError(ev, "103001");
 	}
 
 	// The live duel waits for the server's match and can be cancelled; the match the server makes asks for the rival's chosen deck.

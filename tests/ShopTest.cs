@@ -15,8 +15,6 @@ public class ShopTest
 		Game.Run("click StoreBtn VillageBtnClick", "frames 5", "server limitproductlist {\"e\":0,\"Product_LimitList\":[]}", "frames 30", "click UIShop/" + tab, "frames 30");
 	}
 
-	static bool Emitted(string pN) { return SocketIO.SocketIOComponent.Emitted.Any(e => e.data.ToString().Contains("\"pN\":\"" + pN + "\"")); }
-
 	// The shop lists the table's products of a tab with their prices; buying one asks the server, whose answer sets the HUD's money.
 	[Fact]
 	public void BuyingInTheShopUpdatesTheMoney()
@@ -72,8 +70,8 @@ public class ShopTest
 		Assert.Equal("오후 1000개", Game.Label("Grid/2/Right/Name"));
 		Assert.Equal("오후 20000개", Game.Label("Grid/12/Right/Name"));
 		Game.Run("click Grid/2/Right/BuyBtn", "frames 30");
-		Assert.False(Emitted("buyproduct_inapp"));
-		Assert.False(Emitted("buyproduct"));
+		Assert.False(Game.Emitted("buyproduct_inapp"));
+		Assert.False(Game.Emitted("buyproduct"));
 		Soomla.Store.StoreInventory.CompletePurchase("2", "{\"orderId\":\"GPA.1\"}", "sig");
 		Assert.Equal("{\"pN\":\"buyproduct_inapp\",\"arg\":[7,2,1,{\"orderId\":\"GPA.1\"},\"sig\"]}", Game.LastEmit());
 		Game.Run("server buyproduct_inapp {\"e\":0,\"IsRandomBox\":0,\"ProductIndex\":2,\"BuyInfo\":{\"MoneyType\":5,\"SellPrice\":0,\"MoneyValue\":0},"
@@ -89,7 +87,7 @@ public class ShopTest
 		LoginToVillage();
 		OpenShop("Tab6");
 		Game.Run("click Grid/6/Right/BuyBtn", "frames 5", "type UINickPopup/Input@OnChange ab", "click UINickPopup/decide", "frames 3");
-		Assert.False(Emitted("buyproduct_nickname"));
+		Assert.False(Game.Emitted("buyproduct_nickname"));
 		Game.Run("type UINickPopup/Input@OnChange NewHero", "click UINickPopup/decide", "frames 3");
 		Assert.Equal("{\"pN\":\"buyproduct_nickname\",\"arg\":[7,6,\"NewHero\"]}", Game.LastEmit());
 		Game.Run("server buyproduct_nickname {\"e\":0,\"BuyInfo\":{\"MoneyType\":1,\"MoneyValue\":280},\"NewNickName\":\"NewHero\"}", "frames 3");

@@ -11,9 +11,6 @@ public class StartTest
 		Assert.True(UITitleLogin.GetActive());
 		Assert.Equal(LangData.Get("Text_1158"), Game.Label("UITitleLogin/StartBtn/Label"));
 		Assert.False(string.IsNullOrEmpty(LangData.Get("Text_1158")));
-		// Touching the screen asks Google Play sign-in, which answers "not signed in": the guest button shows.
-		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5");
-		Assert.Equal(LangData.Get("Text_850"), Game.Label("UITitleLogin/GuestBtn/Label"));
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-// 크로스 프로모션(CrossShock) 광고 목록 : 이 기기에서는 광고 서비스가 없어 목록이 비어 있다.
+// 크로스 프로모션(CrossShock) 광고 목록 : 광고 서비스의 대역이다. 이 기기에는 광고 서비스가 없어 목록이 비어 있고, 서비스 호출은 아무 일도 하지 않는다.
 public class CrossShockManager : MonoBehaviour
 {
 	public class AdItem

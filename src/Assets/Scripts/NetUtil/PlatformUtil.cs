@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.IO;
 
-// 기기와 스토어 호출 : 이 기기에서는 푸시, 업적, 로그인 서비스가 없다.
+// 기기와 스토어 호출 : 푸시, 업적, 로그아웃 호출은 서비스의 대역이다 (이 기기에는 그 서비스가 없어 아무 일도 하지 않는다).
 public class PlatformUtil
 {
 	// 새 번들 버전이면 받아둔 패치 파일을 지운다.
@@ -14,6 +14,7 @@ public class PlatformUtil
 		}
 	}
 
+	// 기기 ID : 이 기기의 이름
 	public static string GetUDID()
 	{
 		return System.Environment.MachineName;
