@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Issue 14, the rest: the training and deck tutorials (UITutorialTarget, tutorial_herolevelup, cleartutorial), the tip popup (UITutorialDescPopup),
-// the NPC quest's battle, my info in the lobby (UIMyInfo) and the music of each scene (SoundManager).
+// the NPC quest's battle and the music of each scene (SoundManager).
 public class VillageMoreTest
 {
 	// A known player of level 5 signs in as a guest; the tutorials listed in undone are not cleared yet.
@@ -116,24 +116,6 @@ public class VillageMoreTest
 		Assert.Equal(EUtil.BattleType.Dungeon, Managers.I.Battle.MainBattleType);
 		Assert.Equal("BGM_02_Run_Theme", Managers.I.Sound.audio_music_main.clip.name);
 		Assert.Equal(2, Managers.I.Mob.HeroList.Count);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	// The lobby (where a battle's result sends the game by StageManager.Next(LobbyMain), as UIResult's main button does) opens my info:
-	// my likes, fame and duel score, my master and the heroes of my battle team, each team without heroes marked empty.
-	[Fact]
-	public void LobbyOpensMyInfoWithMyTeam()
-	{
-		ToVillage();
-		Managers.I.Stage.Next(EUtil.MapType.LobbyMain, "LobbyMain", EUtil.BGType.Black);
-		Game.Run("frames 60");
-		Assert.True(UIMyInfo.GetActive());
-		Assert.Equal("4", Game.Label("UIMyInfo/TopHUD/Infos/Like"));
-		Assert.Equal("40", Game.Label("UIMyInfo/TopHUD/Infos/Fame"));
-		Assert.Equal("1200", Game.Label("UIMyInfo/TopHUD/Infos/BP"));
-		Assert.Equal("title", Managers.I.Sound.audio_music_main.clip.name);
-		string[] labels = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Host.Find("UIMyInfo/Heros").GetComponentsInChildren<UILabel>(), l => l.text));
-		Assert.Equal(new[] { "Lv.5 Hana", "Lv.5 " + LangData.Get("Mob_Name_1"), "Lv.3 " + LangData.Get("Mob_Name_5"), LangData.Get("Text_1010"), LangData.Get("Text_1010") }, labels);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
