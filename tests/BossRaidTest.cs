@@ -21,7 +21,7 @@ public class BossRaidTest
 	static string List(int joinCount, int isEnd, int remainTime, int remainHp, params string[] friends)
 	{
 		return "server bossraidlist {\"e\":0,\"MyBossRaid\":{\"BossMobIndex\":6,\"JoinCount\":" + joinCount + ",\"IsEnd\":" + isEnd + ",\"RemainTime\":" + remainTime + ",\"UiVisible\":1},\"BossRaidList\":["
-			+ string.Join(",", new[] { Boss(11, 77, "Hero77", 20000, remainHp, 2, 10, remainTime) }.Concat(friends)) + "]}";
+			+ string.Join(",", new[] { Boss(11, 77, "Hero77", 200000, remainHp, 2, 10, remainTime) }.Concat(friends)) + "]}";
 	}
 
 	static string BossName(int level) { return LangData.Get("Text_Level") + level + " " + LangData.Get(MobData.I.GetMobInfo(6).Value.Name); }
@@ -35,9 +35,9 @@ public class BossRaidTest
 		LoginToVillage(6, 3000);
 		Game.Run("click BossListBtn VillageBtnClick");
 		Assert.Equal("{\"pN\":\"bossraidlist\",\"arg\":[77,1]}", Game.LastEmit());
-		Game.Run(List(0, 0, 3000, 15000, Boss(12, 88, "Mina", 30000, 9000, 4, 12, 9000), Boss(13, 99, "Jun", 10000, 10000, 1, 8, 8000)), "frames 30");
+		Game.Run(List(0, 0, 3000, 150000, Boss(12, 88, "Mina", 30000, 9000, 4, 12, 9000), Boss(13, 99, "Jun", 10000, 10000, 1, 8, 8000)), "frames 30");
 		Assert.Equal(BossName(10), Game.Label("UIBossRaid/UIBossRaidListItem/title"));
-		Assert.Equal("15000 / 20000", Game.Label("UIBossRaid/UIBossRaidListItem/hpbarcnt"));
+		Assert.Equal("150000 / 200000", Game.Label("UIBossRaid/UIBossRaidListItem/hpbarcnt"));
 		Assert.Equal("2 / 10", Game.Label("UIBossRaid/UIBossRaidListItem/member"));
 		Assert.Equal(LangData.Get("Text_53"), Game.Label("UIBossRaid/UIBossRaidListItem/notice"));
 		// A friend's boss shows its time less the friends' time: 9000 - 7200 s.
@@ -55,19 +55,19 @@ public class BossRaidTest
 		Assert.Equal("Lv.9 Mina", Game.Label("UIPopupBossRaidUserList/pPanel/101/name"));
 		Assert.Equal(LangData.Get("Text_805"), Game.Label("UIPopupBossRaidUserList/pPanel/9/none"));
 		Game.Run("click UIPopupBossRaidUserList/closeBtn", "frames 2");
-		// The attack sends the deck's damage: Attack x AttackCnt x 10 of heroes 1..4 at their levels.
+		// The attack sends the damage that the deck deals in the raid by the battle's rules (TheAttackSendsWhatTheDeckDealsByTheBattleRules).
 		Game.Run("click UIBossRaid/UIBossRaidListItem/battleBtn");
-		Assert.Equal("{\"pN\":\"hitbossraid\",\"arg\":[77,77,11,6150]}", Game.LastEmit());
-		Game.Run("server hitbossraid {\"e\":0,\"Info\":{\"Ohoo\":100,\"SpendOhoo\":0,\"BossRaidIndex\":11,\"RemainHitPoint\":8850,\"HitPoint\":6150,\"GetRaidCoin\":3}}", "frames 60");
+		int damage = SentDamage();
+		Game.Run("server hitbossraid {\"e\":0,\"Info\":{\"Ohoo\":100,\"SpendOhoo\":0,\"BossRaidIndex\":11,\"RemainHitPoint\":" + (150000 - damage) + ",\"HitPoint\":" + damage + ",\"GetRaidCoin\":3}}", "frames 60");
 		Assert.Equal("ground_boss", Application.loadedLevelName);
 		Assert.Equal("Lv.10 " + LangData.Get(MobData.I.GetMobInfo(6).Value.Name), Game.Label("UIBossMobInfo/name"));
 		Assert.Equal("Lv.5", Game.Label("UIBossRaidInfo/Team0/1Slot/Label"));
 		Assert.Equal(4, Managers.I.Mob.HeroList.Count);
-		// The boss falls; the result shows the damage the server took, of my boss's 15000 of 20000 HP.
-		Game.Run("frames 300");
+		// The raid time runs out (the boss escapes); the result shows the damage sent and taken, of my boss's 150000 of 200000 HP.
+		Game.Run("frames 1000");
 		Assert.True(UIBossRaidResult.GetActive());
-		Assert.Equal("DAMAGE : 6150(30.75%)", Game.Label("UIBossRaidResult/ResultMy/Damage/Text"));
-		Assert.Equal("44%", Game.Label("UIBossRaidResult/ResultMy/Damage/Hp/Value"));
+		Assert.Equal("DAMAGE : " + damage + "(" + (damage / 200000f * 100).ToString("F2") + "%)", Game.Label("UIBossRaidResult/ResultMy/Damage/Text"));
+		Assert.Equal((150000 - damage) / 2000 + "%", Game.Label("UIBossRaidResult/ResultMy/Damage/Hp/Value"));
 		int emits = SocketIO.SocketIOComponent.Emitted.Count;
 		Game.Run("click UIBossRaidResult/Bottom/BossListBtn", "frames 60");
 		Assert.Equal("Village", Application.loadedLevelName);
@@ -108,13 +108,13 @@ public class BossRaidTest
 		Game.Run(Game.TownState(6, 9000), "frames 30");
 		Assert.Equal(EUtil.BossRaidState.FriendBattle, CFunc.eBossRaidState);
 		Assert.Equal("29:59", Game.Label("Village/btns/BossBtn/Label"));
-		Game.Run("click BossListBtn VillageBtnClick", List(0, 0, 9000, 20000, Boss(12, 88, "Mina", 30000, 3000, 4, 12, 9000)), "frames 30");
+		Game.Run("click BossListBtn VillageBtnClick", List(0, 0, 9000, 200000, Boss(12, 88, "Mina", 30000, 1000, 4, 12, 9000)), "frames 30");
 		Assert.Equal(LangData.Get("Text_64"), Game.Label("UIBossRaid/UIBossRaidListItem/battleBtn/Label"));
 		Assert.False(Host.Find("UIBossRaid/UIBossRaidListItem/battleBtn").GetComponent<UIButton>().isEnabled);
 		Game.Run("click UIBossRaid/pPanel/88/attackBtn");
-		Assert.Equal("{\"pN\":\"hitbossraid\",\"arg\":[77,88,12,3000]}", Game.LastEmit());
-		Game.Run("server hitbossraid {\"e\":0,\"Info\":{\"Ohoo\":100,\"SpendOhoo\":0,\"BossRaidIndex\":12,\"RemainHitPoint\":0,\"HitPoint\":3000,\"GetRaidCoin\":3}}", "frames 400");
-		Assert.Equal("DAMAGE : 3000(10.00%)", Game.Label("UIBossRaidResult/ResultFriend/Damage/Text"));
+		Assert.Equal("{\"pN\":\"hitbossraid\",\"arg\":[77,88,12,1000]}", Game.LastEmit());
+		Game.Run("server hitbossraid {\"e\":0,\"Info\":{\"Ohoo\":100,\"SpendOhoo\":0,\"BossRaidIndex\":12,\"RemainHitPoint\":0,\"HitPoint\":1000,\"GetRaidCoin\":3}}", "frames 400");
+		Assert.Equal("DAMAGE : 1000(3.33%)", Game.Label("UIBossRaidResult/ResultFriend/Damage/Text"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -123,11 +123,37 @@ public class BossRaidTest
 	public void AnotherAttackOnMyBossAsksForOhoo()
 	{
 		LoginToVillage(6, 3000);
-		Game.Run("click BossListBtn VillageBtnClick", List(1, 0, 3000, 15000), "frames 30", "click UIBossRaid/UIBossRaidListItem/battleBtn");
+		Game.Run("click BossListBtn VillageBtnClick", List(1, 0, 3000, 150000), "frames 30", "click UIBossRaid/UIBossRaidListItem/battleBtn");
 		Assert.Equal(LangData.Get("Text_782"), Game.Label("UIPopup/Label2"));
 		Assert.Equal("1", Game.Label("UIPopup/purchase/Count"));
 		Game.Run("click UIPopup/purchase");
-		Assert.Equal("{\"pN\":\"hitbossraid\",\"arg\":[77,77,11,6150]}", Game.LastEmit());
+		Assert.InRange(SentDamage(), 1, 150000);
+	}
+
+	// The damage of the last hitbossraid ([account, owner, boss, damage]) to my boss.
+	static int SentDamage()
+	{
+		Assert.StartsWith("{\"pN\":\"hitbossraid\",\"arg\":[77,77,11,", Game.LastEmit());
+		return int.Parse(Game.LastEmit().Split(',').Last().TrimEnd(']', '}'));
+	}
+
+	// The attack fights the raid by the battle's rules (defence, element, crit, skills, the boss's pattern), not by Attack alone:
+	// four Wind heroes (mob 3) at level 8 have more Attack than four Water heroes (mob 1) at level 5, but the boss (mob 6) is Fire,
+	// which Water hits harder and Wind softer (MobPropertyData), so the Water deck sends more damage.
+	[Fact]
+	public void TheAttackSendsWhatTheDeckDealsByTheBattleRules()
+	{
+		int wind = RaidDamage(3, 8);
+		Assert.InRange(RaidDamage(1, 5), wind + 1, 149999);
+	}
+
+	// Four heroes of one mob and level in team 0 attack my boss (150000 of 200000 HP left).
+	static int RaidDamage(int mob, int level)
+	{
+		Game.ToVillage(77, 12, 5000, 100, Game.Fighter + Game.Pieces(2), Game.HeroList(Enumerable.Range(1000, 4).Select(id => Game.Hero(id, mob, level)), Game.Team(0, 1000, 1000, 1001, 1002, 1003)),
+			Game.TownState(6, 3000), "frames 30");
+		Game.Run("click BossListBtn VillageBtnClick", List(0, 0, 3000, 150000), "frames 30", "click UIBossRaid/UIBossRaidListItem/battleBtn");
+		return SentDamage();
 	}
 
 	// Every boss raid answer with e not 0 shows the server's error in the game's popup.

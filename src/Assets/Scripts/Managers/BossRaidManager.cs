@@ -39,11 +39,12 @@ public class BossRaidManager : MonoBehaviour
 		CFunc.eGameMode = EUtil.GameMode.OutGame;
 	}
 
-	// 전투 덱 영웅들의 공격량을 보스에게 준다.
+	// 전투 덱 영웅들과 보스를 더미로 세워(Body.DummySetup) 전투의 규칙대로 레이드 동안 싸우게 하고, 보스가 잃은 HP를 준다.
 	public void BeforeProcessBossRaid(UserManager.BossRaidInfo info)
 	{
 		int deck = CFunc.GetOption().BattleDeck;
-		float hitPoint = 0f;
+		var masterInfo = MasterData.I.GetMasterInfo(SingletonMono<Managers>.I.UserInfo.SelectMasterIndex);
+		List<Body> heroes = new List<Body>();
 		for (int team = 0; team < 3; ++team)
 		{
 			for (int slot = 0; slot < 4; ++slot)
@@ -51,12 +52,61 @@ public class BossRaidManager : MonoBehaviour
 				UserManager.HeroInfo hero = SingletonMono<Managers>.I.UserInfo.GetHero(deck, team, slot);
 				if (hero == null)
 					continue;
-				MobData.MobInfo? mobInfo = MobData.I.GetMobInfo(hero.MobIndex, hero.MobLevel);
+				List<int> buffs;
+				MobData.MobInfo? mobInfo = SingletonMono<Managers>.I.Mob.GetSettingMobInfo(deck, team, true, hero, SingletonMono<Managers>.I.UserInfo.GetLeaderHero(deck, team).LeaderSkillIndex, masterInfo.Value, SingletonMono<Managers>.I.UserInfo.Inventory, PartyData.I.GetPassiveListInParty(deck, team, true), out buffs);
 				if (mobInfo.HasValue)
-					hitPoint += mobInfo.Value.Attack * mobInfo.Value.AttackCnt * RaidAttackCount;
+					heroes.Add(DummyBody(mobInfo.Value, (EUtil.MobSlot)(slot + 1), hero.MobLevel, true, buffs));	// 팀 안의 자리 : DummySetup의 자리 보너스
 			}
 		}
-		SingletonMono<Managers>.I.Web.SendHitBossRaid(info.AccountID, info.Index, Mathf.Min(hitPoint, info.BossRemainHP));
+		Body boss = DummyBody(MobData.I.GetMobInfo(info.BossMobIndex, info.Level).Value, EUtil.MobSlot.THIRTEEN, info.Level, false, null);
+		boss.Stat.SetDefaultHp(info.BossTotalHP);
+		boss.Stat.SetCurrentHp(info.BossRemainHP);
+		boss.IsBoss = true;
+		List<Body> bosses = new List<Body> { boss };
+
+		// 영웅마다 RaidAttackCount 번 행동하고(한 차례는 PlayTime / RaidAttackCount 초), 보스는 PatternTime 마다 살아 있는 영웅 모두를 공격한다.
+		for (int turn = 0; turn < RaidAttackCount && !boss.IsBeforeDie; ++turn)
+		{
+			for (int i = 0; i < heroes.Count && !boss.IsBeforeDie; ++i)
+			{
+				if (!heroes[i].IsBeforeDie)
+					DummyAction(heroes[i], heroes.FindAll(b => !b.IsBeforeDie), bosses);
+			}
+			if ((int)((turn + 1) * PlayTime / RaidAttackCount / PatternTime) > (int)(turn * PlayTime / RaidAttackCount / PatternTime))
+				DummyAction(boss, bosses, heroes.FindAll(b => !b.IsBeforeDie));
+			heroes.ForEach(b => SingletonMono<Managers>.I.Mob.BuffTurnApply(b, true));
+			SingletonMono<Managers>.I.Mob.BuffTurnApply(boss, true);
+		}
+		heroes.ForEach(b => Destroy(b.gameObject));
+		Destroy(boss.gameObject);
+		SingletonMono<Managers>.I.Web.SendHitBossRaid(info.AccountID, info.Index, info.BossRemainHP - boss.Stat.BeforeHP);
+	}
+
+	Body DummyBody(MobData.MobInfo mobInfo, EUtil.MobSlot eNum, int level, bool isHero, List<int> buffs)
+	{
+		Body body = ((GameObject)Instantiate(Resources.Load("Mob/" + mobInfo.imageName, typeof(GameObject)))).GetComponent<Body>();
+		body.DummySetup(eNum, mobInfo, level, isHero, buffs);
+		return body;
+	}
+
+	// 더미의 한 행동 : 전투 AI처럼 스킬, 공격, 방어를 정해 대상을 찾고 데미지와 공격 버프를 준다. 보스의 패턴은 일반 공격으로 모두를.
+	void DummyAction(Body attacker, List<Body> friends, List<Body> enemies)
+	{
+		BattleManager battle = SingletonMono<Managers>.I.Battle;
+		attacker.SkillMode = attacker.IsBoss ? EUtil.SkillModeType.None : battle.GetSkillModeType(attacker, true);
+		EUtil.EMobState state = attacker.SkillMode != EUtil.SkillModeType.None ? EUtil.EMobState.Skill : attacker.IsBoss ? EUtil.EMobState.Attack : battle.GetAttackTypeEMobState(attacker, true);
+		EUtil.TargetType targetType = battle.GetSkillTargetType(attacker.SkillMode, attacker);
+		bool isEnemy = targetType >= EUtil.TargetType.EnemyTarget && targetType <= EUtil.TargetType.TargetNearEnemy;
+		attacker.TargetList.Clear();
+		if (state != EUtil.EMobState.Defense)
+			battle.SetTargetFindRandom(attacker, isEnemy ? enemies : friends, attacker.IsBoss ? enemies.Count : battle.GetTargetCnt(attacker, attacker.SkillMode), isEnemy, attacker.SkillMode, false, true);
+		attacker.TargetList.ForEach(target => battle.SetBeforeDamage(attacker, target));
+		if (attacker.MakeActionCommand(state, true).attackBuffApply)
+			attacker.TargetList.ForEach(target => target.SetBuffHit(attacker, false, true));
+		if (state == EUtil.EMobState.Skill)
+			attacker.Cal.RestSetSkillPoint(attacker.SkillMode);
+		else
+			attacker.Cal.SetPlusSkillPoint(state == EUtil.EMobState.Attack ? attacker.Stat.MyData.GetMagicPointOnAttack : attacker.Stat.MyData.GetMagicPointOnDefence);
 	}
 
 	// 서버가 데미지를 받았으면 보스 맵으로
