@@ -4,7 +4,8 @@ using System.Collections.Generic;
 // 보스 레이드 : 입장 때 줄 데미지를 서버에 보내고(BeforeProcessBossRaid), 답을 받으면 보스 맵에서 전투를 보여준 뒤(StartBossRaid ~ EndPlayBossRaid) 결과를 띄운다.
 public class BossRaidManager : MonoBehaviour
 {
-	const int RaidAttackCount = 10;		// 한 레이드에서 영웅마다 공격하는 횟수
+	// 레이드의 상수들은 어느 파일에도 없어 정한 값이다.
+	const int RaidAttackCount = 10;		// 한 레이드에서 영웅마다 행동하는 횟수 (BeforeProcessBossRaid의 더미 전투)
 	const float PlayTime = 30f;			// 전투 시간(초), 지나면 보스가 도망간다.
 	const float PatternTime = 8f;		// 보스 패턴 공격 간격(초)
 
