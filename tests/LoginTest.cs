@@ -76,6 +76,16 @@ public class LoginTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A player not yet placed in a league (LeagueIndex and LeagueRank -1) is put in league 0 and goes on: the heroes are asked and the Village shows.
+	[Fact]
+	public void UnplacedPlayerReachesTheVillage()
+	{
+		Game.ToVillage(1001, 1, 100, 0, "LeagueIndex:-1,LeagueRank:-1");
+		Assert.Contains(SocketIO.SocketIOComponent.Emitted, x => x.data.ToString() == "{\"pN\":\"herolist\",\"arg\":[1001]}");
+		Assert.Equal("Village", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// A refused ID/password login shows the server's error in the popup, and the start button may be pressed again.
 	[Fact]
 	public void RefusedLoginShowsTheErrorPopupAndAllowsAnotherTry()
