@@ -30,7 +30,7 @@ public class ShopTest
 		Game.Run("click UIShop/Tab3", "frames 30");
 		Assert.Equal("영웅 뽑기", Game.Label("Grid/4/Right/Name"));
 		Assert.Equal("100", Game.Label("Grid/4/Right/BuyBtn/Price"));
-		Assert.Equal("5,000", Game.Label("Grid/5/Right/BuyBtn/Price"));
+		Assert.Equal(LangData.Get("Text_846"), Game.Label("Grid/5/Right/BuyBtn/Price"));
 		Game.Run("click UIShop/Tab5", "frames 30", "click Grid/3/Right/BuyBtn", "frames 5");
 		Assert.Equal("[33FF99]골드 10000\n[FFFFFF]구매하시겠습니까?", Game.Label("UIPopup/Label2"));
 		Assert.Equal("50", Game.Label("UIPopup/gPurchase/Count"));
