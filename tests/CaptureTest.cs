@@ -62,4 +62,22 @@ public class CaptureTest
 		Assert.False(Managers.I.Battle.IsHeroTurnCheck);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
+
+	// After a won dungeon (its end camera sets the camera flag) and the result's village button, a capture thrown at the weakened dragon of the next dungeon plays its camera.
+	[Fact]
+	public void CaptureThrowsInADungeonAfterAWonDungeon()
+	{
+		EnterBattle(false);
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 1000");
+		Assert.StartsWith("{\"pN\":\"dungeonclear\"", Game.LastEmit());
+		Game.Run("server dungeonclear {\"e\":0,\"ClearInfo\":[{\"ChapterIndex\":0,\"DungeonIndex\":1,\"CurrentGold\":5200,\"ClearGold\":200,\"ClearLevel\":3,\"ClearChapterIndex\":0,"
+			+ "\"ClearDungeonIndex\":1,\"DungeonRotateClearIndex\":0,\"DungeonRotateClearCount\":0,\"CurrentMasterSkillPoint\":3,\"IsAllDungeonClear\":0,\"IsOpenBoss\":0,\"IsOpenNextChapter\":0,"
+			+ "\"GetMobGold\":50,\"IsEventGold\":0,\"IsEventExp\":0}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":360,\"IsLevelUp\":0,\"AddExp\":60}],\"RewardList\":[],\"ChangeList\":[]}", "frames 120",
+			"click UIResult/Bottom/villageBtn", "frames 5", "server findbossraid {\"e\":0,\"BossMobIndex\":-1,\"BossLevel\":0}", "frames 200",
+			"click DungeonBtn VillageBtnClick", "frames 30", "click UIDungeon/pPanel/0", "frames 30", "click UIDungeonDetail/pPanel/1", "frames 30", "click item0", "frames 5", "click StartBtn", "frames 5",
+			"server startcontent {\"e\":0,\"ActionPoint\":40,\"ContentType\":1,\"CurrentMasterSkillPoint\":3,\"HelpItem\":0,\"CurrentGold\":5190,\"CurrentOhoo\":100}", "frames 390",
+			"click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 60", Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 2");
+		Assert.Equal(2, Managers.I.UserInfo.HuntCount);
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
 }

@@ -151,4 +151,15 @@ public class ItemTest
 		Assert.Equal("[FFB400]회피 +2%", Game.Label("UIItemEffect/info/2"));
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
+
+	// A worn sticker's accuracy and avoid options (+2% each) add 2 to those stats, as its preview shows them; only HP, attack and defence are scaled.
+	[Fact]
+	public void AccuracyAndAvoidOptionsAddTheirValue()
+	{
+		Game.ToVillage(77, 12, 5000, 100, "ItemList:[" + Game.Sticker(101, 1, 0, 1, 1, 6, -1, 7) + "]", Game.HeroList(new[] { Game.Hero(501, 1, 5, 77, item: 101) }));
+		Game.Run("click TraningBtn VillageBtnClick", "frames 5", "click UIDeckSetting/Team1/Team1Btn OnButtonClick", "frames 5",
+			"click UICardList/CardPanel/UIScrollView2ItemIndex:0/Slot0/501", "frames 5", "click UICardInfos/Top/Items/Equip1", "frames 5");
+		Assert.Equal("7%", Game.Label("UIItemList/Top/heroInfo/666"));
+		Assert.Equal("97%", Game.Label("UIItemList/Top/heroInfo/777"));
+	}
 }

@@ -217,7 +217,6 @@ public class StageManager : MonoBehaviour
 					}
 				}
 				obj.animation.Play();
-				CFunc.isCameraAni = true;
 			}
 		}
 		else if(eType == EUtil.MapType.BossRaid)
@@ -233,8 +232,9 @@ public class StageManager : MonoBehaviour
 				}
 			}
 			obj.animation.Play();
-			CFunc.isCameraAni = true;
 		}
+		
+		CFunc.isCameraAni = true;
 
 		DataLoading();
 		UISetting();

@@ -428,7 +428,7 @@ public static class CFunc
 			{
 				if (a.StatCategory != ability)
 					continue;
-				add += a.AddType == EUtil.ItemAddType.PercentInc ? HeroStat(hero, (EUtil.AttributeType)ability) * a.AddValue / 100f : a.AddValue;
+				add += a.AddType == EUtil.ItemAddType.PercentInc && ability <= EUtil.ItemAbility.Defence ? HeroStat(hero, (EUtil.AttributeType)ability) * a.AddValue / 100f : a.AddValue;
 			}
 		}
 		return add;

@@ -146,6 +146,7 @@ public class MapManager : MonoBehaviour
 		Managers.I.Mob.AddEnemyGaugeBar();
 		Managers.I.Mob.ReSettingHeroBattle(true);
 		Managers.I.Battle.IsHeroTurnCheck = true;
+		CFunc.isCameraAni = false; // 씬을 열 때(StageManager.NStart)나 지난 승리에서 켠 카메라 연출 표시: 던전은 시작 카메라 없이 전투에 들어간다
 		CFunc.eGameMode = EUtil.GameMode.Battle;
 	}
 
