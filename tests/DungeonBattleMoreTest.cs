@@ -110,4 +110,20 @@ public class DungeonBattleMoreTest
 		Assert.Equal(1, Managers.I.UserInfo.CurrentMasterSkillPoint);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
+
+	// The gold that the fallen enemies drop and the card of the caught dragon (the third throw) rise to the top HUD's counters.
+	[Fact]
+	public void DroppedGoldAndCaughtCardsReachTheCounters()
+	{
+		LoginToVillage();
+		EnterBattle("item0", 2);
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 500", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
+		Assert.Equal(40, Managers.I.Battle.PlayGold);
+		Assert.Equal("40", Game.Label("TopHUD/goldbtn/Label"));
+		for (int i = 0; i < 3; i++) Game.Run("click HeroBtns/capturebtn CaptureClick", "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90");
+		Game.Run("frames 30");
+		Assert.Single(Managers.I.Mob.NowBattleDropHero);
+		Assert.Equal("1", CFunc.GetHUDC().GetTopHUD("mobbtn").transform.FindChild("Label").GetComponent<UILabel>().text);
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
 }

@@ -32,6 +32,11 @@ public class UIMoney : MonoBehaviour
 		fTime += Time.deltaTime;
 		transform.localPosition += new Vector3(0f, fRiseSpeed * Time.deltaTime, 0f);
 		if (fTime >= fLifeTime)
+		{
+			// 다 떠오르면 상단 HUD의 골드(카드) 수에 닿는다
+			if (this is UICard) CFunc.GetHUDC().CardEffectStart(); else CFunc.GetHUDC().GoldEffectStart();
+			CFunc.GetHUDC().SettingBattleZoneUI();
 			Destroy(gameObject);
+		}
 	}
 }

@@ -21,6 +21,7 @@ public class CaptureTime : MonoBehaviour
         {
             // 포획한 몹은 드롭 영웅이 되고 전장에서 빠진다.
             SingletonMono<Managers>.I.Mob.NowBattleDropHero.Add(mob);
+            CFunc.GetHUDC().SetCard(mob.gameObject);
             SingletonMono<Managers>.I.Mob.DeleteHpMark(mob.name);
             mob.SetDie(null, false, EUtil.DieState.CommonDie);
         }
