@@ -141,4 +141,18 @@ public class PvpMoreTest
 		Assert.Equal(3, Managers.I.UserInfo.LeagueRanking);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
+
+	// Two duels in a row: after a live duel (the rival gave up) the tournament battle's map opens and its first round starts, with no error.
+	[Fact]
+	public void ATournamentAfterALiveDuel()
+	{
+		LiveDuel();
+		Game.Run("server pvpgiveup {\"e\":0,\"AccountID\":22}", "server endpvp {\"e\":0,\"EndInfo\":{\"WinAccountID\":7,\"IsSeasonEnd\":0,\"DuelCoin\":40,\"WinningStreak\":3,\"DuelScore\":1270,"
+			+ "\"Ranking\":40,\"GetDuelScore\":20,\"BonusDuelScore\":0,\"WinningStreakBonus\":0,\"GetDuelCoin\":3,\"IsDoubleGame\":0,\"MyPvPCount\":2,\"OtherPvPCount\":3,\"CreateTime\":\"10001\"}}",
+			"frames 120", "click UIPvpResult/ExitBtn", "frames 200");
+		Game.Run("click Myherobtn VillageBtnClick", "frames 5", "click Slot0/1", "frames 5", "click GetBtn", "frames 5", "click UIHeroBookDungeon/BackBtn", "frames 5",
+			"click UITournament/pPanel/1", "frames 5", "click UIRankingList/pPanel/1/startbtn", "frames 5", "click UIBattleReady/StartBtn", "frames 300");
+		Assert.Equal(("BattleZone_01", EUtil.GameMode.Battle), (UnityEngine.Application.loadedLevelName, CFunc.eGameMode));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
 }

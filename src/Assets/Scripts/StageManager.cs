@@ -169,6 +169,7 @@ public class StageManager : MonoBehaviour
 		System.GC.WaitForPendingFinalizers();
 		Resources.UnloadUnusedAssets();
 		SingletonMono<Managers>.I.Map.ResetLoad();
+		SingletonMono<Managers>.I.Mob.IsRivalSpawn = false;	// 지난 대전의 상대 소환 표시: 새 맵의 상대가 소환될 때까지 라운드를 시작하지 않는다
 		
 		if(!szName.Equals("LoobyLogin"))
 		{
