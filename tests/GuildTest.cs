@@ -160,7 +160,7 @@ public class GuildTest
 			Game.Label("UIGuildBattleInfo/List/1"));
 		Game.Run("click UIGuildBattleInfo/EnemyGuildInfo", "frames 2");
 		Assert.Equal("Lv.3 Tigers (3/20)", Game.Label("UIGuildBattleInfo/Title"));
-		Assert.Equal("Lv.14 Ivan", Game.Label("UIGuildBattleInfo/List/1"));
+		Assert.Equal("No.2 " + LangData.Get("Text_307"), Game.Label("UIGuildBattleInfo/List/1")); // Ivan, hidden (no defence lost) as in the lobby
 		// The server starts the attack on Ivan: the game asks for his deck; a login elsewhere kicks the player out.
 		Game.Run("server startattackguild {\"e\":0,\"result\":[{\"TargetAccountID\":31}]}");
 		Assert.Equal("{\"pN\":\"otherdeckinfo\",\"arg\":[7,31,5,0]}", Game.LastEmit());

@@ -58,7 +58,14 @@ public class UIGuildBattleInfo : MonoBehaviour
 			GuildManager.GuildInfo info = tab == Tab.MyGuildInfo ? guild.MyGuild : guild.EnemyGuild;
 			transform.FindChild("Title").GetComponent<UILabel>().text = string.Format("Lv.{0} {1} ({2}/{3})", info.Level, info.Name, info.CurrentUser, info.MaxUser);
 			for (int i = 0; i < info._guildUsers.Count; i++)
-				AddLine(list, i, string.Format("Lv.{0} {1}", info._guildUsers[i].Level, info._guildUsers[i].NickName));
+			{
+				GuildManager.GuildUserInfo gui = info._guildUsers[i];
+				// 가려진 상대 길드원은 로비(UIGuildBattle)처럼 번호로만 보인다
+				if (tab == Tab.EnemyGuildInfo && gui.BattleInfo.IsBlind())
+					AddLine(list, i, string.Format("No.{0} {1}", gui.BattleInfo.BlindIndex + 1, LangData.Get("Text_307")));
+				else
+					AddLine(list, i, string.Format("Lv.{0} {1}", gui.Level, gui.NickName));
+			}
 		}
 	}
 
