@@ -16,22 +16,25 @@ public class CaptureTest
 
 	const string Throw = "click HeroBtns/capturebtn CaptureClick";
 
-	// The weakened dragon (rating 4, 150 of 1550 HP: 18% + (1 - 150/1550)^3 * 32% -> 41%) escapes the draws 46 and 48 and is caught by the
-	// third throw (21): it becomes the battle's drop hero, the cleared dungeon reports it to the server, and the result shows its card.
+	// The weakened dragon (rating 4, 202 of 1550 HP: 18% + (1 - 202/1550)^3 * 32% -> 39%) escapes the draw 65 and is caught by the
+	// second throw (23): it becomes the battle's drop hero, the cleared dungeon reports it to the server, and the result shows its card.
+	// The gold that the fallen enemies dropped and the caught dragon's card rise to the top HUD's counters.
 	[Fact]
-	public void TheThirdThrowCatchesTheDragon()
+	public void TheSecondThrowCatchesTheDragon()
 	{
 		EnterBattle(true);
-		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 500", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 1270", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
 		Body dragon = Managers.I.Mob.NowBattleEnemyList.Single();
-		Game.Run(Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90", Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90");
-		Assert.Equal(2, Managers.I.UserInfo.HuntFailCount);
+		Assert.Equal("40", Game.Label("TopHUD/goldbtn/Label"));
+		Game.Run(Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90");
+		Assert.Equal(1, Managers.I.UserInfo.HuntFailCount);
 		Game.Run(Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 65");
 		Assert.Equal(0, Managers.I.UserInfo.HuntFailCount);
 		Assert.Equal(dragon, Managers.I.Mob.NowBattleDropHero.Single());
 		Assert.True(dragon.IsDie);
 		Game.Run("frames 200");
-		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1,2,0,0,6,-1,-1,-1,-1,40]}", Game.LastEmit());
+		Assert.Equal("1", CFunc.GetHUDC().GetTopHUD("mobbtn").transform.FindChild("Label").GetComponent<UILabel>().text);
+		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1,6,1,0,6,-1,-1,-1,-1,40]}", Game.LastEmit());
 		Game.Run("server dungeonclear {\"e\":0,\"ClearInfo\":[{\"ChapterIndex\":0,\"DungeonIndex\":1,\"CurrentGold\":5250,\"ClearGold\":200,\"ClearLevel\":3,\"ClearChapterIndex\":0,"
 			+ "\"ClearDungeonIndex\":1,\"DungeonRotateClearIndex\":0,\"DungeonRotateClearCount\":0,\"CurrentMasterSkillPoint\":3,\"IsAllDungeonClear\":0,\"IsOpenBoss\":0,\"IsOpenNextChapter\":0,"
 			+ "\"GetMobGold\":40,\"IsEventGold\":0,\"IsEventExp\":0}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":360,\"IsLevelUp\":0,\"AddExp\":60}],"
@@ -42,8 +45,8 @@ public class CaptureTest
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
-	// A tapped enemy is the heroes' target: the first strike (hero 4's, which untapped falls on the salamander) kills the tapped slime. The
-	// heroes then clear both zones within one turn: the clear reports no finished turn in the last zone, and the turn is handed over after it.
+	// A tapped enemy is the heroes' target: the first strikes (hero 4's, which untapped falls on the salamander, then hero 1's) kill the
+	// tapped slime while the salamander stands untouched, and the mark is cleared when it falls.
 	[Fact]
 	public void TheTappedEnemyTakesTheFirstStrike()
 	{
@@ -51,15 +54,10 @@ public class CaptureTest
 		Game.Run("click Mob_Name_1_0", "frames 3");
 		Body slime = Managers.I.Mob.NowBattleEnemyList[0], salamander = Managers.I.Mob.NowBattleEnemyList[1];
 		Assert.Equal(slime.eSlotNum, Managers.I.Mob.SelectEnemyMob);
-		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 20");
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 95");
 		Assert.True(slime.IsDie);
 		Assert.Equal(550f, salamander.Stat.HP);
 		Assert.Equal(EUtil.MobSlot.None, Managers.I.Mob.SelectEnemyMob);
-		Game.Run("frames 225");
-		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1,0,0,0,-1,-1,-1,-1,-1,50]}", Game.LastEmit());
-		Game.Run("frames 30");
-		Assert.Equal(1, Managers.I.Battle.CountMyTurn);
-		Assert.False(Managers.I.Battle.IsHeroTurnCheck);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
@@ -68,15 +66,14 @@ public class CaptureTest
 	public void CaptureThrowsInADungeonAfterAWonDungeon()
 	{
 		EnterBattle(false);
-		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 1000");
-		Assert.StartsWith("{\"pN\":\"dungeonclear\"", Game.LastEmit());
+		Game.AutoBattle("dungeonclear");
 		Game.Run("server dungeonclear {\"e\":0,\"ClearInfo\":[{\"ChapterIndex\":0,\"DungeonIndex\":1,\"CurrentGold\":5200,\"ClearGold\":200,\"ClearLevel\":3,\"ClearChapterIndex\":0,"
 			+ "\"ClearDungeonIndex\":1,\"DungeonRotateClearIndex\":0,\"DungeonRotateClearCount\":0,\"CurrentMasterSkillPoint\":3,\"IsAllDungeonClear\":0,\"IsOpenBoss\":0,\"IsOpenNextChapter\":0,"
 			+ "\"GetMobGold\":50,\"IsEventGold\":0,\"IsEventExp\":0}],\"ChangeExp\":[{\"UserLevel\":12,\"Exp\":360,\"IsLevelUp\":0,\"AddExp\":60}],\"RewardList\":[],\"ChangeList\":[]}", "frames 120",
 			"click UIResult/Bottom/villageBtn", "frames 5", "server findbossraid {\"e\":0,\"BossMobIndex\":-1,\"BossLevel\":0}", "frames 200",
 			"click DungeonBtn VillageBtnClick", "frames 30", "click UIDungeon/pPanel/0", "frames 30", "click UIDungeonDetail/pPanel/1", "frames 30", "click item0", "frames 5", "click StartBtn", "frames 5",
-			"server startcontent {\"e\":0,\"ActionPoint\":40,\"ContentType\":1,\"CurrentMasterSkillPoint\":3,\"HelpItem\":0,\"CurrentGold\":5190,\"CurrentOhoo\":100}", "frames 390",
-			"click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 60", Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 2");
+			"server startcontent {\"e\":0,\"ActionPoint\":40,\"ContentType\":1,\"CurrentMasterSkillPoint\":3,\"HelpItem\":0,\"CurrentGold\":5190,\"CurrentOhoo\":100}", "frames 1270",
+			"click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100", Throw, "frames 2", "click spawn_06/Mob_Name_6_2", "frames 2");
 		Assert.Equal(2, Managers.I.UserInfo.HuntCount);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}

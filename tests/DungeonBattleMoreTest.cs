@@ -33,10 +33,10 @@ public class DungeonBattleMoreTest
 		Assert.Equal("Capture_3", Host.Find("HeroBtns/capturebtn/num").GetComponent<UISprite>().spriteName);
 		UIButton capture = Host.Find("HeroBtns/capturebtn").GetComponent<UIButton>();
 		Assert.False(capture.isEnabled);
-		// auto for the first turns, off in the enemies' turn: the heroes' next turn waits with the dragon at 150 of 1550 HP
-		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 500", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
+		// auto for the first turns, off in the enemies' turn: the heroes' next turn waits with the dragon at 202 of 1550 HP
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 1270", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
 		Body dragon = Managers.I.Mob.NowBattleEnemyList.Single();
-		Assert.Equal(("Mob_Name_6_2", 150f, 1550f), (dragon.name, dragon.Stat.HP, dragon.Stat.MaxHP));
+		Assert.Equal(("Mob_Name_6_2", 202f, 1550f), (dragon.name, dragon.Stat.HP, dragon.Stat.MaxHP));
 		Assert.True(capture.isEnabled);
 		Game.Run("click HeroBtns/capturebtn CaptureClick", "frames 2");
 		Assert.True(CFunc.isCaptureMode);
@@ -44,7 +44,7 @@ public class DungeonBattleMoreTest
 		Game.Run("click spawn_06/Mob_Name_6_2", "frames 2");
 		Assert.Equal(dragon, Managers.I.Mob.CheckClickMob);
 		Assert.Equal("Capture_2", Host.Find("HeroBtns/capturebtn/num").GetComponent<UISprite>().spriteName);
-		// rating 4: 18% + (1 - 150/1550)^3 * 32% -> 41%, the throw drew 46: it fails, the dragon fights on and the button offers the next throw
+		// rating 4: 18% + (1 - 202/1550)^3 * 32% -> 39%, the throw drew 65: it fails, the dragon fights on and the button offers the next throw
 		Game.Run("frames 90");
 		Assert.Equal(1, Managers.I.UserInfo.HuntFailCount);
 		Assert.False(dragon.IsDie);
@@ -108,22 +108,6 @@ public class DungeonBattleMoreTest
 		Assert.Contains("{\"pN\":\"giveup_dungeon\",\"arg\":[77,1]}", SocketIO.SocketIOComponent.Emitted.Select(x => x.data.ToString()));
 		Game.Run("server giveup_dungeon {\"e\":0,\"CurrentMasterSkillPoint\":1}", "frames 2");
 		Assert.Equal(1, Managers.I.UserInfo.CurrentMasterSkillPoint);
-		Assert.Empty(UnityEngine.Engine.Exceptions);
-	}
-
-	// The gold that the fallen enemies drop and the card of the caught dragon (the third throw) rise to the top HUD's counters.
-	[Fact]
-	public void DroppedGoldAndCaughtCardsReachTheCounters()
-	{
-		LoginToVillage();
-		EnterBattle("item0", 2);
-		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 500", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 100");
-		Assert.Equal(40, Managers.I.Battle.PlayGold);
-		Assert.Equal("40", Game.Label("TopHUD/goldbtn/Label"));
-		for (int i = 0; i < 3; i++) Game.Run("click HeroBtns/capturebtn CaptureClick", "frames 2", "click spawn_06/Mob_Name_6_2", "frames 90");
-		Game.Run("frames 30");
-		Assert.Single(Managers.I.Mob.NowBattleDropHero);
-		Assert.Equal("1", CFunc.GetHUDC().GetTopHUD("mobbtn").transform.FindChild("Label").GetComponent<UILabel>().text);
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 }

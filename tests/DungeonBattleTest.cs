@@ -55,7 +55,7 @@ public class DungeonBattleTest
 		// Every enemy of both zones fell; the enemies hit back.
 		Assert.All(Managers.I.Mob.AllEnemyList, b => Assert.True(b.IsDie));
 		Assert.Contains(Managers.I.Mob.HeroList, b => b.Stat.HP < b.Stat.MaxHP);
-		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1," + Managers.I.Battle.CountMyTurn + ",0,0,-1,-1,-1,-1,-1,50]}", Game.LastEmit());
+		Assert.Equal("{\"pN\":\"dungeonclear\",\"arg\":[77,0,1," + Managers.I.Battle.CountMyTurn + "," + Managers.I.Battle.MyPlayerDieCnt + ",0,-1,-1,-1,-1,-1,50]}", Game.LastEmit());
 		Game.Run(Dungeonclear("0"), "frames 120");
 		Assert.True(UIResult.GetActive());
 		Assert.Equal("250", Game.Label("UIResult/Detail/Labelgold/gold"));

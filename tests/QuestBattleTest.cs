@@ -18,7 +18,7 @@ public class QuestBattleTest
 	public void QuestBattleRunsThroughItsThreeZonesToItsReward()
 	{
 		ToVillage();
-		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 1500");
+		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 2400");
 		Assert.Equal(MapData.I.GetMapZoneCount(11), Managers.I.Map.NowFightZoneIndx);
 		Assert.Empty(Managers.I.Mob.NowBattleEnemyList);
 		Assert.Equal("{\"pN\":\"questclear\",\"arg\":[77,1," + Managers.I.Battle.PlayGold + "]}", Game.LastEmit());
@@ -67,7 +67,7 @@ public class QuestBattleTest
 	public void LostQuestBattleIsNotReported()
 	{
 		ToVillage(1, 1);
-		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 1500");
+		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 2400");
 		Assert.All(Managers.I.Mob.HeroList, b => Assert.True(b.IsDie));
 		Assert.Equal("gameover_text_Lose", Host.Find("UIResult/rImg").GetComponent<UISprite>().spriteName);
 		Game.Run("click UIResult/Bottom/exitBtn", "frames 60", Game.TownState(), "frames 120");

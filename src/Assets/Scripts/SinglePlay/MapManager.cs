@@ -135,7 +135,7 @@ public class MapManager : MonoBehaviour
 		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon || !Managers.I.Mob.MyPlayer) return;
 		if (CFunc.eGameMode == EUtil.GameMode.Battle && Managers.I.Battle.CurrnetRound == _NowFightZoneIndx && !CFunc.CheckZoneClear())
 			CFunc.eGameMode = EUtil.GameMode.Run;
-		if (CFunc.eGameMode != EUtil.GameMode.Run) return;
+		if (CFunc.eGameMode != EUtil.GameMode.Run || Managers.I.Mob.HeroList.Exists(hero => hero && !hero.AnimCtrl.ReadyCheck())) return; // 달리는 동안 영웅들의 행동(스킬)이 끝난다.
 		_NowFightZoneIndx = Managers.I.Battle.CurrnetRound + 1;
 		if (_NowFightZoneIndx >= MaxOneZoneIndex * _mapFightZoneSettingIndex) // 다음 그라운드의 지역들: 그 몬스터를 소환
 			EnemyMonsterSetting(++_mapFightZoneSettingIndex);
