@@ -77,4 +77,24 @@ public class QuestBattleTest
 		Assert.Equal(1, Managers.I.UserInfo.QuestNum);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Quest 2 (DungeonMaster: an AI battle on map 11) runs to the map's first zone as a dungeon does and is fought there by itself, the team's two heroes against
+	// the zone's foes; outside a dungeon that zone is the whole battle, so its end asks the server to clear the quest and the answer shows the won result.
+	// A quest's result offers only its exit: its main button (to LobbyMain, where UIMyInfo opens) stays hidden after a quest battle.
+	[Fact]
+	public void MasterQuestBattleIsFoughtToItsResult()
+	{
+		ToVillage(2);
+		Game.Run("click Village/Quests/2", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 600");
+		Assert.Equal(2, Managers.I.Mob.HeroList.Count);
+		Assert.Equal(1, Managers.I.Map.NowFightZoneIndx);
+		Assert.Empty(Managers.I.Mob.NowBattleEnemyList);
+		Assert.Equal("{\"pN\":\"questclear\",\"arg\":[77,2," + Managers.I.Battle.PlayGold + "]}", Game.LastEmit());
+		Game.Run("server questclear {\"e\":0,\"CurrentGold\":12365,\"GetMobGold\":20}", "frames 300");
+		Assert.Equal("gameover_text_win", Host.Find("UIResult/rImg").GetComponent<UISprite>().spriteName);
+		Assert.Equal("20", Game.Label("UIResult/Detail/Labelgold/gold"));
+		Assert.True(Host.Find("UIResult/Bottom/exitBtn").activeSelf);
+		Assert.False(Host.Find("UIResult/Bottom").transform.Find("mainBtn").gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -132,7 +132,7 @@ public class MapManager : MonoBehaviour
 			Managers.I.Battle.RestartPvpTimer();
 			CFunc.eGameMode = EUtil.GameMode.Battle;
 		}
-		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon || !Managers.I.Mob.MyPlayer) return;
+		if (currentMapType != EUtil.MapType.BattleZone || Managers.I.Battle.MainBattleType != EUtil.BattleType.Dungeon && Managers.I.Battle.MainBattleType != EUtil.BattleType.AI || !Managers.I.Mob.MyPlayer) return;
 		if (CFunc.eGameMode == EUtil.GameMode.Battle && Managers.I.Battle.CurrnetRound == _NowFightZoneIndx && !CFunc.CheckZoneClear())
 			CFunc.eGameMode = EUtil.GameMode.Run;
 		if (CFunc.eGameMode != EUtil.GameMode.Run || Managers.I.Mob.HeroList.Exists(hero => hero && !hero.AnimCtrl.ReadyCheck())) return; // 달리는 동안 영웅들의 행동(스킬)이 끝난다.
