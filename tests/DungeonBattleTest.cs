@@ -66,6 +66,20 @@ public class DungeonBattleTest
 		Assert.Empty(UnityEngine.Engine.Exceptions);
 	}
 
+	// A weaker deck (mobs 3, 4 and 6 at levels 7, 7 and 9): the hero turn ends once the hero dragon's skill, repeated four times, has played,
+	// so no pass of it cuts off an enemy's skill, every enemy turn ends, and the battle goes on to its end and asks the server to clear the dungeon.
+	[Fact]
+	public void ARepeatedSkillLetsTheEnemyTurnEnd()
+	{
+		Game.ToVillage(77, 9, 5000, 100, Game.Fighter + "dungeoninfo:[" + Game.Dungeon(0, 3) + "," + Game.Dungeon(1, 0) + "]",
+			Game.HeroList(new[] { Game.Hero(1000, 3, 7), Game.Hero(1001, 4, 7), Game.Hero(1002, 6, 9) }, Game.Team(0, 1000, 1000, 1001, 1002)));
+		OpenDungeon(1);
+		Game.Run("click StartBtn", "frames 5", Startcontent);
+		Game.AutoBattle("dungeonclear");
+		Assert.Contains("\"pN\":\"dungeonclear\"", Game.LastEmit());
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
 	// A dungeon cleared with three stars can be cleared at once with a ticket: the server's answer shows the reward.
 	[Fact]
 	public void QuickBattleShowsTheReward()

@@ -664,7 +664,7 @@ public class BattleManager : MonoBehaviour
 
 		if (Managers.I.Mob.GetHeroCount() > 0)
 		{
-			if (Managers.I.Mob.GetTurnCount(true) >= Managers.I.Mob.GetHeroCount() && CheckHeroBuff == false)
+			if (Managers.I.Mob.GetTurnCount(true) >= Managers.I.Mob.GetHeroCount() && !Managers.I.Mob.HeroList.Exists(hero => hero && !hero.AnimCtrl.ReadyCheck()) && CheckHeroBuff == false)
 			{
 				if (CFunc.isCaptureMode == true)
 				{
