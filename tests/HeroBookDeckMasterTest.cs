@@ -111,7 +111,10 @@ public class HeroBookDeckMasterTest
 		Game.Run("server selectmaster {\"e\":0,\"info\":[{\"AccountID\":7,\"SelectMasterIndex\":2}]}");
 		Assert.Equal(2, Managers.I.UserInfo.SelectMasterIndex);
 
-		Game.Run("click Master4 OnMasterSelect", "click BuyBtn");
+		// master 5's second skill shows again after master 2, who has none
+		Game.Run("click Master4 OnMasterSelect");
+		Assert.True(Host.Find("UIMasterSelect/Active/SkillSprite2").activeSelf);
+		Game.Run("click BuyBtn");
 		Assert.Equal("300", Game.Label("UIPopup/gPurchase/Count"));
 		Game.Run("click UIPopup/purchase");
 		Assert.Equal("{\"pN\":\"buymaster\",\"arg\":[7,5]}", Game.LastEmit());

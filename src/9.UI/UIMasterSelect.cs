@@ -130,6 +130,8 @@ public class UIMasterSelect : MonoBehaviour {
 		{
 			UITexture texture = transform.FindChild("Active").FindChild("SkillBox1").FindChild("Texture").GetComponent<UITexture>();
 			texture.gameObject.SetActive(true);
+			transform.FindChild("Active").FindChild("SkillBox1").FindChild("Label").gameObject.SetActive(true);
+			transform.FindChild("Active").FindChild("SkillSprite1").gameObject.SetActive(true);
 			Texture tex = (Texture) Resources.Load("Image/MasterSkill/" + mInfo.ActiveSkillIcon1, typeof(Texture));
 			texture.mainTexture = tex;
 			SkillData.SkillInfo? sInfo1 = SkillData.I.GetSkill(mInfo.ActiveSkillIndex1);
@@ -163,6 +165,8 @@ public class UIMasterSelect : MonoBehaviour {
 		{
 			UITexture texture = transform.FindChild("Active").FindChild("SkillBox2").FindChild("Texture").GetComponent<UITexture>();
 			texture.gameObject.SetActive(true);
+			transform.FindChild("Active").FindChild("SkillBox2").FindChild("Label").gameObject.SetActive(true);
+			transform.FindChild("Active").FindChild("SkillSprite2").gameObject.SetActive(true);
 			Texture tex = (Texture) Resources.Load("Image/MasterSkill/" + mInfo.ActiveSkillIcon2, typeof(Texture));
 			texture.mainTexture = tex;
 			SkillData.SkillInfo? sInfo2 = SkillData.I.GetSkill(mInfo.ActiveSkillIndex2);
