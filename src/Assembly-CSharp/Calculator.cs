@@ -66,7 +66,7 @@ public class Calculator : MonoBehaviour
 		{
 			int iran = 1;
 			int iCnt = 0;
-			int itotalCnt = iran * _owner.TargetList.Count - 1;
+			int itotalCnt = iran * CountValidTargets() - 1;
 			int count = 0;
 			while (count < iran)
 			{
@@ -480,7 +480,7 @@ public class Calculator : MonoBehaviour
 		{
 			_owner.IsAversion = true;
 		}
-		if (isMiss && SingletonMono<Managers>.I.Mob.IsHaveBuff(_owner, EUtil.BuffEffect.Reflection))
+		if (!isMiss && SingletonMono<Managers>.I.Mob.IsHaveBuff(_owner, EUtil.BuffEffect.Reflection))
 		{
 			float addValueBuff = SingletonMono<Managers>.I.Mob.GetAddValueBuff(_owner, EUtil.BuffEffect.Reflection, 0);
 			addValueBuff = Mathf.Abs(addValueBuff);
@@ -530,7 +530,7 @@ public class Calculator : MonoBehaviour
 		}
 		if (CriCheck(attacker))
 		{
-			float num4 = _owner.Stat.MyData.CriticalDamage + SingletonMono<Managers>.I.Mob.GetCriticalDamageBuffApply(attacker);
+			float num4 = attacker.Stat.MyData.CriticalDamage + SingletonMono<Managers>.I.Mob.GetCriticalDamageBuffApply(attacker);
 			num = num * num4 / 100f;
 			bCri = true;
 		}
@@ -631,7 +631,7 @@ public class Calculator : MonoBehaviour
 			}
 		}
 		float num = _owner.Stat.MyData.Avoid + SingletonMono<Managers>.I.Mob.GetAvoidBuffApply(_owner);
-		float num2 = _owner.Stat.MyData.Accuracy + SingletonMono<Managers>.I.Mob.GetAccuracyBuffApply(_owner);
+		float num2 = attacker.Stat.MyData.Accuracy + SingletonMono<Managers>.I.Mob.GetAccuracyBuffApply(attacker);
 		float num3 = num - num2;
 		float level = GetLevel(attacker);
 		float level2 = GetLevel(_owner);
@@ -649,6 +649,19 @@ public class Calculator : MonoBehaviour
 	private float GetLevel(Body body)
 	{
 		return (body.Stat.MyData.Rating - 1) * 10 + body.Stat.Level;
+	}
+
+	private int CountValidTargets()
+	{
+		int n = 0;
+		for (int i = 0; i < _owner.TargetList.Count; i++)
+		{
+			if ((bool)_owner.TargetList[i])
+			{
+				n++;
+			}
+		}
+		return n;
 	}
 
 	public void SetActionCommandDamage(Body attacker, List<float> damage, List<bool> cri, List<bool> miss)
