@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Collections;
+using System.Globalization;
 
 public class EtcData
 {
@@ -155,13 +156,13 @@ public class EtcData
 				SkillSkillPointMax = int.Parse(val);
 				break;
 			case "DefenceInc":
-				DefenceInc = float.Parse(val);
+				DefenceInc = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "AttackDefenceActiveInc":
-				AttackDefenceActiveInc = float.Parse(val);
+				AttackDefenceActiveInc = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "SkillDefenceActiveInc":
-				SkillDefenceActiveInc = float.Parse(val);
+				SkillDefenceActiveInc = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "CriPercentProperty":
 				CriPercentProperty = int.Parse(val);
@@ -170,19 +171,19 @@ public class EtcData
 				CriPercentNoneProperty = int.Parse(val);
 				break;
 			case "CriPercentDamage":
-				CriPercentDamage = float.Parse(val);
+				CriPercentDamage = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "RatingInc":
 				RatingInc = int.Parse(val);
 				break;
 			case "TurnDelayTime":
-				TurnDelayTime = float.Parse(val);
+				TurnDelayTime = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "HpPercentBossMinHpTarget":
-				HpPercentBossMinHpTarget = float.Parse(val);
+				HpPercentBossMinHpTarget = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "HpPercentNoBossMinHpTarget":
-				HpPercentNoBossMinHpTarget = float.Parse(val);
+				HpPercentNoBossMinHpTarget = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "AttackHpPointMin":
 				AttackHpPointMin = int.Parse(val);
@@ -376,7 +377,7 @@ public class EtcData
 				break;
 				
 			case "GameSpeed":
-				GameSpeed = float.Parse(val);
+				GameSpeed = float.Parse(val, CultureInfo.InvariantCulture);
 				break;
 			case "MAXCaptureCountPerBattle":
 				MAXCaptureCountPerBattle = int.Parse(val);
