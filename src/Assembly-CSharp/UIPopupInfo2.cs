@@ -6,6 +6,7 @@ public class UIPopupInfo2 : MonoBehaviour {
 	private UserManager.HeroInfo pInfo;
 	private bool isAfter = false;
 	private bool isEffecting = false;
+	private bool isInited = false;
 	private int RightMobAccountID = -1;
 
 	public Transform Before;
@@ -78,11 +79,13 @@ public class UIPopupInfo2 : MonoBehaviour {
 	
 	void Start()
 	{
-		Init();
+		if( !isInited )
+			Init();
 	}
 
 	void Init()
 	{
+		isInited = true;
 		InitString();
 
 		if(!isAfter)
