@@ -62,6 +62,7 @@ public class UIShop : MonoBehaviour
 	void OnEnable()
 	{
         s_inst = this;
+        InvokeRepeating("OnUpdateTime", 1, 1);
     }
 
 
@@ -69,7 +70,12 @@ public class UIShop : MonoBehaviour
     {
         CancelInvoke("OnUpdateTime");
         CFunc.GetHUDC().TopInfos.SetVisibleTopValue(true, true, true, false, false, false);
-        s_inst = null;
+    }
+
+    void OnDestroy()
+    {
+        if (s_inst == this)
+            s_inst = null;
     }
 
     public static bool GetActive()
@@ -94,6 +100,7 @@ public class UIShop : MonoBehaviour
         if (bActive)
         {
             go = UIShop.Inst;
+            go.gameObject.SetActive(true);
             go._tab = tab;
         }
         else
@@ -120,8 +127,6 @@ public class UIShop : MonoBehaviour
         tTop.FindChild("Label").GetComponent<UILabel>().text = string.Empty;
         scrollView = tTop.FindChild("ScrollView").GetComponent<UIPanel>();
         grid = scrollView.transform.FindChild("Grid").GetComponent<UIGrid>();
-
-        InvokeRepeating("OnUpdateTime", 1, 1);
 
         // 현재 로딩이 돌고 있다면 새로 읽기 불가.
         CFunc.Loading(true);
@@ -310,10 +315,10 @@ public class UIShop : MonoBehaviour
             }
             else if(SingletonMono<Managers>.I.ShopMgr.ShopItems[i].ResetRemainTime < 0)
             {
-                SingletonMono<Managers>.I.ShopMgr.ShopItems[i].ResetRemainTime = 0;
                 System.Nullable<ProductData.ProductDataInfo> pInfo = ProductData.GetProduct(SingletonMono<Managers>.I.ShopMgr.ShopItems[i].Index);
                 if (pInfo.HasValue && pInfo.Value.ShopCategory != EUtil.ShopTab.DuelCoin && pInfo.Value.ShopCategory != EUtil.ShopTab.RaidCoin)
                     DataUpdate(SingletonMono<Managers>.I.ShopMgr.ShopItems[i].Index);
+                SingletonMono<Managers>.I.ShopMgr.ShopItems[i].ResetRemainTime = 0;
             }
             #endregion
         }
