@@ -42,6 +42,9 @@ public class UIMsgLabel : MonoBehaviour {
     if (bActive) {
       that = UIMsgLabel.Inst;
       that.sz = sz;
+      if (that.pLabel != null) {
+        that.pLabel.text = sz;
+      }
     } else {
       that = s_inst;
       if (that) {
