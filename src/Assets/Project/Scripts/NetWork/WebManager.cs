@@ -234,7 +234,7 @@ public partial class WebManager : MonoBehaviour
                     {
                         TimeEventManager.TimeEventType type = (TimeEventManager.TimeEventType)int.Parse(EventInfo[i].GetField("EventType").ToString());
                         TimeEventManager.TimeEventContents contents = (TimeEventManager.TimeEventContents)int.Parse(EventInfo[i].GetField("ContentsIndex").ToString());
-                        float value = float.Parse(EventInfo[i].GetField("Values").ToString());
+                        float value = float.Parse(EventInfo[i].GetField("Values").ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
                         TimeEventManager.TimeEventData.ContentsValue data = new TimeEventManager.TimeEventData.ContentsValue();
                         data.contents = contents;
