@@ -237,6 +237,7 @@ public partial class WebManager : MonoBehaviour
 					if (masterinfo1 == null)
 					{
 						UnityEngine.Debug.LogError(h1.MobIndex);
+						break;
 					}
 					h1.LeaderSkillIndex = masterinfo1.Value.LeaderSkillIndex;
 					h1.Avoid = masterinfo1.Value.Avoid;
