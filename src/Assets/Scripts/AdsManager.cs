@@ -81,6 +81,7 @@ public class AdsManager : MonoBehaviour
         {
             if (AdColony.IsVideoAvailable(zoneID))
             {
+                currentZoneType = type;
                 AdColony.ShowVideoAd(zoneID);
             }            
         }
