@@ -174,7 +174,7 @@ public class UIDailyDungeonBattleReady : MonoBehaviour
 	public void CountSet()
 	{
 		UserManager.PieceDungeonInfo pieceDungeon = SingletonMono<Managers>.I.UserInfo.GetPieceDungeon(this.SelectDungeon);
-		this.tMid.FindChild("cnt").GetComponent<UILabel>().text = LangData.Get("Text_464") + " : " + pieceDungeon.JoinCount.ToString() + "/" + pieceDungeon.MaxJoinCount.ToString();
+		this.tMid.FindChild("Level").FindChild("cnt").GetComponent<UILabel>().text = LangData.Get("Text_464") + " : " + pieceDungeon.JoinCount.ToString() + "/" + pieceDungeon.MaxJoinCount.ToString();
 	}
 	
 	private void ChangeTeamSelect(int SelectPage)
