@@ -1408,7 +1408,7 @@ public class BattleManager : MonoBehaviour
 
 					for(int i = 0; i < findList.Count; ++i)
 					{
-						if (findList[i].eSlotNum == Managers.I.Mob.SelectEnemyMob)
+						if (findList[i].eSlotNum == Managers.I.Mob.SelectEnemyMob && Managers.I.Mob.IsNoBeTargetList(nAttackList, findList[i]))
 						{
 							nAttackList.Add(findList[i]);
 							nFindCount--;
@@ -1558,6 +1558,8 @@ public class BattleManager : MonoBehaviour
                                         {
                                             if (b1.Stat.NowHpPercent < b2.Stat.NowHpPercent)
                                                 return (-1);
+                                            else if (b1.Stat.NowHpPercent > b2.Stat.NowHpPercent)
+                                                return (1);
                                             else
                                                 return (0);
                                         });
@@ -1599,7 +1601,7 @@ public class BattleManager : MonoBehaviour
 	
 	public void SetTargetFindNear(Body attacker, List<Body> findList, bool isFindBuffTarget)
 	{		
-		if (attacker.TargetList.Count != 1)
+		if ((isFindBuffTarget ? attacker.AddBuffTargetList : attacker.TargetList).Count != 1)
 			return;
 
 	    List<Body> nAttackList = isFindBuffTarget ? attacker.AddBuffTargetList : attacker.TargetList;
