@@ -82,6 +82,7 @@ public class UIDescPopup : MonoBehaviour
 			}
 		}
 
+		DescTF.gameObject.SetActive(true);
 		UILabel desc = DescTF.FindChild("Desc").GetComponent<UILabel>();
 		DescTF.FindChild("Title").GetComponent<UILabel>().text	= szSkillName;
 		DescTF.FindChild("Mp").GetComponent<UILabel>().text		= szSkillMp;
@@ -152,6 +153,7 @@ public class UIDescPopup : MonoBehaviour
 			inst.szSkillDesc = szSkillDesc;
 			inst.szSkillMp = szSkillMp;
 			inst.posDir = posDir;
+			inst.Setting();
 		}
 		else
 		{
