@@ -95,7 +95,7 @@ public class UIBanner : MonoBehaviour {
                 else
                     currency.GetComponent<UILabel>().text = "BUY";
 
-                price.text = SingletonMono<Managers>.I.ShopMgr.GetMarketItem(data.Product_ID).MarketPriceAndCurrency;
+                price.text = tmp_info != null ? tmp_info.MarketPriceAndCurrency : string.Empty;
             }
             else
             {
