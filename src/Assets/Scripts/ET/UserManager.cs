@@ -1424,7 +1424,7 @@ public class UserManager : MonoBehaviour
     {
         foreach (Dungeoninfo info in _Dungeoninfos)
         {
-            if (info.IsChapterClear == ClearChapterIndex)
+            if (info.ChapterIndex == ClearChapterIndex)
             {
                 info.IsChapterClear = 1;
             }
@@ -1836,25 +1836,25 @@ public class UserManager : MonoBehaviour
                 if (heroTeam.mobAccountIndex0 != -1)
                 {
                     HeroInfo heroInfo = GetHero(heroTeam.mobAccountIndex0);
-                    if (heroInfo.MobIndex == MobIndex)
+                    if (heroInfo != null && heroInfo.MobIndex == MobIndex)
                         return true;
                 }
-                else if (heroTeam.mobAccountIndex1 != -1)
+                if (heroTeam.mobAccountIndex1 != -1)
                 {
                     HeroInfo heroInfo = GetHero(heroTeam.mobAccountIndex1);
-                    if (heroInfo.MobIndex == MobIndex)
+                    if (heroInfo != null && heroInfo.MobIndex == MobIndex)
                         return true;
                 }
-                else if (heroTeam.mobAccountIndex2 != -1)
+                if (heroTeam.mobAccountIndex2 != -1)
                 {
                     HeroInfo heroInfo = GetHero(heroTeam.mobAccountIndex2);
-                    if (heroInfo.MobIndex == MobIndex)
+                    if (heroInfo != null && heroInfo.MobIndex == MobIndex)
                         return true;
                 }
-                else if (heroTeam.mobAccountIndex3 != -1)
+                if (heroTeam.mobAccountIndex3 != -1)
                 {
                     HeroInfo heroInfo = GetHero(heroTeam.mobAccountIndex3);
-                    if (heroInfo.MobIndex == MobIndex)
+                    if (heroInfo != null && heroInfo.MobIndex == MobIndex)
                         return true;
                 }
             }
