@@ -111,6 +111,11 @@ public class VillageTest
 		Assert.Equal("12", Game.Label("UIUserInfo/Top/Infos/Like"));
 		Assert.Equal(string.Format(LangData.Get("Text_905"), 3.5f), Game.Label("UIUserInfo/Top/Infos/DualPercent"));
 		Assert.Equal("Lv.9 " + LangData.Get(MobData.I.GetMobInfo(6).Value.Name), Game.Label("UIUserInfo/Center/point/0/UIHeroInfo/Label"));
+		// the top's gold opens the shop over his info; back closes the shop and shows his info again
+		Game.Run("click UI/TopInfos/GoldCount", "frames 5");
+		Assert.True(UIShop.GetActive());
+		Game.Run("click Panel/BackBtn", "frames 5");
+		Assert.Equal((false, true), (UIShop.GetActive(), UIUserInfo.GetActive()));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -569,6 +569,21 @@ public class UIManager : MonoBehaviour
 				case UIMenu.MailBox:
 					ChangeUI(UIMenu.MailBox, true);
 					break;
+				case UIMenu.UserInfo:
+					ChangeUI(UIMenu.UserInfo, true);
+					break;
+				case UIMenu.Shop:
+					ChangeUI(UIMenu.Shop, true);
+					break;
+				case UIMenu.EvolutionInfo:
+					ChangeUI(UIMenu.EvolutionInfo, true);
+					break;
+				case UIMenu.GuildMgr:
+					ChangeUI(UIMenu.GuildMgr, true);
+					break;
+				case UIMenu.MasterSelect:
+					ChangeUI(UIMenu.MasterSelect, true);
+					break;
 
 
                 default:
