@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -159,13 +160,13 @@ public partial class MapData
             temp.Boss.PlusHP_Spawn = int.Parse(value);
 
             value = ht["PlusAttack_SpawnBoss"].ToString();
-            temp.Boss.PlusAttack_Spawn = int.Parse(value);
+            temp.Boss.PlusAttack_Spawn = float.Parse(value, CultureInfo.InvariantCulture);
 
             value = ht["PlusDefence_SpawnBoss"].ToString();
-            temp.Boss.PlusDefence_Spawn = int.Parse(value);
+            temp.Boss.PlusDefence_Spawn = float.Parse(value, CultureInfo.InvariantCulture);
 
             value = ht["PlusCriticalResist_SpawnBoss"].ToString();
-            temp.Boss.PlusCriticalResist_Spawn = int.Parse(value);
+            temp.Boss.PlusCriticalResist_Spawn = float.Parse(value, CultureInfo.InvariantCulture);
 
             value = ht["Spawn_BossMonsterLv"].ToString();
             temp.Boss.Spawn_MonsterLv = int.Parse(value);
@@ -189,9 +190,9 @@ public partial class MapData
                 subTemp.Spawn_Index = j;
                 subTemp.Spawn_MonsterIndex = int.Parse(subValue1);
                 subTemp.PlusHP_Spawn = int.Parse(subValue2);
-                subTemp.PlusAttack_Spawn = float.Parse(subValue3);
-                subTemp.PlusDefence_Spawn = float.Parse(subValue4);
-                subTemp.PlusCriticalResist_Spawn = float.Parse(subValue5);
+                subTemp.PlusAttack_Spawn = float.Parse(subValue3, CultureInfo.InvariantCulture);
+                subTemp.PlusDefence_Spawn = float.Parse(subValue4, CultureInfo.InvariantCulture);
+                subTemp.PlusCriticalResist_Spawn = float.Parse(subValue5, CultureInfo.InvariantCulture);
                 subTemp.Spawn_MonsterLv = int.Parse(subValue6);
 
 
