@@ -110,7 +110,8 @@ public class Option : UnityEngine.MonoBehaviour
     
     void OnDestroy()
     {
-        s_inst = null;
+        if (s_inst == this)
+            s_inst = null;
     }
 
 
