@@ -40,6 +40,7 @@ public class CardsItemsMoreTest
 		Assert.Equal("+10", Game.Label("UICardMoreInfoPopup/Ability/TextItem/2"));
 		Assert.Equal("150", Game.Label("UICardInfos/Stat/Value1"));
 		Assert.Equal("+0", Game.Label("UICardMoreInfoPopup/Ability/TextItem/1"));
+		Assert.False(Host.Find("UICardMoreInfoPopup/Active/Skill1").GetComponent<UIButton>().isEnabled); // the slime has no second skill
 
 		Game.Run("click UICardMoreInfoPopup/BackBtn", "frames 3", "click UICardInfos/Top/Items/Equip1", "frames 5", "click UIItemList/Top/ShopBtn", "frames 5");
 		Assert.Equal("{\"pN\":\"limitproductlist\",\"arg\":[7]}", Game.LastEmit());

@@ -431,8 +431,8 @@ public class UICardMoreInfoPopup : MonoBehaviour
 		int		iSkillIndex = -1;
 		Transform active = transform.FindChild ("Active");
 		active.FindChild("Attack").FindChild("Select").gameObject.SetActive (index == 0);			active.FindChild("Attack").GetComponent<UIButton>().isEnabled = (index != 0);
-		active.FindChild("Skill0").FindChild("Select").gameObject.SetActive (index == 1);			active.FindChild("Skill0").GetComponent<UIButton>().isEnabled = (index != 1);
-		active.FindChild("Skill1").FindChild("Select").gameObject.SetActive (index == 2);			active.FindChild("Skill1").GetComponent<UIButton>().isEnabled = (index != 2);
+		active.FindChild("Skill0").FindChild("Select").gameObject.SetActive (index == 1);			active.FindChild("Skill0").GetComponent<UIButton>().isEnabled = (index != 1) && mobInfo.Value.SkillIndex0 > -1 && mobInfo.Value.SkillIcon1 > -1;
+		active.FindChild("Skill1").FindChild("Select").gameObject.SetActive (index == 2);			active.FindChild("Skill1").GetComponent<UIButton>().isEnabled = (index != 2) && mobInfo.Value.SkillIndex1 > -1 && mobInfo.Value.SkillIcon2 > -1;
 
 		switch (index)
 		{
