@@ -53,6 +53,7 @@ public class BossRaidTest
 			+ "{\"MasterIndex\":101,\"Level\":9,\"NickName\":\"Mina\",\"TotalHit\":2000}]}", "frames 5");
 		Assert.Equal("3000(15.00%)", Game.Label("UIPopupBossRaidUserList/pPanel/1/point"));
 		Assert.Equal("Lv.9 Mina", Game.Label("UIPopupBossRaidUserList/pPanel/101/name"));
+		Assert.Equal(0.75, Host.Find("UIPopupBossRaidUserList/pPanel/101/hithp").GetComponent<UIProgressBar>().value, 3); // the HP left after both hits: 1 - (3000 + 2000) / 20000
 		Assert.Equal(LangData.Get("Text_805"), Game.Label("UIPopupBossRaidUserList/pPanel/9/none"));
 		Game.Run("click UIPopupBossRaidUserList/closeBtn", "frames 2");
 		// The attack sends the damage that the deck deals in the raid by the battle's rules (TheAttackSendsWhatTheDeckDealsByTheBattleRules).

@@ -104,8 +104,8 @@ public class UIPopupBossRaidUserList : MonoBehaviour
                 Texture t = (Resources.Load("Image/Player/" + nInfo.Texture, typeof(Texture))) as Texture;
                 _itemInfo.transform.FindChild("photo").GetComponent<UITexture>().mainTexture = t;
                 _itemInfo.transform.FindChild("bosshp").GetComponent<UIProgressBar>().value = TempBossHp / MobTotalHP;
-                _itemInfo.transform.FindChild("hithp").GetComponent<UIProgressBar>().value = 1 - ((bossUserInfo.TotalHit / TempBossHp) + beforePercent);
-                beforePercent += bossUserInfo.TotalHit / TempBossHp;
+                _itemInfo.transform.FindChild("hithp").GetComponent<UIProgressBar>().value = 1 - ((bossUserInfo.TotalHit / MobTotalHP) + beforePercent);
+                beforePercent += bossUserInfo.TotalHit / MobTotalHP;
                 TempBossHp -= bossUserInfo.TotalHit;
             }
         }
@@ -135,8 +135,8 @@ public class UIPopupBossRaidUserList : MonoBehaviour
                     Texture t = (Resources.Load("Image/Player/" + nInfo.Texture, typeof(Texture))) as Texture;
                     _itemInfo.transform.FindChild("photo").GetComponent<UITexture>().mainTexture = t;
                     _itemInfo.transform.FindChild("bosshp").GetComponent<UIProgressBar>().value = TempBossHp / MobTotalHP;
-                    _itemInfo.transform.FindChild("hithp").GetComponent<UIProgressBar>().value = 1 - ((bossUserInfo.TotalHit / TempBossHp) + beforePercent);
-                    beforePercent += bossUserInfo.TotalHit / TempBossHp;
+                    _itemInfo.transform.FindChild("hithp").GetComponent<UIProgressBar>().value = 1 - ((bossUserInfo.TotalHit / MobTotalHP) + beforePercent);
+                    beforePercent += bossUserInfo.TotalHit / MobTotalHP;
                     TempBossHp -= bossUserInfo.TotalHit;
                 }
                 else
