@@ -91,7 +91,7 @@ public class UITarget : MonoBehaviour {
 		// 타겟 몬스터가 쓰러지면
 		if(isFirst) {
 			if(target != null) {
-				if(tartgetBody.Stat.HP <= 0)
+				if(tartgetBody != null && tartgetBody.Stat.HP <= 0)
 				{
 					Destroy(this.gameObject);
 				}
