@@ -55,7 +55,7 @@ public partial class WebManager : MonoBehaviour
 		{
 			otherUserInfo.IsBoforeDuelJoin = (int.Parse(beforePvpJson[0].GetField("IsJoin").ToString()) == 1);
 			otherUserInfo.DuelRank = int.Parse(beforePvpJson[0].GetField("Rank").ToString());
-			otherUserInfo.DuelPercent = float.Parse(beforePvpJson[0].GetField("Percent").ToString());
+			otherUserInfo.DuelPercent = float.Parse(beforePvpJson[0].GetField("Percent").ToString(), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		SocketJSONObject heroListJson = e.data.GetField("herolist");
 		List<UserManager.HeroInfo> heroes = new List<UserManager.HeroInfo>();
