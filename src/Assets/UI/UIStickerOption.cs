@@ -4,7 +4,7 @@ using UnityEngine;
 public class UIStickerOption : MonoBehaviour
 {
 	private static UIStickerOption s_inst;
-	private int curSelectIndex = 0;
+	private int curSelectIndex = -1;
 	private Item pItem = null;
 
 
@@ -162,7 +162,8 @@ public class UIStickerOption : MonoBehaviour
 		{
 			parent = this.transform.FindChild("Top").FindChild("NormalOption");
 		}
-		parent.FindChild(string.Format("Option{0}", curSelectIndex)).GetComponent<UIButton>().isEnabled = true;
+		if (curSelectIndex >= 0)
+			parent.FindChild(string.Format("Option{0}", curSelectIndex)).GetComponent<UIButton>().isEnabled = true;
 		
 		
 		curSelectIndex = index ;
