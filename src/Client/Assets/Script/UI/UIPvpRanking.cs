@@ -80,7 +80,7 @@ public class UIPvpRanking : MonoBehaviour {
 	void Start () {
         List<UserManager.FriendInfo> list = SingletonMono<Managers>.I.UserInfo.GameFriends;
         list.Sort(delegate(UserManager.FriendInfo f1, UserManager.FriendInfo f2) {
-            return (f1.DuelScore>f2.DuelScore) ? -1:0;
+            return (f1.DuelScore>f2.DuelScore) ? -1 : ((f1.DuelScore<f2.DuelScore) ? 1 : 0);
         });
 
         InitString();
