@@ -119,7 +119,7 @@ public class GuildTest
 		Assert.Equal(new[] { 22 }, Managers.I.Guild.TempUsers.Select(u => u.AccountID));
 		Assert.Equal(12, Managers.I.Guild.MyGuild.CurrentUser);
 		Game.Run("click UIPopup/decide", "click UIPopupDataList/closeBtn", "frames 2", "click SaveBtn");
-		Assert.Equal("{\"pN\":\"changeguildinfo\",\"arg\":[7,5,1,2,0,0,\"\"]}", Game.LastEmit());
+		Assert.Equal("{\"pN\":\"changeguildinfo\",\"arg\":[7,5,1,2,1,100,\"Welcome\"]}", Game.LastEmit());
 		Game.Run("server changeguildinfo {\"e\":0}");
 		Assert.Equal(LangData.Get("Text_377"), Game.Popup());
 		// The leader hands the guild over to Alice.

@@ -108,6 +108,9 @@ public class UIGuildMgr : MonoBehaviour
     void InitCreateData()
     {
       
+        _CreateJoinType = SingletonMono<Managers>.I.Guild.MyGuild.JoinConditionType;
+        _CreateTrophy = SingletonMono<Managers>.I.Guild.MyGuild.JoinCondition;
+        _strIntroduce = SingletonMono<Managers>.I.Guild.MyGuild.Note;
         CreateTop.FindChild("Value0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.GetGuildJoinString(_CreateJoinType);
         CreateTop.FindChild("Value1").GetComponent<UILabel>().text = _CreateTrophy.ToString();
         MarkASelect(SingletonMono<Managers>.I.Guild.MyGuild.MarkA);
