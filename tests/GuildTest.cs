@@ -167,6 +167,20 @@ public class GuildTest
 		Assert.Equal(errors, UnityEngine.Engine.Exceptions.Count);
 	}
 
+	// The war's detail lists the members in the war (Alice is not); the server's refresh of the war's members updates their rows (Bob's attacks left).
+	[Fact]
+	public void WarDetailRefreshesTheMembersInTheWar()
+	{
+		MyGuild();
+		string enemies = "],\"enemywaruserinfo\":[" + War(31, 1, 7, 2) + "," + War(32, 0, 11, 2) + "]";
+		Game.Run("click UIGuild/Bottom/Btn", "server guildwarinfo {\"e\":0,\"enemyguild\":[" + Guild(8, "Tigers", 3, 1, 31, 1, 5, 800) + "],\"enemyguilduser\":[" + User(31, 8, 3, 14, "Ivan", 280) + ","
+			+ User(32, 8, 0, 10, "Judy", 120) + "],\"mywaruserinfo\":[" + War(7, 0, 31, 2) + "," + War(12, 2, 0, 2) + enemies + ",\"score\":[{\"MyScore\":3,\"EnemyScore\":1}],"
+			+ "\"guildgold\":[{\"MyGuildGold\":5000,\"EnemyGuildGold\":2000}]}", "frames 60", "click UIGuildBattle/scoreBoard/MoreInfoBtn", "frames 30",
+			"server guildwaruserinfo {\"e\":0,\"mywaruserinfo\":[" + War(7, 0, 31, 2) + "," + War(12, 2, 0, 1) + enemies + "}", "frames 3");
+		Assert.Equal("1", Game.Label("UIGuildBattle/moreInfoBoard/MyInfoScrollView/Grid/2/Count"));
+		Assert.Empty(UnityEngine.Engine.Exceptions);
+	}
+
 	// In the reward time the guild button asks for the rewards and shows them with the rank's move; the season record and the league ranking open from the guild screen.
 	[Fact]
 	public void RewardRecordAndRanking()

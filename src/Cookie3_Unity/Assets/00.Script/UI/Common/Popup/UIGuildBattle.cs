@@ -691,10 +691,11 @@ public class UIGuildBattle : MonoBehaviour {
 		}
 		else if (this.currentState == BattleUIState.MoreInfo) {
 			// 길드 내부.
+			int itemIndex = 0;
 			for (int i=0; i<SingletonMono<Managers>.I.Guild.MyGuild._guildUsers.Count; ++i) {
 				GuildManager.GuildUserInfo gui = SingletonMono<Managers>.I.Guild.MyGuild._guildUsers[i];
 				if (gui.BattleInfo.IsCanJoinBattle) {
-					GameObject go = this.myMoreInfoItems[i];
+					GameObject go = this.myMoreInfoItems[itemIndex++];
 					go.transform.FindChild("Count0").GetComponent<UISprite>().spriteName = this.GetCountSpriteName(gui, 1);
 					go.transform.FindChild("Count1").GetComponent<UISprite>().spriteName = this.GetCountSpriteName(gui, 2);
 					go.transform.FindChild("Count").GetComponent<UILabel>().text = gui.BattleInfo.CanAttackCount.ToString();
