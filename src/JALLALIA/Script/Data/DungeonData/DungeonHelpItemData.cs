@@ -67,7 +67,7 @@ public class DungeonHelpItemData
             str = hash["AttributeType"].ToString();
             q.aType =(EUtil.AttributeType)(int.Parse(str));
             str = hash["Values"].ToString();
-            q.Value = float.Parse(str);
+            q.Value = float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
             str = hash["Price"].ToString();
             q.Price = int.Parse(str);
             str = hash["BattleHelpName"].ToString();
