@@ -68,7 +68,7 @@ public class DungeonInstalmentData
             q.RevisionHP = int.Parse(hash["RevisionHP"].ToString());
             q.RevisionAtk = int.Parse(hash["RevisionAtk"].ToString());
             q.RevisionDef = int.Parse(hash["RevisionDef"].ToString());
-            q.RevisionCritDmg = float.Parse(hash["RevisionCritDmg"].ToString());
+            q.RevisionCritDmg = float.Parse(hash["RevisionCritDmg"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             DungeonInstalmentInfos.Add(i, q);
         }
     }
