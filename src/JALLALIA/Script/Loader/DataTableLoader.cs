@@ -113,6 +113,10 @@ public class DataTableLoader : MonoBehaviour
                 default:
                     break;
             }
+            s.err(s.LogType.File, "Xml Down Error-> " + path + ".." + www.error);
+            SingletonMono<Managers>.I.ReadData.SetLoadedData(eType, true);
+            www.Dispose();
+            www = null;
             yield break;
         }
         if (www.isDone)
