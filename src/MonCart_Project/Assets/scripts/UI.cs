@@ -166,7 +166,8 @@ public class UI : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		s_inst = null;
+		if (s_inst == this)
+			s_inst = null;
 	}
 
 	void Start()
@@ -2005,7 +2006,7 @@ public class UI : MonoBehaviour
 				if (!isRestricted && Managers.I.Mob.IsHaveBuff(nB, EUtil.BuffEffect.RestrictNear))
 				{
 					if (nB.Stat.SkillData1.attackSubType1 == EUtil.AttackSubType.Near ||
-						nB.Stat.SkillData0.attackSubType1 == EUtil.AttackSubType.Near)
+						nB.Stat.SkillData1.attackSubType2 == EUtil.AttackSubType.Near)
 					{
 						skill1Btn.FindChild("cover").GetComponent<UISprite>().depth = 18;
                         skill1Btn.FindChild("TextCanUse").GetComponent<UILabel>().depth = 19;
