@@ -398,13 +398,13 @@ public class UIHeroBookInfo : MonoBehaviour
             SkinnedMeshRenderer[] m_arrRDr_SkinnedMesh = pHero.GetComponent<Body>().resourceBody.GetComponentsInChildren<SkinnedMeshRenderer>();
             foreach (SkinnedMeshRenderer SubRDr in m_arrRDr_SkinnedMesh)
             {
-                SubRDr.sharedMaterial.color = BlackColor;
+                SubRDr.material.color = BlackColor;
             }
 
             MeshRenderer[] m_arrRDr_Mesh = pHero.GetComponent<Body>().resourceBody.GetComponentsInChildren<MeshRenderer>();
             foreach (MeshRenderer SubRDr in m_arrRDr_Mesh)
             {
-                SubRDr.sharedMaterial.color = BlackColor;
+                SubRDr.material.color = BlackColor;
             }
         }
 
@@ -493,6 +493,9 @@ public class UIHeroBookInfo : MonoBehaviour
             {
                 TrainingProductionData.TrainingProductionInfo? TrainingProductionInfo 
                     = TrainingProductionData.I.GetTrainingProductionInfo(pMobInfo.Index);
+
+                if (TrainingProductionInfo == null)
+                    return;
 
                 if (TrainingProductionInfo.Value.MobIndex == 502)
                 {
