@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MobData
 {
@@ -239,16 +240,16 @@ public class MobData
             add.Icon = info["Icon"].ToString();
 
             keyName = info["Size"].ToString();
-            add.Size = float.Parse(keyName);
+            add.Size = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             keyName = info["Height"].ToString();
-            add.Height = float.Parse(keyName);
+            add.Height = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             keyName = info["UIHeight"].ToString();
-            add.UIHeight = float.Parse(keyName);
+            add.UIHeight = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             keyName = info["Near"].ToString();
-            add.Near = float.Parse(keyName);
+            add.Near = float.Parse(keyName, CultureInfo.InvariantCulture);
 
 
 
@@ -334,7 +335,7 @@ public class MobData
             add.InvokeCondition = int.Parse(keyName);
 
             keyName = info["PlusSkillInvokePercent"].ToString();
-            add.PlusSkillPercent = float.Parse(keyName);
+            add.PlusSkillPercent = float.Parse(keyName, CultureInfo.InvariantCulture);
 
 
             keyName = info["PlusAttackCnt"].ToString();
@@ -373,30 +374,30 @@ public class MobData
             }
 
             add.Hp = int.Parse(info["HitPoint"].ToString());
-            add.HPIncreaseStep1 = float.Parse(info["HPIncreaseStep1"].ToString());
-            add.HPIncreaseStep2 = float.Parse(info["HPIncreaseStep2"].ToString());
+            add.HPIncreaseStep1 = float.Parse(info["HPIncreaseStep1"].ToString(), CultureInfo.InvariantCulture);
+            add.HPIncreaseStep2 = float.Parse(info["HPIncreaseStep2"].ToString(), CultureInfo.InvariantCulture);
             add.Attack = int.Parse(info["Attack"].ToString());
-            add.AttIncreaseStep1 = float.Parse(info["AttIncreaseStep1"].ToString());
-            add.AttIncreaseStep2 = float.Parse(info["AttIncreaseStep2"].ToString());
+            add.AttIncreaseStep1 = float.Parse(info["AttIncreaseStep1"].ToString(), CultureInfo.InvariantCulture);
+            add.AttIncreaseStep2 = float.Parse(info["AttIncreaseStep2"].ToString(), CultureInfo.InvariantCulture);
             add.Defense = int.Parse(info["Defence"].ToString());
-            add.DefIncreaseStep1 = float.Parse(info["DefIncreaseStep1"].ToString());
-            add.DefIncreaseStep2 = float.Parse(info["DefIncreaseStep2"].ToString());
-            add.CriticalPercent = float.Parse(info["CriticalChance"].ToString());
-            add.CCIncreaseStep1 = float.Parse(info["CCIncreaseStep1"].ToString());
-            add.CCIncreaseStep2 = float.Parse(info["CCIncreaseStep2"].ToString());
-            add.CriticalDamage = float.Parse(info["CriticalDamageRate"].ToString());
-            add.CDRIncreaseStep1 = float.Parse(info["CDRIncreaseStep1"].ToString());
-            add.CDRIncreaseStep2 = float.Parse(info["CDRIncreaseStep2"].ToString());
-            add.CriticalResist = float.Parse(info["CriticalResist"].ToString());
-            add.CRIncreaseStep1 = float.Parse(info["CRIncreaseStep1"].ToString());
-            add.CRIncreaseStep2 = float.Parse(info["CRIncreaseStep2"].ToString());
-            add.Avoid = float.Parse(info["DodgeChance"].ToString());
-            add.Accuracy = float.Parse(info["HitChance"].ToString());
+            add.DefIncreaseStep1 = float.Parse(info["DefIncreaseStep1"].ToString(), CultureInfo.InvariantCulture);
+            add.DefIncreaseStep2 = float.Parse(info["DefIncreaseStep2"].ToString(), CultureInfo.InvariantCulture);
+            add.CriticalPercent = float.Parse(info["CriticalChance"].ToString(), CultureInfo.InvariantCulture);
+            add.CCIncreaseStep1 = float.Parse(info["CCIncreaseStep1"].ToString(), CultureInfo.InvariantCulture);
+            add.CCIncreaseStep2 = float.Parse(info["CCIncreaseStep2"].ToString(), CultureInfo.InvariantCulture);
+            add.CriticalDamage = float.Parse(info["CriticalDamageRate"].ToString(), CultureInfo.InvariantCulture);
+            add.CDRIncreaseStep1 = float.Parse(info["CDRIncreaseStep1"].ToString(), CultureInfo.InvariantCulture);
+            add.CDRIncreaseStep2 = float.Parse(info["CDRIncreaseStep2"].ToString(), CultureInfo.InvariantCulture);
+            add.CriticalResist = float.Parse(info["CriticalResist"].ToString(), CultureInfo.InvariantCulture);
+            add.CRIncreaseStep1 = float.Parse(info["CRIncreaseStep1"].ToString(), CultureInfo.InvariantCulture);
+            add.CRIncreaseStep2 = float.Parse(info["CRIncreaseStep2"].ToString(), CultureInfo.InvariantCulture);
+            add.Avoid = float.Parse(info["DodgeChance"].ToString(), CultureInfo.InvariantCulture);
+            add.Accuracy = float.Parse(info["HitChance"].ToString(), CultureInfo.InvariantCulture);
             
-            add.GetMagicPointOnAttack = float.Parse(info["GetMagicPointOnAttack"].ToString());
-            add.GetMagicPointOnDefence = float.Parse(info["GetMagicPointOnDefence"].ToString());
+            add.GetMagicPointOnAttack = float.Parse(info["GetMagicPointOnAttack"].ToString(), CultureInfo.InvariantCulture);
+            add.GetMagicPointOnDefence = float.Parse(info["GetMagicPointOnDefence"].ToString(), CultureInfo.InvariantCulture);
             
-            add.DefenceDivisor = float.Parse(info["DefenceDivisor"].ToString());
+            add.DefenceDivisor = float.Parse(info["DefenceDivisor"].ToString(), CultureInfo.InvariantCulture);
 
 
 
@@ -477,16 +478,16 @@ public class MobData
 
 
             keyName = info["water"].ToString();
-            add.water = float.Parse(keyName);
+            add.water = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             keyName = info["fire"].ToString();
-            add.fire = float.Parse(keyName);
+            add.fire = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             keyName = info["wind"].ToString();
-            add.wind = float.Parse(keyName);
+            add.wind = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             keyName = info["earth"].ToString();
-            add.earth = float.Parse(keyName);
+            add.earth = float.Parse(keyName, CultureInfo.InvariantCulture);
 
             MobPlusInfos.Add(i, add);
         }
