@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 // 등급별 포획 확률 : Base + (1 - HP비율)^3 * Coefficient, 최대 Max
 public class CaptureData
@@ -54,9 +55,9 @@ public class CaptureData
             Hashtable info = (Hashtable)pData[i];
 
             add.Rating = int.Parse(info["Rating"].ToString());
-            add.Base = float.Parse(info["Base"].ToString());
-            add.Coefficient = float.Parse(info["Coefficient"].ToString());
-            add.Max = float.Parse(info["Max"].ToString());
+            add.Base = float.Parse(info["Base"].ToString(), CultureInfo.InvariantCulture);
+            add.Coefficient = float.Parse(info["Coefficient"].ToString(), CultureInfo.InvariantCulture);
+            add.Max = float.Parse(info["Max"].ToString(), CultureInfo.InvariantCulture);
 
             CaptureInfos.Add(add.Rating, add);
         }
