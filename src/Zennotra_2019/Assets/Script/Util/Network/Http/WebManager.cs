@@ -592,7 +592,7 @@ public partial class WebManager : MonoBehaviour {
                 post.Nation = int.Parse(jsoninfo1[i].GetField("Nation").ToString());
                 post.IsGuild = int.Parse(jsoninfo1[i].GetField("IsGuild").ToString());
                 if( post.IsGuild == 1 ) {
-                    post.Name = jsoninfo1[i].GetField("Nation").str;
+                    post.Name = jsoninfo1[i].GetField("Name").str;
                     post.MarkA = int.Parse(jsoninfo1[i].GetField("MarkA").ToString());
                     post.MarkB = int.Parse(jsoninfo1[i].GetField("MarkB").ToString());
                     post.League = int.Parse(jsoninfo1[i].GetField("League").ToString());
