@@ -27,9 +27,11 @@ public class UITutorialTarget : MonoBehaviour
 		s_inst = this;
 	}
 	
-	void OnDisable()
+	void OnDestroy()
 	{
-		s_inst = null;
+		if(s_inst == this) {
+			s_inst = null;
+		}
 	}
 
 	public static bool GetActive() {
