@@ -53,10 +53,12 @@ public class UIItemDescPopup : MonoBehaviour
         if(posDir == PosDir.Right)
         {
             transform.FindChild("Down").gameObject.SetActive(false);
+            transform.FindChild("Right").gameObject.SetActive(true);
         }
         else if(posDir == PosDir.Down)
         {
             transform.FindChild("Right").gameObject.SetActive(false);
+            transform.FindChild("Down").gameObject.SetActive(true);
         }
     }
 
@@ -85,6 +87,7 @@ public class UIItemDescPopup : MonoBehaviour
             inst.gameObject.SetActive(true);
             inst.target = target;
             inst.posDir = posDir;
+            inst.Setting();
         }
         else
         {
