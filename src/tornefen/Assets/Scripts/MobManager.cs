@@ -1680,7 +1680,7 @@ public class MobManager : MonoBehaviour
     //적 몬스터 한마리 삭제
     public void DeleteEnemy(string nTriggerName)
     {
-        for (int a = 0; a < _allEnemyList.Count; a++)
+        for (int a = _allEnemyList.Count - 1; a >= 0; a--)
         {
             OneDeleteEnemy(nTriggerName);
         }
@@ -3046,19 +3046,19 @@ public class MobManager : MonoBehaviour
                         {
                             count++;
                         }
-                        else if (IsHaveBuff(defender, EUtil.BuffEffect.Buff_AccDown))
+                        if (IsHaveBuff(defender, EUtil.BuffEffect.Buff_AccDown))
                         {
                             count++;
                         }
-                        else if (IsHaveBuff(defender, EUtil.BuffEffect.AttackDown))
+                        if (IsHaveBuff(defender, EUtil.BuffEffect.AttackDown))
                         {
                             count++;
                         }
-                        else if (IsHaveBuff(defender, EUtil.BuffEffect.DefenseDown))
+                        if (IsHaveBuff(defender, EUtil.BuffEffect.DefenseDown))
                         {
                             count++;
                         }
-                        else if (IsHaveBuff(defender, EUtil.BuffEffect.CriticalDown))
+                        if (IsHaveBuff(defender, EUtil.BuffEffect.CriticalDown))
                         {
                             count++;
                         }
@@ -3203,19 +3203,19 @@ public class MobManager : MonoBehaviour
                     {
                         count++;
                     }
-                    else if (IsHaveBuff(attacker, EUtil.BuffEffect.Buff_AccDown))
+                    if (IsHaveBuff(attacker, EUtil.BuffEffect.Buff_AccDown))
                     {
                         count++;
                     }
-                    else if (IsHaveBuff(attacker, EUtil.BuffEffect.AttackDown))
+                    if (IsHaveBuff(attacker, EUtil.BuffEffect.AttackDown))
                     {
                         count++;
                     }
-                    else if (IsHaveBuff(attacker, EUtil.BuffEffect.DefenseDown))
+                    if (IsHaveBuff(attacker, EUtil.BuffEffect.DefenseDown))
                     {
                         count++;
                     }
-                    else if (IsHaveBuff(attacker, EUtil.BuffEffect.CriticalDown))
+                    if (IsHaveBuff(attacker, EUtil.BuffEffect.CriticalDown))
                     {
                         count++;
                     }
