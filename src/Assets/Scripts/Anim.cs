@@ -819,7 +819,7 @@ public class Anim : MonoBehaviour {
 	public void sizechange(AnimationEvent aEv) {
 		float fSc = aEv.floatParameter;
 		fSc = fSc * _owner.Stat.MyData.Size;
-		float fTime=float.Parse(aEv.stringParameter);
+		float fTime=float.Parse(aEv.stringParameter, System.Globalization.CultureInfo.InvariantCulture);
 		
 		iTween.ScaleTo(_owner.resourceBody.gameObject, iTween.Hash("scale",new Vector3(fSc,fSc,fSc),"time",fTime));
 		if (null != _owner.shadow)

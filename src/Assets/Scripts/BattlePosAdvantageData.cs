@@ -61,9 +61,9 @@ public class BattlePosAdvantageData
             Hashtable info = (Hashtable)pData[i];
 
             add.Position = int.Parse(info["Position"].ToString());
-            add.DamageBonus = float.Parse(info["DamageBonus"].ToString());
-            add.DefenceBonus = float.Parse(info["DefenceBonus"].ToString());
-            add.StaminaBonus = float.Parse(info["StaminaBonus"].ToString());
+            add.DamageBonus = float.Parse(info["DamageBonus"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            add.DefenceBonus = float.Parse(info["DefenceBonus"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            add.StaminaBonus = float.Parse(info["StaminaBonus"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             add.BeAttacked = int.Parse(info["BeAttacked"].ToString());
 
             AdvantageInfos.Add(add.Position, add);

@@ -102,7 +102,7 @@ public class ItemAbilityData
             temp.StatCategory = (EUtil.ItemAbility)(int.Parse(value));
 
             value = ht["AddValue"].ToString();
-            temp.AddValue = float.Parse(value);
+            temp.AddValue = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 
             value = ht["AddType"].ToString();
             temp.AddType = (EUtil.ItemAddType)(int.Parse(value));

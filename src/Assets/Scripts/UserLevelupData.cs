@@ -79,7 +79,7 @@ public class UserLevelupData
             sValue = table["UserLevel"].ToString();
             info.UserLevel = int.Parse(sValue);
             sValue = table["RequireEXP"].ToString();
-            info.RequireEXP = float.Parse(sValue);
+            info.RequireEXP = float.Parse(sValue, System.Globalization.CultureInfo.InvariantCulture);
             sValue = table["TotalActionPoint"].ToString();
             info.TotalActionPoint = int.Parse(sValue);
             sValue = table["TeamCost"].ToString();

@@ -306,7 +306,7 @@ public partial class WebManager
             SingletonMono<Managers>.I.UserInfo.BeforeDuelRanking = int.Parse(pbInfo.GetField("Rank").ToString());
             SingletonMono<Managers>.I.UserInfo.BeforeDuelScore = int.Parse(pbInfo.GetField("DuelScore").ToString());
             SingletonMono<Managers>.I.UserInfo.BeforeDuelGrade = int.Parse(pbInfo.GetField("RewardType").ToString());
-            SingletonMono<Managers>.I.UserInfo.BeforeDuelPercent = float.Parse(pbInfo.GetField("Percent").ToString());
+            SingletonMono<Managers>.I.UserInfo.BeforeDuelPercent = float.Parse(pbInfo.GetField("Percent").ToString(), System.Globalization.CultureInfo.InvariantCulture);
             if (SingletonMono<Managers>.I.UserInfo.IsBeforeRewardShow)
             {
                 GetRewardItems(e.data);
@@ -613,8 +613,8 @@ public partial class WebManager
         cmd.attackBuffApply = bool.Parse(actionData.GetField("attackBuffApply").ToString());
         cmd.addBuffApply = bool.Parse(actionData.GetField("addBuffApply").ToString());
         cmd.addBuffTargetEnemy = bool.Parse(actionData.GetField("addBuffTargetEnemy").ToString());
-        cmd.syncHP = float.Parse(actionData.GetField("syncHP").ToString());
-        cmd.syncMP = float.Parse(actionData.GetField("syncMP").ToString());
+        cmd.syncHP = float.Parse(actionData.GetField("syncHP").ToString(), System.Globalization.CultureInfo.InvariantCulture);
+        cmd.syncMP = float.Parse(actionData.GetField("syncMP").ToString(), System.Globalization.CultureInfo.InvariantCulture);
         var targetData = actionData.GetField("targetSlotList");
         for(int i=0; i<targetData.Count; ++i)
         {
@@ -623,7 +623,7 @@ public partial class WebManager
             var dmgList = targetData[i].GetField("Damage");
             for (int damage_i = 0; damage_i < dmgList.Count; ++damage_i)
             {
-                subData.Damage.Add(float.Parse(dmgList[damage_i].ToString()));
+                subData.Damage.Add(float.Parse(dmgList[damage_i].ToString(), System.Globalization.CultureInfo.InvariantCulture));
             }
             var criList = targetData[i].GetField("Cri");
             for (int cri_i = 0; cri_i < criList.Count; ++cri_i)

@@ -94,7 +94,7 @@ public class BuffData
             {
                 add.BuffAttType[a].AttrType = (EUtil.AttributeType)int.Parse(info["AttrType" + (a + 1)].ToString());
                 add.BuffAttType[a].AddType = (EUtil.BuffAddType)int.Parse(info["AddType" + (a + 1)].ToString());
-                add.BuffAttType[a].AddValue = float.Parse(info["AddValue" + (a + 1)].ToString());
+                add.BuffAttType[a].AddValue = float.Parse(info["AddValue" + (a + 1)].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             BuffInfos[add.Index] = add;

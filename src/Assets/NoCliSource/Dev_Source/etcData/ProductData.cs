@@ -242,7 +242,7 @@ public class ProductData
             pInfo.MoneyType = (EUtil.MoneyType)int.Parse(sData);
 
             sData = hTable["SellPrice"].ToString();
-            pInfo.SellPrice = float.Parse(sData);
+            pInfo.SellPrice = float.Parse(sData, System.Globalization.CultureInfo.InvariantCulture);
 
             ProductPriceInfos.Add(iCnt - 1, pInfo);
         }

@@ -51,8 +51,8 @@ public class DuelWeeklyRewardData {
             DuelWeeklyRewardInfo q = new DuelWeeklyRewardInfo();
             Hashtable hash = (Hashtable)pData[i];
             q.Grade = int.Parse(hash["ResultGrade"].ToString());
-            q.Range1 = float.Parse(hash["ConditionValue1"].ToString());
-            q.Range2 = float.Parse(hash["ConditionValue2"].ToString());
+            q.Range1 = float.Parse(hash["ConditionValue1"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            q.Range2 = float.Parse(hash["ConditionValue2"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             q.RewardIndex = int.Parse(hash["RewardIndex"].ToString());
             if (q.Grade < 13) {
                 rankData.Add(q);
