@@ -248,8 +248,6 @@ public class UISpecialShop : MonoBehaviour
 			}
 			else if( Managers.I.ShopMgr.ShopItems[a].ResetRemainTime < 0 )
 			{
-				Managers.I.ShopMgr.ShopItems[a].ResetRemainTime = 0;
-				
 				ProductData.ProductDataInfo? _pInfo = ProductData.GetProduct(Managers.I.ShopMgr.ShopItems[a].Index);
 				if (_pInfo != null) 
 				{
@@ -258,6 +256,7 @@ public class UISpecialShop : MonoBehaviour
 						DataUpdate(Managers.I.ShopMgr.ShopItems[a].Index);
 					}
 				}
+				Managers.I.ShopMgr.ShopItems[a].ResetRemainTime = 0;
 			}
 		}
 	}
