@@ -34,9 +34,11 @@ public class UITarget : MonoBehaviour {
 		s_inst = this;
 	}
 	
-	void OnDisable()
+	void OnDestroy()
 	{ 
-		s_inst = null;
+		if(s_inst == this) {
+			s_inst = null;
+		}
 	}
 	
 	void Start()
