@@ -98,6 +98,7 @@ public class UITutorialDescPopup : MonoBehaviour {
 			
 			_inst.target = target;
 			_inst.iNum = Num;
+			_inst.Setting();
 			
 			
 		}
