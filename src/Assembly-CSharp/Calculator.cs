@@ -599,7 +599,7 @@ public class Calculator : MonoBehaviour
 		}
 		bool result = false;
 		float num = attacker.Stat.MyData.CriticalPercent + SingletonMono<Managers>.I.Mob.GetCriticalPercentBuffApply(attacker);
-		float num2 = _owner.Stat.MyData.CriticalResist + SingletonMono<Managers>.I.Mob.GetCriticalResistBuffApply(attacker);
+		float num2 = _owner.Stat.MyData.CriticalResist + SingletonMono<Managers>.I.Mob.GetCriticalResistBuffApply(_owner);
 		float num3 = num - num2;
 		if (num3 > 0f)
 		{
