@@ -72,7 +72,7 @@ public class Calculator : MonoBehaviour
 			{
 				for (int i = 0; i < _owner.TargetList.Count; i++)
 				{
-					if ((bool)_owner.TargetList[i])
+					if (_owner.TargetList[i])
 					{
 						yield return new WaitForSeconds(0.05f);
 						GameObject SkillPoint = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effect/skillpoint"));
@@ -102,16 +102,16 @@ public class Calculator : MonoBehaviour
 	{
 		if (!_owner.IsDie)
 		{
-			float num = 0f;
+			float mpConsume = 0f;
 			if (_owner.SkillMode == EUtil.SkillModeType.Skill00)
 			{
-				num = _owner.Stat.SkillData0.MPConsume;
+				mpConsume = _owner.Stat.SkillData0.MPConsume;
 			}
 			else if (_owner.SkillMode == EUtil.SkillModeType.Skill01)
 			{
-				num = _owner.Stat.SkillData1.MPConsume;
+				mpConsume = _owner.Stat.SkillData1.MPConsume;
 			}
-			_owner.Stat.SkillPoint -= num;
+			_owner.Stat.SkillPoint -= mpConsume;
 			if (_owner.Stat.SkillPoint < 0f)
 			{
 				_owner.Stat.SkillPoint = 0f;
@@ -128,28 +128,28 @@ public class Calculator : MonoBehaviour
 	{
 		if (!_owner.IsDie)
 		{
-			float num = 1f;
+			float pointRate = 1f;
 			if (SingletonMono<Managers>.I.Mob.IsHaveBuff(_owner, EUtil.BuffEffect.Passive_Win))
 			{
 				float addValueBuff = SingletonMono<Managers>.I.Mob.GetAddValueBuff(_owner, EUtil.BuffEffect.Passive_Win, 0);
 				if (UnityEngine.Random.Range(0, 100) < addValueBuff)
 				{
-					num = 2f;
+					pointRate = 2f;
 				}
 			}
-			_owner.Stat.SkillPoint += point * num;
-			float num2 = 0f;
+			_owner.Stat.SkillPoint += point * pointRate;
+			float maxSkillPoint = 0f;
 			if (_owner.Stat.MyData.SkillTotalCnt == 2)
 			{
-				num2 = _owner.Stat.SkillData1.MPConsume;
+				maxSkillPoint = _owner.Stat.SkillData1.MPConsume;
 			}
 			else if (_owner.Stat.MyData.SkillTotalCnt == 1)
 			{
-				num2 = _owner.Stat.SkillData0.MPConsume;
+				maxSkillPoint = _owner.Stat.SkillData0.MPConsume;
 			}
-			if (_owner.Stat.SkillPoint > num2)
+			if (_owner.Stat.SkillPoint > maxSkillPoint)
 			{
-				_owner.Stat.SkillPoint = num2;
+				_owner.Stat.SkillPoint = maxSkillPoint;
 			}
 		}
 	}
@@ -276,8 +276,7 @@ public class Calculator : MonoBehaviour
 	private void SetMinusHP(Body attacker, float f, bool cri, bool isMiss)
 	{
 		f = Mathf.Floor(f);
-		bool flag = attacker == _owner;
-		if (flag)
+		if (attacker == _owner)
 		{
 			if (f > 0f)
 			{
@@ -346,7 +345,7 @@ public class Calculator : MonoBehaviour
 			{
 				_owner.AddDamageText(EUtil.DamageType.Common, f);
 			}
-			if ((bool)attacker && attacker != _owner)
+			if (attacker && attacker != _owner)
 			{
 				SingletonMono<Managers>.I.Mob.ApplyBloodysuckingBuff(attacker);
 			}
@@ -410,46 +409,45 @@ public class Calculator : MonoBehaviour
 	{
 		if (bBefore)
 		{
-			bool flag = SingletonMono<Managers>.I.Mob.BuffDisableDamage(_owner, attacker, eSkillNum);
-			bool flag2 = false;
-			if (!flag)
+			bool damageDisabled = SingletonMono<Managers>.I.Mob.BuffDisableDamage(_owner, attacker, eSkillNum);
+			bool missed = false;
+			if (!damageDisabled)
 			{
-				flag2 = CheckMiss(attacker, eSkillNum);
+				missed = CheckMiss(attacker, eSkillNum);
 			}
-			bMissDamage[attacker.eSlotNum].Add(flag2);
-			float num = 0f;
+			bMissDamage[attacker.eSlotNum].Add(missed);
+			float damage = 0f;
 			bool bCri = false;
-			if (!flag2 && !flag)
+			if (!missed && !damageDisabled)
 			{
-				float f = CalcAttack(attacker, eSkillNum, ref bCri);
-				float f2 = 0f;
-				f2 = CalcDefense(attacker);
-				num = f * (1f - f2);
-				num = SingletonMono<Managers>.I.Mob.BuffFinalDamage(num, _owner, attacker);
-				float num2 = PropertyPlusDamage(attacker);
-				if (num2 > 0f)
+				float attack = CalcAttack(attacker, eSkillNum, ref bCri);
+				float defenseRate = CalcDefense(attacker);
+				damage = attack * (1f - defenseRate);
+				damage = SingletonMono<Managers>.I.Mob.BuffFinalDamage(damage, _owner, attacker);
+				float propertyPlusDamage = PropertyPlusDamage(attacker);
+				if (propertyPlusDamage > 0f)
 				{
-					num += num * num2 / 100f;
+					damage += damage * propertyPlusDamage / 100f;
 				}
-				num = num * SingletonMono<Managers>.I.Mob.BuffDamageUpDownApply(attacker) / 100f;
-				if (num < 1f)
+				damage = damage * SingletonMono<Managers>.I.Mob.BuffDamageUpDownApply(attacker) / 100f;
+				if (damage < 1f)
 				{
-					num = 1f;
+					damage = 1f;
 				}
-				num = Mathf.Floor(num);
+				damage = Mathf.Floor(damage);
 			}
 			bAttackCri[attacker.eSlotNum].Add(bCri);
-			fAttackDamage[attacker.eSlotNum].Add(num);
+			fAttackDamage[attacker.eSlotNum].Add(damage);
 			if (_owner.Stat.BeforeHP > 0f)
 			{
-				_owner.Stat.BeforeHP -= num;
+				_owner.Stat.BeforeHP -= damage;
 			}
 			if (_owner.Stat.BeforeHP <= 0f)
 			{
 				_owner.Stat.BeforeHP = 0f;
 				_owner.IsBeforeDie = true;
 			}
-			return flag2;
+			return missed;
 		}
 		if (fAttackDamage == null || fAttackDamage[attacker.eSlotNum] == null)
 		{
@@ -467,7 +465,7 @@ public class Calculator : MonoBehaviour
 		{
 			return false;
 		}
-		float num3 = fAttackDamage[attacker.eSlotNum][0];
+		float hitDamage = fAttackDamage[attacker.eSlotNum][0];
 		bool cri = bAttackCri[attacker.eSlotNum][0];
 		bool isMiss = bMissDamage[attacker.eSlotNum][0];
 		if (attacker.Hero && SingletonMono<Managers>.I.Battle.MainBattleType != EUtil.BattleType.Pvp && !attacker.IsUseHitTakeGold && !isMiss && fAttackDamage[attacker.eSlotNum].Count == 1 && SingletonMono<Managers>.I.Mob.IsHaveBuff(attacker, EUtil.BuffEffect.HitTakeGold))
@@ -475,7 +473,7 @@ public class Calculator : MonoBehaviour
 			SingletonMono<Managers>.I.Battle.PlayGold += (int)SingletonMono<Managers>.I.Mob.GetAddValueBuff(attacker, EUtil.BuffEffect.HitTakeGold, 0);
 			CFunc.GetHUDC().SetMoney(_owner.gameObject);
 		}
-		SetMinusHP(attacker, num3, cri, isMiss);
+		SetMinusHP(attacker, hitDamage, cri, isMiss);
 		if (isMiss && SingletonMono<Managers>.I.Mob.IsHaveBuff(_owner, EUtil.BuffEffect.Passive_SoulEagle))
 		{
 			_owner.IsAversion = true;
@@ -484,12 +482,12 @@ public class Calculator : MonoBehaviour
 		{
 			float addValueBuff = SingletonMono<Managers>.I.Mob.GetAddValueBuff(_owner, EUtil.BuffEffect.Reflection, 0);
 			addValueBuff = Mathf.Abs(addValueBuff);
-			float num4 = num3 * addValueBuff / 100f;
-			if (num4 < 1f)
+			float reflectionDamage = hitDamage * addValueBuff / 100f;
+			if (reflectionDamage < 1f)
 			{
-				num4 = 1f;
+				reflectionDamage = 1f;
 			}
-			ReflectionDamage(attacker, num4, false);
+			ReflectionDamage(attacker, reflectionDamage, false);
 		}
 		fAttackDamage[attacker.eSlotNum].RemoveAt(0);
 		bAttackCri[attacker.eSlotNum].RemoveAt(0);
@@ -499,66 +497,66 @@ public class Calculator : MonoBehaviour
 
 	private float CalcAttack(Body attacker, EUtil.SkillModeType eSkillNum, ref bool bCri)
 	{
-		float num = SingletonMono<Managers>.I.Mob.GetAccumulated(attacker, attacker.Stat.MyData.Attack, EUtil.AttributeType.Attack);
+		float damage = SingletonMono<Managers>.I.Mob.GetAccumulated(attacker, attacker.Stat.MyData.Attack, EUtil.AttributeType.Attack);
 		if (eSkillNum == EUtil.SkillModeType.Skill00)
 		{
-			int num2 = attacker.Stat.Level / 5 + 1;
-			num = num * (attacker.Stat.SkillData0.MagnificationValue + (float)num2 * attacker.Stat.SkillData0.MagnificationIncrease) + attacker.Stat.SkillData0.ConstantValue + (float)num2 * attacker.Stat.SkillData0.ConstantIncrease;
+			int levelStep = attacker.Stat.Level / 5 + 1;
+			damage = damage * (attacker.Stat.SkillData0.MagnificationValue + levelStep * attacker.Stat.SkillData0.MagnificationIncrease) + attacker.Stat.SkillData0.ConstantValue + levelStep * attacker.Stat.SkillData0.ConstantIncrease;
 		}
 		else if (eSkillNum == EUtil.SkillModeType.Skill01)
 		{
-			int num3 = attacker.Stat.Level / 5 + 1;
-			num = num * (attacker.Stat.SkillData1.MagnificationValue + (float)num3 * attacker.Stat.SkillData1.MagnificationIncrease) + attacker.Stat.SkillData1.ConstantValue + (float)num3 * attacker.Stat.SkillData1.ConstantIncrease;
+			int levelStep = attacker.Stat.Level / 5 + 1;
+			damage = damage * (attacker.Stat.SkillData1.MagnificationValue + levelStep * attacker.Stat.SkillData1.MagnificationIncrease) + attacker.Stat.SkillData1.ConstantValue + levelStep * attacker.Stat.SkillData1.ConstantIncrease;
 		}
-		float damageBuffApply = SingletonMono<Managers>.I.Mob.GetDamageBuffApply(num, attacker, _owner, eSkillNum);
-		num += damageBuffApply;
+		float damageBuffApply = SingletonMono<Managers>.I.Mob.GetDamageBuffApply(damage, attacker, _owner, eSkillNum);
+		damage += damageBuffApply;
 		if (eSkillNum == EUtil.SkillModeType.None)
 		{
-			num /= (float)(attacker.AnimCtrl.AttackEventCnt * attacker.Stat.MyData.AttackCnt);
+			damage /= attacker.AnimCtrl.AttackEventCnt * attacker.Stat.MyData.AttackCnt;
 		}
 		else
 		{
 			EUtil.SkillModeType playSkillAniType = CFunc.GetPlaySkillAniType(attacker);
 			if (playSkillAniType == EUtil.SkillModeType.Skill00)
 			{
-				num /= (float)(attacker.AnimCtrl.Skill0EventCnt * attacker.Stat.MyData.Skill0Cnt);
+				damage /= attacker.AnimCtrl.Skill0EventCnt * attacker.Stat.MyData.Skill0Cnt;
 			}
 			else if (playSkillAniType == EUtil.SkillModeType.Skill01)
 			{
-				num /= (float)(attacker.AnimCtrl.Skill1EventCnt * attacker.Stat.MyData.Skill1Cnt);
+				damage /= attacker.AnimCtrl.Skill1EventCnt * attacker.Stat.MyData.Skill1Cnt;
 			}
 		}
 		if (CriCheck(attacker))
 		{
-			float num4 = attacker.Stat.MyData.CriticalDamage + SingletonMono<Managers>.I.Mob.GetCriticalDamageBuffApply(attacker);
-			num = num * num4 / 100f;
+			float criticalDamage = attacker.Stat.MyData.CriticalDamage + SingletonMono<Managers>.I.Mob.GetCriticalDamageBuffApply(attacker);
+			damage = damage * criticalDamage / 100f;
 			bCri = true;
 		}
-		float level = GetLevel(_owner);
-		float level2 = GetLevel(attacker);
-		float num5 = level - level2;
-		if (0f < num5 && num5 <= 20f)
+		float ownerLevel = GetLevel(_owner);
+		float attackerLevel = GetLevel(attacker);
+		float levelGap = ownerLevel - attackerLevel;
+		if (0f < levelGap && levelGap <= 20f)
 		{
-			num *= 1f - num5 * 0.02f;
+			damage *= 1f - levelGap * 0.02f;
 		}
-		else if (20f < num5)
+		else if (20f < levelGap)
 		{
-			num *= 0.5f;
+			damage *= 0.5f;
 		}
-		return num;
+		return damage;
 	}
 
 	private float CalcDefense(Body attacker)
 	{
-		float num = _owner.Stat.MyData.Defense;
+		float defense = _owner.Stat.MyData.Defense;
 		if (_owner.IsDefense)
 		{
-			num += num * 0.2f;
+			defense += defense * 0.2f;
 		}
-		num = SingletonMono<Managers>.I.Mob.GetAccumulated(_owner, num, EUtil.AttributeType.Defense);
-		float defenseBuffApply = SingletonMono<Managers>.I.Mob.GetDefenseBuffApply(num, _owner);
-		num += defenseBuffApply;
-		return num / (GetLevel(attacker) * 200f + num);
+		defense = SingletonMono<Managers>.I.Mob.GetAccumulated(_owner, defense, EUtil.AttributeType.Defense);
+		float defenseBuffApply = SingletonMono<Managers>.I.Mob.GetDefenseBuffApply(defense, _owner);
+		defense += defenseBuffApply;
+		return defense / (GetLevel(attacker) * 200f + defense);
 	}
 
 	private float PropertyPlusDamage(Body attacker)
@@ -598,12 +596,12 @@ public class Calculator : MonoBehaviour
 			return false;
 		}
 		bool result = false;
-		float num = attacker.Stat.MyData.CriticalPercent + SingletonMono<Managers>.I.Mob.GetCriticalPercentBuffApply(attacker);
-		float num2 = _owner.Stat.MyData.CriticalResist + SingletonMono<Managers>.I.Mob.GetCriticalResistBuffApply(_owner);
-		float num3 = num - num2;
-		if (num3 > 0f)
+		float criticalPercent = attacker.Stat.MyData.CriticalPercent + SingletonMono<Managers>.I.Mob.GetCriticalPercentBuffApply(attacker);
+		float criticalResist = _owner.Stat.MyData.CriticalResist + SingletonMono<Managers>.I.Mob.GetCriticalResistBuffApply(_owner);
+		float criticalChance = criticalPercent - criticalResist;
+		if (criticalChance > 0f)
 		{
-			result = (float)UnityEngine.Random.Range(0, 100) < num3;
+			result = UnityEngine.Random.Range(0, 100) < criticalChance;
 		}
 		return result;
 	}
@@ -630,20 +628,20 @@ public class Calculator : MonoBehaviour
 				return true;
 			}
 		}
-		float num = _owner.Stat.MyData.Avoid + SingletonMono<Managers>.I.Mob.GetAvoidBuffApply(_owner);
-		float num2 = attacker.Stat.MyData.Accuracy + SingletonMono<Managers>.I.Mob.GetAccuracyBuffApply(attacker);
-		float num3 = num - num2;
-		float level = GetLevel(attacker);
-		float level2 = GetLevel(_owner);
-		float b = 0.5f * (level - level2);
-		b = Mathf.Max(b, 0f);
-		b = Mathf.Min(b, 20f);
-		num3 = Mathf.Max(0f, num3 - b);
-		if (num3 == 0f)
+		float avoid = _owner.Stat.MyData.Avoid + SingletonMono<Managers>.I.Mob.GetAvoidBuffApply(_owner);
+		float accuracy = attacker.Stat.MyData.Accuracy + SingletonMono<Managers>.I.Mob.GetAccuracyBuffApply(attacker);
+		float missChance = avoid - accuracy;
+		float attackerLevel = GetLevel(attacker);
+		float ownerLevel = GetLevel(_owner);
+		float levelBonus = 0.5f * (attackerLevel - ownerLevel);
+		levelBonus = Mathf.Max(levelBonus, 0f);
+		levelBonus = Mathf.Min(levelBonus, 20f);
+		missChance = Mathf.Max(0f, missChance - levelBonus);
+		if (missChance == 0f)
 		{
 			return false;
 		}
-		return UnityEngine.Random.Range(0, 100) < num3;
+		return UnityEngine.Random.Range(0, 100) < missChance;
 	}
 
 	private float GetLevel(Body body)
@@ -656,7 +654,7 @@ public class Calculator : MonoBehaviour
 		int n = 0;
 		for (int i = 0; i < _owner.TargetList.Count; i++)
 		{
-			if ((bool)_owner.TargetList[i])
+			if (_owner.TargetList[i])
 			{
 				n++;
 			}
