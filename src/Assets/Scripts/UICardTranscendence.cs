@@ -104,11 +104,11 @@ public class UICardTranscendence : MonoBehaviour
 		this.info.FindChild("Label1").GetComponent<UILabel>().text = LangData.Get("Text_Level") + " " + this.hCurrentInfo.MobLevel;
 		this.info.FindChild("Label2").GetComponent<UILabel>().text = " / " + this.hCurrentInfo.MaxLevel;
 		this.info.FindChild("Label3").GetComponent<UILabel>().text = LangData.Get("Text_Level") + " " + this.hCurrentInfo.MobLevel;
-		int num = Mathf.Min(this.hCurrentInfo.MaxLevel + 2, 30);
-		this.info.FindChild("Label4").GetComponent<UILabel>().text = " / " + num.ToString();
-		Transform transform = this.DetailTop.FindChild("TipBg");
-		transform.FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Tip");
-		transform.FindChild("Label1").GetComponent<UILabel>().text = LangData.Get("Text_174");
+		int nextMaxLevel = Mathf.Min(this.hCurrentInfo.MaxLevel + 2, 30);
+		this.info.FindChild("Label4").GetComponent<UILabel>().text = " / " + nextMaxLevel.ToString();
+		Transform tipBg = this.DetailTop.FindChild("TipBg");
+		tipBg.FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Tip");
+		tipBg.FindChild("Label1").GetComponent<UILabel>().text = LangData.Get("Text_174");
 		int transcendenceCost = TrainingTranscendenceData.I.GetTranscendenceCost(CFunc.GetUICM().SelectInfo.Rating);
 		UserManager.HeroInfo hero = SingletonMono<Managers>.I.UserInfo.GetHero(MobAccountID);
 		if (hero.MaxLevel >= EtcData.TranscendenceMAXLevel)
@@ -122,42 +122,42 @@ public class UICardTranscendence : MonoBehaviour
 		this.DetailTop.FindChild("Label2").GetComponent<UILabel>().text = transcendenceCost.ToString();
 		this.DetailTop.FindChild("point").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_81");
 		this.DetailTop.FindChild("notice").GetComponent<UILabel>().text = LangData.Get("Text_835");
-		Transform transform2 = this.DetailTop.FindChild("UICardItem").FindChild("main");
+		Transform cardMain = this.DetailTop.FindChild("UICardItem").FindChild("main");
 		Texture mainTexture = Resources.Load(CFunc.SetString(new string[]
 		{
 			"Image/Mon/Mon" + mobInfo.Value.Icon
 		}), typeof(Texture)) as Texture;
-		transform2.FindChild("Image").GetComponent<UITexture>().mainTexture = mainTexture;
-		transform2.FindChild("Property").GetComponent<UISprite>().spriteName = CFunc.GetUIMobPropertyTexture(this.hCurrentInfo.eProperty);
-		transform2.FindChild("Level").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Level") + this.hCurrentInfo.MobLevel.ToString();
-		transform2.FindChild("Max").gameObject.SetActive(this.hCurrentInfo.MobLevel >= EtcData.MonsterBasicMAXLevel);
+		cardMain.FindChild("Image").GetComponent<UITexture>().mainTexture = mainTexture;
+		cardMain.FindChild("Property").GetComponent<UISprite>().spriteName = CFunc.GetUIMobPropertyTexture(this.hCurrentInfo.eProperty);
+		cardMain.FindChild("Level").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Level") + this.hCurrentInfo.MobLevel.ToString();
+		cardMain.FindChild("Max").gameObject.SetActive(this.hCurrentInfo.MobLevel >= EtcData.MonsterBasicMAXLevel);
 		if (this.hCurrentInfo.MobLevel >= EtcData.MonsterBasicMAXLevel)
 		{
-			transform2.FindChild("Level").FindChild("Label").GetComponent<UILabel>().color = Color.red;
+			cardMain.FindChild("Level").FindChild("Label").GetComponent<UILabel>().color = Color.red;
 		}
-		Transform transform3 = transform2.FindChild("Stars");
+		Transform stars = cardMain.FindChild("Stars");
 		for (int i = 0; i < 7; i++)
 		{
 			if (i < this.hCurrentInfo.Rating)
 			{
-				transform3.FindChild(i.ToString()).gameObject.SetActive(true);
+				stars.FindChild(i.ToString()).gameObject.SetActive(true);
 			}
 			else
 			{
-				transform3.FindChild(i.ToString()).gameObject.SetActive(false);
+				stars.FindChild(i.ToString()).gameObject.SetActive(false);
 			}
 		}
-		int num2 = -1;
-		Transform transform4 = null;
+		int materialAccountID = -1;
+		Transform material = null;
 		if (this.CardTranscendenceBtn.transform.childCount > 0)
 		{
-			transform4 = this.CardTranscendenceBtn.transform.GetChild(0);
-			if (transform4)
+			material = this.CardTranscendenceBtn.transform.GetChild(0);
+			if (material)
 			{
-				num2 = int.Parse(transform4.name);
+				materialAccountID = int.Parse(material.name);
 			}
 		}
-		if (num2 == -1)
+		if (materialAccountID == -1)
 		{
 			base.transform.FindChild("TranscendenceBtn").GetComponent<UIButton>().isEnabled = false;
 		}
@@ -186,17 +186,17 @@ public class UICardTranscendence : MonoBehaviour
 
 	public void IsVisibleBtn()
 	{
-		int num = -1;
-		Transform transform = null;
+		int materialAccountID = -1;
+		Transform material = null;
 		if (this.CardTranscendenceBtn.transform.childCount > 0)
 		{
-			transform = this.CardTranscendenceBtn.transform.GetChild(0);
-			if (transform)
+			material = this.CardTranscendenceBtn.transform.GetChild(0);
+			if (material)
 			{
-				num = int.Parse(transform.name);
+				materialAccountID = int.Parse(material.name);
 			}
 		}
-		if (num == -1)
+		if (materialAccountID == -1)
 		{
 			base.transform.FindChild("TranscendenceBtn").GetComponent<UIButton>().isEnabled = false;
 		}
@@ -252,8 +252,7 @@ public class UICardTranscendence : MonoBehaviour
 			}, string.Empty, string.Empty, string.Empty);
 			return;
 		}
-		bool flag = SingletonMono<Managers>.I.UserInfo.CheckSlotExistMob(temp);
-		if (flag)
+		if (SingletonMono<Managers>.I.UserInfo.CheckSlotExistMob(temp))
 		{
 			PopupManager.P.ShowPopup(EUtil.PopType.YesNo, EUtil.PopupID.SlotReset, LangData.Get("Text_82"), LangData.Get("Text_86"), delegate(bool result)
 			{
@@ -299,18 +298,18 @@ public class UICardTranscendence : MonoBehaviour
 
 	public void SetAniFinish()
 	{
-		int num = -1;
-		Transform transform = null;
+		int materialAccountID = -1;
+		Transform material = null;
 		if (this.CardTranscendenceBtn.transform.childCount > 0)
 		{
-			transform = this.CardTranscendenceBtn.transform.GetChild(0);
-			if (transform)
+			material = this.CardTranscendenceBtn.transform.GetChild(0);
+			if (material)
 			{
-				num = int.Parse(transform.name);
+				materialAccountID = int.Parse(material.name);
 			}
 		}
-		SingletonMono<Managers>.I.UserInfo.DeleteHeros(num);
-		SingletonMono<Managers>.I.Web.SendTranscendencehero(CFunc.GetUICM().SelectInfo.MobAccountID, num);
+		SingletonMono<Managers>.I.UserInfo.DeleteHeros(materialAccountID);
+		SingletonMono<Managers>.I.Web.SendTranscendencehero(CFunc.GetUICM().SelectInfo.MobAccountID, materialAccountID);
 	}
 
 	public void TranscendenceResult(int MobAccountID)

@@ -228,11 +228,11 @@ public class UIChatChannel : MonoBehaviour
 	{
 		this.szMsg = UIInput.current.value;
 		string s = this.szMsg.Trim();
-		double num;
-		bool flag = double.TryParse(s, out num);
-		if (!this.szMsg.Equals(string.Empty) && !this.szMsg.Equals(this.texInput.defaultText) && flag)
+		double channel;
+		bool isNumber = double.TryParse(s, out channel);
+		if (!this.szMsg.Equals(string.Empty) && !this.szMsg.Equals(this.texInput.defaultText) && isNumber)
 		{
-			if (num >= 1.0 && num < 1000.0)
+			if (channel >= 1.0 && channel < 1000.0)
 			{
 				base.transform.FindChild("YesBtn").GetComponent<UIButton>().isEnabled = true;
 			}

@@ -360,16 +360,16 @@ public class UIGuildRankingList : MonoBehaviour {
 
     public void OnMyGuildBtnClick()
     {
-        int num =  SingletonMono<Managers>.I.Guild.MyGuild.Index;
-        CFunc.GetUICM().SelectGuild = num;
-        SingletonMono<Managers>.I.Web.SendGetguildinfo(num, (int)GuildManager.EnterState.join);
+        int guildIndex =  SingletonMono<Managers>.I.Guild.MyGuild.Index;
+        CFunc.GetUICM().SelectGuild = guildIndex;
+        SingletonMono<Managers>.I.Web.SendGetguildinfo(guildIndex, (int)GuildManager.EnterState.join);
     }
 
     public void OnGuildBtnClick()
     {
-        int num = int.Parse(UIButton.current.gameObject.name);
-        CFunc.GetUICM().SelectGuild = num;
-        SingletonMono<Managers>.I.Web.SendGetguildinfo(num, (int)GuildManager.EnterState.Ranking);        
+        int guildIndex = int.Parse(UIButton.current.gameObject.name);
+        CFunc.GetUICM().SelectGuild = guildIndex;
+        SingletonMono<Managers>.I.Web.SendGetguildinfo(guildIndex, (int)GuildManager.EnterState.Ranking);        
     }
 
     public static void SetActive(bool bActive)

@@ -178,10 +178,9 @@ public class UIResultDaily : MonoBehaviour
 			t.FindChild("diff").GetComponent<UISprite>().spriteName = "button_hard00";
 			t.FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_462");
 		}
-		int num = SingletonMono<Managers>.I.Battle.PlayGold + ClearGold;
-		int num2 = ClearExp;
-		Detail.FindChild("exp").GetComponent<UILabel>().text = CFunc.T(num2);
-		Detail.FindChild("gold").GetComponent<UILabel>().text = CFunc.T(num);
+		int gold = SingletonMono<Managers>.I.Battle.PlayGold + ClearGold;
+		Detail.FindChild("exp").GetComponent<UILabel>().text = CFunc.T(ClearExp);
+		Detail.FindChild("gold").GetComponent<UILabel>().text = CFunc.T(gold);
 		Detail.FindChild("time").GetComponent<UILabel>().text = CFunc.SecToFullTime((int)PlayTime, 0);
 		MasterData.MasterInfo myData = MasterData.I.GetMasterInfo(SingletonMono<Managers>.I.UserInfo.SelectMasterIndex).Value;
 		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(CFunc.SetString("Player/" + myData.Resources), typeof(GameObject)));

@@ -175,10 +175,9 @@ public class UIResultPiece : MonoBehaviour
 			t.FindChild("diff").GetComponent<UISprite>().spriteName = "button_hard00";
 			t.FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_462");
 		}
-		int num = SingletonMono<Managers>.I.Battle.PlayGold + ClearGold;
-		int num2 = ClearExp;
-		Detail.FindChild("exp").GetComponent<UILabel>().text = CFunc.T(num2);
-		Detail.FindChild("gold").GetComponent<UILabel>().text = CFunc.T(num);
+		int gold = SingletonMono<Managers>.I.Battle.PlayGold + ClearGold;
+		Detail.FindChild("exp").GetComponent<UILabel>().text = CFunc.T(ClearExp);
+		Detail.FindChild("gold").GetComponent<UILabel>().text = CFunc.T(gold);
 		Detail.FindChild("time").GetComponent<UILabel>().text = CFunc.SecToFullTime((int)PlayTime, 0);
 		SingletonMono<Managers>.I.QuestMgr.eEventState = EUtil.EventState.Victory;
 		SingletonMono<Managers>.I.Battle.PlayGold = 0;
