@@ -248,38 +248,38 @@ public partial class WebManager : MonoBehaviour
 
 					h1.LeaderSkillIndex = masterinfo1.Value.LeaderSkillIndex;
 					h1.Cost = masterinfo1.Value.Cost;
-					int num = 0;
+					int passiveCount = 0;
 					for (int u = 0; u < 4; u++)
 					{
-						if (masterinfo1.Value.PassiveSkillIndexs[u] != -1 && num < 4)
+						if (masterinfo1.Value.PassiveSkillIndexs[u] != -1 && passiveCount < 4)
 						{
-							h1.PassvieSkillIndexs[num] = masterinfo1.Value.PassiveSkillIndexs[u];
-							num++;
+							h1.PassvieSkillIndexs[passiveCount] = masterinfo1.Value.PassiveSkillIndexs[u];
+							passiveCount++;
 						}
 					}
 					int skillidx = int.Parse(pChangeList[j].GetField("PassiveSkillA").ToString());
 					if (skillidx != -1)
 					{
-						h1.PassvieSkillIndexs[num] = skillidx;
-						num++;
+						h1.PassvieSkillIndexs[passiveCount] = skillidx;
+						passiveCount++;
 					}
 					skillidx = int.Parse(pChangeList[j].GetField("PassiveSkillB").ToString());
 					if (skillidx != -1)
 					{
-						h1.PassvieSkillIndexs[num] = skillidx;
-						num++;
+						h1.PassvieSkillIndexs[passiveCount] = skillidx;
+						passiveCount++;
 					}
 					skillidx = int.Parse(pChangeList[j].GetField("PassiveSkillC").ToString());
 					if (skillidx != -1)
 					{
-						h1.PassvieSkillIndexs[num] = skillidx;
-						num++;
+						h1.PassvieSkillIndexs[passiveCount] = skillidx;
+						passiveCount++;
 					}
 					skillidx = int.Parse(pChangeList[j].GetField("PassiveSkillD").ToString());
 					if (skillidx != -1)
 					{
-						h1.PassvieSkillIndexs[num] = skillidx;
-						num++;
+						h1.PassvieSkillIndexs[passiveCount] = skillidx;
+						passiveCount++;
 					}
 					Managers.I.UserInfo.AddHeros(h1, true);
 					break;

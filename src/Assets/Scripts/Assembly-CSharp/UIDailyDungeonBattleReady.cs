@@ -131,9 +131,9 @@ public class UIDailyDungeonBattleReady : MonoBehaviour
 		this.Days[6].FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_457");
 		for (int i = 0; i < this.Days.Length; i++)
 		{
-			int num = int.Parse(this.Days[i].name);
-			this.Days[i].FindChild("piece").GetComponent<UISprite>().spriteName = DailyDungeonData.I.GetDungeon(num).Value.Symbol;
-			if (this.SelectDungeon == num)
+			int dungeonIndex = int.Parse(this.Days[i].name);
+			this.Days[i].FindChild("piece").GetComponent<UISprite>().spriteName = DailyDungeonData.I.GetDungeon(dungeonIndex).Value.Symbol;
+			if (this.SelectDungeon == dungeonIndex)
 			{
 				this.Days[i].FindChild("bg").GetComponent<UISprite>().spriteName = "daily0" + i.ToString() + "_1";
 				this.Days[i].FindChild("piece").GetComponent<UISprite>().color = Color.white;
@@ -179,7 +179,7 @@ public class UIDailyDungeonBattleReady : MonoBehaviour
 	
 	private void ChangeTeamSelect(int SelectPage)
 	{
-		int num = SelectPage / 3;
+		int deckIndex = SelectPage / 3;
 		for (int i = 0; i < 9; i++)
 		{
 			this.Pages.transform.FindChild(i.ToString()).GetComponent<UISprite>().spriteName = ((i == SelectPage) ? "card_set_point01" : "card_set_point00");
@@ -205,7 +205,7 @@ public class UIDailyDungeonBattleReady : MonoBehaviour
 			float dfs = 0f;
 			float rls = 0f;
 			float spd = 0f;
-			SingletonMono<Managers>.I.UserInfo.GetAttributeTeamValue(num, SelectPage % 3, out att, out ats, out dfs, out rls, out spd);
+			SingletonMono<Managers>.I.UserInfo.GetAttributeTeamValue(deckIndex, SelectPage % 3, out att, out ats, out dfs, out rls, out spd);
 			string rank = CFunc.GetRank(att, ats, dfs, rls, spd);
 			transform.FindChild("Class").GetComponent<UISprite>().spriteName = rank;
 			transform.FindChild("Class").GetComponent<UISprite>().MakePixelPerfect();
@@ -235,42 +235,42 @@ public class UIDailyDungeonBattleReady : MonoBehaviour
 		MobData.MobInfo? mobInfo = MobData.I.GetMobInfo(hero.MobIndex);
 		if (mobInfo != null)
 		{
-			Transform transform = gameObject.transform.FindChild("main");
+			Transform main = gameObject.transform.FindChild("main");
 			Texture mainTexture = Resources.Load(CFunc.SetString(new string[]
 			{
 				"Image/Mon/Mon" + mobInfo.Value.Icon
 			}), typeof(Texture)) as Texture;
-			transform.FindChild("Image").GetComponent<UITexture>().mainTexture = mainTexture;
-			transform.FindChild("Property").GetComponent<UISprite>().spriteName = CFunc.GetUIMobPropertyTexture(mobInfo.Value.eProperty);
-			transform.FindChild("Info1").FindChild("Label").GetComponent<UILabel>().text = mobInfo.Value.Cost.ToString();
-			transform.FindChild("Level").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Level") + hero.MobLevel.ToString();
+			main.FindChild("Image").GetComponent<UITexture>().mainTexture = mainTexture;
+			main.FindChild("Property").GetComponent<UISprite>().spriteName = CFunc.GetUIMobPropertyTexture(mobInfo.Value.eProperty);
+			main.FindChild("Info1").FindChild("Label").GetComponent<UILabel>().text = mobInfo.Value.Cost.ToString();
+			main.FindChild("Level").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Level") + hero.MobLevel.ToString();
 			if (hero.MobLevel >= EtcData.MonsterBasicMAXLevel)
 			{
-				transform.FindChild("Level").FindChild("Label").GetComponent<UILabel>().color = Color.red;
+				main.FindChild("Level").FindChild("Label").GetComponent<UILabel>().color = Color.red;
 			}
-			Transform transform2 = transform.FindChild("Stars");
+			Transform stars = main.FindChild("Stars");
 			for (int i = 0; i < 7; i++)
 			{
 				if (i < mobInfo.Value.Rating)
 				{
-					transform2.FindChild(i.ToString()).gameObject.SetActive(true);
+					stars.FindChild(i.ToString()).gameObject.SetActive(true);
 				}
 				else
 				{
-					transform2.FindChild(i.ToString()).gameObject.SetActive(false);
+					stars.FindChild(i.ToString()).gameObject.SetActive(false);
 				}
 			}
-			Transform transform3 = transform.FindChild("LeaderBg");
-			if (transform3)
+			Transform leaderBg = main.FindChild("LeaderBg");
+			if (leaderBg)
 			{
 				if (isLeader)
 				{
-					transform3.gameObject.SetActive(true);
-					transform3.FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Leader");
+					leaderBg.gameObject.SetActive(true);
+					leaderBg.FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_Leader");
 				}
 				else
 				{
-					transform3.gameObject.SetActive(false);
+					leaderBg.gameObject.SetActive(false);
 				}
 			}
 		}
@@ -332,16 +332,16 @@ public class UIDailyDungeonBattleReady : MonoBehaviour
 				}, string.Empty, string.Empty, string.Empty);
 				return;
 			}
-			int num = EtcData.ConsumeAPDailyDungeon;
+			int consumeAP = EtcData.ConsumeAPDailyDungeon;
 			if (SingletonMono<Managers>.I.TimeEvent.TimeEvents != null)
 			{
 				float eventValue = SingletonMono<Managers>.I.TimeEvent.TimeEvents.GetEventValue(TimeEventManager.TimeEventType.ActionPoint, TimeEventManager.TimeEventContents.DailyDungeon);
 				if (eventValue > 0f)
 				{
-					num -= (int)eventValue;
+					consumeAP -= (int)eventValue;
 				}
 			}
-			if (SingletonMono<Managers>.I.UserInfo.CurrentActionPoint < num)
+			if (SingletonMono<Managers>.I.UserInfo.CurrentActionPoint < consumeAP)
 			{
 				PopupManager.P.ShowPopup(EUtil.PopType.YesNo, EUtil.PopupID.DungeonIn, LangData.Get("Text_48"), LangData.Get("Text_467"), delegate(bool result)
 				{

@@ -127,20 +127,20 @@ public class UISellPopup : MonoBehaviour
 			}
 			return;
 		}
-		int num = 0;
+		int selectedCount = 0;
 		if (Check2 == 1)
 		{
-			num += Rating2;
+			selectedCount += Rating2;
 		}
 		if (Check3 == 1)
 		{
-			num += Rating3;
+			selectedCount += Rating3;
 		}
 		if (Check4 == 1)
 		{
-			num += Rating4;
+			selectedCount += Rating4;
 		}
-		if (num <= 0)
+		if (selectedCount <= 0)
 		{
 			gYes.GetComponent<UIButton>().isEnabled = false;
 		}
@@ -157,20 +157,20 @@ public class UISellPopup : MonoBehaviour
 			}
 			return;
 		}
-		int num = 0;
+		int selectedCount = 0;
 		if (Check1 == 1)
 		{
-			num += Rating1;
+			selectedCount += Rating1;
 		}
 		if (Check3 == 1)
 		{
-			num += Rating3;
+			selectedCount += Rating3;
 		}
 		if (Check4 == 1)
 		{
-			num += Rating4;
+			selectedCount += Rating4;
 		}
-		if (num <= 0)
+		if (selectedCount <= 0)
 		{
 			gYes.GetComponent<UIButton>().isEnabled = false;
 		}
@@ -187,20 +187,20 @@ public class UISellPopup : MonoBehaviour
 			}
 			return;
 		}
-		int num = 0;
+		int selectedCount = 0;
 		if (Check1 == 1)
 		{
-			num += Rating1;
+			selectedCount += Rating1;
 		}
 		if (Check2 == 1)
 		{
-			num += Rating2;
+			selectedCount += Rating2;
 		}
 		if (Check4 == 1)
 		{
-			num += Rating4;
+			selectedCount += Rating4;
 		}
-		if (num <= 0)
+		if (selectedCount <= 0)
 		{
 			gYes.GetComponent<UIButton>().isEnabled = false;
 		}
@@ -217,20 +217,20 @@ public class UISellPopup : MonoBehaviour
 			}
 			return;
 		}
-		int num = 0;
+		int selectedCount = 0;
 		if (Check1 == 1)
 		{
-			num += Rating1;
+			selectedCount += Rating1;
 		}
 		if (Check2 == 1)
 		{
-			num += Rating2;
+			selectedCount += Rating2;
 		}
 		if (Check3 == 1)
 		{
-			num += Rating3;
+			selectedCount += Rating3;
 		}
-		if (num <= 0)
+		if (selectedCount <= 0)
 		{
 			gYes.GetComponent<UIButton>().isEnabled = false;
 		}

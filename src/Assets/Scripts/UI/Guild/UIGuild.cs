@@ -153,16 +153,16 @@ public class UIGuild : MonoBehaviour
 
 	private void SetData()
 	{
-		Transform transform = info1.FindChild("0");
-		Transform transform2 = info1.FindChild("1");
-		Transform transform3 = info1.FindChild("2");
-		Transform transform4 = info1.FindChild("3");
+		Transform row0 = info1.FindChild("0");
+		Transform row1 = info1.FindChild("1");
+		Transform row2 = info1.FindChild("2");
+		Transform row3 = info1.FindChild("3");
 		SingletonMono<Managers>.I.Sound.BgmSoundPlay(CM_SOUND.BGM_OPENING);
 		if (SingletonMono<Managers>.I.UserInfo.IsGuild)
 		{
 			info0.FindChild("myguild").GetComponent<UILabel>().color = defaultColor;
-			int num = SingletonMono<Managers>.I.UserInfo.TotalRound - SingletonMono<Managers>.I.UserInfo.CurrentRound;
-			info0.FindChild("myguild").GetComponent<UILabel>().text = LangData.Get("Text_259") + num + LangData.Get("Text_260");
+			int roundsLeft = SingletonMono<Managers>.I.UserInfo.TotalRound - SingletonMono<Managers>.I.UserInfo.CurrentRound;
+			info0.FindChild("myguild").GetComponent<UILabel>().text = LangData.Get("Text_259") + roundsLeft + LangData.Get("Text_260");
 			info0.FindChild("myguild").localPosition = new Vector3(9f, 37f, 0f);
 			info0.FindChild("0").GetComponent<UILabel>().text = LangData.Get("Text_261") + " :";
 			info0.FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_262") + " :";
@@ -221,22 +221,22 @@ public class UIGuild : MonoBehaviour
 			Top.FindChild("guildMgrBtn").FindChild("Label").GetComponent<UILabel>().text = LangData.Get("Text_267");
 			guildinfo.gameObject.SetActive(false);
 			info1.FindChild("RankNotice").GetComponent<UILabel>().text = string.Empty;
-			transform.FindChild("s0").gameObject.SetActive(true);
-			transform.FindChild("s1").gameObject.SetActive(false);
-			transform.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("s0").gameObject.SetActive(true);
-			transform2.FindChild("s1").gameObject.SetActive(false);
-			transform2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("s0").gameObject.SetActive(true);
-			transform3.FindChild("s1").gameObject.SetActive(false);
-			transform3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("s0").gameObject.SetActive(true);
-			transform4.FindChild("s1").gameObject.SetActive(false);
-			transform4.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("s0").gameObject.SetActive(true);
+			row0.FindChild("s1").gameObject.SetActive(false);
+			row0.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("s0").gameObject.SetActive(true);
+			row1.FindChild("s1").gameObject.SetActive(false);
+			row1.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("s0").gameObject.SetActive(true);
+			row2.FindChild("s1").gameObject.SetActive(false);
+			row2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("s0").gameObject.SetActive(true);
+			row3.FindChild("s1").gameObject.SetActive(false);
+			row3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
 		}
 		gInfo.FindChild("0").GetComponent<UILabel>().text = LangData.Get("Text_271") + SingletonMono<Managers>.I.UserInfo.SeasonIndex + LangData.Get("Text_272");
 		TimeEventManager.DailyEventDate eventDate = SingletonMono<Managers>.I.TimeEvent.GetEventDate(TimeEventManager.DailyEventCategory.GuildBattle);
@@ -341,104 +341,104 @@ public class UIGuild : MonoBehaviour
 
 	private void SetLeagueAndRank()
 	{
-		Transform transform = info1.FindChild("0");
-		Transform transform2 = info1.FindChild("1");
-		Transform transform3 = info1.FindChild("2");
-		Transform transform4 = info1.FindChild("3");
+		Transform row0 = info1.FindChild("0");
+		Transform row1 = info1.FindChild("1");
+		Transform row2 = info1.FindChild("2");
+		Transform row3 = info1.FindChild("3");
 		if (SingletonMono<Managers>.I.Guild.MyGuild.League == GuildManager.LeagueType.Zero)
 		{
-			transform.FindChild("s0").gameObject.SetActive(true);
-			transform.FindChild("s1").gameObject.SetActive(false);
-			transform.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
-			transform.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
-			transform2.FindChild("s0").gameObject.SetActive(false);
-			transform2.FindChild("s1").gameObject.SetActive(true);
-			transform2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("s0").gameObject.SetActive(false);
-			transform3.FindChild("s1").gameObject.SetActive(true);
-			transform3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("s0").gameObject.SetActive(false);
-			transform4.FindChild("s1").gameObject.SetActive(true);
-			transform4.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("s0").gameObject.SetActive(true);
+			row0.FindChild("s1").gameObject.SetActive(false);
+			row0.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
+			row0.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
+			row1.FindChild("s0").gameObject.SetActive(false);
+			row1.FindChild("s1").gameObject.SetActive(true);
+			row1.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("s0").gameObject.SetActive(false);
+			row2.FindChild("s1").gameObject.SetActive(true);
+			row2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("s0").gameObject.SetActive(false);
+			row3.FindChild("s1").gameObject.SetActive(true);
+			row3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
 		}
 		else if (SingletonMono<Managers>.I.Guild.MyGuild.League == GuildManager.LeagueType.One)
 		{
-			transform.FindChild("s0").gameObject.SetActive(false);
-			transform.FindChild("s1").gameObject.SetActive(true);
-			transform.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("s0").gameObject.SetActive(true);
-			transform2.FindChild("s1").gameObject.SetActive(false);
-			transform2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
-			transform2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
-			transform3.FindChild("s0").gameObject.SetActive(false);
-			transform3.FindChild("s1").gameObject.SetActive(true);
-			transform3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("s0").gameObject.SetActive(false);
-			transform4.FindChild("s1").gameObject.SetActive(true);
-			transform4.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("s0").gameObject.SetActive(false);
+			row0.FindChild("s1").gameObject.SetActive(true);
+			row0.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("s0").gameObject.SetActive(true);
+			row1.FindChild("s1").gameObject.SetActive(false);
+			row1.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
+			row1.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
+			row2.FindChild("s0").gameObject.SetActive(false);
+			row2.FindChild("s1").gameObject.SetActive(true);
+			row2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("s0").gameObject.SetActive(false);
+			row3.FindChild("s1").gameObject.SetActive(true);
+			row3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
 		}
 		else if (SingletonMono<Managers>.I.Guild.MyGuild.League == GuildManager.LeagueType.Two)
 		{
-			transform.FindChild("s0").gameObject.SetActive(false);
-			transform.FindChild("s1").gameObject.SetActive(true);
-			transform.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("s0").gameObject.SetActive(false);
-			transform2.FindChild("s1").gameObject.SetActive(true);
-			transform2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("s0").gameObject.SetActive(true);
-			transform3.FindChild("s1").gameObject.SetActive(false);
-			transform3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
-			transform3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
-			transform4.FindChild("s0").gameObject.SetActive(false);
-			transform4.FindChild("s1").gameObject.SetActive(true);
-			transform4.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("s0").gameObject.SetActive(false);
+			row0.FindChild("s1").gameObject.SetActive(true);
+			row0.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("s0").gameObject.SetActive(false);
+			row1.FindChild("s1").gameObject.SetActive(true);
+			row1.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("s0").gameObject.SetActive(true);
+			row2.FindChild("s1").gameObject.SetActive(false);
+			row2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
+			row2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
+			row3.FindChild("s0").gameObject.SetActive(false);
+			row3.FindChild("s1").gameObject.SetActive(true);
+			row3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
 		}
 		else if (SingletonMono<Managers>.I.Guild.MyGuild.League == GuildManager.LeagueType.Three)
 		{
-			transform.FindChild("s0").gameObject.SetActive(false);
-			transform.FindChild("s1").gameObject.SetActive(true);
-			transform.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("s0").gameObject.SetActive(false);
-			transform2.FindChild("s1").gameObject.SetActive(true);
-			transform2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("s0").gameObject.SetActive(false);
-			transform3.FindChild("s1").gameObject.SetActive(true);
-			transform3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("s0").gameObject.SetActive(true);
-			transform4.FindChild("s1").gameObject.SetActive(false);
-			transform4.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
-			transform4.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
+			row0.FindChild("s0").gameObject.SetActive(false);
+			row0.FindChild("s1").gameObject.SetActive(true);
+			row0.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("s0").gameObject.SetActive(false);
+			row1.FindChild("s1").gameObject.SetActive(true);
+			row1.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("s0").gameObject.SetActive(false);
+			row2.FindChild("s1").gameObject.SetActive(true);
+			row2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("s0").gameObject.SetActive(true);
+			row3.FindChild("s1").gameObject.SetActive(false);
+			row3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
+			row3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
 		}
 		else
 		{
-			transform.FindChild("s0").gameObject.SetActive(false);
-			transform.FindChild("s1").gameObject.SetActive(true);
-			transform.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("s0").gameObject.SetActive(false);
-			transform2.FindChild("s1").gameObject.SetActive(true);
-			transform2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("s0").gameObject.SetActive(false);
-			transform3.FindChild("s1").gameObject.SetActive(true);
-			transform3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
-			transform3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
-			transform4.FindChild("s0").gameObject.SetActive(true);
-			transform4.FindChild("s1").gameObject.SetActive(false);
-			transform4.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
-			transform4.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
+			row0.FindChild("s0").gameObject.SetActive(false);
+			row0.FindChild("s1").gameObject.SetActive(true);
+			row0.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row0.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("s0").gameObject.SetActive(false);
+			row1.FindChild("s1").gameObject.SetActive(true);
+			row1.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row1.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("s0").gameObject.SetActive(false);
+			row2.FindChild("s1").gameObject.SetActive(true);
+			row2.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = string.Empty;
+			row2.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = string.Empty;
+			row3.FindChild("s0").gameObject.SetActive(true);
+			row3.FindChild("s1").gameObject.SetActive(false);
+			row3.FindChild("rank").FindChild("0").GetComponent<UILabel>().text = SingletonMono<Managers>.I.Guild.MyGuild.CurrentRank.ToString();
+			row3.FindChild("rank").FindChild("1").GetComponent<UILabel>().text = LangData.Get("Text_275");
 		}
 	}
 }
