@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 22: the boss raid (UIBossRaid, UIPopupBossRaidUserList, BossRaidManager, the BossRaid scene with UIBossMobInfo and UIBossRaidInfo, UIBossRaidResult).
+// The boss raid (UIBossRaid, UIPopupBossRaidUserList, BossRaidManager, the BossRaid scene with UIBossMobInfo and UIBossRaidInfo, UIBossRaidResult).
 public class BossRaidTest
 {
 	// A known player (level 12, 100 ohoo, heroes 1..4 at levels 5..8 in deck 0 team 0) logs in as a guest; townstate tells the boss found and its seconds left.

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Issues 15 and 17, the rest: a hero's more info, the item list's sticker shop button and the item effect of sticker and random boxes
+// More of the heroes and items: a hero's more info, the item list's sticker shop button and the item effect of sticker and random boxes
 // (UICardMoreInfoPopup, UIItemList, UISpecialShop's sticker tab, UIItemEffect, PickEvent, UIRandomInfo).
 public class CardsItemsMoreTest
 {

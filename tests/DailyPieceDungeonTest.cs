@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 21: daily and piece dungeons, from their screens through the battle to the result and its rewards.
+// Daily and piece dungeons, from their screens through the battle to the result and its rewards.
 public class DailyPieceDungeonTest
 {
 	// A known player (level 12, 5000 gold, 100 Ohoo, 50/60 action points unless told, evolution stones 4 blue 3 green 2 orange 1 red 5 gray, daily 2/5 entries unless told,

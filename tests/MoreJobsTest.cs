@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rest of issues 21 (the results' buttons, the day change), 24 (the guild battle fought from its lobby) and 25 (the mail's random box, the mail texts).
+// More of the dungeons (the results' buttons, the day change), the guild battle fought from its lobby and the mail (its random box, its texts).
 public class MoreJobsTest
 {
 	// Four heroes 1000..1003 (mobs 1..4) of the account; deck 0 holds them in its teams (the first team only, or all three teams).
@@ -21,7 +21,7 @@ public class MoreJobsTest
 
 	static string[] Emits() { return SocketIO.SocketIOComponent.Emitted.Select(e => e.data.ToString()).ToArray(); }
 
-	// Issue 21: a daily clear on a new day gives the piece dungeons their entries anew; the daily result goes to the Village.
+	// A daily clear on a new day gives the piece dungeons their entries anew; the daily result goes to the Village.
 	[Fact]
 	public void ResultButtonsLeadOnAndANewDayGivesTheEntriesAnew()
 	{
@@ -82,7 +82,7 @@ public class MoreJobsTest
 		return "HNode/Point" + blind + "/" + point.GetChild(point.childCount - 1).name;
 	}
 
-	// Issue 24: a tap on an enemy in the lobby picks him; the attack asks the server, the battle of three rounds reports each round
+	// A tap on an enemy in the lobby picks him; the attack asks the server, the battle of three rounds reports each round
 	// and its end; the server's answer shows the won battle's rewards.
 	[Fact]
 	public void GuildBattlePickedFromTheLobbyIsFoughtAndReported()
@@ -156,7 +156,7 @@ public class MoreJobsTest
 	static string RandomPost(int index, int type, int value) => "{\"Index\":" + index + ",\"PostType\":1,\"TitleType\":4,\"Title\":\"\",\"RemainTime\":7200,\"GiftType1\":" + type
 		+ ",\"GiftSubIndex1\":0,\"GiftValue1\":" + value + ",\"IsUnLimitPost\":0}";
 
-	// Issue 25: a hero box in the mail's random tab opens as five cards that the player turns over; the heroes join him; a gold post
+	// A hero box in the mail's random tab opens as five cards that the player turns over; the heroes join him; a gold post
 	// says what was received.
 	[Fact]
 	public void MailRandomBoxOpensItsFiveCards()

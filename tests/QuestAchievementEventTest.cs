@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Issue 26: quests, achievements, events and attendance, notices and being kicked.
+// Quests, achievements, events and attendance, notices and being kicked.
 public class QuestAchievementEventTest
 {
 	// A known player of level 14 on quest 4 (make a friend), with two heroes in team 0, logs in on the third day of attendance (rollbook).

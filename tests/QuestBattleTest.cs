@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 26, the rest: the NPC quest's battle fought through its three zones to questclear, its result and endquest; the Valkyrie's quest event (UIQuestEvent).
+// The NPC quest's battle fought through its three zones to questclear, its result and endquest; the Valkyrie's quest event (UIQuestEvent).
 public class QuestBattleTest
 {
 	// A known player of level 5 on the given quest (heroes 1 and 5 of level 20 or the given level in team 0) signs in as a guest and reaches the Village.

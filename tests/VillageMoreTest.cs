@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 14, the rest: the training and deck tutorials (UITutorialTarget, tutorial_herolevelup, cleartutorial), the tip popup (UITutorialDescPopup),
+// More of the village: the training and deck tutorials (UITutorialTarget, tutorial_herolevelup, cleartutorial), the tip popup (UITutorialDescPopup),
 // the NPC quest's battle and the music of each scene (SoundManager).
 public class VillageMoreTest
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: the village, the HUD, my info, options, exit, NPC quests and the tutorial (UI, UITopInfos, UIUserInfo, UIOption, UIExitPopup, UINpcQuest, TutorialManager).
+// The village, the HUD, my info, options, exit, NPC quests and the tutorial (UI, UITopInfos, UIUserInfo, UIOption, UIExitPopup, UINpcQuest, TutorialManager).
 public class VillageTest
 {
 	// A known player signs in as a guest and the server answers userlogin, userinfo, herolist and townstate.
