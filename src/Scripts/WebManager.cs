@@ -12,10 +12,10 @@ public partial class WebManager : MonoBehaviour
 	//-----------------------------------------------------------
 	public void SendExitUserInfoSave(string userID)
 	{
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","exituserinfo");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.LeaderSlot);
 		arrySend.Add(userID);		//id
@@ -42,10 +42,10 @@ public partial class WebManager : MonoBehaviour
 	//카드 리스트.
 	public void SendHeroList()
 	{
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","herolist");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);		//계정 번호를 보낸다.
 		
@@ -185,10 +185,10 @@ public partial class WebManager : MonoBehaviour
 	//내 정보.
 	public void SendMyInfo()
 	{
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN", "likecount");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);		//계정 번호로 서버에서 정보값을  찾음.
 		
@@ -230,9 +230,9 @@ public partial class WebManager : MonoBehaviour
 	{
 		CFunc.Loading(true);
 
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","slotchange");
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);//계정 번호.
 		arrySend.Add(MobAccountID);			//몹 id
@@ -267,9 +267,9 @@ public partial class WebManager : MonoBehaviour
 	{
 		CFunc.Loading(true);
 		
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","teamslotchange");
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);//계정 번호.
 		arrySend.Add(DeckIndex);
@@ -306,9 +306,9 @@ public partial class WebManager : MonoBehaviour
 	{
 		CFunc.Loading(true);
 		
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","deckslotchange");
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);//계정 번호.
 		arrySend.Add(DeckIndex);//0
@@ -359,9 +359,9 @@ public partial class WebManager : MonoBehaviour
 	{
 		UserManager.HeroInfo heromob = Managers.I.UserInfo.GetHero(MobAccountID);
 		
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","leaderslot");
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(heromob.AccountID);//계정 번호.
 		arrySend.Add(heromob.MobAccountID);	//몹 id
@@ -398,10 +398,10 @@ public partial class WebManager : MonoBehaviour
 	{
 		UserManager.HeroInfo hero = Managers.I.UserInfo.GetHero(MobAccountID);
 		
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","sellhero");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(hero.AccountID);
 		arrySend.Add(hero.MobAccountID);
@@ -431,7 +431,7 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 		
-		SocketJSONObject sellInfos = e.data.GetField("info");
+		JSONObject sellInfos = e.data.GetField("info");
 		
 		if(sellInfos != null)
 		{
@@ -462,10 +462,10 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendSellTotalHero(int check1, int check2, int check3, int check4 , int check20)
 	{
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","selltotalheros");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);
 		arrySend.Add(check1);		//일반
@@ -502,7 +502,7 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 
-		SocketJSONObject sellInfos = e.data.GetField("SellInfo");
+		JSONObject sellInfos = e.data.GetField("SellInfo");
 	
 		int DelCount_Rate1 = 0;
 		int DelCount_Rate2 = 0;
@@ -523,7 +523,7 @@ public partial class WebManager : MonoBehaviour
 		}
 		
 		
-		SocketJSONObject delHeros = e.data.GetField("DelHero");
+		JSONObject delHeros = e.data.GetField("DelHero");
 		
 		if(delHeros != null)
 		{
@@ -535,7 +535,7 @@ public partial class WebManager : MonoBehaviour
 			}
 		}
 		
-		SocketJSONObject delItems = e.data.GetField("DelItem");
+		JSONObject delItems = e.data.GetField("DelItem");
 		
 		if(delItems != null)
 		{
@@ -567,10 +567,10 @@ public partial class WebManager : MonoBehaviour
 	//클리어 했음.
 	public void SendZoneClear(int i,int j)
 	{
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","zoneclear");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);		//계정 번호.
 		
@@ -613,9 +613,9 @@ public partial class WebManager : MonoBehaviour
 		//로딩중.
 		CFunc.Loading(true);
 		
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN","continuedungeon");
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);
 		Emit ("fromclient", jsonObj);
@@ -641,7 +641,7 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 
-		SocketJSONObject continueInfo = e.data.GetField("Info");
+		JSONObject continueInfo = e.data.GetField("Info");
 		if(continueInfo != null)
 		{
 			Managers.I.UserInfo.Ohoo = int.Parse(continueInfo.GetField("CurrentOhoo").ToString());
@@ -659,10 +659,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendDungeonClear()
 	{
 		CFunc.Loading(true);
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN", "dungeonclear");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);
 		arrySend.Add(Managers.I.Map.CurrentChpaterIndex);
@@ -721,7 +721,7 @@ public partial class WebManager : MonoBehaviour
 
 		bool isEventGold = false;//trueEvent
 		bool isEventExp = false;
-		SocketJSONObject clearInfos = e.data.GetField("ClearInfo");
+		JSONObject clearInfos = e.data.GetField("ClearInfo");
 		if(clearInfos != null)
 		{
 			int ChapterIndex = int.Parse(clearInfos[0].GetField("ChapterIndex").ToString());
@@ -808,10 +808,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendQuickDungeonClear(int chapter, int dungeonIndex)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN", "quickdungeonclear");
 
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);
 		arrySend.Add(chapter);
@@ -845,7 +845,7 @@ public partial class WebManager : MonoBehaviour
 
 		bool isEventGold = false;//trueEvent
 		bool isEventExp = false;
-		SocketJSONObject clearInfos = e.data.GetField("ClearInfo");
+		JSONObject clearInfos = e.data.GetField("ClearInfo");
 		if(clearInfos != null)
 		{
 			int ChapterIndex = int.Parse(clearInfos[0].GetField("ChapterIndex").ToString());
@@ -924,10 +924,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendPieceDungeonClear()
 	{
 		CFunc.Loading(true);
-		SocketJSONObject jsonObj = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject jsonObj = new JSONObject (JSONObject.Type.OBJECT);
 		jsonObj.AddField("pN", "piecedungeonclear");
 		
-		SocketJSONObject arrySend = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arrySend = new JSONObject (JSONObject.Type.ARRAY);
 		jsonObj.AddField("arg",arrySend);
 		arrySend.Add(Managers.I.UserInfo.AccountID);
 		arrySend.Add(Managers.I.Map.CurrentDungeonIndex);

@@ -32,13 +32,13 @@ namespace SocketIO
 			handlers[ev].Add(callback);
 		}
 
-		public void Emit(string ev, SocketJSONObject data)
+		public void Emit(string ev, JSONObject data)
 		{
 			Emitted.Add(new SocketIOEvent(ev, data));
 			if (OnEmit != null) OnEmit(ev, data.ToString());
 		}
 
 		// A server event: the JSON text (empty: no data) is parsed now, its handlers run on the next frame.
-		public void Receive(string ev, string json) { pending.Add(new SocketIOEvent(ev, string.IsNullOrEmpty(json) ? null : new SocketJSONObject(json))); }
+		public void Receive(string ev, string json) { pending.Add(new SocketIOEvent(ev, string.IsNullOrEmpty(json) ? null : new JSONObject(json))); }
 	}
 }

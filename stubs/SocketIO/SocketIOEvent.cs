@@ -4,8 +4,8 @@ namespace SocketIO
 	public class SocketIOEvent
 	{
 		public string name;
-		public SocketJSONObject data;
+		public JSONObject data;
 
-		public SocketIOEvent(string name, SocketJSONObject data) { this.name = name; this.data = data; }
+		public SocketIOEvent(string name, JSONObject data) { this.name = name; this.data = data; }
 	}
 }

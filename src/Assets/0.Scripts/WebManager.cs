@@ -6,10 +6,10 @@ public partial class WebManager : MonoBehaviour
 {
     public void SendGuildWarInfo()
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "guildwarinfo");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -37,7 +37,7 @@ public partial class WebManager : MonoBehaviour
         }
 
         //상대 길드 정보. ( 공격 대상 길드. )
-        SocketJSONObject enemyGuild = e.data.GetField("enemyguild");
+        JSONObject enemyGuild = e.data.GetField("enemyguild");
         if (enemyGuild != null)
         {
             for (int i = 0; i < enemyGuild.Count; i++)
@@ -77,7 +77,7 @@ public partial class WebManager : MonoBehaviour
         }
 
         //상대 길드원 정보.
-        SocketJSONObject enemyGuildUser = e.data.GetField("enemyguilduser");
+        JSONObject enemyGuildUser = e.data.GetField("enemyguilduser");
         if (enemyGuildUser != null)
         {
             for (int i = 0; i < enemyGuildUser.Count; i++)
@@ -119,10 +119,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendGuildWarUserInfo()
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "guildwaruserinfo");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -167,7 +167,7 @@ public partial class WebManager : MonoBehaviour
 
     void SetBattleGuildUserInfo(SocketIOEvent e)
     {
-        SocketJSONObject myGuildUser = e.data.GetField("mywaruserinfo");
+        JSONObject myGuildUser = e.data.GetField("mywaruserinfo");
         if (myGuildUser != null)
         {
             for (int i = 0; i < myGuildUser.Count; i++)
@@ -199,7 +199,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject enemyGuildUser = e.data.GetField("enemywaruserinfo");
+        JSONObject enemyGuildUser = e.data.GetField("enemywaruserinfo");
         if (enemyGuildUser != null)
         {
             for (int i = 0; i < enemyGuildUser.Count; i++)
@@ -230,7 +230,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject score = e.data.GetField("score");
+        JSONObject score = e.data.GetField("score");
         if (score != null)
         {
             for (int i = 0; i < score.Count; i++)
@@ -240,14 +240,14 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject guildgold = e.data.GetField("guildgold");
+        JSONObject guildgold = e.data.GetField("guildgold");
         if (guildgold != null)
         {
             SingletonMono<Managers>.I.Guild.MyGuild.BattleRewardGold = int.Parse(guildgold[0].GetField("MyGuildGold").ToString());
             SingletonMono<Managers>.I.Guild.EnemyGuild.BattleRewardGold = int.Parse(guildgold[0].GetField("EnemyGuildGold").ToString());
         }
 
-        SocketJSONObject firstinfo = e.data.GetField("firstinfo");
+        JSONObject firstinfo = e.data.GetField("firstinfo");
         if (firstinfo != null)
         {
             SingletonMono<Managers>.I.Guild.MyGuild.FirstWinOfAttacker = int.Parse(firstinfo[0].GetField("FirstWin").ToString());
@@ -261,10 +261,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendChangeguildinfo(int MarkA, int MarkB, GuildManager.JoinType jType, int JoinPoint, string note)
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "changeguildinfo");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -306,10 +306,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendStartAttackGuild(int TargetGuildIndex, int TargetAccountID)
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "startattackguild");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -344,10 +344,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendEndAttackGuild(int TargetAccountId, int TargetGuildIndex, EUtil.BattleResult result)
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "endattackguild");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -377,7 +377,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject result = e.data.GetField("result");
+        JSONObject result = e.data.GetField("result");
         if (result != null)
         {
             int winGuildIndex = int.Parse(result[0].GetField("WinGuildIndex").ToString());
@@ -386,7 +386,7 @@ public partial class WebManager : MonoBehaviour
             Item rewardItem = null;
             if (reward == EUtil.GuildBattleReward.Hero)
             {
-                SocketJSONObject heroinfo = e.data.GetField("heroinfo");
+                JSONObject heroinfo = e.data.GetField("heroinfo");
                 if (heroinfo != null)
                 {
                     rewardHero = new UserManager.HeroInfo();
@@ -451,7 +451,7 @@ public partial class WebManager : MonoBehaviour
             }
             else if (reward == EUtil.GuildBattleReward.Item)
             {
-                SocketJSONObject iteminfo = e.data.GetField("iteminfo");
+                JSONObject iteminfo = e.data.GetField("iteminfo");
                 if (iteminfo != null)
                 {
                     rewardItem = new Item();
@@ -528,10 +528,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendStateGuildWar(int lastStateIndex)
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "stateguildwar");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -558,7 +558,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject stateInfo = e.data.GetField("stateinfo");
+        JSONObject stateInfo = e.data.GetField("stateinfo");
         if (stateInfo != null)
         {
             for (int i = 0; i < stateInfo.Count; i++)
@@ -580,10 +580,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendFBOtherDeckInfo(string FacebookID, EUtil.ReqUserInfoType type, int deck = 0)
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "otherdeckinfo_facebook");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(FacebookID);
@@ -598,10 +598,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendOtherDeckInfo(int TargetAccountID, EUtil.ReqUserInfoType type, int deck = 0)
     {
-        SocketJSONObject jsonObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
         jsonObj.AddField("pN", "otherdeckinfo");
 
-        SocketJSONObject jsonArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject jsonArg = new JSONObject(JSONObject.Type.ARRAY);
         jsonObj.AddField("arg", jsonArg);
         jsonArg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         jsonArg.Add(TargetAccountID);

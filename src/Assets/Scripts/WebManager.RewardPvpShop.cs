@@ -33,7 +33,7 @@ public partial class WebManager : MonoBehaviour
 		}
 
 		// 시작시 업적 데이터 맞추기
-		SocketJSONObject _initData = e.data.GetField ("InitAchievementInfo");
+		JSONObject _initData = e.data.GetField ("InitAchievementInfo");
 		if (_initData) {
 			if (_initData.GetField ("IsInitDaily").ToString () == "1")
 				AchievementData.I.Init (EUtil.AssignCategory.Day);
@@ -43,7 +43,7 @@ public partial class WebManager : MonoBehaviour
 				AchievementData.I.Init (EUtil.AssignCategory.Month);
 		}
 
-		SocketJSONObject achievement = e.data.GetField ("ChangeAchievement");
+		JSONObject achievement = e.data.GetField ("ChangeAchievement");
 		if (achievement) {
 			for (int i = 0; i < achievement.Count; i++) {
 				int _achievementIndex = int.Parse (achievement [i].GetField ("AchievementIndex").ToString ());
@@ -72,9 +72,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendRewardDungeonChapter (int Chapterindex)
 	{
 		// 패킷 리스트에서 번호 받아오기 "rewarddungeonchapter"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "rewarddungeonchapter");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -132,9 +132,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendRewardAchievement (int achievementIndex)
 	{
 		// 패킷 리스트에서 번호 받아오기 "rewardachievement"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "rewardachievement");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -195,9 +195,9 @@ public partial class WebManager : MonoBehaviour
 			return;
 
 		// 패킷 리스트에서 번호 받아오기 "addalldungeonclearcount"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "addalldungeonclearcount");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -267,9 +267,9 @@ public partial class WebManager : MonoBehaviour
 			return;
 
 		// 패킷 리스트에서 번호 받아오기 "rewardchapterrotation"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "rewardchapterrotation");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -307,7 +307,7 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 
-		SocketJSONObject chapterInfo = e.data.GetField ("ChapterInfo");
+		JSONObject chapterInfo = e.data.GetField ("ChapterInfo");
 		int chapterIndex = 0;
 		if (chapterInfo != null) {
 			chapterIndex = int.Parse (chapterInfo.GetField ("ChapterIndex").ToString ());
@@ -328,9 +328,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendPvpChatting (string msg)
 	{
 		// 패킷 리스트에서 번호 받아오기 "pvpchatting"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "pvpchatting");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -361,9 +361,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendPvpChatting_type (int type)
 	{
 		// 패킷 리스트에서 번호 받아오기 "pvpchatting_type"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "pvpchatting_type");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -402,9 +402,9 @@ public partial class WebManager : MonoBehaviour
 		CFunc.Loading (true);
 
 		// 패킷 리스트에서 번호 받아오기 "changepvpdeck"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "changepvpdeck");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -437,9 +437,9 @@ public partial class WebManager : MonoBehaviour
 		CFunc.Loading (true);
 
 		// 패킷 리스트에서 번호 받아오기 "reqchallenge"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "reqchallenge");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -487,9 +487,9 @@ public partial class WebManager : MonoBehaviour
 		CFunc.Loading (true);
 
 		// 패킷 리스트에서 번호 받아오기 "ackchallenge"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "ackchallenge");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -530,9 +530,9 @@ public partial class WebManager : MonoBehaviour
 		CFunc.Loading (true);
 
 		// 패킷 리스트에서 번호 받아오기 "buyproduct"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "buyproduct");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -583,7 +583,7 @@ public partial class WebManager : MonoBehaviour
 				LangData.Get(product.Name), ProductIndex.ToString (), product.ShopCategory.ToString (),
 				-1, (long)product.Quantity);
 
-		SocketJSONObject buyInfo = e.data.GetField ("BuyInfo");
+		JSONObject buyInfo = e.data.GetField ("BuyInfo");
 		if (buyInfo != null) {
 			EUtil.MoneyType mType = (EUtil.MoneyType)int.Parse (buyInfo.GetField ("MoneyType").ToString ());
 			int sellPrice = int.Parse (buyInfo.GetField ("SellPrice").ToString ());
@@ -606,7 +606,7 @@ public partial class WebManager : MonoBehaviour
 		}
 
 		// 갱신된 상점 정보 받아와서 업데이트하기
-		SocketJSONObject limitProductData = e.data.GetField ("LimitProductData");
+		JSONObject limitProductData = e.data.GetField ("LimitProductData");
 		if (limitProductData != null && limitProductData.Count > 0) {
 			int iIndex = int.Parse (limitProductData.GetField ("ProductIndex").ToString ());
 
@@ -695,7 +695,7 @@ public partial class WebManager : MonoBehaviour
 					component.renderer.lightmapIndex = -1;
 				}
 
-				SocketJSONObject changeList = e.data.GetField ("ChangeList");
+				JSONObject changeList = e.data.GetField ("ChangeList");
 				for (int i = 0; i < changeList.Count; i++) {
 					EUtil.RewardType _type = (EUtil.RewardType)int.Parse (changeList [i].GetField ("Type").ToString ());
 
@@ -726,7 +726,7 @@ public partial class WebManager : MonoBehaviour
 			SingletonMono<Managers>.I.EffectMgr.RandomBoxPlayCount = 0;
 			SingletonMono<Managers>.I.EffectMgr.RandomBoxMaxCount = int.Parse (e.data.GetField ("RandomBoxCount").ToString ()) / 5;
 
-			SocketJSONObject changeList = e.data.GetField ("ChangeList");
+			JSONObject changeList = e.data.GetField ("ChangeList");
 			SingletonMono<Managers>.I.EffectMgr.RandomBoxInfos.Clear ();
 			for (int i = 0; i < changeList.Count; i++) {
 				EffectManager.RandomBoxInfo _info = new EffectManager.RandomBoxInfo ();
@@ -751,9 +751,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendLimitProductList ()
 	{
 		// 패킷 리스트에서 번호 받아오기 "limitproductlist"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "limitproductlist");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -791,7 +791,7 @@ public partial class WebManager : MonoBehaviour
 
 		SingletonMono<Managers>.I.ShopMgr.ShopItems.Clear ();
 
-		SocketJSONObject _obj = e.data.GetField ("Product_LimitList");
+		JSONObject _obj = e.data.GetField ("Product_LimitList");
 		if (_obj != null) {
 			for (int i = 0; i < _obj.Count; ++i) {
 				ShopManager.ShopItem _item = new ShopManager.ShopItem ();
@@ -820,9 +820,9 @@ public partial class WebManager : MonoBehaviour
 		CFunc.Loading (true);
 
 		// 패킷 리스트에서 번호 받아오기 "buyproduct_nickname"
-		SocketJSONObject sendData = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject (JSONObject.Type.OBJECT);
 		sendData.AddField ("pN", "buyproduct_nickname");
-		SocketJSONObject arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		JSONObject arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField ("arg", arg);
 
 		arg.Add (SingletonMono<Managers>.I.UserInfo.AccountID);

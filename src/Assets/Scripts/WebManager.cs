@@ -24,7 +24,7 @@ public partial class WebManager : MonoBehaviour
 		}
 		EUtil.ReqUserInfoType reqUserInfoType = (EUtil.ReqUserInfoType)int.Parse(e.data["type"].ToString());
 		UserManager.OtherUserInfo otherUserInfo = new UserManager.OtherUserInfo();
-		SocketJSONObject userInfoJson = e.data.GetField("userinfo");
+		JSONObject userInfoJson = e.data.GetField("userinfo");
 		if (userInfoJson != null)
 		{
 			otherUserInfo.accountID = int.Parse(userInfoJson[0].GetField("AccountID").ToString());
@@ -37,7 +37,7 @@ public partial class WebManager : MonoBehaviour
 			otherUserInfo.ReputationPoint = int.Parse(userInfoJson[0].GetField("ReputationPoint").ToString());
 			otherUserInfo.LikeCount = int.Parse(userInfoJson[0].GetField("LikeCount").ToString());
 		}
-		SocketJSONObject guildInfoJson = e.data.GetField("guildinfo");
+		JSONObject guildInfoJson = e.data.GetField("guildinfo");
 		if (guildInfoJson != null)
 		{
 			otherUserInfo.IsGuild = (int.Parse(guildInfoJson[0].GetField("IsGuild").ToString()) == 1);
@@ -50,14 +50,14 @@ public partial class WebManager : MonoBehaviour
 				otherUserInfo.CurrentRank = int.Parse(guildInfoJson[0].GetField("CurrentRank").ToString());
 			}
 		}
-		SocketJSONObject beforePvpJson = e.data.GetField("BeforePvPInfo");
+		JSONObject beforePvpJson = e.data.GetField("BeforePvPInfo");
 		if (beforePvpJson != null)
 		{
 			otherUserInfo.IsBoforeDuelJoin = (int.Parse(beforePvpJson[0].GetField("IsJoin").ToString()) == 1);
 			otherUserInfo.DuelRank = int.Parse(beforePvpJson[0].GetField("Rank").ToString());
 			otherUserInfo.DuelPercent = float.Parse(beforePvpJson[0].GetField("Percent").ToString(), System.Globalization.CultureInfo.InvariantCulture);
 		}
-		SocketJSONObject heroListJson = e.data.GetField("herolist");
+		JSONObject heroListJson = e.data.GetField("herolist");
 		List<UserManager.HeroInfo> heroes = new List<UserManager.HeroInfo>();
 		if (heroListJson != null)
 		{
@@ -118,7 +118,7 @@ public partial class WebManager : MonoBehaviour
 				heroes.Add(heroInfo);
 			}
 		}
-		SocketJSONObject deckInfoJson = e.data.GetField("deckinfo");
+		JSONObject deckInfoJson = e.data.GetField("deckinfo");
 		if (deckInfoJson != null)
 		{
 			for (int k = 0; k < deckInfoJson.Count; k++)
@@ -152,7 +152,7 @@ public partial class WebManager : MonoBehaviour
 			heroes.Clear();
 			heroes = null;
 		}
-		SocketJSONObject itemListJson = e.data.GetField("itemlist");
+		JSONObject itemListJson = e.data.GetField("itemlist");
 		if (itemListJson != null)
 		{
 			for (int m = 0; m < itemListJson.Count; m++)
@@ -279,9 +279,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendRequestmaster(int GIndex)
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "requestmaster");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(GIndex);
@@ -320,9 +320,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendAppointguildgrade(int GIndex, int AccountID, GuildManager.GuildMyPosition grade, int iType)
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "appointguildgrade");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(AccountID);
@@ -401,9 +401,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendGuildstate()
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "guildstate");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		if (CFunc.isWebLog)
@@ -462,9 +462,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendRecordseasonguildwar()
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "recordseasonguildwar");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -527,9 +527,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendReportGuildRound(int myWin, int EnemyWin)
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "reportguildround");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -566,9 +566,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendReconnectGuildWar()
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "reconnectguildwar");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -598,7 +598,7 @@ public partial class WebManager : MonoBehaviour
 			CFunc.Loading(false);
 			return;
 		}
-		SocketJSONObject info = e.data.GetField("info");
+		JSONObject info = e.data.GetField("info");
 		if (info)
 		{
 			SingletonMono<Managers>.I.Battle.reBattleInfo = new BattleManager.ReBattleInfo();
@@ -616,9 +616,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendSellheroitem(int itemAccountID)
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "sellheroitem");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(itemAccountID);
@@ -648,7 +648,7 @@ public partial class WebManager : MonoBehaviour
 			CFunc.Loading(false);
 			return;
 		}
-		SocketJSONObject info = e.data.GetField("info");
+		JSONObject info = e.data.GetField("info");
 		if (info)
 		{
 			int soldItemAccountID = int.Parse(info[0].GetField("SellEquipItem").ToString());
@@ -670,9 +670,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendEquipheroitem(int heroAccountID, int EquipPos, int itemAccountID)
 	{
-		SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
 		packet.AddField("pN", "equipheroitem");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		packet.AddField("arg", args);
 		args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		args.Add(heroAccountID);
@@ -704,7 +704,7 @@ public partial class WebManager : MonoBehaviour
 			CFunc.Loading(false);
 			return;
 		}
-		SocketJSONObject info = e.data.GetField("info");
+		JSONObject info = e.data.GetField("info");
 		if (info)
 		{
 			int mobAccountID = int.Parse(info[0].GetField("MobAccountID").ToString());

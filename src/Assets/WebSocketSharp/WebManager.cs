@@ -17,9 +17,9 @@ public partial class WebManager : MonoBehaviour
         if (CFunc.isTotalDebug)
             return;
 
-        SocketJSONObject SocketObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject SocketObj = new JSONObject(JSONObject.Type.OBJECT);
         SocketObj.AddField("pN", "transcendencehero");
-        SocketJSONObject SocketObjArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject SocketObjArg = new JSONObject(JSONObject.Type.ARRAY);
         SocketObj.AddField("arg", SocketObjArg);
         SocketObjArg.Add(Managers.I.UserInfo.AccountID);
         SocketObjArg.Add(MobAccountID0);
@@ -63,7 +63,7 @@ public partial class WebManager : MonoBehaviour
         Managers.I.UserInfo.Gold = Gold;
 
         //Return재료 삭제
-        SocketJSONObject SocketObjsub0 = e.data.GetField("DelItem");
+        JSONObject SocketObjsub0 = e.data.GetField("DelItem");
         if (SocketObjsub0 != null)
         {
             int ReturnItemCount = SocketObjsub0.Count;
@@ -90,9 +90,9 @@ public partial class WebManager : MonoBehaviour
         if (CFunc.isTotalDebug)
             return;
 
-        SocketJSONObject SocketObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject SocketObj = new JSONObject(JSONObject.Type.OBJECT);
         SocketObj.AddField("pN", "evolutionhero");
-        SocketJSONObject SocketObjArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject SocketObjArg = new JSONObject(JSONObject.Type.ARRAY);
         SocketObj.AddField("arg", SocketObjArg);
         SocketObjArg.Add(Managers.I.UserInfo.AccountID);
         SocketObjArg.Add(MobAccountID);
@@ -201,7 +201,7 @@ public partial class WebManager : MonoBehaviour
         Managers.I.UserInfo.AddHeros(Hero, false);
         
         //Return재료 삭제
-        SocketJSONObject SocketObjsub0 = e.data.GetField("DelItem");
+        JSONObject SocketObjsub0 = e.data.GetField("DelItem");
         if (SocketObjsub0 != null)
         {
             int ReturnItemCount = SocketObjsub0.Count;
@@ -224,7 +224,7 @@ public partial class WebManager : MonoBehaviour
 
     #region Emit
 
-    void Emit(string ev, SocketJSONObject data)
+    void Emit(string ev, JSONObject data)
     {
         if (CFunc.isConnecting)
         {
@@ -236,7 +236,7 @@ public partial class WebManager : MonoBehaviour
         }
     }
 
-    IEnumerator ReConnectAfterEmit(string ev, SocketJSONObject data)
+    IEnumerator ReConnectAfterEmit(string ev, JSONObject data)
     {
         if (CFunc.isConnecting == false)
         {
@@ -291,9 +291,9 @@ public partial class WebManager : MonoBehaviour
         if (CFunc.isTotalDebug)
             return;
 
-        SocketJSONObject SocketObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject SocketObj = new JSONObject(JSONObject.Type.OBJECT);
         SocketObj.AddField("pN", "getguildlist");
-        SocketJSONObject SocketObjArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject SocketObjArg = new JSONObject(JSONObject.Type.ARRAY);
         SocketObj.AddField("arg", SocketObjArg);
         SocketObjArg.Add(Managers.I.UserInfo.AccountID);
         SocketObjArg.Add((int)eType);
@@ -419,9 +419,9 @@ public partial class WebManager : MonoBehaviour
         if (CFunc.isTotalDebug)
             return;
 
-        SocketJSONObject SocketObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject SocketObj = new JSONObject(JSONObject.Type.OBJECT);
         SocketObj.AddField("pN", "searchguild");
-        SocketJSONObject SocketObjArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject SocketObjArg = new JSONObject(JSONObject.Type.ARRAY);
         SocketObj.AddField("arg", SocketObjArg);
         SocketObjArg.Add(Managers.I.UserInfo.AccountID);
         SocketObjArg.Add(gName);
@@ -542,9 +542,9 @@ public partial class WebManager : MonoBehaviour
         if (CFunc.isTotalDebug)
             return;
 
-        SocketJSONObject SocketObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject SocketObj = new JSONObject(JSONObject.Type.OBJECT);
         SocketObj.AddField("pN", "joinguild");
-        SocketJSONObject SocketObjArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject SocketObjArg = new JSONObject(JSONObject.Type.ARRAY);
         SocketObj.AddField("arg", SocketObjArg);
         SocketObjArg.Add(Managers.I.UserInfo.AccountID);
         SocketObjArg.Add(guildIndex);
@@ -610,9 +610,9 @@ public partial class WebManager : MonoBehaviour
             return;
         CFunc.Loading(true);
 
-        SocketJSONObject SocketObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject SocketObj = new JSONObject(JSONObject.Type.OBJECT);
         SocketObj.AddField("pN", "getguildinfo");
-        SocketJSONObject SocketObjArg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject SocketObjArg = new JSONObject(JSONObject.Type.ARRAY);
         SocketObj.AddField("arg", SocketObjArg);
         SocketObjArg.Add(Managers.I.UserInfo.AccountID);
         SocketObjArg.Add(guildIndex);

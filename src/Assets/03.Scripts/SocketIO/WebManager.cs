@@ -126,9 +126,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "confirmguilduser");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(SingletonMono<Managers>.I.UserInfo.AccountID);//요청자 아이디
         param_packets.Add(targetAccountID);//타켓 아이디
@@ -210,9 +210,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "waitjoinlist");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         param_packets.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);
@@ -274,9 +274,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "leaveguild");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(AccountID);//계정번호
         param_packets.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);//길드 번호
@@ -296,9 +296,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "leaveguild");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(SingletonMono<Managers>.I.UserInfo.AccountID);//계정번호
         param_packets.Add(SingletonMono<Managers>.I.Guild.MyGuild.Index);//길드 번호
@@ -364,9 +364,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "checkoverlapguild");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(SingletonMono<Managers>.I.UserInfo.AccountID);//계정아이디
         param_packets.Add(szGuildName);//길드이름
@@ -417,9 +417,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "createguild");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(SingletonMono<Managers>.I.UserInfo.AccountID); //계정아이디
         param_packets.Add(szName); //길드이름
@@ -545,7 +545,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject dateinfo = e.data.GetField("dateinfo");
+        JSONObject dateinfo = e.data.GetField("dateinfo");
         if (dateinfo != null)
         {
             SingletonMono<Managers>.I.TimeEvent.DailyEvents.Clear();
@@ -563,7 +563,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject timeinfo = e.data.GetField("timeinfo");
+        JSONObject timeinfo = e.data.GetField("timeinfo");
         if (timeinfo)
         {
             for (int i = 0; i < timeinfo.Count; i++)
@@ -590,9 +590,9 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject packets = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packets = new JSONObject(JSONObject.Type.OBJECT);
         packets.AddField("pN", "leaguerank");
-        SocketJSONObject param_packets = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param_packets = new JSONObject(JSONObject.Type.ARRAY);
         packets.AddField("arg", param_packets);
         param_packets.Add(SingletonMono<Managers>.I.UserInfo.AccountID);//계정번호
         param_packets.Add((int)lType);//리그타입

@@ -87,11 +87,11 @@ public partial class WebManager : MonoBehaviour
             UIKickPopup.SetActive(true, nReason);
         }
     }
-    public bool ChangeExp(SocketJSONObject data, out int addExp, out bool isLevelUp)
+    public bool ChangeExp(JSONObject data, out int addExp, out bool isLevelUp)
 	{
 		addExp = 0;
 		isLevelUp = false;
-		SocketJSONObject pChangeExpList = data.GetField("ChangeExp");
+		JSONObject pChangeExpList = data.GetField("ChangeExp");
 		if (pChangeExpList != null)
 		{
 			Managers.I.UserInfo.UserLevel = int.Parse(pChangeExpList[0].GetField("UserLevel").ToString());
@@ -104,7 +104,7 @@ public partial class WebManager : MonoBehaviour
 				{
 					Managers.I.UserInfo.IsContent[Managers.I.UserInfo.UserLevel - 1] = true;
 				}
-				SocketJSONObject leveluppointdata = data.GetField("LevelUpInfo");
+				JSONObject leveluppointdata = data.GetField("LevelUpInfo");
 				if (leveluppointdata != null)
 				{
 					Managers.I.UserInfo.CurrentActionPoint = int.Parse(leveluppointdata[0].GetField("CurrentActionPoint").ToString());
@@ -129,10 +129,10 @@ public partial class WebManager : MonoBehaviour
 		return false;
     }
 
-    public List<UserManager.RewardItem> GetRewardItems(SocketJSONObject data)
+    public List<UserManager.RewardItem> GetRewardItems(JSONObject data)
 	{
-		SocketJSONObject pRewardList = data.GetField("RewardList");
-		SocketJSONObject pChangeList = data.GetField("ChangeList");
+		JSONObject pRewardList = data.GetField("RewardList");
+		JSONObject pChangeList = data.GetField("ChangeList");
 
 		if(pRewardList == null || pChangeList == null)
 		{
@@ -379,9 +379,9 @@ public partial class WebManager : MonoBehaviour
     public void SendLockHero(int MobAccountID, int IsLock)
     {
 
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "lockhero");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
         args.Add(MobAccountID);
@@ -432,9 +432,9 @@ public partial class WebManager : MonoBehaviour
 
     public void SendAddHeroInven()
     {
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "addheroinven");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
 
@@ -480,9 +480,9 @@ public partial class WebManager : MonoBehaviour
 
     public void SendBuyMaster(int masterindex)
     {
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "buymaster");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
         args.Add(masterindex);
@@ -551,9 +551,9 @@ public partial class WebManager : MonoBehaviour
 
     public void SendRewardTimeBonusLast()
     {
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "rewardtimebonus_last");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
 
@@ -592,7 +592,7 @@ public partial class WebManager : MonoBehaviour
 
 
         Managers.I.UserInfo.timeBonus.rewardInfos.Clear();
-        SocketJSONObject getRewardTimeBonus = e.data.GetField("GetRewardTimeBonus");
+        JSONObject getRewardTimeBonus = e.data.GetField("GetRewardTimeBonus");
         if (getRewardTimeBonus != null)
         {
             for (int i = 0; i < getRewardTimeBonus.Count; i++)
@@ -624,9 +624,9 @@ public partial class WebManager : MonoBehaviour
 
     public void SendRewardTimeBonus(int targetindex)
     {
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "rewardtimebonus");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
         args.Add(targetindex);
@@ -664,7 +664,7 @@ public partial class WebManager : MonoBehaviour
 
 
         Managers.I.UserInfo.timeBonus.rewardInfos.Clear();
-        SocketJSONObject getRewardTimeBonus = e.data.GetField("GetRewardTimeBonus");
+        JSONObject getRewardTimeBonus = e.data.GetField("GetRewardTimeBonus");
         if (getRewardTimeBonus != null)
         {
             for (int i = 0; i < getRewardTimeBonus.Count; i++)
@@ -692,9 +692,9 @@ public partial class WebManager : MonoBehaviour
 
     public void SendTimeBonusInfo()
     {
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "timebonusinfo");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
 
@@ -731,7 +731,7 @@ public partial class WebManager : MonoBehaviour
         Managers.I.UserInfo.timeBonus.initRemainTime = int.Parse(e.data.GetField("InitRemainTimeSec").ToString());
 
         Managers.I.UserInfo.timeBonus.rewardInfos.Clear();
-        SocketJSONObject getRewardTimeBonus = e.data.GetField("GetRewardTimeBonus");
+        JSONObject getRewardTimeBonus = e.data.GetField("GetRewardTimeBonus");
         if(getRewardTimeBonus != null)
         {
             for (int i = 0; i < getRewardTimeBonus.Count; i++)
@@ -759,9 +759,9 @@ public partial class WebManager : MonoBehaviour
 
     public void SendShowVideoReward(AdsManager.AdsZoneType type, int pieceDungeonIndex = -1, int nDiff = -1)
     {
-        SocketJSONObject packet = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject packet = new JSONObject(JSONObject.Type.OBJECT);
         packet.AddField("pN", "rewardshowvideo");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         packet.AddField("arg", args);
         args.Add(Managers.I.UserInfo.AccountID);
         args.Add((int)type);

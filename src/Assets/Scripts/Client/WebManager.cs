@@ -30,7 +30,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject TdataInfo = e.data.GetField("Info");
+        JSONObject TdataInfo = e.data.GetField("Info");
         int iJoinLv = 0;
         int iClear = 0;
         int iDungeonIndex = 0;
@@ -58,7 +58,7 @@ public partial class WebManager : MonoBehaviour
             iIsFirstClear = int.Parse(TdataInfo.GetField("IsFirstClear").ToString());
             if (iIsFirstClear == 1)
             {
-                SocketJSONObject TdataFirstPiece = e.data.GetField("FirstPieceList");
+                JSONObject TdataFirstPiece = e.data.GetField("FirstPieceList");
                 if (TdataFirstPiece != null)
                 {
                     int FirstPieceCnt = 0;
@@ -82,7 +82,7 @@ public partial class WebManager : MonoBehaviour
             SingletonMono<Managers>.I.Battle.PlayGold = int.Parse(TdataInfo.GetField("GetMobGold").ToString());	//획득한 골드 정보
         }
 
-        SocketJSONObject TdataPieceList = e.data.GetField("PieceList");
+        JSONObject TdataPieceList = e.data.GetField("PieceList");
         if (TdataPieceList != null)
         {
             for (int Tcnt = 0; Tcnt < TdataPieceList.Count; Tcnt++)
@@ -93,7 +93,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject TdataChangePieceList = e.data.GetField("ChangePieceList");
+        JSONObject TdataChangePieceList = e.data.GetField("ChangePieceList");
         if( TdataChangePieceList != null )
         {
             for( int i = 0; i< TdataChangePieceList.Count; i++)
@@ -132,13 +132,13 @@ public partial class WebManager : MonoBehaviour
         CFunc.Loading(true);
 
         // 보낼 데이터 설정
-        SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+        JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
 
         //함수이름 지정
         Tdata.AddField("pN", "dailydungeonclear");			// 지정된 아규먼트다
 
         //보내는 데이터 지정(array)
-        SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
         Tdata.AddField("arg", param);
 
         param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -171,7 +171,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject TdataInfo = e.data.GetField("Info");
+        JSONObject TdataInfo = e.data.GetField("Info");
         int iJoinLv = 0;
         int iClear = 0;
         int iDungeonIndex = 0;
@@ -198,7 +198,7 @@ public partial class WebManager : MonoBehaviour
         }
 
         // 진화석 정보
-        SocketJSONObject TdataEvolutionInfo = e.data.GetField("EvolutionStoneInfo");
+        JSONObject TdataEvolutionInfo = e.data.GetField("EvolutionStoneInfo");
 
         if( TdataEvolutionInfo != null )
         {
@@ -212,7 +212,7 @@ public partial class WebManager : MonoBehaviour
         // 일일 던전 보상 받은 정보
         int iLastEvoluionNum = 0;
         int iCurEvolutionCount = 0;
-        SocketJSONObject TdataRewardList = e.data.GetField("RewardList");
+        JSONObject TdataRewardList = e.data.GetField("RewardList");
         if ( TdataRewardList != null )
         {
             for ( int Tcnt = 0; Tcnt < TdataRewardList.Count; Tcnt++ )
@@ -262,13 +262,13 @@ public partial class WebManager : MonoBehaviour
         CFunc.Loading(true);
 
         // 보낼 데이터 설정
-        SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+        JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
 
         //함수이름 지정
         Tdata.AddField("pN", "questclear");			// 지정된 아규먼트다
 
         //보내는 데이터 지정(array)
-        SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
         Tdata.AddField("arg", param);
 
         param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -305,10 +305,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendGoldApply(int iG)
     {
-        SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+        JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
         Tdata.AddField("pN", "goldapply");			// 지정된 아규먼트다
 
-        SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
         Tdata.AddField("arg", param);
 
         param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -340,10 +340,10 @@ public partial class WebManager : MonoBehaviour
         if ( CFunc.isTotalDebug == true )
             return;
 
-        SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+        JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
         Tdata.AddField("pN", "endquest");
 
-        SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
         Tdata.AddField("arg", param);
 
         param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -490,10 +490,10 @@ public partial class WebManager : MonoBehaviour
         if (CFunc.isTotalDebug == true)
             return;
 
-        SocketJSONObject Tdata = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject Tdata = new JSONObject(JSONObject.Type.OBJECT);
         Tdata.AddField("pN", "tournamentclear");
 
-        SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
         Tdata.AddField("arg", param);
 
         param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -535,10 +535,10 @@ public partial class WebManager : MonoBehaviour
 		if ( CFunc.isTotalDebug == true )
 			return;
 
-		SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
 		Tdata.AddField("pN", "capturetimeupdate");
 
-		SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
 		Tdata.AddField("arg", param);
 
 		param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -570,10 +570,10 @@ public partial class WebManager : MonoBehaviour
 		if ( CFunc.isTotalDebug == true )
 			return;
 
-		SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
 		Tdata.AddField("pN", "actionpointupdate");
 
-		SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
 		Tdata.AddField("arg", param);
 
 		param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -632,10 +632,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendGiveupDungeon( int isUseMasterSkill )
     {
-        SocketJSONObject Tdata = new SocketJSONObject( SocketJSONObject.Type.OBJECT );
+        JSONObject Tdata = new JSONObject( JSONObject.Type.OBJECT );
         Tdata.AddField( "pN", "giveup_dungeon" );			// 지정된 아규먼트다
 
-        SocketJSONObject param = new SocketJSONObject( SocketJSONObject.Type.ARRAY );
+        JSONObject param = new JSONObject( JSONObject.Type.ARRAY );
         Tdata.AddField( "arg", param );
 
         param.Add( SingletonMono<Managers>.I.UserInfo.AccountID );
@@ -661,11 +661,11 @@ public partial class WebManager : MonoBehaviour
 		if ( CFunc.isTotalDebug == true )
 			return;
 
-		SocketJSONObject Tdata = new SocketJSONObject (SocketJSONObject.Type.OBJECT);
+		JSONObject Tdata = new JSONObject (JSONObject.Type.OBJECT);
 
 		Tdata.AddField("pN", "herolevelup");			// 지정된 아규먼트다
 
-		SocketJSONObject param = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject param = new JSONObject(JSONObject.Type.ARRAY);
 		Tdata.AddField("arg", param);
 
 		param.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -716,7 +716,7 @@ public partial class WebManager : MonoBehaviour
         m_Info.MobExp = CurExp;
   
         {
-            SocketJSONObject firstLevelInfo = e.data.GetField("FirstLevel20Info");
+            JSONObject firstLevelInfo = e.data.GetField("FirstLevel20Info");
             int firstLevelUp = 0;
             int getOhoos = 0;
 
@@ -731,7 +731,7 @@ public partial class WebManager : MonoBehaviour
                 }
             }
 
-            SocketJSONObject TdataDel = e.data.GetField("DelItem");
+            JSONObject TdataDel = e.data.GetField("DelItem");
 
             if (TdataDel != null)							// 삭제한 아이템(카드/장비 합침) 목록
             {
@@ -764,11 +764,11 @@ public partial class WebManager : MonoBehaviour
         if( CFunc.isTotalDebug == true )
             return;
 
-        SocketJSONObject Tdata = new SocketJSONObject( SocketJSONObject.Type.OBJECT );
+        JSONObject Tdata = new JSONObject( JSONObject.Type.OBJECT );
 
         Tdata.AddField( "pN", "composehero" );			// 지정된 아규먼트다
 
-        SocketJSONObject param = new SocketJSONObject( SocketJSONObject.Type.ARRAY );
+        JSONObject param = new JSONObject( JSONObject.Type.ARRAY );
         Tdata.AddField( "arg", param );
 
         param.Add( SingletonMono<Managers>.I.UserInfo.AccountID );
@@ -869,7 +869,7 @@ public partial class WebManager : MonoBehaviour
         SingletonMono<Managers>.I.UserInfo.AddHeros( a_hero );
 
         // 아이템 삭제
-        SocketJSONObject TdataDel = e.data.GetField( "DelItem" );
+        JSONObject TdataDel = e.data.GetField( "DelItem" );
         if( TdataDel != null )							// 삭제한 아이템(카드/장비 합침) 목록
         {
             int iTempCnt = TdataDel.Count;

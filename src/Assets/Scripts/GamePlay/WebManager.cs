@@ -168,9 +168,9 @@ public partial class WebManager
 
     public void SendGetPostGiftAll(EUtil.MailPostType pType)
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "getpostgiftall");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
         //Account ID        
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         //PostType
@@ -239,9 +239,9 @@ public partial class WebManager
     #region - PVP
     public void SendGetPvpInfo()
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "getpvpinfo");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
         //Account ID				
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 
@@ -266,7 +266,7 @@ public partial class WebManager
             return;
         }
 
-        SocketJSONObject pInfo = e.data.GetField("PvPInfo");
+        JSONObject pInfo = e.data.GetField("PvPInfo");
         SingletonMono<Managers>.I.UserInfo.IsDuelJoin = int.Parse(pInfo[0].GetField("IsPvPJoin").ToString()) == 1;
         SingletonMono<Managers>.I.UserInfo.DuelScore = int.Parse(pInfo[0].GetField("DuelScore").ToString());
         SingletonMono<Managers>.I.UserInfo.DuelUseCount = int.Parse(pInfo[0].GetField("PvPCount").ToString());
@@ -299,7 +299,7 @@ public partial class WebManager
         SingletonMono<Managers>.I.UserInfo.IsBeforeDuelJoin = int.Parse(pInfo[0].GetField("IsBeforeSeason").ToString()) == 1;
         SingletonMono<Managers>.I.UserInfo.IsOpenRealPvp = int.Parse(pInfo[0].GetField("IsOpenRealPvp").ToString()) == 1;
 
-        SocketJSONObject pbInfo = e.data.GetField("BeforePvPInfo");
+        JSONObject pbInfo = e.data.GetField("BeforePvPInfo");
         if (SingletonMono<Managers>.I.UserInfo.IsBeforeDuelJoin && pbInfo != null)
         {
             SingletonMono<Managers>.I.UserInfo.IsBeforeRewardShow = int.Parse(pbInfo.GetField("IsShow").ToString()) == 0;
@@ -328,9 +328,9 @@ public partial class WebManager
 
     public void SendStartAIPvpMatch()
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "startpvpmatch_ai");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
         //Account ID				
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 
@@ -356,7 +356,7 @@ public partial class WebManager
             return;
         }
 
-        SocketJSONObject list = e.data.GetField("SearchInfo");
+        JSONObject list = e.data.GetField("SearchInfo");
         if (list)
         {
             SingletonMono<Managers>.I.UserInfo.duelSelectInfo.Clear();
@@ -388,9 +388,9 @@ public partial class WebManager
 
     public void SendStartAIPvp(int SelectAccountID)
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "startpvp_ai");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
         //Account ID				
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         arg.Add(SelectAccountID);
@@ -416,7 +416,7 @@ public partial class WebManager
             return;
         }
 
-        SocketJSONObject sData = e.data.GetField("StartInfo");
+        JSONObject sData = e.data.GetField("StartInfo");
         if (sData != null)
         {
             int selectId = int.Parse(sData.GetField("SelectAccountID").ToString());
@@ -428,9 +428,9 @@ public partial class WebManager
 
     public void SendStartPvpMatch(int selectDeck)
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "startpvpmatch");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
         //Account ID				
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         //selectDeck
@@ -467,9 +467,9 @@ public partial class WebManager
 
     public void SendCancelPvpMatch()
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "cancelpvpmatch");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
         //Account ID				
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 
@@ -510,7 +510,7 @@ public partial class WebManager
 			SingletonMono<Managers>.I.Battle.ClearInit();
 		}
 
-		SocketJSONObject pInfo = e.data.GetField("PvPInfo");
+		JSONObject pInfo = e.data.GetField("PvPInfo");
         if (pInfo != null)
         {
             int first = int.Parse(pInfo.GetField("First").ToString());
@@ -545,10 +545,10 @@ public partial class WebManager
     
     public void SendPvpAction(ActionCommand cmd)
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "pvpaction");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
-        SocketJSONObject actionData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject actionData = new JSONObject(JSONObject.Type.OBJECT);
         actionData.AddField("attackerSlot", (int)cmd.attackerSlot);
         actionData.AddField("actionType", (int)cmd.actionType);
         actionData.AddField("targetEnemy", cmd.targetEnemy);
@@ -557,30 +557,30 @@ public partial class WebManager
         actionData.AddField("addBuffTargetEnemy", cmd.addBuffTargetEnemy);
         actionData.AddField("syncHP", cmd.syncHP);
         actionData.AddField("syncMP", cmd.syncMP);
-        var listTargetSlot = new SocketJSONObject(SocketJSONObject.Type.ARRAY); actionData.AddField("targetSlotList", listTargetSlot);
+        var listTargetSlot = new JSONObject(JSONObject.Type.ARRAY); actionData.AddField("targetSlotList", listTargetSlot);
         for (int i = 0; i < cmd.targetSlotList.Count; ++i)
         {
-            var targetObj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+            var targetObj = new JSONObject(JSONObject.Type.OBJECT);
             var tData = cmd.targetSlotList[i];
             targetObj.AddField("targetSlot", (int)tData.targetSlot);
-            var listDemage = new SocketJSONObject(SocketJSONObject.Type.ARRAY); targetObj.AddField("Damage", listDemage);
+            var listDemage = new JSONObject(JSONObject.Type.ARRAY); targetObj.AddField("Damage", listDemage);
             for (int j = 0; j < tData.Damage.Count; ++j)
             {
                 listDemage.Add(tData.Damage[j]);
             }
-            var listCri = new SocketJSONObject(SocketJSONObject.Type.ARRAY); targetObj.AddField("Cri", listCri);
+            var listCri = new JSONObject(JSONObject.Type.ARRAY); targetObj.AddField("Cri", listCri);
             for (int j = 0; j < tData.Cri.Count; ++j)
             {
                 listCri.Add(tData.Cri[j]);
             }
-            var listMiss = new SocketJSONObject(SocketJSONObject.Type.ARRAY); targetObj.AddField("Miss", listMiss);
+            var listMiss = new JSONObject(JSONObject.Type.ARRAY); targetObj.AddField("Miss", listMiss);
             for (int j = 0; j < tData.Miss.Count; ++j)
             {
                 listMiss.Add(tData.Miss[j]);
             }
             listTargetSlot.Add(targetObj);
         }
-        var addBuffSolt = new SocketJSONObject(SocketJSONObject.Type.ARRAY); actionData.AddField("addBuffTargetSlotList", addBuffSolt);
+        var addBuffSolt = new JSONObject(JSONObject.Type.ARRAY); actionData.AddField("addBuffTargetSlotList", addBuffSolt);
         for (int i = 0; i < cmd.addBuffTargetSlotList.Count; ++i)
         {
             addBuffSolt.Add((int)cmd.addBuffTargetSlotList[i]);
@@ -647,9 +647,9 @@ public partial class WebManager
 
     public void SendPvpTurnWaitLose()
     {
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject data = new JSONObject(JSONObject.Type.OBJECT);
         data.AddField("pN", "pvpturnsync");
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY); data.AddField("arg", arg);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY); data.AddField("arg", arg);
 
         if (CFunc.isWebLog) { Debug.Log("SendPvpTurnSync !!!!"); }
 

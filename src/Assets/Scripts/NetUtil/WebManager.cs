@@ -69,10 +69,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendUserLogin(EUtil.SDKType sdkType, string userID, string DeviceID, string Pass, string countryCode)
     {
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
         sendData.AddField("pN", "userlogin");
 
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(userID);
         arg.Add(Pass);
@@ -123,7 +123,7 @@ public partial class WebManager : MonoBehaviour
             Debug.Log("RevUserLogin received: " + e.name + " " + e.data);
         }
 
-        SocketJSONObject Info = e.data["Info"];
+        JSONObject Info = e.data["Info"];
         bool isNickName = false;
         bool blockState = false;
         int IsOpenServer = 0;
@@ -183,20 +183,20 @@ public partial class WebManager : MonoBehaviour
     #region [서버 점검중이라 전체 배틀 제외한 캐릭터 지우기] GameServer.js
     public void SendCH()
     {
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
         sendData.AddField("pN", "deleteallcard");
 
 
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(Managers.I.UserInfo.AccountID);
 
-        SocketJSONObject stats = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject stats = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("stats", stats);
 
         for (int i = 0; i < Managers.I.Mob.HeroList.Count; ++i)
         {
-            SocketJSONObject DataList = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+            JSONObject DataList = new JSONObject(JSONObject.Type.OBJECT);
             int mobAccountID = Managers.I.Mob.HeroList[i].Stat.MyData.MobAccountID;
             int mobIndex = Managers.I.Mob.HeroList[i].Stat.MyData.Index;
             int rating = Managers.I.Mob.HeroList[i].Stat.MyData.Rating;
@@ -248,10 +248,10 @@ public partial class WebManager : MonoBehaviour
     #region [계정연동] GameServer.js
     public void SendChangeAccount(string id, EUtil.SDKType sdkType)
     {
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
         sendData.AddField("pN", "changeaccount");
 
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(Managers.I.UserInfo.AccountID);
         arg.Add(Managers.I.UserInfo.UserID);
@@ -347,10 +347,10 @@ public partial class WebManager : MonoBehaviour
     public void SendUserInfo(int AccountID)
     {
         CFunc.Loading(true);
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
         sendData.AddField("pN", "userinfo");
 
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(AccountID);
         arg.Add(PlatformUtil.GetUDID());
@@ -379,7 +379,7 @@ public partial class WebManager : MonoBehaviour
             Debug.Log("RevUserInfo received: " + e.name + " " + e.data);
         }
 
-        SocketJSONObject userinfo = e.data.GetField("userinfo");
+        JSONObject userinfo = e.data.GetField("userinfo");
         if (userinfo != null)
         {
             Managers.I.UserInfo.UserID = userinfo.GetField("UserID").str;
@@ -456,21 +456,21 @@ public partial class WebManager : MonoBehaviour
             Managers.I.UserInfo.CurrentHeroInvenCount = int.Parse(userinfo.GetField("HeroInvenCount").ToString());
         }
 
-        SocketJSONObject PvPInfo = e.data.GetField("PvPInfo");
+        JSONObject PvPInfo = e.data.GetField("PvPInfo");
         if (PvPInfo != false)
         {
             Managers.I.UserInfo.DuelRanking = int.Parse(PvPInfo.GetField("Ranking").ToString());
             Managers.I.UserInfo.IsDuelJoin = (int.Parse(PvPInfo.GetField("IsPvPJoin").ToString()) == 1);
         }
 
-        SocketJSONObject MonthlyOhoo = e.data.GetField("MonthlyOhoo");
+        JSONObject MonthlyOhoo = e.data.GetField("MonthlyOhoo");
         if (MonthlyOhoo != false)
         {
             Managers.I.UserInfo.MonthRemainTime = int.Parse(MonthlyOhoo.GetField("RemainTime").ToString());
         }
 
         //도전과제
-        SocketJSONObject achievementInfo = e.data.GetField("AchievementInfo");
+        JSONObject achievementInfo = e.data.GetField("AchievementInfo");
         if (achievementInfo != null)
         {
             for (int i = 0; i < achievementInfo.Count; i++)
@@ -482,19 +482,19 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject ChannelInfo = e.data.GetField("ChannelInfo");
+        JSONObject ChannelInfo = e.data.GetField("ChannelInfo");
         if (ChannelInfo != false)
         {
             Managers.I.UserInfo.Lang = int.Parse(ChannelInfo.GetField("Language").ToString());
             Managers.I.UserInfo.ChannelNumber = int.Parse(ChannelInfo.GetField("ChannelNumber").ToString());
         }
       
-        SocketJSONObject captureinfo = e.data.GetField("captureinfo");
+        JSONObject captureinfo = e.data.GetField("captureinfo");
         if (captureinfo != null)
         {
         }
 
-        SocketJSONObject userleagueinfo = e.data.GetField("userleagueinfo");
+        JSONObject userleagueinfo = e.data.GetField("userleagueinfo");
         if (userleagueinfo != null)
         {
             for (int i = 0; i < userleagueinfo.Count; i++)
@@ -508,7 +508,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject dungeoninfo = e.data.GetField("dungeoninfo");
+        JSONObject dungeoninfo = e.data.GetField("dungeoninfo");
         if (dungeoninfo != null)
         {
             for (int i = 0; i < dungeoninfo.Count; i++)
@@ -529,7 +529,7 @@ public partial class WebManager : MonoBehaviour
         }
 
         //보유 마스터 인덱스 리스트
-        SocketJSONObject masterinfo = e.data.GetField("masterinfo");
+        JSONObject masterinfo = e.data.GetField("masterinfo");
         if (masterinfo != null)
         {
             for (int i = 0; i < masterinfo.Count; i++)
@@ -542,7 +542,7 @@ public partial class WebManager : MonoBehaviour
 
 
         //영웅백과
-        SocketJSONObject heroBook = e.data.GetField("HeroBook");
+        JSONObject heroBook = e.data.GetField("HeroBook");
         if (heroBook != null)
         {
             for (int i = 0; i < heroBook.Count; i++)
@@ -558,7 +558,7 @@ public partial class WebManager : MonoBehaviour
         }
 
         //백과완성에 필요한 조각들
-        SocketJSONObject heroBookPiece = e.data.GetField("HeroPiece");
+        JSONObject heroBookPiece = e.data.GetField("HeroPiece");
         if (heroBookPiece != null)
         {
             for (int i = 0; i < heroBookPiece.Count; i++)
@@ -572,7 +572,7 @@ public partial class WebManager : MonoBehaviour
         }
 
         //행동력
-        SocketJSONObject actionPointInfo = e.data.GetField("ActionPoint");
+        JSONObject actionPointInfo = e.data.GetField("ActionPoint");
         if (actionPointInfo != null)
         {
             Managers.I.UserInfo.CurrentActionPoint = int.Parse(actionPointInfo[0].GetField("CurrentActionPoint").ToString());
@@ -598,7 +598,7 @@ public partial class WebManager : MonoBehaviour
 
         Managers.I.UserInfo.Inventory.Clear();
 
-        SocketJSONObject itemList = e.data.GetField("ItemList");
+        JSONObject itemList = e.data.GetField("ItemList");
         if (itemList != null)
         {
             for (int i = 0; i < itemList.Count; i++)
@@ -668,7 +668,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject Tutorial = e.data.GetField("Tutorial");
+        JSONObject Tutorial = e.data.GetField("Tutorial");
         if (Tutorial != null)
         {
             for (int i = 1; i <= 13; ++i)
@@ -683,7 +683,7 @@ public partial class WebManager : MonoBehaviour
         }
         
 
-        SocketJSONObject DailyDungeonInfo = e.data.GetField("DailyDungeonInfo");
+        JSONObject DailyDungeonInfo = e.data.GetField("DailyDungeonInfo");
         if (DailyDungeonInfo != null)
         {
             Managers.I.UserInfo.DailyMaxJoinCount = int.Parse(DailyDungeonInfo.GetField("MaxJoinCount").ToString());
@@ -691,7 +691,7 @@ public partial class WebManager : MonoBehaviour
             Managers.I.UserInfo.DailyDungeonVideoCount = int.Parse(DailyDungeonInfo.GetField("VideoCount").ToString());
         }
 
-        SocketJSONObject PieceDungeonInfo = e.data.GetField("PieceDungeonInfo");
+        JSONObject PieceDungeonInfo = e.data.GetField("PieceDungeonInfo");
         if (PieceDungeonInfo != null)
         {
             for (int i = 0; i < PieceDungeonInfo.Count; ++i)
@@ -709,7 +709,7 @@ public partial class WebManager : MonoBehaviour
             }
         }
 
-        SocketJSONObject RollBookInfo = e.data.GetField("RollBookInfo");
+        JSONObject RollBookInfo = e.data.GetField("RollBookInfo");
         if (RollBookInfo != null)
         {
             Managers.I.UserInfo.DailyEventDay = int.Parse(RollBookInfo.GetField("ConnectionCount").ToString());
@@ -729,10 +729,10 @@ public partial class WebManager : MonoBehaviour
     {
         CFunc.Loading(true);
 
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
         sendData.AddField("pN", "nickname");
 
-        SocketJSONObject arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject arg = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(Managers.I.UserInfo.AccountID);
 

@@ -51,7 +51,7 @@ public partial class WebManager : MonoBehaviour
 		}
 		else if (zone == AdsManager.AdsZoneType.PieceDungeon)
 		{
-			SocketJSONObject resultInfo = e.data.GetField("Info");
+			JSONObject resultInfo = e.data.GetField("Info");
 
 			if (resultInfo != null)
 			{
@@ -74,7 +74,7 @@ public partial class WebManager : MonoBehaviour
 		}
 		else if (zone == AdsManager.AdsZoneType.DailyDungeon)
 		{
-			SocketJSONObject resultInfo = e.data.GetField("Info");
+			JSONObject resultInfo = e.data.GetField("Info");
 
 			if (resultInfo != null)
 			{
@@ -103,10 +103,10 @@ public partial class WebManager : MonoBehaviour
             arg[1] <string> appkey
          */
 
-		SocketJSONObject senddata = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject senddata = new JSONObject(JSONObject.Type.OBJECT);
 		senddata.AddField("pN", "clickcrossshock");
 
-		SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
 		senddata.AddField("arg", data);
 
 		data.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -123,10 +123,10 @@ public partial class WebManager : MonoBehaviour
             arg[1] <int> clicked count
          */
 
-		SocketJSONObject senddata = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject senddata = new JSONObject(JSONObject.Type.OBJECT);
 		senddata.AddField("pN", "rewardcrossshock");
 
-		SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
 		senddata.AddField("arg", data);
 
 		data.Add(SingletonMono<Managers>.I.UserInfo.AccountID);

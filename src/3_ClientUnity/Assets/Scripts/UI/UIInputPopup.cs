@@ -126,7 +126,7 @@ public class UIInputPopup : MonoBehaviour
         string code = PritavanApi.getBonus(text);
         Debug.Log("code : " + code);
         //! result - success | fail
-        SocketJSONObject data = new SocketJSONObject(code);
+        JSONObject data = new JSONObject(code);
         string result = data.GetField("result").str;
         UILoading.SetActive(false);
         if (result.ToLower().Equals("success"))

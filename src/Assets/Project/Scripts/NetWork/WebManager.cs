@@ -114,10 +114,10 @@ public partial class WebManager : MonoBehaviour
     {
         CFunc.Loading(true);
 
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "hitbossraid");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -170,10 +170,10 @@ public partial class WebManager : MonoBehaviour
     }
     public void SendTownstate()
     {
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "townstate");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -266,10 +266,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendFindbossraid()
     {
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "findbossraid");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -309,10 +309,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendBossraidjoinuser(int OwnerAccountID, int BossRaidIndex)
     {
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "bossraidjoinuser");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -357,10 +357,10 @@ public partial class WebManager : MonoBehaviour
 
     public void SendRewardbossraid(int BossRaidIndex)
     {
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "rewardbossraid");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -410,10 +410,10 @@ public partial class WebManager : MonoBehaviour
     {
         CFunc.Loading(true);
 
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "friendshippvplist");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -500,10 +500,10 @@ public partial class WebManager : MonoBehaviour
     {
         CFunc.Loading(true);
 
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "friendlist");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -621,10 +621,10 @@ public partial class WebManager : MonoBehaviour
     {
         CFunc.Loading(true);
 
-        SocketJSONObject o = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject o = new JSONObject(JSONObject.Type.OBJECT);
         o.AddField("pN", "refreshfriendlist");
 
-        SocketJSONObject Array = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject Array = new JSONObject(JSONObject.Type.ARRAY);
         o.AddField("arg", Array);
 
         Array.Add(SingletonMono<Managers>.I.UserInfo.AccountID);

@@ -51,13 +51,13 @@ public class EventBannerData
     public static void SetDontShowList(int index)
     {
         string tSaveData = PlayerPrefs.GetString(SAVE_KEY, string.Empty);
-        SocketJSONObject tData = new SocketJSONObject(tSaveData);
+        JSONObject tData = new JSONObject(tSaveData);
         if (tData.HasField(index.ToString()))
         {
             tData.RemoveField(index.ToString());
         }
 
-        SocketJSONObject tToday = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject tToday = new JSONObject(JSONObject.Type.OBJECT);
         tToday.AddField("year", DateTime.Now.Year);
         tToday.AddField("month", DateTime.Now.Month);
         tToday.AddField("day", DateTime.Now.Day);
@@ -71,7 +71,7 @@ public class EventBannerData
     public static void EventBannerDataTable(ArrayList pData)
     {
         string tSaveData = PlayerPrefs.GetString(SAVE_KEY, string.Empty);
-        SocketJSONObject tData = new SocketJSONObject(tSaveData);
+        JSONObject tData = new JSONObject(tSaveData);
 
         // index, 0행은 Column명이니 제외
         for (int nRow = 1; nRow < pData.Count; nRow++)
@@ -86,7 +86,7 @@ public class EventBannerData
                 bool exist = true;
                 if (tData.HasField(index.ToString()))
                 {
-                    SocketJSONObject field = tData.GetField(index.ToString());
+                    JSONObject field = tData.GetField(index.ToString());
                     if (field != null)
                     {
                         int year = int.Parse(field.GetField("year").ToString());

@@ -80,32 +80,32 @@ public class ActionCommand
 
 	public override string ToString()
 	{
-		SocketJSONObject socketJSONObject = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject socketJSONObject = new JSONObject(JSONObject.Type.OBJECT);
 		socketJSONObject.AddField("attackerSlot", (int)this.attackerSlot);
 		socketJSONObject.AddField("actionType", (int)this.actionType);
 		socketJSONObject.AddField("targetEnemy", this.targetEnemy);
 		socketJSONObject.AddField("addBuffApply", this.addBuffApply);
 		socketJSONObject.AddField("addBuffTargetEnemy", this.addBuffTargetEnemy);
-		SocketJSONObject socketJSONObject2 = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject socketJSONObject2 = new JSONObject(JSONObject.Type.ARRAY);
 		socketJSONObject.AddField("targetSlotList", socketJSONObject2);
 		for (int i = 0; i < this.targetSlotList.Count; i++)
 		{
-			SocketJSONObject socketJSONObject3 = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+			JSONObject socketJSONObject3 = new JSONObject(JSONObject.Type.OBJECT);
 			ActionTarget actionTarget = this.targetSlotList[i];
 			socketJSONObject3.AddField("targetSlot", (int)actionTarget.targetSlot);
-			SocketJSONObject socketJSONObject4 = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+			JSONObject socketJSONObject4 = new JSONObject(JSONObject.Type.ARRAY);
 			socketJSONObject3.AddField("Damage", socketJSONObject4);
 			for (int j = 0; j < actionTarget.Damage.Count; j++)
 			{
 				socketJSONObject4.Add(actionTarget.Damage[j]);
 			}
-			SocketJSONObject socketJSONObject5 = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+			JSONObject socketJSONObject5 = new JSONObject(JSONObject.Type.ARRAY);
 			socketJSONObject3.AddField("Cri", socketJSONObject5);
 			for (int j = 0; j < actionTarget.Cri.Count; j++)
 			{
 				socketJSONObject5.Add(actionTarget.Cri[j]);
 			}
-			SocketJSONObject socketJSONObject6 = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+			JSONObject socketJSONObject6 = new JSONObject(JSONObject.Type.ARRAY);
 			socketJSONObject3.AddField("Miss", socketJSONObject6);
 			for (int j = 0; j < actionTarget.Miss.Count; j++)
 			{
@@ -113,7 +113,7 @@ public class ActionCommand
 			}
 			socketJSONObject2.Add(socketJSONObject3);
 		}
-		SocketJSONObject socketJSONObject7 = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject socketJSONObject7 = new JSONObject(JSONObject.Type.ARRAY);
 		socketJSONObject.AddField("addBuffTargetSlotList", socketJSONObject7);
 		for (int i = 0; i < this.addBuffTargetSlotList.Count; i++)
 		{

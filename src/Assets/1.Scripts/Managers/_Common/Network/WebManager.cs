@@ -17,7 +17,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
             return;
         }
         CFunc.Loading(false);
-        SocketJSONObject buyInfo = e.data.GetField("BuyInfo");
+        JSONObject buyInfo = e.data.GetField("BuyInfo");
         if (buyInfo != null) {
             EUtil.MoneyType moneyType = (EUtil.MoneyType)int.Parse(buyInfo.GetField("MoneyType").ToString());
             int moneyValue = int.Parse(buyInfo.GetField("MoneyValue").ToString());
@@ -46,7 +46,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
             }
         }
         CFunc.GetHUDC().TopInfos.SetValueUpdate();
-        SocketJSONObject limitData = e.data.GetField("LimitProductData");
+        JSONObject limitData = e.data.GetField("LimitProductData");
         if (limitData != null && limitData.Count > 0) {
             int productIndex = int.Parse(limitData.GetField("ProductIndex").ToString());
             ShopManager.ShopItem shopItem = SingletonMono<Managers>.I.ShopMgr.GetShopItem(productIndex);
@@ -143,9 +143,9 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
         return text;
     }
     public void SendBuyproduct_inappapple(int itemIndex, string ProductID, string r) {
-        SocketJSONObject request = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject request = new JSONObject(JSONObject.Type.OBJECT);
         request.AddField("pN", "buyproduct_inappapple");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         request.AddField("arg", args);
         args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         args.Add(ProductID);
@@ -184,7 +184,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
         CFunc.Loading(false);
         int isRandomBox = int.Parse(e.data.GetField("IsRandomBox").ToString());
         int buyProductIndex = int.Parse(e.data.GetField("ProductIndex").ToString());
-        SocketJSONObject buyInfo = e.data.GetField("BuyInfo");
+        JSONObject buyInfo = e.data.GetField("BuyInfo");
         if (buyInfo != null) {
             EUtil.MoneyType moneyType = (EUtil.MoneyType)int.Parse(buyInfo.GetField("MoneyType").ToString());
             int moneyValue = int.Parse(buyInfo.GetField("MoneyValue").ToString());
@@ -224,7 +224,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
                 break;
             }
         }
-        SocketJSONObject limitData = e.data.GetField("LimitProductData");
+        JSONObject limitData = e.data.GetField("LimitProductData");
         if (limitData != null && limitData.Count > 0) {
             int productIndex = int.Parse(limitData.GetField("ProductIndex").ToString());
             ShopManager.ShopItem shopItem = SingletonMono<Managers>.I.ShopMgr.GetShopItem(productIndex);
@@ -285,7 +285,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
                 foreach (UnityEngine.Renderer childRenderer in stickerEffect.GetComponentsInChildren<UnityEngine.Renderer>()) {
                     childRenderer.lightmapIndex = -1;
                 }
-                SocketJSONObject changeList = e.data.GetField("ChangeList");
+                JSONObject changeList = e.data.GetField("ChangeList");
                 for (int index = 0; index < changeList.Count; index++) {
                     EUtil.RewardType rewardType = (EUtil.RewardType)int.Parse(changeList[index].GetField("Type").ToString());
                     if (rewardType == EUtil.RewardType.Sticker) {
@@ -304,7 +304,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
             UIShop.SetActive(false, EUtil.ShopTab.RandomBox);
             SingletonMono<Managers>.I.EffectMgr.RandomBoxPlayCount = 0;
             SingletonMono<Managers>.I.EffectMgr.RandomBoxMaxCount = int.Parse(e.data.GetField("RandomBoxCount").ToString()) / 5;
-            SocketJSONObject changeList = e.data.GetField("ChangeList");
+            JSONObject changeList = e.data.GetField("ChangeList");
             SingletonMono<Managers>.I.EffectMgr.RandomBoxInfos.Clear();
             for (int index = 0; index < changeList.Count; index++) {
                 EffectManager.RandomBoxInfo boxInfo = new EffectManager.RandomBoxInfo();
@@ -318,15 +318,15 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
         }
     }
     public void SendBuyproduct_Inapp(string pIndex, int MarketType, string originalJson, string signature) {
-        SocketJSONObject request = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject request = new JSONObject(JSONObject.Type.OBJECT);
         request.AddField("pN", "buyproduct_inapp");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         request.AddField("arg", args);
         args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         int productIndex = int.Parse(pIndex);
         args.Add(productIndex);
         args.Add(MarketType);
-        SocketJSONObject purchaseData = new SocketJSONObject(originalJson);
+        JSONObject purchaseData = new JSONObject(originalJson);
         args.Add(purchaseData);
         args.Add(signature);
         if (CFunc.isWebLog) {
@@ -349,7 +349,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
         CFunc.Loading(false);
         int isRandomBox = int.Parse(e.data.GetField("IsRandomBox").ToString());
         int buyProductIndex = int.Parse(e.data.GetField("ProductIndex").ToString());
-        SocketJSONObject buyInfo = e.data.GetField("BuyInfo");
+        JSONObject buyInfo = e.data.GetField("BuyInfo");
         if (buyInfo != null) {
             EUtil.MoneyType moneyType = (EUtil.MoneyType)int.Parse(buyInfo.GetField("MoneyType").ToString());
             int moneyValue = int.Parse(buyInfo.GetField("MoneyValue").ToString());
@@ -389,7 +389,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
                 break;
             }
         }
-        SocketJSONObject limitData = e.data.GetField("LimitProductData");
+        JSONObject limitData = e.data.GetField("LimitProductData");
         if (limitData != null && limitData.Count > 0) {
             int productIndex = int.Parse(limitData.GetField("ProductIndex").ToString());
             ShopManager.ShopItem shopItem = SingletonMono<Managers>.I.ShopMgr.GetShopItem(productIndex);
@@ -450,7 +450,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
                 foreach (UnityEngine.Renderer childRenderer in stickerEffect.GetComponentsInChildren<UnityEngine.Renderer>()) {
                     childRenderer.lightmapIndex = -1;
                 }
-                SocketJSONObject changeList = e.data.GetField("ChangeList");
+                JSONObject changeList = e.data.GetField("ChangeList");
                 for (int index = 0; index < changeList.Count; index++) {
                     EUtil.RewardType rewardType = (EUtil.RewardType)int.Parse(changeList[index].GetField("Type").ToString());
                     if (rewardType == EUtil.RewardType.Sticker) {
@@ -469,7 +469,7 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
             UIShop.SetActive(false, EUtil.ShopTab.RandomBox);
             SingletonMono<Managers>.I.EffectMgr.RandomBoxPlayCount = 0;
             SingletonMono<Managers>.I.EffectMgr.RandomBoxMaxCount = int.Parse(e.data.GetField("RandomBoxCount").ToString()) / 5;
-            SocketJSONObject changeList = e.data.GetField("ChangeList");
+            JSONObject changeList = e.data.GetField("ChangeList");
             SingletonMono<Managers>.I.EffectMgr.RandomBoxInfos.Clear();
             for (int index = 0; index < changeList.Count; index++) {
                 EffectManager.RandomBoxInfo boxInfo = new EffectManager.RandomBoxInfo();
@@ -484,9 +484,9 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
     }
     public void SendGetdailydungeonindex() {
         CFunc.Loading(true);
-        SocketJSONObject request = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject request = new JSONObject(JSONObject.Type.OBJECT);
         request.AddField("pN", "getdailydungeonindex");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         request.AddField("arg", args);
         args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         if (CFunc.isWebLog) {
@@ -513,9 +513,9 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
     }
     public void SendFacebooklogin(string userID) {
         CFunc.Loading(true);
-        SocketJSONObject request = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject request = new JSONObject(JSONObject.Type.OBJECT);
         request.AddField("pN", "facebooklogin");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         request.AddField("arg", args);
         args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         args.Add(userID);
@@ -548,9 +548,9 @@ public partial class WebManager : UnityEngine.MonoBehaviour {
     }
     public void SendCoupon(string couponID, int eventType) {
         CFunc.Loading(true);
-        SocketJSONObject request = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject request = new JSONObject(JSONObject.Type.OBJECT);
         request.AddField("pN", "coupon");
-        SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
         request.AddField("arg", args);
         args.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         args.Add(couponID);

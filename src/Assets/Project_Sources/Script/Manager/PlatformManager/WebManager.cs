@@ -20,7 +20,7 @@ public partial class WebManager : MonoBehaviour
 		EUtil.FrinedType type = (EUtil.FrinedType)(int.Parse(e.data.GetField("RequestType").ToString()));
 		if (type == EUtil.FrinedType.GameFriend)
 		{
-			SocketJSONObject ListInfo = e.data.GetField("ListInfo");
+			JSONObject ListInfo = e.data.GetField("ListInfo");
 			if(ListInfo != null)
 			{
 				SingletonMono<Managers>.I.UserInfo.GameFriends.Clear();
@@ -50,7 +50,7 @@ public partial class WebManager : MonoBehaviour
 		}
 		else if (type == EUtil.FrinedType.Recommend)
 		{
-			SocketJSONObject ListInfo = e.data.GetField("ListInfo");
+			JSONObject ListInfo = e.data.GetField("ListInfo");
 			if(ListInfo != null)
 			{
 				SingletonMono<Managers>.I.UserInfo.RecommendFriends.Clear();
@@ -78,7 +78,7 @@ public partial class WebManager : MonoBehaviour
 		}
 		else if (type == EUtil.FrinedType.Request)
 		{
-			SocketJSONObject ListInfo = e.data.GetField("ListInfo");
+			JSONObject ListInfo = e.data.GetField("ListInfo");
 			if(ListInfo != null)
 			{
 				SingletonMono<Managers>.I.UserInfo.RequestFriends.Clear();
@@ -109,10 +109,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendFindFriend(string nickName, EUtil.FindUserType type)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "findfriend");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -139,7 +139,7 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 
-		SocketJSONObject findInfo = e.data.GetField("FindUser");
+		JSONObject findInfo = e.data.GetField("FindUser");
 		if(findInfo != null)
 		{
 			EUtil.FindUserType type = (EUtil.FindUserType)(int.Parse(findInfo.GetField("FindType").ToString()));
@@ -167,10 +167,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendRequestAddFriend(int ReqAccountID)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "requestaddfriend");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -207,10 +207,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendDelFriend(int DelAccountID)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "delfriend");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -249,10 +249,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendAcceptFriend(int AcceptAccountID)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "acceptfriend");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -281,7 +281,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-		SocketJSONObject list = e.data.GetField("AddFriendInfo");
+		JSONObject list = e.data.GetField("AddFriendInfo");
 		if(list != null)
 		{
 			UserManager.FriendInfo fInfo = new UserManager.FriendInfo();
@@ -322,10 +322,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendRejectFriend(int RejectAccountID)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "rejectfriend");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -363,10 +363,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendGiftFriend(int GiftAccountID)
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "giftfriend");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -416,10 +416,10 @@ public partial class WebManager : MonoBehaviour
 	public void SendGiftFriendAll()
 	{
 		CFunc.Loading(true);
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "giftfriendall");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
@@ -445,7 +445,7 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-		SocketJSONObject SendInfo = e.data.GetField("SendInfo");
+		JSONObject SendInfo = e.data.GetField("SendInfo");
 		if(SendInfo != null)
 		{
 			for(var i=0; i < SendInfo.Count; i++)
@@ -477,10 +477,10 @@ public partial class WebManager : MonoBehaviour
 	#region [FB friend]
 	public void SendFriendListFacebook()
 	{
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "friendlist_facebook");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		
@@ -502,7 +502,7 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 
-		SocketJSONObject FriendList = e.data.GetField("FriendList");
+		JSONObject FriendList = e.data.GetField("FriendList");
 		if(FriendList != null)
 		{
 			for(var i=0; i < FriendList.Count; i++)
@@ -519,10 +519,10 @@ public partial class WebManager : MonoBehaviour
 	}
 	public void SendGiftFriendFacebook(string FriendUserID)
 	{
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
 		sendData.AddField("pN", "giftfriend_facebook");
-		var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject(JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		arg.Add(FriendUserID);
@@ -557,10 +557,10 @@ public partial class WebManager : MonoBehaviour
 	#region [tutorial]
     public void SendCleartutorial(int ClearNumber)
     {
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
         sendData.AddField("pN", "cleartutorial");
-        var arg = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        var arg = new JSONObject(JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         arg.Add(ClearNumber);
@@ -587,10 +587,10 @@ public partial class WebManager : MonoBehaviour
             return;
         }
 
-        SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 
         sendData.AddField("pN", "tutorial_herolevelup");
-        var arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+        var arg = new JSONObject (JSONObject.Type.ARRAY);
         sendData.AddField("arg", arg);
         arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
         arg.Add(MobAccountID);
@@ -668,10 +668,10 @@ public partial class WebManager : MonoBehaviour
 			return;
 		}
 
-		SocketJSONObject sendData = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject sendData = new JSONObject(JSONObject.Type.OBJECT);
 		
 		sendData.AddField("pN", "addpiecedungeoncount");
-		var arg = new SocketJSONObject (SocketJSONObject.Type.ARRAY);
+		var arg = new JSONObject (JSONObject.Type.ARRAY);
 		sendData.AddField("arg", arg);
 		arg.Add(SingletonMono<Managers>.I.UserInfo.AccountID);
 		
@@ -713,7 +713,7 @@ public partial class WebManager : MonoBehaviour
 		SingletonMono<Managers>.I.UserInfo.Ohoo = int.Parse(e.data.GetField("CurrentOhoo").ToString());
 		int sawCash = int.Parse(e.data.GetField("SpendOhoo").ToString());
 
-		SocketJSONObject dungeonlist = e.data.GetField("PieceDungeonList");
+		JSONObject dungeonlist = e.data.GetField("PieceDungeonList");
 		if(dungeonlist != null)
 		{
 			for(var i=0; i < dungeonlist.Count; i++)

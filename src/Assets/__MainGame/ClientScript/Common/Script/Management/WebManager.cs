@@ -7,13 +7,13 @@ public partial class WebManager : MonoBehaviour
 	public void SendEndPvp(int TargetAccountID, PvpMode mode, bool isWin)
 	{				
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		if (mode == PvpMode.Real) {
 			obj.AddField ("pN", "endpvp");
 		} else {
 			obj.AddField ("pN", "endpvp_ai");
 		}
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 		args.Add(TargetAccountID);
@@ -48,7 +48,7 @@ public partial class WebManager : MonoBehaviour
 			if (UIPvpAISelect.GetActive ()) {
 				UIPvpAISelect.SetActive (false);
 			}
-			SocketJSONObject endInfo = e.data.GetField ("EndInfo");			
+			JSONObject endInfo = e.data.GetField ("EndInfo");			
 			if (endInfo != null) {
 				CFunc.BattleResultUIMode ();
 				int winAccountID = int.Parse (endInfo.GetField ("WinAccountID").ToString ());
@@ -99,9 +99,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendLeavePvpRoom()
 	{				
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);		
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);		
 		obj.AddField ("pN", "leavepvproom");		
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 
@@ -155,9 +155,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendAddPvpCount()
 	{				
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "addpvpcount");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 
@@ -178,7 +178,7 @@ public partial class WebManager : MonoBehaviour
 			PopupManager.P.ShowPopup (EUtil.PopType.Decide, EUtil.PopupID.None, LangData.Get ("Text_38"), CFunc.SetError (e.data ["e"].ToString ()), delegate(bool result) {
 			});
 		} else {
-			SocketJSONObject changeInfo = e.data.GetField ("ChangeInfo");			
+			JSONObject changeInfo = e.data.GetField ("ChangeInfo");			
 			if (changeInfo != null) {				
 				Managers.I.UserInfo.Ohoo = int.Parse (changeInfo.GetField ("CurrentOhoo").ToString ());				
 				int spendOhoo = int.Parse (changeInfo.GetField ("SpendOhoo").ToString ());								
@@ -197,9 +197,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendPvpRanking()
 	{				
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "pvpranking");		
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 
@@ -220,7 +220,7 @@ public partial class WebManager : MonoBehaviour
 			PopupManager.P.ShowPopup (EUtil.PopType.Decide, EUtil.PopupID.None, LangData.Get ("Text_38"), CFunc.SetError (e.data ["e"].ToString ()), delegate(bool result) {
 			});
 		} else {		
- 			SocketJSONObject rankList = e.data.GetField ("RankList");			
+ 			JSONObject rankList = e.data.GetField ("RankList");			
 			if(rankList != null) {
  				Managers.I.UserInfo.PvpAllRankUserInfos.Clear ();
 				for(int i = 0 ; i < rankList.Count ; i++) {
@@ -244,7 +244,7 @@ public partial class WebManager : MonoBehaviour
 					Managers.I.UserInfo.PvpAllRankUserInfos.Add(rankUser);
 				}
  			}
- 			SocketJSONObject nationRankList = e.data.GetField ("NationRankList");
+ 			JSONObject nationRankList = e.data.GetField ("NationRankList");
 			if(nationRankList != null) {
  				Managers.I.UserInfo.PvpNationRankUserInfos.Clear ();
 				for(int i = 0 ; i < nationRankList.Count ; i++) {
@@ -278,9 +278,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendPvpRecord()
 	{				
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "pvprecord");		
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 
@@ -301,7 +301,7 @@ public partial class WebManager : MonoBehaviour
 			PopupManager.P.ShowPopup (EUtil.PopType.Decide, EUtil.PopupID.None, LangData.Get ("Text_38"), CFunc.SetError (e.data ["e"].ToString ()), delegate(bool result) {
 			});
 		} else {		
- 			SocketJSONObject recordList = e.data.GetField ("RecordList");			
+ 			JSONObject recordList = e.data.GetField ("RecordList");			
 			if(recordList != null) {					
 				Managers.I.UserInfo.PvpRecordInfos.Clear();	
 				for(int i = 0 ; i < recordList.Count ; i++) {							
@@ -340,9 +340,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendPvpGiveup()
 	{				
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "pvpgiveup");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 
@@ -372,9 +372,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendAddLikeCount(int targetAccountID)
 	{				
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "addlikecount");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);		
 		args.Add(targetAccountID);
@@ -387,9 +387,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendManufacturehero(int ManufactureIndex)
 	{		
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "manufacturehero");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 		args.Add (ManufactureIndex);
@@ -409,7 +409,7 @@ public partial class WebManager : MonoBehaviour
 			PopupManager.P.ShowPopup (EUtil.PopType.Decide, EUtil.PopupID.None, LangData.Get ("Text_38"), CFunc.SetError (e.data ["e"].ToString ()), delegate(bool result) {
 			});
 		} else {	
-			SocketJSONObject changeInfo = e.data.GetField ("Info");			
+			JSONObject changeInfo = e.data.GetField ("Info");			
 			if (changeInfo != null) {				
 				Managers.I.UserInfo.Gold = int.Parse (changeInfo.GetField ("CurrentGold").ToString ());
 				int mobIndex = int.Parse (changeInfo.GetField ("ProductionHeroIndex").ToString ());				
@@ -420,7 +420,7 @@ public partial class WebManager : MonoBehaviour
 					}
 				}				
 			}
-			SocketJSONObject addHero = e.data.GetField ("AddHero");
+			JSONObject addHero = e.data.GetField ("AddHero");
 			if (addHero != null) {								
 				UserManager.HeroInfo heroInfo = new UserManager.HeroInfo ();
 				heroInfo.MobAccountID = int.Parse(addHero.GetField ("MobAccountID").ToString ());				
@@ -468,7 +468,7 @@ public partial class WebManager : MonoBehaviour
 				}								
 				Managers.I.UserInfo.AddHeros (heroInfo, false);
 			}				
-			SocketJSONObject newInfo = e.data.GetField ("NewInfo");
+			JSONObject newInfo = e.data.GetField ("NewInfo");
 			if (newInfo != null) {			
 				int isNew = int.Parse (newInfo.GetField ("IsNew").ToString ());				
 				if (isNew > 0) {					
@@ -488,9 +488,9 @@ public partial class WebManager : MonoBehaviour
 
 	public void SendStartcontent(int isTutorial, EUtil.DungeonType dType ,int DungeonIndex = 0, int Level = 0, int isbuff = 0, int isCapture = 0 , int isMasterSkill = 0)
 	{				
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "startcontent");		
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 		args.Add ((int)dType);
@@ -588,9 +588,9 @@ public partial class WebManager : MonoBehaviour
 	public void SendBossraidlist(int UiVisible = 1)
 	{		
 		CFunc.Loading (true);
-		SocketJSONObject obj = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+		JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 		obj.AddField ("pN", "bossraidlist");
-		SocketJSONObject args = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+		JSONObject args = new JSONObject(JSONObject.Type.ARRAY);
 		obj.AddField("arg", args);		
 		args.Add(Managers.I.UserInfo.AccountID);
 		args.Add(UiVisible);

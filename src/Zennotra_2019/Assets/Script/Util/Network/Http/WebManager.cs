@@ -11,10 +11,10 @@ public partial class WebManager : MonoBehaviour {
     /// <param name="itemAccountID"></param>
     public void SendUnEquipheroitem(int heroAccountID, int EquipPos, int itemAccountID )
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "unequipheroitem");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(heroAccountID);
@@ -46,7 +46,7 @@ public partial class WebManager : MonoBehaviour {
             return;
         }
 
-        SocketJSONObject jsoninfo = e.data.GetField("info");
+        JSONObject jsoninfo = e.data.GetField("info");
         if ((bool)jsoninfo)
         {
             int heroAccountID = int.Parse(jsoninfo[0].GetField("MobAccountID").ToString());
@@ -72,10 +72,10 @@ public partial class WebManager : MonoBehaviour {
     /// <param name="OptionPosition"></param>
     public void SendChangeStickerOption(int SerialNumber, int OptionPosition)
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "changestickeroption");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(SerialNumber);
@@ -159,10 +159,10 @@ public partial class WebManager : MonoBehaviour {
     /// <param name="masterIndex"></param>
     public void SendSelectMaster( int masterIndex )
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "selectmaster");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(masterIndex);
@@ -192,7 +192,7 @@ public partial class WebManager : MonoBehaviour {
             return;
         }
 
-        SocketJSONObject jsoninfo = e.data.GetField("info");
+        JSONObject jsoninfo = e.data.GetField("info");
         if ((bool)jsoninfo)
         {
             int accountID = int.Parse(jsoninfo[0].GetField("AccountID").ToString());
@@ -211,10 +211,10 @@ public partial class WebManager : MonoBehaviour {
     /// </summary>
     public void SendRewardGuildWar()
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "rewardguildwar");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(Managers.I.Guild.MyGuild.Index);
@@ -247,7 +247,7 @@ public partial class WebManager : MonoBehaviour {
 
         UIGuildBattleReward.GuildBattleReward info = new UIGuildBattleReward.GuildBattleReward();
 
-        SocketJSONObject rewardInfo = e.data.GetField("info");
+        JSONObject rewardInfo = e.data.GetField("info");
         if ( (bool)rewardInfo ) {
             info.RewardGold = int.Parse(rewardInfo[0].GetField("RewardPrivateGold").ToString());
             info.RewardGuildGold = int.Parse(rewardInfo[0].GetField("RewardGuildWarGold").ToString());
@@ -294,10 +294,10 @@ public partial class WebManager : MonoBehaviour {
     /// </summary>
     public void SendCheatGuildBattleReset()
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "cheat_guildbattlereset");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
 
@@ -337,10 +337,10 @@ public partial class WebManager : MonoBehaviour {
     /// <param name="szMsg"></param>
     public void SendGuildchatting(string szMsg)
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "guildchatting");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(Managers.I.Guild.MyGuild.Name);
@@ -359,7 +359,7 @@ public partial class WebManager : MonoBehaviour {
     public void RevGuildchatting(SocketIOEvent e)
     {
         if (e.data == null) { return; }
-        SocketJSONObject jsondata = e.data.GetField("Msg");
+        JSONObject jsondata = e.data.GetField("Msg");
 
 
         if (CFunc.isWebLog) {
@@ -386,10 +386,10 @@ public partial class WebManager : MonoBehaviour {
     /// <param name="szMsg"></param>
     public void SendChannelchatting(string szMsg)
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "channelchatting");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(Managers.I.UserInfo.NickName);
@@ -413,7 +413,7 @@ public partial class WebManager : MonoBehaviour {
         }
         
 
-        SocketJSONObject jsondata = e.data.GetField("ChannelInfo");
+        JSONObject jsondata = e.data.GetField("ChannelInfo");
         if ((bool)jsondata)
         {
             string sznickName = (jsondata.GetField("NickName")).str;
@@ -437,10 +437,10 @@ public partial class WebManager : MonoBehaviour {
     /// <param name="channel"></param>
     public void SendChangeChannel(EUtil.Language language, int channel)
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "changechannel");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(channel);
@@ -464,7 +464,7 @@ public partial class WebManager : MonoBehaviour {
         }
         
 
-        SocketJSONObject jsondata = e.data.GetField("ChannelInfo");
+        JSONObject jsondata = e.data.GetField("ChannelInfo");
         if ((bool)jsondata)
         {
             Managers.I.UserInfo.Lang = int.Parse((jsondata.GetField("Language")).ToString());
@@ -488,10 +488,10 @@ public partial class WebManager : MonoBehaviour {
     /// </summary>
     public void SendReconnect()
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "reconnect");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
 
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
@@ -532,10 +532,10 @@ public partial class WebManager : MonoBehaviour {
     /// </summary>
     public void SendPostList()
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "postlist");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(Managers.I.MailMgr.FriendShipMailLastIndex);
@@ -576,7 +576,7 @@ public partial class WebManager : MonoBehaviour {
 
         Managers.I.UserInfo.FriendshipPointOfTotay = int.Parse(e.data.GetField("GetFriendshipPointOfTotay").ToString());
 
-        SocketJSONObject jsoninfo1 = e.data.GetField("FriendShipPostList");
+        JSONObject jsoninfo1 = e.data.GetField("FriendShipPostList");
         if(jsoninfo1 != null)
         {
             for (int i = 0; i < jsoninfo1.Count; i++)
@@ -608,7 +608,7 @@ public partial class WebManager : MonoBehaviour {
         }
 
 
-        SocketJSONObject jsoninfo2 = e.data.GetField("RandomBoxPostList");
+        JSONObject jsoninfo2 = e.data.GetField("RandomBoxPostList");
         if (jsoninfo2 != null)
         {
             for (int i = 0; i < jsoninfo2.Count; i++)
@@ -630,7 +630,7 @@ public partial class WebManager : MonoBehaviour {
             }
         }
 
-        SocketJSONObject jsoninfo3 = e.data.GetField("GiftPostList");
+        JSONObject jsoninfo3 = e.data.GetField("GiftPostList");
         if (jsoninfo3 != null)
         {
             for (int i = 0; i < jsoninfo3.Count; i++)
@@ -653,7 +653,7 @@ public partial class WebManager : MonoBehaviour {
         }
 
 
-        SocketJSONObject jsoninfo4 = e.data.GetField("NoticePostList");
+        JSONObject jsoninfo4 = e.data.GetField("NoticePostList");
         if (jsoninfo4 != null)
         {
             for (int i = 0; i < jsoninfo4.Count; i++)
@@ -709,10 +709,10 @@ public partial class WebManager : MonoBehaviour {
     /// </summary>
     public void SendGetPostGift(int PostIndex, EUtil.MailPostType PostType, int IsRandomBox )
     {
-        SocketJSONObject send = new SocketJSONObject(SocketJSONObject.Type.OBJECT);
+        JSONObject send = new JSONObject(JSONObject.Type.OBJECT);
         send.AddField("pN", "getpostgift");
 
-        SocketJSONObject data = new SocketJSONObject(SocketJSONObject.Type.ARRAY);
+        JSONObject data = new JSONObject(JSONObject.Type.ARRAY);
         send.AddField("arg", data);
         data.Add(Managers.I.UserInfo.AccountID);
         data.Add(PostIndex);
