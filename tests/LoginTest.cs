@@ -94,6 +94,8 @@ public class LoginTest
 		Game.Run("click UITitleLogin/touch OnSubmit", "frames 5", "click UITitleLogin/ShowInput",
 			"type UITitleLogin/inputObject/InputID hero01", "type UITitleLogin/inputObject/InputP pw1234", "click StartBtn");
 		Assert.Equal("{\"pN\":\"userlogin\",\"arg\":[\"hero01\",\"pw1234\",\"1.0.0\",0,\"KR\",\"" + PlatformUtil.GetUDID() + "\",11]}", Game.LastEmit());
+		Assert.Equal("hero01", PlayerPrefs.GetString("ID"));
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("PW")); // the password is sent, not stored
 		Assert.True(UILoading.GetActive());
 		Game.Run("server userlogin {\"e\":100101}");
 		Assert.False(UILoading.GetActive());

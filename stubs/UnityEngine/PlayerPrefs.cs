@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int r) ? r : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float r) ? r : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
+		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void Save() { File.WriteAllLines(file, Values.Select(e => e.Key + "\t" + e.Value.Replace("\\", "\\\\").Replace("\n", "\\n"))); }
 	}
 }

@@ -201,7 +201,7 @@ public class Option : UnityEngine.MonoBehaviour
     public void SaveEtc()
     {
         UnityEngine.PlayerPrefs.SetString("ID", etcData.LocalID);
-        UnityEngine.PlayerPrefs.SetString("PW", etcData.LocalPW);
+        UnityEngine.PlayerPrefs.DeleteKey("PW"); // the password is not kept on the device
         UnityEngine.PlayerPrefs.SetInt("LT", (int)etcData.LoginType); 
         UnityEngine.PlayerPrefs.SetInt("REVIEW", etcData.DontOpenReview);
         UnityEngine.PlayerPrefs.SetInt("AGREE", etcData.ConfirmAgreeVersion);
