@@ -62,14 +62,17 @@ public class QuestBattleTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A lost quest battle shows the lost result at once; leaving it goes back to the Village, where the chief tells the failure and nothing is reported.
+	// A lost quest battle shows the lost result at once, without the master's model; leaving it goes back to the Village, where the chief tells the failure and nothing is reported.
 	[Fact]
 	public void LostQuestBattleIsNotReported()
 	{
 		ToVillage(1, 1);
-		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120", "click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 2400");
+		Game.Run("click Village/Quests/1", "frames 30", "click UITalk/NextBtn", "click UITalk/YesBtn", "frames 120");
+		GameObject master = Managers.I.Mob.MyPlayer.gameObject;
+		Game.Run("click BattleBottomHUD/autobtn OnBattleBtnClick", "frames 2400");
 		Assert.All(Managers.I.Mob.HeroList, b => Assert.True(b.IsDie));
 		Assert.Equal("gameover_text_Lose", Host.Find("UIResult/rImg").GetComponent<UISprite>().spriteName);
+		Assert.False(master); // the battle's end took the master's model away, not only its Player script
 		Game.Run("click UIResult/Bottom/exitBtn", "frames 60", Game.TownState(), "frames 120");
 		Assert.Equal("Village", Application.loadedLevelName);
 		Assert.Equal(LangData.Get("1005"), Game.Label("UITalk/Subject"));

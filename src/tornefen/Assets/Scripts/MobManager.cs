@@ -110,8 +110,8 @@ public class MobManager : MonoBehaviour
         ReSettingHeroBattle(false); // 버튼 음영을 바꾸지 않는다=false;
         SelectSlotNum = -1;
         //나와 상대방 캐릭터 삭제
-        Destroy(_MyPlayer);
-        Destroy(_Rival);
+        if (_MyPlayer) Destroy(_MyPlayer.gameObject);
+        if (_Rival) Destroy(_Rival.gameObject);
 
         //각 트리거 슬롯에 있는 아군 캐릭터 삭제
         AllDeleteHero();
